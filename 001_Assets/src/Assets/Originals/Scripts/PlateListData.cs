@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlateListData:ScriptableObject {
+
+	public PlateData[] plates;
+}

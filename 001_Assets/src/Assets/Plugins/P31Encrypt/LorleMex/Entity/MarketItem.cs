@@ -1,0 +1,9 @@
+using ProtoBuf;
+
+namespace LorleMex
+{
+    [ProtoContract]
+    public abstract class MarketItem
+    {
+    }
+}

@@ -1,0 +1,4 @@
+using UnityEngine;
+
+public class SKManager : Prime31.MonoBehaviourGUI {
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using LorleMex.Wizard;
+
+public class ChallengeButton : MonoBehaviour {
+	// Use this for initialization
+	void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+	void OnClick()
+	{
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using LorleMex.Wizard;
+
+public class ChatListItem {
+	public string name;
+	public string league;
+	public string facePhoto;
+	public string text = " ";
+
+	public ChatListItem()
+	{
+	}
+}

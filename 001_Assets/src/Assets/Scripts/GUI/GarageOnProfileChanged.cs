@@ -1,0 +1,13 @@
+using UnityEngine;
+using LorleMex;
+
+public class GarageOnProfileChanged : MonoBehaviour
+{
+    void Start()
+    {
+    }
+    void OnUserDataChanged()
+    {
+        Debug.LogError("fix this");
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class leaderBoardOnSelect : MonoBehaviour
+{
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    void OnSelectItem()
+    {
+
+    }
+
+    void OnUnSelectItem()
+    {
+
+    }
+}

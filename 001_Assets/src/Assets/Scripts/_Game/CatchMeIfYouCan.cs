@@ -1,0 +1,16 @@
+using UnityEngine;
+using LorleMex;
+
+namespace PelriVio
+{
+public class CatchMeIfYouCanLogic : GameLogic
+{
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using CnControls;
+
+public class team_gui : MonoBehaviour {
+
+	public team_slot[] slots;
+	
+	// Use this for initialization
+	void Start () {
+	
+	}	
+}

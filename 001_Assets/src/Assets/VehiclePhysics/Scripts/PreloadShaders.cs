@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PreloadShaders : MonoBehaviour
+{
+	
+	public Shader[] Shaders;
+	
+	void Start()
+	{
+		DontDestroyOnLoad(gameObject);
+	}	
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace GooglePlayGames.BasicApi.Events
+{
+		public enum EventVisibility {
+			Hidden = 1,
+				Revealed = 2
+		}
+	
+		public interface IEventsClient
+		{
+				void FetchAllEvents(DataSource source, Action<ResponseStatus, List<IEvent>> callback);	
+				void FetchEvent(DataSource source, string eventId,
+				                Action<ResponseStatus, IEvent> callback);
+				void IncrementEvent(string eventId, uint stepsToIncrement);
+		}
+}

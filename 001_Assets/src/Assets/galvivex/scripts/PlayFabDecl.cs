@@ -1,0 +1,95 @@
+using System;
+
+namespace LorleMex
+{
+    [ProtoBuf.ProtoContractAttribute()]
+    public enum GameLogic
+    {
+        [ProtoBuf.ProtoEnumAttribute()]
+        None = 1,
+        [ProtoBuf.ProtoEnumAttribute()]
+        FirstXCones = 2,
+        [ProtoBuf.ProtoEnumAttribute()]
+        TimeBased = 3,
+        [ProtoBuf.ProtoEnumAttribute()]
+        RaceToCone = 4,
+        [ProtoBuf.ProtoEnumAttribute()]
+        AssignmentCone = 5,
+        [ProtoBuf.ProtoEnumAttribute()]
+        CatchMeIfYouCan = 6,
+        [ProtoBuf.ProtoEnumAttribute()]
+        Follow = 7,
+        [ProtoBuf.ProtoEnumAttribute()]
+        ConeTime = 8,
+        [ProtoBuf.ProtoEnumAttribute()]
+        SlotMachine = 9,
+        [ProtoBuf.ProtoEnumAttribute()]
+        DragRace = 10,
+        [ProtoBuf.ProtoEnumAttribute()]
+        GuardedCones = 11,
+        [ProtoBuf.ProtoEnumAttribute()]
+        Bonus = 12,
+        [ProtoBuf.ProtoEnumAttribute()]
+        FearFactor = 13,
+        [ProtoBuf.ProtoEnumAttribute()]
+        Elimination = 14,
+    }
+
+    [ProtoBuf.ProtoContractAttribute()]
+    public enum GameMode
+    {
+        [ProtoBuf.ProtoEnumAttribute()]
+        None = 1,
+        [ProtoBuf.ProtoEnumAttribute()]
+        Tutorial = 2,
+        [ProtoBuf.ProtoEnumAttribute()]
+        Practice = 3,
+        [ProtoBuf.ProtoEnumAttribute()]
+        DeathMatch = 4,
+        [ProtoBuf.ProtoEnumAttribute()]
+        FindMatch = 5,
+        [ProtoBuf.ProtoEnumAttribute()]
+        DailyEvent = 6,
+        [ProtoBuf.ProtoEnumAttribute()]
+        Career = 7,
+        [ProtoBuf.ProtoEnumAttribute()]
+        Mystery = 8,
+        [ProtoBuf.ProtoEnumAttribute()]
+        Sponsor = 9,
+        [ProtoBuf.ProtoEnumAttribute()]
+        CalendarEvent = 10,
+    }
+
+    public struct LeaderboardSnapshotV0 {
+        public string NickName;
+        public Int32 Revision;
+        public double Trophy;
+        public double LastAttackAt;
+    }
+
+    [ProtoBuf.ProtoContractAttribute()]
+    public struct MyColor {
+        [ProtoBuf.ProtoMemberAttribute(1)]
+        public double r;
+        [ProtoBuf.ProtoMemberAttribute(2)]
+        public double g;
+        [ProtoBuf.ProtoMemberAttribute(3)]
+        public double b;
+    }
+
+    public delegate void ProfileActionHandler(ref ProfileV0 profile);
+}
+namespace PelriVio
+{
+    public delegate void OnEventHandler(object data);
+
+    public struct State
+    {
+        internal double timestamp;
+        internal UnityEngine.Vector3    pos;
+        internal UnityEngine.Vector3    velocity;
+        internal UnityEngine.Quaternion rot;
+        internal UnityEngine.Vector3    angularVelocity;
+    }   
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+public class RewardManager : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+}

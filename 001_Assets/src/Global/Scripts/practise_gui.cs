@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class practise_gui : MonoBehaviour {
+
+	void Start () 
+    {
+	}
+	
+	void Update () 
+    {
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using source.Localization;
+using TelvabexEngine.Localization;
+
+public class LanguageSetter : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () 
+	{
+    }
+}

@@ -1,0 +1,8 @@
+namespace LorleMex
+{
+    public class Character
+    {
+        public string Helmet;
+        public string Body;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ProgressGui : MonoBehaviour {
+	public UILabelDynamic message;
+	
+	// Use this for initialization
+	void Start () {
+	}
+}

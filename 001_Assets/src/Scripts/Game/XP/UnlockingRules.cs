@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class UnlockingRules : MonoBehaviour
+{
+	public int requiredXP;
+
+	void Start ()
+	{
+	}
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class AddFackCash : MonoBehaviour
+{
+
+	// Use this for initialization
+	void Start () 
+	{
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{
+	
+	}
+	
+	void OnClick()
+	{	
+		Debug.LogError("fix this");
+	}
+	
+}

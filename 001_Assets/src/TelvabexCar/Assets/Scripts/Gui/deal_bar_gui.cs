@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class deal_bar_gui : MonoBehaviour {
+	public UITextureDynamic icon;
+	public UILabel dealText;
+	public UILabel timer;
+	// Use this for initialization
+	void Start () {
+	}
+}

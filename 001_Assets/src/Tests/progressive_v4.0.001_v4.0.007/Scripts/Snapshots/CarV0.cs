@@ -1,0 +1,17 @@
+using ProtoBuf;
+using RestKit.API;
+
+
+
+namespace LorleMex
+
+
+{
+    [ProtoContract]
+    [ProtoInclude(1,typeof(CarV0))]
+    public abstract class Car : MarketItem
+    {
+        public abstract CarV0 ToLastVersion();
+        public abstract CarV0 ToV0();
+    }
+}

@@ -1,0 +1,6 @@
+using Edelweiss.DecalSystem;
+
+public class DS_SkinnedDecalProjector : SkinnedDecalProjectorComponent 
+{
+	
+}

@@ -1,0 +1,7 @@
+using Edelweiss.DecalSystem;
+using UnityEngine;
+
+public class DS_SkinnedDecalsMeshRenderer : SkinnedDecalsMeshRenderer 
+{
+
+}
