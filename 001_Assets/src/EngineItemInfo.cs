@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using LorleMex;
-using LorleMex.ProfileV0.Market;
+using static LorleMex.ProfileV0.Market;
 
 public class EngineItemInfo : MonoBehaviour {
     

@@ -2,10 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using TelvabexMessage;
-using LorleMex;
+using LorleMex; using GameLogic = LorleMex.GameLogic;
 using PelriVio;
-using namefix;
 
 public class InGameGui : MonoBehaviour
 {

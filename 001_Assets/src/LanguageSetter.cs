@@ -1,6 +1,4 @@
 using UnityEngine;
-using source.Localization;
-using TelvabexEngine.Localization;
 
 public class LanguageSetter : MonoBehaviour {
 

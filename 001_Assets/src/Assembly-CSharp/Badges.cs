@@ -2,7 +2,6 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using Ext;
 using LorleMex;
 
 public class Badges : MonoBehaviour

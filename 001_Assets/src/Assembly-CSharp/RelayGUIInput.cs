@@ -1,6 +1,6 @@
 using UnityEngine;
 using PelriVio;
-using LorleMex;
+using LorleMex; using GameLogic = LorleMex.GameLogic;
 
 public class RelayGUIInput : MonoBehaviour
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 #region TelvabexGUI using
-using TelvabexGUI;
+using TelvabexGUI_NS;
 using LorleMex;
 using PelriVio;
 #endregion

@@ -1,8 +1,7 @@
 using System;
 using System.Text;
-using DataAccess.Hydratable;
 using LitJson;
-using Wizard;
+using static LorleMex.Wizard;
 
 namespace LorleMex
 {

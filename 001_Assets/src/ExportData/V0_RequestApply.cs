@@ -2,8 +2,7 @@ using UnityEngine;
 using System;
 using System.Text;
 using LorleMex;
-using DataAccess.Hydratable;
-using Wizard;
+using static LorleMex.Wizard;
 
 using LitJson;
 namespace LorleMex

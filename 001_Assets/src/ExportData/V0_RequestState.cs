@@ -1,8 +1,7 @@
 using System.Text;
 using System;
-using DataAccess.Hydratable;
 using LitJson;
-using Wizard;
+using static LorleMex.Wizard;
 
 namespace LorleMex
 {

@@ -1,7 +1,6 @@
 using System;
-using DataAccess.Hydratable;
 using LitJson;
-using Wizard;
+using static LorleMex.Wizard;
 
 namespace LorleMex
 {

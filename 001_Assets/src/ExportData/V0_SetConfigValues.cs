@@ -1,5 +1,4 @@
 using System;
-using DataAccess.Hydratable;
 using LitJson;
 
 namespace LorleMex

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using LorleMex;
-using LorleMex.ProfileV0.Market;
+using static LorleMex.ProfileV0.Market;
 
 public class BundleManager2 : MonoBehaviour
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using LorleMex;
+using LorleMex; using GameLogic = LorleMex.GameLogic;
 using PelriVio;
 
 public class SaveMeMessage : MonoBehaviour {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using LorleMex;
-using LorleMex.Wizard;
+using static LorleMex.Wizard;
 using System.Linq;
 
 public class ChatBubble : MonoBehaviour {

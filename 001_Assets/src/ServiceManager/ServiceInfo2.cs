@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using TelvabexGUI;
+using TelvabexGUI_NS;
 
 using LorleMex;
 

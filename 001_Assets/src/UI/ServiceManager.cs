@@ -1,5 +1,5 @@
 using UnityEngine;
-using TelvabexGUI;
+using TelvabexGUI_NS;
 using System.Collections;
 using Hashtable = System.Collections.Hashtable;
 

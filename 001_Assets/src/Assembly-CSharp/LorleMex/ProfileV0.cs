@@ -6,13 +6,10 @@ using PelriVio;
 using ProtoBuf;
 using ProtoBuf.Meta;
 using System.Security.Cryptography;
-using Wizard;
+using static LorleMex.Wizard;
 using UnityEngine;
-using P31RestKit;
-using com.facebook.unity;
-using Tapjoy;
 
-namespace LorleMex {
+namespace LorleMex { using Action = System.Action;
     /// <summary>
     /// Repesents a profile with all it's information and settings
     /// </summary>

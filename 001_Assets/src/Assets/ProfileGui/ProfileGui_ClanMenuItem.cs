@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using LorleMex;
-using LorleMex.Wizard;
+using static LorleMex.Wizard;
 
 public class ProfileGui_ClanMenuItem : MonoBehaviour {
 	

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using LorleMex.Wizard;
+using static LorleMex.Wizard;
 
 public class ProfileGui_ClanTab : MonoBehaviour
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using LorleMex.Wizard;
+using static LorleMex.Wizard;
 
 public class ChatListItem {
 	public string name;

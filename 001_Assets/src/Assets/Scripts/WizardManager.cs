@@ -5,7 +5,7 @@ using System.Text;
 using UnityEngine;
 using Wizard = LorleMex.Wizard;
 using Diff = LorleMex.Wizard.Diff;
-using Action = LorleMex.Wizard.Diff.Action;
+// alias removed (conflicts with global Action)
 using LorleMex;
 using PelriVio;
 using PlayerData = PelriVio.PlayerData;
@@ -14,7 +14,7 @@ using System.Diagnostics;
 using System.IO;
 using LitJson;
 using EasyWeb;
-using Debug = UnityEngine.Debug;
+// alias removed (conflicts with global Debug wrapper)
 
 public class WizardManager : MonoBehaviour
 {

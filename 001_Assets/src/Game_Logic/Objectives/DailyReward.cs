@@ -1,5 +1,4 @@
 using System;
-using DecalSystem;
 using UnityEngine;
 using LorleMex;
 

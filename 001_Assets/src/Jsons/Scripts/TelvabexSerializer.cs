@@ -200,7 +200,7 @@ public partial class TelvabexSerializer : TypeModel
     	{
     		foreach (string item in cars)
     		{
-    			TypeModel.WriteFieldHeader(1, 2, protoWriter);
+    			WriteFieldHeader(1, 2, protoWriter);
     			ProtoWriter.WriteString(item, protoWriter);
     		}
     	}
@@ -209,7 +209,7 @@ public partial class TelvabexSerializer : TypeModel
     	{
     		foreach (string item2 in drivers)
     		{
-    			TypeModel.WriteFieldHeader(2, 2, protoWriter);
+    			WriteFieldHeader(2, 2, protoWriter);
     			ProtoWriter.WriteString(item2, protoWriter);
     		}
     	}
@@ -286,50 +286,50 @@ public partial class TelvabexSerializer : TypeModel
     	}
     	double cpi = engineItem.CPI;
     	if (cpi != 0.0){
-    		TypeModel.WriteFieldHeader(1, 1, protoWriter);
+    		WriteFieldHeader(1, 1, protoWriter);
     		ProtoWriter.WriteDouble(cpi, protoWriter);
     	}
     	string car = engineItem.Car;
     	if (car != null){
-    		TypeModel.WriteFieldHeader(2, 2, protoWriter);
+    		WriteFieldHeader(2, 2, protoWriter);
     		ProtoWriter.WriteString(car, protoWriter);
     	}
     	int carIndex = engineItem.CarIndex;
     	if (carIndex != 0){
-    		TypeModel.WriteFieldHeader(3, 0, protoWriter);
+    		WriteFieldHeader(3, 0, protoWriter);
     		ProtoWriter.WriteInt32(carIndex, protoWriter);
     	}
     	string prefab = engineItem.Prefab;
     	if (prefab != null){
-    		TypeModel.WriteFieldHeader(4, 2, protoWriter);
+    		WriteFieldHeader(4, 2, protoWriter);
     		ProtoWriter.WriteString(prefab, protoWriter);
     	}
     	double motorMax = engineItem.MotorMax;
     	if (motorMax != 0.0){
-    		TypeModel.WriteFieldHeader(5, 1, protoWriter);
+    		WriteFieldHeader(5, 1, protoWriter);
     		ProtoWriter.WriteDouble(motorMax, protoWriter);
     	}
     	double motorPerformance = engineItem.MotorPerformance;
     	if (motorPerformance != 0.0){
-    		TypeModel.WriteFieldHeader(6, 1, protoWriter);
+    		WriteFieldHeader(6, 1, protoWriter);
     		ProtoWriter.WriteDouble(motorPerformance, protoWriter);
     	}
     	double guiValue = engineItem.GuiValue;
     	if (guiValue != 0.0){
-    		TypeModel.WriteFieldHeader(7, 1, protoWriter);
+    		WriteFieldHeader(7, 1, protoWriter);
     		ProtoWriter.WriteDouble(guiValue, protoWriter);
     	}
     	DateTime deliverAt = engineItem.DeliverAt;
-    	TypeModel.WriteFieldHeader(8, 2, protoWriter);
+    	WriteFieldHeader(8, 2, protoWriter);
     	BclHelpers.WriteDateTime(deliverAt, protoWriter);
     	bool isDelivered = engineItem.IsDelivered;
     	if (isDelivered){
-    		TypeModel.WriteFieldHeader(9, 0, protoWriter);
+    		WriteFieldHeader(9, 0, protoWriter);
     		ProtoWriter.WriteBoolean(isDelivered, protoWriter);
     	}
     	double waitingTime = engineItem.waitingTime;
     	if (waitingTime != 0.0){
-    		TypeModel.WriteFieldHeader(10, 1, protoWriter);
+    		WriteFieldHeader(10, 1, protoWriter);
     		ProtoWriter.WriteDouble(waitingTime, protoWriter);
     	}
     }
@@ -470,45 +470,45 @@ public partial class TelvabexSerializer : TypeModel
     	}
     	double cpi = transmissionItem.CPI;
     	if (cpi != 0.0){
-    		TypeModel.WriteFieldHeader(1, 1, protoWriter);
+    		WriteFieldHeader(1, 1, protoWriter);
     		ProtoWriter.WriteDouble(cpi, protoWriter);
     	}
     	string car = transmissionItem.Car;
     	if (car != null){
-    		TypeModel.WriteFieldHeader(2, 2, protoWriter);
+    		WriteFieldHeader(2, 2, protoWriter);
     		ProtoWriter.WriteString(car, protoWriter);
     	}
     	int carIndex = transmissionItem.CarIndex;
     	if (carIndex != 0){
-    		TypeModel.WriteFieldHeader(3, 0, protoWriter);
+    		WriteFieldHeader(3, 0, protoWriter);
     		ProtoWriter.WriteInt32(carIndex, protoWriter);
     	}
     	string prefab = transmissionItem.Prefab;
     	if (prefab != null){
-    		TypeModel.WriteFieldHeader(4, 2, protoWriter);
+    		WriteFieldHeader(4, 2, protoWriter);
     		ProtoWriter.WriteString(prefab, protoWriter);
     	}
     	double guiValue = transmissionItem.GuiValue;
     	if (guiValue != 0.0){
-    		TypeModel.WriteFieldHeader(5, 1, protoWriter);
+    		WriteFieldHeader(5, 1, protoWriter);
     		ProtoWriter.WriteDouble(guiValue, protoWriter);
     	}
     	double airDrag = transmissionItem.AirDrag;
     	if (airDrag != 0.0){
-    		TypeModel.WriteFieldHeader(6, 1, protoWriter);
+    		WriteFieldHeader(6, 1, protoWriter);
     		ProtoWriter.WriteDouble(airDrag, protoWriter);
     	}
     	DateTime deliverAt = transmissionItem.DeliverAt;
-    	TypeModel.WriteFieldHeader(7, 2, protoWriter);
+    	WriteFieldHeader(7, 2, protoWriter);
     	BclHelpers.WriteDateTime(deliverAt, protoWriter);
     	bool isDelivered = transmissionItem.IsDelivered;
     	if (isDelivered){
-    		TypeModel.WriteFieldHeader(8, 0, protoWriter);
+    		WriteFieldHeader(8, 0, protoWriter);
     		ProtoWriter.WriteBoolean(isDelivered, protoWriter);
     	}
     	double waitingTime = transmissionItem.waitingTime;
     	if (waitingTime != 0.0){
-    		TypeModel.WriteFieldHeader(9, 1, protoWriter);
+    		WriteFieldHeader(9, 1, protoWriter);
     		ProtoWriter.WriteDouble(waitingTime, protoWriter);
     	}
     }
@@ -639,50 +639,50 @@ public partial class TelvabexSerializer : TypeModel
     	}
     	double cpi = exhaustItem.CPI;
     	if (cpi != 0.0){
-    		TypeModel.WriteFieldHeader(1, 1, protoWriter);
+    		WriteFieldHeader(1, 1, protoWriter);
     		ProtoWriter.WriteDouble(cpi, protoWriter);
     	}
     	string car = exhaustItem.Car;
     	if (car != null){
-    		TypeModel.WriteFieldHeader(2, 2, protoWriter);
+    		WriteFieldHeader(2, 2, protoWriter);
     		ProtoWriter.WriteString(car, protoWriter);
     	}
     	int carIndex = exhaustItem.CarIndex;
     	if (carIndex != 0){
-    		TypeModel.WriteFieldHeader(3, 0, protoWriter);
+    		WriteFieldHeader(3, 0, protoWriter);
     		ProtoWriter.WriteInt32(carIndex, protoWriter);
     	}
     	string prefab = exhaustItem.Prefab;
     	if (prefab != null){
-    		TypeModel.WriteFieldHeader(4, 2, protoWriter);
+    		WriteFieldHeader(4, 2, protoWriter);
     		ProtoWriter.WriteString(prefab, protoWriter);
     	}
     	double guiValue = exhaustItem.GuiValue;
     	if (guiValue != 0.0){
-    		TypeModel.WriteFieldHeader(5, 1, protoWriter);
+    		WriteFieldHeader(5, 1, protoWriter);
     		ProtoWriter.WriteDouble(guiValue, protoWriter);
     	}
     	double airDrag = exhaustItem.AirDrag;
     	if (airDrag != 0.0){
-    		TypeModel.WriteFieldHeader(6, 1, protoWriter);
+    		WriteFieldHeader(6, 1, protoWriter);
     		ProtoWriter.WriteDouble(airDrag, protoWriter);
     	}
     	string sound = exhaustItem.Sound;
     	if (sound != null){
-    		TypeModel.WriteFieldHeader(7, 2, protoWriter);
+    		WriteFieldHeader(7, 2, protoWriter);
     		ProtoWriter.WriteString(sound, protoWriter);
     	}
     	DateTime deliverAt = exhaustItem.DeliverAt;
-    	TypeModel.WriteFieldHeader(8, 2, protoWriter);
+    	WriteFieldHeader(8, 2, protoWriter);
     	BclHelpers.WriteDateTime(deliverAt, protoWriter);
     	bool isDelivered = exhaustItem.IsDelivered;
     	if (isDelivered){
-    		TypeModel.WriteFieldHeader(9, 0, protoWriter);
+    		WriteFieldHeader(9, 0, protoWriter);
     		ProtoWriter.WriteBoolean(isDelivered, protoWriter);
     	}
     	double waitingTime = exhaustItem.waitingTime;
     	if (waitingTime != 0.0){
-    		TypeModel.WriteFieldHeader(10, 1, protoWriter);
+    		WriteFieldHeader(10, 1, protoWriter);
     		ProtoWriter.WriteDouble(waitingTime, protoWriter);
     	}
     }

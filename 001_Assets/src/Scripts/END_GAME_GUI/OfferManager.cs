@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using LorleMex.Wizard;
-using LorleMex.ProfileV0.Market;
+using static LorleMex.Wizard;
+using static LorleMex.ProfileV0.Market;
 
 public class OfferGui : MonoBehaviour 
 {

@@ -3,9 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using PelriVio;
-using LorleMex;
+using LorleMex; using GameLogic = LorleMex.GameLogic;
 using UnityEngine;
-using Debug = UnityEngine.Debug;
+// alias removed
 
 public class CareerGarageInfo : MonoBehaviour {
     public GameObject dummyPage;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using LitJson;
-using Wizard;
+using static LorleMex.Wizard;
 
 namespace LorleMex
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using LorleMex.Wizard;
+using static LorleMex.Wizard;
 
 
 public class ProfileGui_ClanTab_Top : MonoBehaviour

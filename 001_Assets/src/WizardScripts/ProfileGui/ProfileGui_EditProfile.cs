@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using LorleMex.Wizard;
+using static LorleMex.Wizard;
 using LitJson;
 using UnityEngine;
 

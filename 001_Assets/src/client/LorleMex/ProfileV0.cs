@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using PelriVio;
 using UnityEngine;
-using TelvabexPath;
-using PhotoSource;
 using ProtoBuf;
 
 namespace LorleMex

@@ -5,12 +5,10 @@ using System.IO;
 using System;
 using ProtoBuf;
 using LorleMex;
-using Kube.ServerClient;
 using LitJson;
-using Kube.WWWUtils;
 
 namespace PelriVio
-{
+{ using Action = System.Action;
     [ProtoContract]
     public class GameSession
     {

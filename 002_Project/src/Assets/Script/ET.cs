@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using P31;
 
 public class ETManager2 : MonoBehaviour {
 

@@ -2,10 +2,9 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Net;
-using NetworkConnectionInfo = PelriVio_NetWork.NetworkConnectionInfo;
 
 
- namespace TelvabexGUI
+ namespace TelvabexGUI_NS
 {
 public class NetworkPhysicalServersFiller : MonoBehaviour {
 	

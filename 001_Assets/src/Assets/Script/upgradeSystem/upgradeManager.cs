@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using LorleMex;
-using LorleMex.ProfileV0.Market;
+using static LorleMex.ProfileV0.Market;
 using UnityEngine;
 
 /// <summary>

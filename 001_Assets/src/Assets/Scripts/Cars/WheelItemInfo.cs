@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using LorleMex;
-using LorleMex.ProfileV0.Market;
+using static LorleMex.ProfileV0.Market;
 
 
 /**

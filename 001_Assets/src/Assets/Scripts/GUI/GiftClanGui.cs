@@ -1,6 +1,6 @@
 using UnityEngine;
 using LorleMex;
-using LorleMex.Wizard;
+using static LorleMex.Wizard;
 
 // Here are messages and buttons to send and recieve gifts
 public class GiftClanGui : MonoBehaviour

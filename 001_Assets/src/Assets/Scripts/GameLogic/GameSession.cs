@@ -22,7 +22,7 @@ namespace PelriVio {
 		public float HandBreak;
 	}
 	
-	public delegate void OnEventHandler(object data);
+	// (removed duplicate delegate, see PlayFabDecl.cs)
 	public class DriverData {
 		public int Index = 0; //this is the sample number inSampleDatas that start this driver
 	}

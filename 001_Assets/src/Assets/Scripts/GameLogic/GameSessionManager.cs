@@ -70,7 +70,7 @@ public class GameSessionManager : MonoBehaviour {
 			gp = new GamePropertyV0();
 			gp.profile = profile;
 			gp.Scene = Application.loadedLevelName;
-			gp.Logic = GameLogic.TimeBased;
+			gp.Logic = LorleMex.GameLogic.TimeBased;
 			gp.Time = 120;
 			gp.ConeNumber = 5;
 			gp.Mode = GameMode.Career;
@@ -115,7 +115,7 @@ public class GameSessionManager : MonoBehaviour {
 			} else {
 				GameObject gogl = (GameObject)Instantiate(GameLogicPrefab);
 				gogl.name = "GameLogic";
-				current.Logic = gogl.GetComponent<GameLogic>();
+				current.Logic = gogl.GetComponent<PelriVio.GameLogic>();
 			}
 			
 			if(testCareerMode) {

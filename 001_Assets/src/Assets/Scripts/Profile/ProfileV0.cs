@@ -1,14 +1,10 @@
 using PelriVio;
-using P31Crypto;
-using P31CryptoTools;
 using ProtoBuf;
-using Realtime;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Wizard;
-using WizardDSP;
+using static LorleMex.Wizard;
 
 namespace LorleMex {
 	public partial class ProfileV0

@@ -1,6 +1,6 @@
 using System.Collections;
 using LorleMex;
-using LorleMex.Wizard;
+using static LorleMex.Wizard;
 using UnityEngine;
 
 public class ProfileGui_LeaugesTab : MonoBehaviour

@@ -1,5 +1,5 @@
 using LorleMex;
-using LorleMex.Wizard;
+using static LorleMex.Wizard;
 using LitJson;
 using System.Collections;
 using System.Collections.Generic;

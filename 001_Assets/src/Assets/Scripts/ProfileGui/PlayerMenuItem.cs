@@ -1,5 +1,5 @@
 using System.Collections;
-using LorleMex.Wizard;
+using static LorleMex.Wizard;
 using UnityEngine;
 
 public class ProfileGui_PlayerMenuItem : MonoBehaviour

@@ -1,6 +1,4 @@
 using UnityEngine;
-using TelvabexMultiplayer;
-using TelvabexMultiplayer.DataTypes;
 
 public class OnlineGui : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using LorleMex;
-using PelriVioMapData;
 
 public class telvabex_pathdriftSetter : MonoBehaviour
 {

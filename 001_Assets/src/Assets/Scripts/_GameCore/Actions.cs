@@ -3,7 +3,6 @@ using ProtoBuf;
 using ProtoBuf.Meta;
 using UnityEngine;
 using LorleMex;
-using SAE_Timing;
 
 
 namespace PelriVio{

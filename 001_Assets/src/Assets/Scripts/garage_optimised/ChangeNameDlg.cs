@@ -3,7 +3,7 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using LitJson;
-using LorleMex.Wizard;
+using static LorleMex.Wizard;
 
 public class ChangeNameDlg : MonoBehaviour {
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using LorleMex.Wizard;
+using static LorleMex.Wizard;
 using System;
 using System.Linq;
 using LorleMex;

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using LorleMex;
-using LorleMex.Wizard;
+using static LorleMex.Wizard;
 using UnityEngine;
 
 public class top_menu_gui : MonoBehaviour

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using LorleMex;
+using LorleMex; using GameLogic = LorleMex.GameLogic;
 using PelriVio;
 
 public class FollowCone : MonoBehaviour

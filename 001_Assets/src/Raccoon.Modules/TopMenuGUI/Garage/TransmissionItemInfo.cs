@@ -1,6 +1,6 @@
 using System;
 using LorleMex;
-using LorleMex.ProfileV0.Market;
+using static LorleMex.ProfileV0.Market;
 using UnityEngine;
 
 public class TransmissionItemInfo : MonoBehaviour

@@ -1,9 +1,8 @@
 #region usings
 using System.Collections.Generic;
 using LorleMex;
-using Com.Rewinding.Selteria;
 using UnityEngine;
-using Action = LorleMex.Action;
+// alias removed
 #endregion usings
 
 /// <summary>

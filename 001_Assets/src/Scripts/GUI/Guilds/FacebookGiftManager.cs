@@ -2,9 +2,8 @@
 
 using System.Collections.Generic;
 using LorleMex;
-using Com.Rewinding.Selteria;
 using UnityEngine;
-using Action = LorleMex.Action;
+// alias removed
 #endregion usings
 
 /// <summary>

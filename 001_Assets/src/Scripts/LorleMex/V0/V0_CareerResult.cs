@@ -1,5 +1,5 @@
 using System;
-using Wizard;
+using static LorleMex.Wizard;
 using LitJson;
 
 namespace LorleMex

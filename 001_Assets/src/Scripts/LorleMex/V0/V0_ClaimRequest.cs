@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System;
-using Wizard;
+using static LorleMex.Wizard;
 
 namespace LorleMex
 {

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using LorleMex;
 using LorleMex.Garage;
-using LorleMex.Wizard;
+using static LorleMex.Wizard;
 using LitJson;
 using UnityEngine;
 using System;

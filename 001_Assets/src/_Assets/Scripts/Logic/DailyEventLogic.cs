@@ -4,7 +4,6 @@ using ProtoBuf;
 using ProtoBuf.Meta;
 using UnityEngine;
 using LorleMex;
-using SAE_Timing;
 
 namespace PelriVio{
 	class DailyEventLogic{

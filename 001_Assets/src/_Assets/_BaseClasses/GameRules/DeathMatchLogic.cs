@@ -1,7 +1,6 @@
 using ProtoBuf;
 using UnityEngine;
 using LorleMex;
-using SAE_Timing;
 
 namespace PelriVio{
 	class DeathMatchLogic:GameLogic{

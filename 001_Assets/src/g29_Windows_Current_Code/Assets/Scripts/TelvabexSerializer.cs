@@ -73,7 +73,7 @@ public partial class TelvabexSerializer : TypeModel
         int currentGame = garageOpponentV.CurrentGame;
         if (currentGame != 0)
         {
-            ProtoWriter.WriteFieldHeader(2, WireType.Varint, protoWriter);
+            ProtoWriter.WriteFieldHeader(2, WireType.Variant, protoWriter);
             ProtoWriter.WriteInt32(currentGame, protoWriter);
         }
     }
@@ -447,7 +447,7 @@ public partial class TelvabexSerializer : TypeModel
         int currentGarage = areaV.CurrentGarage;
         if (currentGarage != 0)
         {
-            ProtoWriter.WriteFieldHeader(2, WireType.Varint, protoWriter);
+            ProtoWriter.WriteFieldHeader(2, WireType.Variant, protoWriter);
             ProtoWriter.WriteInt32(currentGarage, protoWriter);
         }
     }
@@ -634,7 +634,7 @@ public partial class TelvabexSerializer : TypeModel
         int primaryColor = carV.PrimaryColor;
         if (primaryColor != 0)
         {
-            ProtoWriter.WriteFieldHeader(7, WireType.Varint, protoWriter);
+            ProtoWriter.WriteFieldHeader(7, WireType.Variant, protoWriter);
             ProtoWriter.WriteInt32(primaryColor, protoWriter);
         }
         System.Collections.Generic.List<LorleMex.ColorItem> bodyColors = carV.BodyColors;
@@ -655,7 +655,7 @@ public partial class TelvabexSerializer : TypeModel
         int primaryNeon = carV.PrimaryNeon;
         if (primaryNeon != 0)
         {
-            ProtoWriter.WriteFieldHeader(9, WireType.Varint, protoWriter);
+            ProtoWriter.WriteFieldHeader(9, WireType.Variant, protoWriter);
             ProtoWriter.WriteInt32(primaryNeon, protoWriter);
         }
         System.Collections.Generic.List<LorleMex.NeonItem> neonItems = carV.NeonItems;
@@ -676,7 +676,7 @@ public partial class TelvabexSerializer : TypeModel
         int primaryNeonColor = carV.PrimaryNeonColor;
         if (primaryNeonColor != 0)
         {
-            ProtoWriter.WriteFieldHeader(11, WireType.Varint, protoWriter);
+            ProtoWriter.WriteFieldHeader(11, WireType.Variant, protoWriter);
             ProtoWriter.WriteInt32(primaryNeonColor, protoWriter);
         }
         System.Collections.Generic.List<LorleMex.NeonColorItem> neonColorItems = carV.NeonColorItems;
@@ -697,7 +697,7 @@ public partial class TelvabexSerializer : TypeModel
         int primarySmoke = carV.PrimarySmoke;
         if (primarySmoke != 0)
         {
-            ProtoWriter.WriteFieldHeader(13, WireType.Varint, protoWriter);
+            ProtoWriter.WriteFieldHeader(13, WireType.Variant, protoWriter);
             ProtoWriter.WriteInt32(primarySmoke, protoWriter);
         }
         System.Collections.Generic.List<LorleMex.SmokeItem> smokeItems = carV.SmokeItems;
@@ -733,13 +733,13 @@ public partial class TelvabexSerializer : TypeModel
         int primaryTireColor = carV.PrimaryTireColor;
         if (primaryTireColor != 0)
         {
-            ProtoWriter.WriteFieldHeader(16, WireType.Varint, protoWriter);
+            ProtoWriter.WriteFieldHeader(16, WireType.Variant, protoWriter);
             ProtoWriter.WriteInt32(primaryTireColor, protoWriter);
         }
         int driverIndex = carV.DriverIndex;
         if (driverIndex != 0)
         {
-            ProtoWriter.WriteFieldHeader(17, WireType.Varint, protoWriter);
+            ProtoWriter.WriteFieldHeader(17, WireType.Variant, protoWriter);
             ProtoWriter.WriteInt32(driverIndex, protoWriter);
         }
     }

@@ -3,7 +3,6 @@ using System.Collections;
 using ProtoBuf;
 #endif
 using System.Collections.Generic;
-using Telvabex;
 
 namespace LorleMex
 {

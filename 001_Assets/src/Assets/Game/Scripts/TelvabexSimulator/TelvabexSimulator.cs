@@ -4,7 +4,7 @@ using System.IO;
 using System.Collections.Generic;
 using System;
 using System.Diagnostics;
-using LorleMex;
+using LorleMex; using GameLogic = LorleMex.GameLogic;
 using System.Text;
 using PelriVio;
 using LitJson;

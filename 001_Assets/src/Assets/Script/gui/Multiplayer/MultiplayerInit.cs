@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-namespace TelvabexGUI
+namespace TelvabexGUI_NS
 {
 	public class MultiplayerInit : MonoBehaviour
 	{

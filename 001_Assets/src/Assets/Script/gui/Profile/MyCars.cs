@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using LorleMex;
-namespace TelvabexGUI
+namespace TelvabexGUI_NS
 {
 	public class MyCars  : MonoBehaviour
 	{

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using LorleMex;
-using TelvabexGUI;
+using TelvabexGUI_NS;
 public class MyTeam : MonoBehaviour {
 	public GameObject dummyPage;
 	List<GameObject> pages= new List<GameObject>();

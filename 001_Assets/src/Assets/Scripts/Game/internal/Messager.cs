@@ -46,7 +46,7 @@ public partial class TelvabexSerializer : TypeModel
 		byte count = showCount.Count;
 		if (count != 0)
 		{
-			ProtoWriter.WriteFieldHeader(1, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, protoWriter);
 			ProtoWriter.WriteByte(count, protoWriter);
 		}
 	}
@@ -126,7 +126,7 @@ public partial class TelvabexSerializer : TypeModel
 		byte userId = increasePlayerTime.UserId;
 		if (userId != 0)
 		{
-			ProtoWriter.WriteFieldHeader(1, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, protoWriter);
 			ProtoWriter.WriteByte(userId, protoWriter);
 		}
 		float incTime = increasePlayerTime.IncTime;
@@ -192,7 +192,7 @@ public partial class TelvabexSerializer : TypeModel
 		byte userId = setPlayerTime.UserId;
 		if (userId != 0)
 		{
-			ProtoWriter.WriteFieldHeader(1, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, protoWriter);
 			ProtoWriter.WriteByte(userId, protoWriter);
 		}
 		float playerTime = setPlayerTime.PlayerTime;
@@ -258,19 +258,19 @@ public partial class TelvabexSerializer : TypeModel
 		byte userId = collectPole.UserId;
 		if (userId != 0)
 		{
-			ProtoWriter.WriteFieldHeader(1, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, protoWriter);
 			ProtoWriter.WriteByte(userId, protoWriter);
 		}
 		byte carIndex = collectPole.CarIndex;
 		if (carIndex != 0)
 		{
-			ProtoWriter.WriteFieldHeader(2, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(2, WireType.Variant, protoWriter);
 			ProtoWriter.WriteByte(carIndex, protoWriter);
 		}
 		int count = collectPole.Count;
 		if (count != 0)
 		{
-			ProtoWriter.WriteFieldHeader(3, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(3, WireType.Variant, protoWriter);
 			ProtoWriter.WriteInt32(count, protoWriter);
 		}
 	}
@@ -339,13 +339,13 @@ public partial class TelvabexSerializer : TypeModel
 		byte userId = showSaveMe.UserId;
 		if (userId != 0)
 		{
-			ProtoWriter.WriteFieldHeader(2, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(2, WireType.Variant, protoWriter);
 			ProtoWriter.WriteByte(userId, protoWriter);
 		}
 		byte carIndex = showSaveMe.CarIndex;
 		if (carIndex != 0)
 		{
-			ProtoWriter.WriteFieldHeader(3, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(3, WireType.Variant, protoWriter);
 			ProtoWriter.WriteByte(carIndex, protoWriter);
 		}
 	}
@@ -405,13 +405,13 @@ public partial class TelvabexSerializer : TypeModel
 		bool save = hideSaveMe.Save;
 		if (save)
 		{
-			ProtoWriter.WriteFieldHeader(1, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, protoWriter);
 			ProtoWriter.WriteBoolean(save, protoWriter);
 		}
 		int price = hideSaveMe.Price;
 		if (price != 0)
 		{
-			ProtoWriter.WriteFieldHeader(2, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(2, WireType.Variant, protoWriter);
 			ProtoWriter.WriteInt32(price, protoWriter);
 		}
 	}
@@ -471,13 +471,13 @@ public partial class TelvabexSerializer : TypeModel
 		byte playerIndex = eliminateCar.PlayerIndex;
 		if (playerIndex != 0)
 		{
-			ProtoWriter.WriteFieldHeader(1, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, protoWriter);
 			ProtoWriter.WriteByte(playerIndex, protoWriter);
 		}
 		byte carIndex = eliminateCar.CarIndex;
 		if (carIndex != 0)
 		{
-			ProtoWriter.WriteFieldHeader(2, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(2, WireType.Variant, protoWriter);
 			ProtoWriter.WriteByte(carIndex, protoWriter);
 		}
 	}
@@ -537,19 +537,19 @@ public partial class TelvabexSerializer : TypeModel
 		byte userIndex = switchToCar.UserIndex;
 		if (userIndex != 0)
 		{
-			ProtoWriter.WriteFieldHeader(1, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, protoWriter);
 			ProtoWriter.WriteByte(userIndex, protoWriter);
 		}
 		byte carIndex = switchToCar.CarIndex;
 		if (carIndex != 0)
 		{
-			ProtoWriter.WriteFieldHeader(2, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(2, WireType.Variant, protoWriter);
 			ProtoWriter.WriteByte(carIndex, protoWriter);
 		}
 		bool enableControl = switchToCar.EnableControl;
 		if (enableControl)
 		{
-			ProtoWriter.WriteFieldHeader(3, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(3, WireType.Variant, protoWriter);
 			ProtoWriter.WriteBoolean(enableControl, protoWriter);
 		}
 	}
@@ -618,13 +618,13 @@ public partial class TelvabexSerializer : TypeModel
 		byte userId = boost.UserId;
 		if (userId != 0)
 		{
-			ProtoWriter.WriteFieldHeader(1, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, protoWriter);
 			ProtoWriter.WriteByte(userId, protoWriter);
 		}
 		byte carIndex = boost.CarIndex;
 		if (carIndex != 0)
 		{
-			ProtoWriter.WriteFieldHeader(2, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(2, WireType.Variant, protoWriter);
 			ProtoWriter.WriteByte(carIndex, protoWriter);
 		}
 		float value = boost.Value;
@@ -699,13 +699,13 @@ public partial class TelvabexSerializer : TypeModel
 		byte userId = gearUp.UserId;
 		if (userId != 0)
 		{
-			ProtoWriter.WriteFieldHeader(1, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, protoWriter);
 			ProtoWriter.WriteByte(userId, protoWriter);
 		}
 		byte carIndex = gearUp.CarIndex;
 		if (carIndex != 0)
 		{
-			ProtoWriter.WriteFieldHeader(2, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(2, WireType.Variant, protoWriter);
 			ProtoWriter.WriteByte(carIndex, protoWriter);
 		}
 	}
@@ -765,13 +765,13 @@ public partial class TelvabexSerializer : TypeModel
 		byte userId = gearDown.UserId;
 		if (userId != 0)
 		{
-			ProtoWriter.WriteFieldHeader(1, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, protoWriter);
 			ProtoWriter.WriteByte(userId, protoWriter);
 		}
 		byte carIndex = gearDown.CarIndex;
 		if (carIndex != 0)
 		{
-			ProtoWriter.WriteFieldHeader(2, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(2, WireType.Variant, protoWriter);
 			ProtoWriter.WriteByte(carIndex, protoWriter);
 		}
 	}
@@ -831,13 +831,13 @@ public partial class TelvabexSerializer : TypeModel
 		byte userId = reachEnd.UserId;
 		if (userId != 0)
 		{
-			ProtoWriter.WriteFieldHeader(1, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, protoWriter);
 			ProtoWriter.WriteByte(userId, protoWriter);
 		}
 		byte carIndex = reachEnd.CarIndex;
 		if (carIndex != 0)
 		{
-			ProtoWriter.WriteFieldHeader(2, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(2, WireType.Variant, protoWriter);
 			ProtoWriter.WriteByte(carIndex, protoWriter);
 		}
 	}
@@ -927,19 +927,19 @@ public partial class TelvabexSerializer : TypeModel
 		byte userIndex = showEvent.UserIndex;
 		if (userIndex != 0)
 		{
-			ProtoWriter.WriteFieldHeader(1, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, protoWriter);
 			ProtoWriter.WriteByte(userIndex, protoWriter);
 		}
 		byte carIndex = showEvent.CarIndex;
 		if (carIndex != 0)
 		{
-			ProtoWriter.WriteFieldHeader(2, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(2, WireType.Variant, protoWriter);
 			ProtoWriter.WriteByte(carIndex, protoWriter);
 		}
 		bool win = showEvent.Win;
 		if (win)
 		{
-			ProtoWriter.WriteFieldHeader(3, WireType.Varint, protoWriter);
+			ProtoWriter.WriteFieldHeader(3, WireType.Variant, protoWriter);
 			ProtoWriter.WriteBoolean(win, protoWriter);
 		}
 		string id = showEvent.Id;

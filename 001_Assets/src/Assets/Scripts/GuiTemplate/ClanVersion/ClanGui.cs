@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using LitJson;
 using LorleMex;
-using LorleMex.Wizard;
+using static LorleMex.Wizard;
 
 public class ClanGui : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using LorleMex;
 using System;
 using LitJson;
-using P31;
 
 public static class WizardExtender
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 namespace LorleMex
 {
-	public class V0_Initialize : ActionV0
+	public partial class V0_Initialize : ActionV0
 	{
 		private void InitializeAppointmentEvents(ref ProfileV0 profile)
 		{

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using LorleMex.ProfileV0.Market;
+using static LorleMex.ProfileV0.Market;
 using System;
 
 public class BrakeItemInfo : MonoBehaviour

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections;
-using UMP;
 using ProtoBuf;
 using System;
-using com.it20.ZipUtil;
-using Facebook.MiniJSON;
 
 public class HostInformation : MonoBehaviour {
     private GameServer _hostData;

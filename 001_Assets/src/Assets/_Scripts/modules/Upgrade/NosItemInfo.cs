@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using LorleMex;
-using LorleMex.ProfileV0.Market;
+using static LorleMex.ProfileV0.Market;
 using System.Linq;
 using System;
 

@@ -5,7 +5,7 @@ using System.Text;
 using System;
 using UnityEngine;
 namespace LorleMex
-{
+{ using Action = System.Action;
     public class Wizard
     {
         public class InvalidException : Exception

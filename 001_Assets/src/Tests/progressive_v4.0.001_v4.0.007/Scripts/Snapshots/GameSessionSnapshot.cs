@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ProtoBuf;
-using Achievement=MarketPlaceEngine.Achievement;
-using LorleMex.QuestsV2;
 
 
 namespace LorleMex

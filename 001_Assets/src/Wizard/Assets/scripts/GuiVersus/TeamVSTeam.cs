@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using LorleMex;
-using TelvabexServe;
 using UnityEngine;
 
 public class TeamVSTeam : MonoBehaviour

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using TelvabexGUI;
+using TelvabexGUI_NS;
 using LorleMex;
 using Facebook;
 using UnityEngine;

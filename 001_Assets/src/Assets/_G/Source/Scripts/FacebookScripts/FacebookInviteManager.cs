@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using TelvabexGUI;
+using TelvabexGUI_NS;
 using LorleMex;
 using Facebook;
 using UnityEngine;

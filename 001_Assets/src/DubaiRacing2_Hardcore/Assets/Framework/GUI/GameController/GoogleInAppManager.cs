@@ -2,8 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using LorleMex.ProfileV0;
-using HolidayEvent;
+using static LorleMex.ProfileV0;
 using Prime31;
 using UnityEngine;
 

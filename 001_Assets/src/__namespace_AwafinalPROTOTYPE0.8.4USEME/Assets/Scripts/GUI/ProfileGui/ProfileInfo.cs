@@ -1,4 +1,3 @@
-using LorleMex.Gui;
 using UnityEngine;
 
 public class ProfileInfo : MonoBehaviour

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Telvabex;
 using UnityEngine;
 
 public class Profile_MyDrivers : MonoBehaviour

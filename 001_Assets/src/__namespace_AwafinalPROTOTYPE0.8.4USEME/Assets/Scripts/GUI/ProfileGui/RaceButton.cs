@@ -1,4 +1,3 @@
-using Telvabex;
 using UnityEngine;
 
 public class RaceButton : MonoBehaviour

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using LorleMex;
-using LorleMex.Wizard;
+using static LorleMex.Wizard;
 
 using LitJson;
 using UnityEngine;
