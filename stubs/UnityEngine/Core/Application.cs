@@ -32,7 +32,7 @@ namespace UnityEngine
         Slovak = 32, Slovenian = 33, Spanish = 34, Swedish = 35, Thai = 36, Turkish = 37, Ukrainian = 38, Vietnamese = 39, Unknown = 40
     }
 
-    public sealed class Application
+    public sealed partial class Application
     {
         internal static string s_LoadedLevelName = "";
         internal static int s_LoadedLevel;
@@ -144,13 +144,13 @@ namespace UnityEngine
         }
     }
 
-    public sealed class SleepTimeout
+    public sealed partial class SleepTimeout
     {
         public const int NeverSleep = -1;
         public const int SystemSetting = -2;
     }
 
-    public sealed class Screen
+    public sealed partial class Screen
     {
         static int Setting(string name, int fallback)
         {

@@ -34,7 +34,7 @@ namespace UnityEngine
         public override string ToString() { return m_Text; }
     }
 
-    public struct LayerMask
+    public partial struct LayerMask
     {
         static readonly List<string> s_Names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
         int m_Mask;

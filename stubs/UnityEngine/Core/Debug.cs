@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine
 {
-    public sealed class Debug
+    public sealed partial class Debug
     {
         public static bool isDebugBuild { get { return true; } }
         public static bool developerConsoleVisible { get; set; }

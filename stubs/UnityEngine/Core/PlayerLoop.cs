@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public static class PlayerLoop
+    public static partial class PlayerLoop
     {
         internal static bool s_InFrame;
         static bool s_Quit;
@@ -162,7 +162,7 @@ namespace UnityEngine
         }
     }
 
-    public static class Time
+    public static partial class Time
     {
         /// <summary>The fixed length of one frame of the stand-in's loop, in seconds (60 frames a second).</summary>
         internal const float FrameStep = 1f / 60f;

@@ -7,7 +7,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public sealed class PlayerPrefs
+    public sealed partial class PlayerPrefs
     {
         static Dictionary<string, object> s_Values;
         static string s_File;

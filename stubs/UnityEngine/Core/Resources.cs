@@ -10,7 +10,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public sealed class Resources
+    public sealed partial class Resources
     {
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
         static readonly string[] TextExtensions = { ".txt", ".json", ".bytes", ".xml", ".csv", ".html", ".htm", ".yaml" };

@@ -8,7 +8,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public sealed class WWWForm
+    public sealed partial class WWWForm
     {
         readonly List<string> m_Names = new List<string>();
         readonly List<byte[]> m_Data = new List<byte[]>();

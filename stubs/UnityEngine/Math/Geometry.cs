@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine
 {
     [Serializable]
-    public struct Rect
+    public partial struct Rect
     {
         float m_XMin;
         float m_YMin;
@@ -44,7 +44,7 @@ namespace UnityEngine
         public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
     }
 
-    public struct Ray
+    public partial struct Ray
     {
         Vector3 m_Origin;
         Vector3 m_Direction;
@@ -57,7 +57,7 @@ namespace UnityEngine
         public override string ToString() { return string.Format("Origin: {0}, Dir: {1}", m_Origin, m_Direction); }
     }
 
-    public struct Bounds
+    public partial struct Bounds
     {
         Vector3 m_Center;
         Vector3 m_Extents;

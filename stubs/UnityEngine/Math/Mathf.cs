@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public struct Mathf
+    public partial struct Mathf
     {
         public const float PI = (float)Math.PI;
         public const float Infinity = float.PositiveInfinity;

@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine
 {
     [Serializable]
-    public struct Quaternion
+    public partial struct Quaternion
     {
         public const float kEpsilon = 1E-06f;
         public float x;

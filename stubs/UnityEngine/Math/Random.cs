@@ -1,7 +1,7 @@
 // Stand-in of UnityEngine.Random: one seeded generator, as the engine has.
 namespace UnityEngine
 {
-    public sealed class Random
+    public sealed partial class Random
     {
         static System.Random generator = new System.Random();
         static int currentSeed;

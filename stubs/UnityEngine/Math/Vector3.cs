@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine
 {
     [Serializable]
-    public struct Vector3
+    public partial struct Vector3
     {
         public const float kEpsilon = 1E-05f;
         public float x;
