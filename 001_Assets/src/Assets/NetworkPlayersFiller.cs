@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using TelvabexGUI_NS;
 
 public class NetworkPlayersFiller : MonoBehaviour
 {

@@ -36,6 +36,8 @@ public class Manager : MonoBehaviour
     Dictionary<string, Command> whichCommandLoadedScene;
 
     public string debugLoadedLevel;
+    // the folder downloaded markets are written to: the one the Wizard reads its markets from
+    public string marketPath { get { return LorleMex.Wizard.MarketRootPath + System.IO.Path.DirectorySeparatorChar; } }
     public int GetStackCommandsCount()
     {
         if (menu_stack == null)

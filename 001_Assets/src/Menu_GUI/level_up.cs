@@ -10,7 +10,7 @@ public class Level_up : MonoBehaviour {
 	void Start () {
 		claimButton.OnClicked += new Action.OnClickedHandler(claim);
 		
-		audio.volume = LorleMex.WizardManager.Current.Profile.SFXVolume;
+		audio.volume = WizardManager.Current.Profile.SFXVolume;
 		audio.Play();
 	}
 	

@@ -8,7 +8,7 @@ public class boss_popup : MonoBehaviour {
 	void Start () {
 		okButton.OnClicked += new Action.OnClickedHandler(claim);
 		
-		audio.volume = LorleMex.WizardManager.Current.Profile.SFXVolume;
+		audio.volume = WizardManager.Current.Profile.SFXVolume;
 		audio.Play();
 	}
 	

@@ -9,7 +9,7 @@ public class winCar : MonoBehaviour {
 	
 	void onAnimationDone()
 	{
-		PlayerPrefs.SetInt(LorleMex.WizardManager.Current.Profile.Name + "_ShowWin", 0);
+		PlayerPrefs.SetInt(WizardManager.Current.Profile.Name + "_ShowWin", 0);
 		PlayerPrefs.Save();
 		gameObject.GetComponentInChildren<UILabel>().enabled = false;
 		

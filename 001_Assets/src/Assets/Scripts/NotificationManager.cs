@@ -77,6 +77,9 @@ public class NotificationManager : MonoBehaviour {
         // Remote generated
         public static string Weekly                  = "Weekly";
         public static string Monthly                 = "Monthly";
+
+        // sent to the friends as a request of this type
+        public const int BuyPremiumCarFromMarket     = (int)LorleMex.Wizard.RequestType.NotifyFriends;
     }
 
 

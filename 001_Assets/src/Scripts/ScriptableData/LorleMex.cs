@@ -839,6 +839,15 @@ namespace LorleMex
 				#endregion
 				return m;
 			}
+
+			// the market columns CreateFromDB reads, sent with a sync (MarketCols) so the server's markets fit this client
+			public string GetMarketFilter()
+			{
+				return "category,key,name,description,level,xp,cash,gold,gold_for_delivery,help,waiting_time,discount,featured,purchased,cpi,deal_time," +
+					"hood,garage,event,model,body_mesh_name,body_material,buy_from_inapp,default_color_key,top_speed,acceleration,type,car,texture,color,color_name," +
+					"bundle_cars,bundle_drivers,prefab,gui_value,motor_max,motor_performance,grip,drift,lowering,spacing,air_drag,race," +
+					"is_ai,accuracy,distance,attack,ai_speed,team_chance,shield_protection,cool_down";
+			}
 		}
 		
 		public class NewsLog

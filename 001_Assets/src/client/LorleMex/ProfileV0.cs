@@ -288,7 +288,8 @@ namespace LorleMex
 		{
 			Solo = 0,
 			WithCrew = 1,
-			Crew = 2
+			Crew = 2,
+			Alone = Solo
 		}
 	}
 	

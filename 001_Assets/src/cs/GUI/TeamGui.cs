@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using TelvabexGUI_NS;
 
 public class TeamGui : MonoBehaviour {
     public GameObject dummyPage;

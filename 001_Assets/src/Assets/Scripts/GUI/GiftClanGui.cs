@@ -1,6 +1,7 @@
 using UnityEngine;
 using LorleMex;
 using static LorleMex.Wizard;
+using TelvabexGUI_NS;
 
 // Here are messages and buttons to send and recieve gifts
 public class GiftClanGui : MonoBehaviour

@@ -33,6 +33,11 @@ namespace LorleMex
         FearFactor = 13,
         [ProtoBuf.ProtoEnumAttribute()]
         Elimination = 14,
+        // the same values under the names of the serializer pieces (wire value = enum value)
+        Invalid = 1, Default = 2, Easy = 3, Hard = 4, OneVsAll = 5, Pirate = 6, Pixel = 7,
+        TimerForce = 8, CantLook = 9, HiddenElements = 10, WhiteSeek = 11, TimerBomb = 12, TimerGun = 13, Fps = 14,
+        RedGreenBluePass = 1, ShowPoliceMessagePopup = 2, Win = 3, Winner = 4, WinLoose = 5, LooseTimer = 6, LooseReach = 7,
+        Drop = 8, Cape = 9, Trash = 10, CopsPass = 11, CopsPassResist = 12, SlowToStop = 13, SpeedDetection = 14,
     }
 
     [ProtoBuf.ProtoContractAttribute()]
@@ -58,6 +63,10 @@ namespace LorleMex
         Sponsor = 9,
         [ProtoBuf.ProtoEnumAttribute()]
         CalendarEvent = 10,
+        // the same values under the names of the serializer pieces (wire value = enum value)
+        Invalid = 2, Easy = 3, Hard = 4, OneVsAll = 5, Pirate = 6, AllTogether = 7, Pixel = 8, Fps = 9,
+        Road = 1, RoadDocking = 2, Point2Point = 3, TimeAttack = 4, Battle = 5,
+        RoadToDrop = 6, RobberCops = 7, Bruiser = 8, Differential = 9, Drifting = 10,
     }
 
     public struct LeaderboardSnapshotV0 {

@@ -9,7 +9,8 @@ public class message_button_element : MonoBehaviour {
         Extra,
         Icon,
         InputField,
-        Guy
+        Guy,
+        Text = Message
     }
 
     public ElementType type = ElementType.Message;

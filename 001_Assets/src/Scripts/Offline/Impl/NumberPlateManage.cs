@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using LorleMex;
-using LorleMex.Garage;
+using static LorleMex.Garage;
 using static LorleMex.Wizard;
 using LitJson;
 using UnityEngine;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using LorleMex;
 using static LorleMex.ProfileV0.Market;
 using System;
 

@@ -46,6 +46,7 @@ namespace LorleMex
             }
         }
         public int Vesrion { get { return version; } }
+        public ProfileV0.Market MarketPlace { get { return profile.MarketPlace; } }
         public ProfileV0 Profile
         {
             get
@@ -1104,6 +1105,14 @@ namespace LorleMex
 			OfferGlobalRent = 18,
 			RequestGlobalGift = 19,
 			RequestGlobalRent = 20,
+			// the same values under other names
+			Need_Fuel = RequestFuel, Need_Nos = RequestNos, RequestNitro = RequestNos,
+			ClanGiftRequest = RequestClanGift, PrivateGiftRequest = RequestPrivateGift,
+			ClanRentRequest = RequestClanRent, PrivateRentRequest = RequestPrivateRent,
+			Gift_Clan = RequestClanGift, Gift_Me = RequestPrivateGift, Gift_Friends = RequestGlobalGift,
+			Rent_Clan = RequestClanRent, Rent_Me = RequestPrivateRent, Rent_Friends = RequestGlobalRent,
+			Offer_Gift_Clan = OfferClanGift, Offer_Gift_Me = OfferPrivateGift, Offer_Gift_Friends = OfferGlobalGift,
+			Offer_Rent_Clan = OfferClanRent, Offer_Rent_Me = OfferPrivateRent, Offer_Rent_Friends = OfferGlobalRent,
         }
         public enum RequestState
         {
@@ -1130,6 +1139,8 @@ namespace LorleMex
             public string ProductID;
             public string ImageUrl;
         }
+
+        public string ApplyDiff(Diff diff) { return ApplyDiff(diff, true); }
 
         public string ApplyDiff(Diff diff, bool client)        
         {

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using LorleMex;
 using UnityEngine;
+using TelvabexGUI_NS;
 
 public class TeamVSTeam : MonoBehaviour
 {

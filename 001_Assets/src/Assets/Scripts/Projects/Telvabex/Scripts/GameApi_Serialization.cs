@@ -614,8 +614,8 @@ namespace PelriVio
                  GameObject Bonus = GameObject.Find("Bonus Round");
                  GameObject Pole = GameObject.Find("PoleDance");
 
-                 session.countLabel = PelriVio.utiles.findChildByName<UILabelDynamic>(Pole, "countLabel");
-                 session.timeLabel = PelriVio.utiles.findChildByName<UILabelDynamic>(Pole, "timeLabel");
+                 session.countLabel = utiles.findChildByName<UILabelDynamic>(Pole, "countLabel");
+                 session.timeLabel = utiles.findChildByName<UILabelDynamic>(Pole, "timeLabel");
 
                  session.countLabel.TextKey = "0";
 

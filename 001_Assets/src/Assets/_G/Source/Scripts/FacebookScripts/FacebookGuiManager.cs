@@ -75,7 +75,7 @@ public class FacebookGuiManager : MonoBehaviour
 
 	protected IEnumerator LoadFriends()
 	{
-		if (!MainGui.CheckInternetConnection())
+		if (!TelvabexGUI.MainGui.CheckInternetConnection())
 		{
 			GuiManager.ShowOKMessage(gameObject, "No Internet", "Generic/dialogues/pr_manager", "Please connect to internet and try again", "Ok", string.Empty, string.Empty, string.Empty);
 			yield break;

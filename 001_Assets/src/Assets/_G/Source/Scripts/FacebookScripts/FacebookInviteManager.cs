@@ -65,7 +65,7 @@ public class FacebookInviteManager : FacebookGuiManager
 		{
 			NoFriendLeft.SetActive(false);
 		}
-		if (!MainGui.CheckInternetConnection())
+		if (!TelvabexGUI.MainGui.CheckInternetConnection())
 		{
 			GuiManager.ShowOKMessage(gameObject, "No Internet", "Generic/dialogues/pr_manager", "Please connect to internet and try again", "Ok", string.Empty, string.Empty, string.Empty);
 			return;
