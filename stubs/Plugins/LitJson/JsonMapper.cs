@@ -65,7 +65,8 @@ namespace LitJson
             if (data != null) { WriteData(writer, data); return; }
             if (obj is string) { writer.WriteValue((string)obj); return; }
             if (obj is double) { writer.WriteValue((double)obj); return; }
-            if (obj is float) { writer.WriteValue((float)obj); return; }
+            // a float goes out as its exact double: its shortest text read back as a double can round to another float
+            if (obj is float) { writer.WriteValue((double)(float)obj); return; }
             if (obj is int) { writer.WriteValue((int)obj); return; }
             if (obj is long) { writer.WriteValue((long)obj); return; }
             if (obj is bool) { writer.WriteValue((bool)obj); return; }
