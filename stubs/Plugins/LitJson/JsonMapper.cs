@@ -70,6 +70,7 @@ namespace LitJson
             if (obj is int) { writer.WriteValue((int)obj); return; }
             if (obj is long) { writer.WriteValue((long)obj); return; }
             if (obj is bool) { writer.WriteValue((bool)obj); return; }
+            // ISO 8601 round-trip text keeps the ticks and the Kind; LitJson's "MM/dd/yyyy HH:mm:ss" text is still read
             if (obj is DateTime) { writer.WriteValue(((DateTime)obj).ToString("o", CultureInfo.InvariantCulture)); return; }
             if (obj is char) { writer.WriteValue(obj.ToString()); return; }
             if (obj is Enum)
@@ -379,7 +380,8 @@ namespace LitJson
             return typeof(object);
         }
 
-        /// <summary>Public instance properties (no indexers) then public instance fields, as LitJson lists them.</summary>
+        /// <summary>Public instance properties (no indexers) then public instance fields, in LitJson's order
+        /// (static fields are left out: reading would overwrite them).</summary>
         static TypeMembers GetMembers(Type type)
         {
             lock (s_Members)
