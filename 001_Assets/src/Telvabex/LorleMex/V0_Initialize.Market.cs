@@ -38,8 +38,9 @@ namespace LorleMex
                         throw new FileNotFoundException("The built-in market is missing: Resources/Market/market.csv, Resources/Market/career.json");
                     }
 
+                    // no achievements sheet: a new profile has those of InitializeAchievements
                     Directory.CreateDirectory(root);
-                    if (!V0_MarketDB.ImportMarketToSqlite(path, BuiltInMarketVersion, market.text, CareerSheet(career.text), Serialize(new List<Achievement>())))
+                    if (!V0_MarketDB.ImportMarketToSqlite(path, BuiltInMarketVersion, market.text, CareerSheet(career.text), SheetBlob(new List<Achievement>())))
                     {
                         throw new IOException("Can't import the built-in market to " + path);
                     }
@@ -70,10 +71,10 @@ namespace LorleMex
                 }
                 garages[game.Garage].Games.Add(game);
             }
-            return Serialize(sheet);
+            return SheetBlob(sheet);
         }
 
-        static byte[] Serialize(object sheet)
+        static byte[] SheetBlob(object sheet)
         {
             using (MemoryStream stream = new MemoryStream())
             {
