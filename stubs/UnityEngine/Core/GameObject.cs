@@ -1,5 +1,5 @@
-// Stand-in of UnityEngine.GameObject (Unity 4 API): components, hierarchy activity, tags,
-// Find, messages. Scene objects live in the registry of Lifecycle; prefab assets do not.
+// Stand-in of UnityEngine.GameObject (Unity 4 API): components (with the Unity 4 shortcut properties),
+// hierarchy activity, tags, Find, messages. Scene objects live in the registry of Lifecycle; prefab assets do not.
 using System;
 using System.Collections.Generic;
 
@@ -45,6 +45,14 @@ namespace UnityEngine
 
         public Transform transform { get { return m_Transform; } }
         public GameObject gameObject { get { return this; } }
+
+        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+        public Animation animation { get { return GetComponent<Animation>(); } }
+        public Renderer renderer { get { return GetComponent<Renderer>(); } }
+        public Collider collider { get { return GetComponent<Collider>(); } }
+        public Camera camera { get { return GetComponent<Camera>(); } }
+        public NetworkView networkView { get { return GetComponent<NetworkView>(); } }
         public int layer { get; set; }
         public bool isStatic { get; set; }
 

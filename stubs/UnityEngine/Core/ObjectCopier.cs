@@ -164,6 +164,12 @@ namespace UnityEngine
                 foreach (object item in (IList)value) list.Add(CopyValue(item, map, depth + 1));
                 return list;
             }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+            {
+                IDictionary dict = (IDictionary)Activator.CreateInstance(t);
+                foreach (DictionaryEntry e in (IDictionary)value) dict[e.Key] = CopyValue(e.Value, map, depth + 1);
+                return dict;
+            }
             if (t.IsSerializable && !(value is Delegate) && !t.IsGenericType && !(value is IDictionary))
             {
                 object copy;

@@ -14,6 +14,7 @@ namespace UnityEngine
         static string s_PendingLevel;
         static bool s_PendingAdditive;
         static readonly List<AsyncOperation> s_PendingOps = new List<AsyncOperation>();
+        static readonly List<System.Action> s_NextFrame = new List<System.Action>();
 
         /// <summary>True once Application.Quit has taken effect.</summary>
         public static bool HasQuit { get { return s_Quit; } }
@@ -64,13 +65,24 @@ namespace UnityEngine
             s_QuitRequested = false;
             s_PendingLevel = null;
             s_PendingOps.Clear();
+            s_NextFrame.Clear();
+            Network.Reset();
             Time.Reset();
             Application.ResetLevels();
             PlayerPrefs.Reload();
         }
 
+        /// <summary>Runs an engine action at the start of the next frame (e.g. a network message Unity sends later).</summary>
+        internal static void NextFrame(System.Action action) { s_NextFrame.Add(action); }
+
         static void Frame()
         {
+            if (s_NextFrame.Count > 0)
+            {
+                System.Action[] due = s_NextFrame.ToArray();
+                s_NextFrame.Clear();
+                foreach (System.Action a in due) a();
+            }
             StartPending();
             foreach (MonoBehaviour b in Lifecycle.Behaviours())
                 if (Runs(b)) Messages.Call(b, "FixedUpdate");
@@ -81,6 +93,7 @@ namespace UnityEngine
             Invokes.Run();
             foreach (MonoBehaviour b in Lifecycle.Behaviours())
                 if (Runs(b)) Messages.Call(b, "LateUpdate");
+            GUIUtility.BeginFrame();
             foreach (MonoBehaviour b in Lifecycle.Behaviours())
                 if (Runs(b)) Messages.Call(b, "OnGUI");
             Coroutines.Resume(true, false);
