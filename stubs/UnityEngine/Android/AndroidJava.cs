@@ -1,11 +1,9 @@
 // Stand-in of UnityEngine.AndroidJavaObject and AndroidJavaClass (Unity 4 API): there is no Java VM here, so a
 // Java call does nothing; a call or field read that gives a Java object gives an inert object, anything else
 // its default value.
-using System;
-
 namespace UnityEngine
 {
-    public partial class AndroidJavaObject : IDisposable
+    public partial class AndroidJavaObject
     {
         internal readonly string m_ClassName;
 
@@ -16,8 +14,6 @@ namespace UnityEngine
         public ReturnType Call<ReturnType>(string methodName, params object[] args) { return Inert<ReturnType>(); }
 
         public FieldType GetStatic<FieldType>(string fieldName) { return Inert<FieldType>(); }
-
-        public void Dispose() { }
 
         static T Inert<T>()
         {

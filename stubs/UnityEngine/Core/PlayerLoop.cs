@@ -1,6 +1,6 @@
 // Part of the engine stand-in: the frame loop, Unity's part that a host (the start, a test) drives.
-// One frame: Start of new scripts, FixedUpdate, Update, coroutines, Invoke, LateUpdate, OnGUI,
-// end-of-frame coroutines, destruction, a requested level load or quit; then time advances.
+// One frame: engine messages due from the last frame, Start of new scripts, FixedUpdate, Update, coroutines,
+// Invoke, LateUpdate, OnGUI, end-of-frame coroutines, destruction, a requested level load or quit; then time advances.
 using System.Collections;
 using System.Collections.Generic;
 

@@ -10,15 +10,15 @@ namespace UnityEngine
 
         public static Event current { get { return s_Current; } }
 
-        public EventType type { get; set; } = EventType.Repaint;
+        public EventType type { get; private set; } = EventType.Repaint;
         public Vector2 mousePosition { get; set; }
-        public int button { get; set; }
-        public int clickCount { get; set; }
-        public bool shift { get; set; }
-        public bool alt { get; set; }
-        public bool control { get; set; }
-        public KeyCode keyCode { get; set; }
-        public char character { get; set; }
+        public int button { get { return 0; } }
+        public int clickCount { get { return 0; } }
+        public bool shift { get { return false; } }
+        public bool alt { get { return false; } }
+        public bool control { get { return false; } }
+        public KeyCode keyCode { get { return KeyCode.None; } }
+        public char character { get { return '\0'; } }
 
         public bool isMouse { get { return type == EventType.MouseDown || type == EventType.MouseUp || type == EventType.MouseDrag; } }
 

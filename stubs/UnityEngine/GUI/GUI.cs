@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum FocusType { Native = 0, Keyboard = 1, Passive = 2 }
+    public enum FocusType { Keyboard = 1 }
 
     public partial class GUI
     {

@@ -5,7 +5,7 @@ using System;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
+    public enum TextAnchor { MiddleCenter = 4 }
 
     public sealed partial class Font : Object
     {
@@ -18,9 +18,7 @@ namespace UnityEngine
     [Serializable]
     public partial class RectOffset
     {
-        public RectOffset() { }
-
-        public RectOffset(int left, int right, int top, int bottom)
+        internal RectOffset(int left, int right, int top, int bottom)
         {
             this.left = left;
             this.right = right;
@@ -29,7 +27,7 @@ namespace UnityEngine
         }
 
         public int left { get; set; }
-        public int right { get; set; }
+        internal int right { get; set; }
         public int top { get; set; }
         public int bottom { get; set; }
 
@@ -39,9 +37,7 @@ namespace UnityEngine
     [Serializable]
     public partial class GUIContent
     {
-        static readonly GUIContent s_Text = new GUIContent();
-
-        public GUIContent() { text = ""; }
+        static readonly GUIContent s_Text = new GUIContent("");
 
         public GUIContent(string text) { this.text = text; }
 
@@ -62,11 +58,8 @@ namespace UnityEngine
         internal const float CharWidth = 7f;
         internal const float LineSize = 16f;
 
-        public GUIStyle() { padding = new RectOffset(); }
+        internal GUIStyle(int pad) { padding = new RectOffset(pad, pad, pad, pad); }
 
-        internal GUIStyle(string name, int pad) { this.name = name; padding = new RectOffset(pad, pad, pad, pad); }
-
-        public string name { get; set; } = "";
         public Font font { get; set; }
         public TextAnchor alignment { get; set; }
         public RectOffset padding { get; set; }
@@ -114,11 +107,11 @@ namespace UnityEngine
         {
             font = new Font();
             font.name = "Arial";
-            box = new GUIStyle("box", 4);
-            label = new GUIStyle("label", 3);
-            textField = new GUIStyle("textfield", 3);
-            textArea = new GUIStyle("textarea", 3);
-            toggle = new GUIStyle("toggle", 3);
+            box = new GUIStyle(4);
+            label = new GUIStyle(3);
+            textField = new GUIStyle(3);
+            textArea = new GUIStyle(3);
+            toggle = new GUIStyle(3);
             settings = new GUISettings();
         }
 

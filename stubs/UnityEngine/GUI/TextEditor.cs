@@ -9,8 +9,8 @@ namespace UnityEngine
     {
         public enum DblClickSnapping : byte { WORDS = 0, PARAGRAPHS = 1 }
 
-        public GUIContent content = new GUIContent();
-        public GUIStyle style = new GUIStyle();
+        public GUIContent content = new GUIContent("");
+        public GUIStyle style = new GUIStyle(0);
         public Rect position;
         public bool multiline;
         public int controlID;
@@ -35,7 +35,7 @@ namespace UnityEngine
 
         int IndexAt(Vector2 cursorPosition)
         {
-            RectOffset pad = style == null || style.padding == null ? new RectOffset() : style.padding;
+            RectOffset pad = style == null || style.padding == null ? new RectOffset(0, 0, 0, 0) : style.padding;
             string[] lines = text.Split('\n');
             int line = (int)Math.Floor((cursorPosition.y - position.y - pad.top + scrollOffset.y) / GUIStyle.LineSize);
             line = Math.Max(0, Math.Min(line, lines.Length - 1));

@@ -15,7 +15,7 @@ namespace UnityEngine
         UpArrow = 273
     }
 
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum TouchPhase { Ended = 3, Canceled = 4 }
 
     public partial struct Touch
     {

@@ -59,9 +59,7 @@ namespace UnityEngine
             return NetworkConnectionError.NoError;
         }
 
-        public static void Disconnect() { Disconnect(200); }
-
-        public static void Disconnect(int timeout)
+        public static void Disconnect()
         {
             if (!s_IsServer || s_Disconnecting) return;
             s_Disconnecting = true;

@@ -9,20 +9,11 @@ namespace UnityEngine
 
     public enum NetworkConnectionError { CreateSocketOrThreadFailure = -1, NoError = 0, ConnectionFailed = 15 }
 
-    public enum NetworkDisconnection { Disconnected = 19, LostConnection = 20 }
+    public enum NetworkDisconnection { Disconnected = 19 }
 
-    public enum ConnectionTesterStatus
-    {
-        Error = -2, Undetermined = -1, PublicIPIsConnectable = 2, PublicIPPortBlocked = 3, PublicIPNoServerStarted = 4,
-        LimitedNATPunchthroughPortRestricted = 5, LimitedNATPunchthroughSymmetric = 6, NATpunchthroughFullCone = 7,
-        NATpunchthroughAddressRestrictedCone = 8
-    }
+    public enum ConnectionTesterStatus { Error = -2 }
 
-    public enum MasterServerEvent
-    {
-        RegistrationFailedGameName = 0, RegistrationFailedGameType = 1, RegistrationFailedNoServer = 2,
-        RegistrationSucceeded = 3, HostListReceived = 4
-    }
+    public enum MasterServerEvent { RegistrationSucceeded = 3 }
 
     /// <summary>Marks a method that NetworkView.RPC may call.</summary>
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
@@ -45,12 +36,6 @@ namespace UnityEngine
     public partial struct NetworkViewID
     {
         internal int m_ID;
-
-        public static bool operator ==(NetworkViewID lhs, NetworkViewID rhs) { return lhs.m_ID == rhs.m_ID; }
-        public static bool operator !=(NetworkViewID lhs, NetworkViewID rhs) { return lhs.m_ID != rhs.m_ID; }
-        public override bool Equals(object other) { return other is NetworkViewID v && v.m_ID == m_ID; }
-        public override int GetHashCode() { return m_ID.GetHashCode(); }
-        public override string ToString() { return "ViewID 0 " + m_ID; }
     }
 
     public partial struct NetworkMessageInfo

@@ -49,21 +49,20 @@ namespace UnityEngine
     {
         public float spring;
         public float damper;
-        public float targetPosition;
     }
 
     public partial struct WheelHit
     {
         Vector3 m_Point;
 
-        public Vector3 point { get { return m_Point; } set { m_Point = value; } }
+        public Vector3 point { get { return m_Point; } }
     }
 
     public partial class WheelCollider : Collider
     {
         public float radius { get; set; } = 0.5f;
         public float suspensionDistance { get; set; } = 0.3f;
-        public JointSpring suspensionSpring { get; set; } = new JointSpring { spring = 35000f, damper = 4500f, targetPosition = 0.5f };
+        public JointSpring suspensionSpring { get; set; } = new JointSpring { spring = 35000f, damper = 4500f };
 
         public bool GetGroundHit(out WheelHit hit)
         {

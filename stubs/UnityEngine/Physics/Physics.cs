@@ -9,9 +9,9 @@ namespace UnityEngine
         float m_Distance;
         Collider m_Collider;
 
-        public Vector3 point { get { return m_Point; } set { m_Point = value; } }
-        public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-        public float distance { get { return m_Distance; } set { m_Distance = value; } }
+        public Vector3 point { get { return m_Point; } }
+        public Vector3 normal { get { return m_Normal; } }
+        public float distance { get { return m_Distance; } }
         public Collider collider { get { return m_Collider; } }
     }
 
@@ -33,18 +33,13 @@ namespace UnityEngine
 
     public partial class Physics
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
+        const int DefaultRaycastLayers = ~(1 << 2);
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
         {
             return Raycast(origin, direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance)
-        {
-            return Raycast(origin, direction, out hitInfo, distance, DefaultRaycastLayers);
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)

@@ -9,11 +9,9 @@ namespace UnityEngine
         FreezePositionY = 4,
         FreezePositionZ = 8,
         FreezeRotationX = 16,
-        FreezeRotationY = 32,
         FreezeRotationZ = 64,
         FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126
+        FreezeRotation = 112
     }
 
     public partial class Rigidbody

@@ -2,7 +2,7 @@
 // enabled camera on an active object tagged "MainCamera"; the screen/world conversions are the real projection.
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public partial class Camera
     {

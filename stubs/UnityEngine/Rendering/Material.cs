@@ -121,12 +121,6 @@ namespace UnityEngine
 
         public void SetFloat(string propertyName, float value) { m_Floats[propertyName] = value; }
 
-        public float GetFloat(string propertyName)
-        {
-            float f;
-            return m_Floats.TryGetValue(propertyName, out f) ? f : 0f;
-        }
-
         Vector2 GetTextureScale(string propertyName)
         {
             Vector2 s;

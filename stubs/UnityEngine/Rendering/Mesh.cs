@@ -29,7 +29,7 @@ namespace UnityEngine
 
         public Mesh() { }
 
-        public Bounds bounds { get; set; }
+        Bounds m_Bounds;
 
         public int vertexCount { get { return m_Vertices.Length; } }
 
@@ -92,21 +92,20 @@ namespace UnityEngine
             m_Colors = new Color[0];
             m_BoneWeights = new BoneWeight[0];
             m_SubMeshes = new List<int[]> { new int[0] };
-            bounds = new Bounds();
+            m_Bounds = new Bounds();
         }
 
         public void RecalculateBounds()
         {
-            if (m_Vertices.Length == 0) { bounds = new Bounds(); return; }
+            if (m_Vertices.Length == 0) { m_Bounds = new Bounds(); return; }
             Vector3 min = m_Vertices[0], max = m_Vertices[0];
             foreach (Vector3 v in m_Vertices)
             {
                 min = Vector3.Min(min, v);
                 max = Vector3.Max(max, v);
             }
-            Bounds b = new Bounds();
-            b.SetMinMax(min, max);
-            bounds = b;
+            m_Bounds = new Bounds();
+            m_Bounds.SetMinMax(min, max);
         }
 
         /// <summary>Each vertex's normal is the normalised sum of the normals of the triangles that use it.</summary>

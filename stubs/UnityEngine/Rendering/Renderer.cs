@@ -98,7 +98,11 @@ namespace UnityEngine
 
         public void SetPosition(int index, Vector3 position)
         {
-            if (index < 0 || index >= m_Positions.Length) throw new ArgumentOutOfRangeException("index");
+            if (index < 0 || index >= m_Positions.Length)
+            {
+                Debug.LogError("LineRenderer.SetPosition index out of bounds!");
+                return;
+            }
             m_Positions[index] = position;
         }
 

@@ -7,15 +7,15 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13 }
+    public enum TextureFormat { RGB24 = 3, ARGB32 = 5 }
 
     public partial class Texture : Object
     {
         internal int m_Width;
         internal int m_Height;
 
-        public virtual int width { get { return m_Width; } set { m_Width = value; } }
-        public virtual int height { get { return m_Height; } set { m_Height = value; } }
+        public virtual int width { get { return m_Width; } }
+        public virtual int height { get { return m_Height; } }
     }
 
     public sealed partial class Cubemap : Texture
@@ -36,11 +36,8 @@ namespace UnityEngine
         {
             m_Width = Math.Max(0, width);
             m_Height = Math.Max(0, height);
-            this.format = format;
             m_Pixels = new Color[m_Width * m_Height];
         }
-
-        public TextureFormat format { get; private set; }
 
         public Color[] GetPixels()
         {
