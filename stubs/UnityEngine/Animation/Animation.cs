@@ -1,6 +1,7 @@
 // Stand-in of Unity 4's legacy animation: Animation, AnimationState, AnimationClip, PlayMode and WrapMode.
 // Nothing moves: clips are not shipped, so any clip asked for by name has a state, with no length; Play and
 // CrossFade mark it enabled and it ends at once (nothing is ever playing). Values set on states are kept.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,6 +24,8 @@ namespace UnityEngine
         public static implicit operator bool(TrackedReference exists) { return exists != null; }
     }
 
+    /// <summary>Marked serializable so that a copied Animation (Instantiate) gets its own states.</summary>
+    [Serializable]
     public sealed partial class AnimationState : TrackedReference
     {
         float m_Time;
@@ -35,7 +38,7 @@ namespace UnityEngine
         public int layer { get; set; }
         public float length { get { return 0f; } }
 
-        /// <summary>Clips have no length here; a state's time runs over a unit length, so time and normalizedTime agree.</summary>
+        /// <summary>With no clip length to divide by, time and normalizedTime are kept as one value.</summary>
         public float time { get { return m_Time; } set { m_Time = value; } }
         public float normalizedTime { get { return m_Time; } set { m_Time = value; } }
     }

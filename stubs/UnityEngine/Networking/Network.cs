@@ -2,8 +2,8 @@
 // InitializeServer makes this player the server (OnServerInitialized is sent to the scripts); Connect finds no
 // server (OnFailedToConnect(ConnectionFailed) the next frame); an RPC to All / AllBuffered, or to Server on the
 // server, runs the [RPC] method on the scripts of the view's object, Others reach nobody; Network.Instantiate
-// instantiates locally; Disconnect ends the session (OnDisconnectedFromServer); MasterServer keeps the hosts
-// registered in this process (OnMasterServerEvent). Nothing is sent over a network.
+// instantiates locally; Disconnect ends the session (OnDisconnectedFromServer); MasterServer keeps the host this
+// process registers (OnMasterServerEvent). Nothing is sent over a network.
 using System;
 using System.Collections;
 using System.Collections.Generic;
