@@ -21,7 +21,7 @@ public class FBResult
     readonly string m_Text;
     readonly string m_Error;
 
-    public FBResult(string text, string error)
+    internal FBResult(string text, string error)
     {
         m_Text = text;
         m_Error = error;
@@ -32,7 +32,7 @@ public class FBResult
     public string Error { get { return m_Error; } }
 }
 
-public sealed class FB
+public static class FB
 {
     const string NotLoggedIn = "not logged in";
 
