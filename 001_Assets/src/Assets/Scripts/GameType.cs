@@ -1,0 +1,4 @@
+public static class GameType
+{
+    public const int XP_Booster = 0;
+}

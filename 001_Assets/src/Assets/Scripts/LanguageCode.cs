@@ -1,0 +1,10 @@
+public enum LanguageCode
+{
+    None = 0,
+    EN,
+    AR,
+    ES,
+    RU,
+    CN,
+    ar = AR,
+}

@@ -1,0 +1,59 @@
+using UnityEngine;
+using System.Linq;
+using LorleMex;
+
+public class NumberJobApply : MonoBehaviour
+{
+	public UITable ItemList;
+	private bool isActivated = false;
+
+	public void Activate()
+	{
+		if(isActivated)
+			return;
+		isActivated = true;
+
+		ProfileV0 profile = WizardManager.Current.Profile;
+		for(int i = 0; i < profile.Garage.NumberPlates.Count; i++)
+		{
+			string number = profile.Garage.NumberPlates[i];
+			string code = GameRules.NumberPlateCode(number);
+			GameRules.NumberPlate plate = GameRules.NUMBERPLATES.FirstOrDefault(n => n.Code == code);
+			if(plate == null)
+				continue;
+
+			GameObject prefab = (GameObject)Resources.Load(plate.MenuPrefab, typeof(GameObject));
+			if(prefab == null)
+				continue;
+
+			GameObject go = (GameObject)Instantiate(prefab);
+			go.transform.parent = ItemList.transform;
+			go.transform.localPosition = Vector3.zero;
+			go.transform.localScale = prefab.transform.localScale;
+
+			NumberPlateSelect select = go.GetComponent<NumberPlateSelect>();
+			select.SetupNumber(number);
+			int plateIndex = i;
+			select.OnClickEvent += (sender) => apply(sender, plateIndex);
+		}
+		ItemList.Reposition();
+	}
+
+	public void DeActivate()
+	{
+		isActivated = false;
+		foreach(Transform child in ItemList.transform)
+		{
+			Destroy(child.gameObject);
+		}
+	}
+
+	void apply(NumberPlateSelect sender, int plateIndex)
+	{
+		int carIndex = WizardManager.Current.Profile.Garage.PrimaryCar;
+		if(WizardExtender.SetCarNumberPlate(WizardManager.Current, carIndex, plateIndex))
+		{
+			sender.PlayNumberPlateAssignAnimation();
+		}
+	}
+}
