@@ -1,4 +1,0 @@
-public static class GameType
-{
-    public const int XP_Booster = 0;
-}
