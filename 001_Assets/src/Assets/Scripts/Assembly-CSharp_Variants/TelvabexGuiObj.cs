@@ -66,15 +66,6 @@ public class TelvabexGuiObj : MonoBehaviour
             buyHoodButton.OnClicked += buyHoodClicked;
 
         guiHood = WizardManager.Current.Profile.GetLastUnlockedHood();
-
-        if (Market != null)
-            Market.SetActive(false);
-        if (areaGui != null)
-            areaGui.SetActive(false);
-        if (onlineGui != null)
-            onlineGui.SetActive(false);
-        if (lockedHoodGui != null)
-            lockedHoodGui.SetActive(false);
     }
 
     public bool CheckInternetConnection()
