@@ -178,7 +178,7 @@ public class TuneJobManager : MonoBehaviour
 		
 		if(widthBar!=null)
 		{
-			float range = profileTune.SpacingStock;
+			float range = (float)(profileTune.SpacingStock);
 			if(range>0)
 			{
 				float localstock = (float)profileTune.SpacingStock/(float)profileTune.SpacingMax;
@@ -201,18 +201,18 @@ public class TuneJobManager : MonoBehaviour
 		}
 		if(heightBar!=null)
 		{
-			float range = (profileTune.LowringMax-profileTune.LoweringMin);
-			heightBar.sliderValue=((float)currentTune.LoweringStock-currentTune.LoweringMin)/range;
+			float range = (float)((profileTune.LowringMax-profileTune.LoweringMin));
+			heightBar.sliderValue=(float)(((float)currentTune.LoweringStock-currentTune.LoweringMin)/range);
 		}
 		if(damperBar!=null)
 		{
-			float range = (profileTune.GripMax-profileTune.GripMin);
-			damperBar.sliderValue=((float)profileTune.GripStock-profileTune.GripMin)/range;				
+			float range = (float)((profileTune.GripMax-profileTune.GripMin));
+			damperBar.sliderValue=(float)(((float)profileTune.GripStock-profileTune.GripMin)/range);				
 		}
 		if(springBar!=null)
 		{
-			float range = (profileTune.StiffnessMax-profileTune.StiffnessMin);
-			springBar.sliderValue=((float)profileTune.StiffnessStock-profileTune.StiffnessMin)/range;						
+			float range = (float)((profileTune.StiffnessMax-profileTune.StiffnessMin));
+			springBar.sliderValue=(float)(((float)profileTune.StiffnessStock-profileTune.StiffnessMin)/range);						
 		}
 		if(tractionButton!=null)
 		{
@@ -290,7 +290,7 @@ public class TuneJobManager : MonoBehaviour
 		
 		if(widthBar!=null)
 		{
-			float range = currentTune.SpacingStock;
+			float range = (float)(currentTune.SpacingStock);
 			if(range>0)
 			{
 				float localstock = (float)currentTune.SpacingStock/(float)currentTune.SpacingMax;
@@ -313,18 +313,18 @@ public class TuneJobManager : MonoBehaviour
 		}
 		if(heightBar!=null)
 		{
-			float range = (currentTune.LowringMax-currentTune.LoweringMin);
-			heightBar.sliderValue=((float)currentTune.LoweringStock-currentTune.LoweringMin)/range;
+			float range = (float)((currentTune.LowringMax-currentTune.LoweringMin));
+			heightBar.sliderValue=(float)(((float)currentTune.LoweringStock-currentTune.LoweringMin)/range);
 		}
 		if(damperBar!=null)
 		{
-			float range = (currentTune.GripMax-currentTune.GripMin);
-			damperBar.sliderValue=((float)currentTune.GripStock-currentTune.GripMin)/range;				
+			float range = (float)((currentTune.GripMax-currentTune.GripMin));
+			damperBar.sliderValue=(float)(((float)currentTune.GripStock-currentTune.GripMin)/range);				
 		}
 		if(springBar!=null)
 		{
-			float range = (currentTune.StiffnessMax-currentTune.StiffnessMin);
-			springBar.sliderValue=((float)currentTune.StiffnessStock-currentTune.StiffnessMin)/range;						
+			float range = (float)((currentTune.StiffnessMax-currentTune.StiffnessMin));
+			springBar.sliderValue=(float)(((float)currentTune.StiffnessStock-currentTune.StiffnessMin)/range);						
 		}
 		
 		if(tractionButton!=null)
@@ -678,8 +678,8 @@ public class TuneJobManager : MonoBehaviour
 				tuneButton.SetActive(true);
 		}
 		
-		float range = (stockTune.LowringMax-stockTune.LoweringMin);
-		float value = stockTune.LoweringMin+(sliderValue*range);
+		float range = (float)((stockTune.LowringMax-stockTune.LoweringMin));
+		float value = (float)(stockTune.LoweringMin+(sliderValue*range));
 			currentTune.LoweringStock = value;
 		
 		if(heightSlider!=null && heightPercent!=null && heightBar!=null)
@@ -707,8 +707,8 @@ public class TuneJobManager : MonoBehaviour
 				tuneButton.SetActive(true);
 		}
 		
-		float range = (stockTune.GripMax-stockTune.GripMin);
-		float value = stockTune.GripMin+(sliderValue*range);
+		float range = (float)((stockTune.GripMax-stockTune.GripMin));
+		float value = (float)(stockTune.GripMin+(sliderValue*range));
 		currentTune.GripStock = value;
 		
 		if(damperSlider!=null && damperPercent!=null && damperBar!=null)
@@ -736,8 +736,8 @@ public class TuneJobManager : MonoBehaviour
 				tuneButton.SetActive(true);
 		}
 		
-		float range = (stockTune.StiffnessMax-stockTune.StiffnessMin);
-		float value = stockTune.StiffnessMin+(sliderValue*range);
+		float range = (float)((stockTune.StiffnessMax-stockTune.StiffnessMin));
+		float value = (float)(stockTune.StiffnessMin+(sliderValue*range));
 		currentTune.StiffnessStock = value;
 		
 		if(springSlider!=null && springPercent!=null && springBar!=null)

@@ -187,7 +187,7 @@ namespace PelriVio
 
         }
 
-        public bool AchievementCompleted(int userIndex, int carIndex, string key, int count)
+        public bool AchievementCompleted(int userIndex, int carIndex, string key, int count = 1)
         {
             if (IsReplay)
                 return false;

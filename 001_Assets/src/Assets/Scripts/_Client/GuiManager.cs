@@ -439,7 +439,7 @@ public class GuiManager : MonoBehaviour {
         buttonTitleLabel.TextKey = buttonText;
     }
     // Show one Ok button message
-    public static void ShowOKMessage(GameObject sender, string message, string guyImage, string extra, string buttonText, string buttonCommand, string extraInfo, string poolName)
+    public static void ShowOKMessage(GameObject sender, string message, string guyImage, string extra, string buttonText, string buttonCommand = "", string extraInfo = "", string poolName = "")
     {
         GameObject prefab = GameObject.Find("PopupMessage");
         if (prefab)
@@ -493,7 +493,7 @@ public class GuiManager : MonoBehaviour {
         }
     }
 
-    public static void ShowOKMessage2(string title, string message, string buttonText, Action.OnClickedHandler command, string guyImage = "Generic/dialogues/pr_manager", string prefabName = "OKmessageButton", bool dontDestroyOnLoad = false, object data = null )
+    public static void ShowOKMessage2(string title, string message, string buttonText = "Ok", Action.OnClickedHandler command = null, string guyImage = "Generic/dialogues/pr_manager", string prefabName = "OKmessageButton", bool dontDestroyOnLoad = false, object data = null )
     {
         DestroyShowOkMessage();
 

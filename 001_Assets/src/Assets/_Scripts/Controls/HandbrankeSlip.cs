@@ -113,7 +113,7 @@ public class HandbrankeSlip : MonoBehaviour
 		} 
 		else 
 		{
-			control.sidewaysDriftFriction = defaultTuning.SidewaysDriftFriction;
+			control.sidewaysDriftFriction = (float)(defaultTuning.SidewaysDriftFriction);
 		}
 	}
 	
@@ -133,7 +133,7 @@ public class HandbrankeSlip : MonoBehaviour
 		}
 		else 
 		{
-			control.rearSidewaysGrip = defaultTuning.RearSidewaysGrip;
+			control.rearSidewaysGrip = (float)(defaultTuning.RearSidewaysGrip);
 		}
 	}
 	
@@ -352,7 +352,7 @@ public class HandbrankeSlip : MonoBehaviour
 		RestoreHandbrakeGrip();
 		control.ForwardWheelFriction.grip = 900;
 		RestoreBackWheelGrip();
-		control.frontSidewaysGrip = defaultTuning.FrontSidewaysGrip;
+		control.frontSidewaysGrip = (float)(defaultTuning.FrontSidewaysGrip);
 		
 		
 		control.brakeInput = 0;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static UnityEngine.Object;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -249,7 +250,7 @@ namespace PelriVio
                 }
             }
 
-            float cpi = carData.car.GetTotalCPI() + driver.CPI;
+            float cpi = (float)(carData.car.GetTotalCPI() + driver.CPI);
             carData.cpi = cpi;
             carData.driver = driver;
             carData.driverSession.Index = DriverIndex;
@@ -257,9 +258,9 @@ namespace PelriVio
             carData.ai.AI.driverAccuracy = cpi;
             carData.fc.maxConeDist = cpi;
 
-            carData.fc.AttackEnemyMinDist = driver.AttackEnemyMinDist;
-            carData.fc.TeamMateChance = driver.TeamMateChance;
-            carData.fc.EnemyChance = driver.EnemyChance;
+            carData.fc.AttackEnemyMinDist = (float)(driver.AttackEnemyMinDist);
+            carData.fc.TeamMateChance = (float)(driver.TeamMateChance);
+            carData.fc.EnemyChance = (float)(driver.EnemyChance);
             carData.fc.AISpeed = cpi;
 
             createRacer(ref session, carData);

@@ -80,8 +80,8 @@ public class MarketCarItem : MarketItemBehav {
         }
 
         CPI.text = "CPI_s : " + System.Math.Round(item.CPI, 2) + "s_";
-        TopSpeed.sliderValue = (((LorleMex.CarV0)item.Data).TopSpeed / 100f);
-        Acceleration.sliderValue = (((LorleMex.CarV0)item.Data).Acceleration / 100f);
+        TopSpeed.sliderValue = (float)((((LorleMex.CarV0)item.Data).TopSpeed / 100f));
+        Acceleration.sliderValue = (float)((((LorleMex.CarV0)item.Data).Acceleration / 100f));
         TopSpeed.collider.enabled = false;
         Acceleration.collider.enabled = false;
         PriceIcon.enabled = true;

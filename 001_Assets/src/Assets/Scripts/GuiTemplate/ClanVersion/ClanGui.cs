@@ -629,7 +629,7 @@ public class ClanGui : MonoBehaviour
 		msg.Payload = new MessagePayload();
 		msg.Payload.Gift = gift;
 		msg.Payload.Rent = rent;
-		msg.Payload.RequestType = (int) reqType;
+		msg.Payload.RequestType = reqType;
 		msg.Payload.RequestId = offlineMessageId --;
 		chatGui.Messages.Insert(0, msg); 
 		chatGui.chatList.Items = chatGui.Messages;
@@ -657,7 +657,7 @@ public class ClanGui : MonoBehaviour
 		msg.Payload.Gift = gift;
 		msg.Payload.Rent = rent;
 		msg.Payload.RequestTo = name;
-		msg.Payload.RequestType = (int) reqType;
+		msg.Payload.RequestType = reqType;
 		msg.Payload.RequestId = offlineMessageId --;
 		privateChatGui.Messages.Insert(0, msg); 
 		privateChatGui.chatList.Items = privateChatGui.Messages;

@@ -200,11 +200,11 @@ namespace PelriVio
     
     
                 newData.ai.AI.driverAccuracy = driver.accuracy;
-                newData.fc.maxConeDist = driver.distance;
-                newData.fc.AttackEnemyMinDist = driver.AttackEnemyMinDist;
-                newData.fc.TeamMateChance = driver.TeamMateChance;
-                newData.fc.EnemyChance = driver.EnemyChance;
-                newData.fc.AISpeed = driver.AISpeed;
+                newData.fc.maxConeDist = (float)(driver.distance);
+                newData.fc.AttackEnemyMinDist = (float)(driver.AttackEnemyMinDist);
+                newData.fc.TeamMateChance = (float)(driver.TeamMateChance);
+                newData.fc.EnemyChance = (float)(driver.EnemyChance);
+                newData.fc.AISpeed = (float)(driver.AISpeed);
             }
             createRacer(ref session, newData);
             if (playerData.MainCar == newData && playerData == session.MainPlayer)

@@ -1,5 +1,6 @@
 using LitJson;
 using System;
+using static LorleMex.Wizard;
 
 namespace LorleMex
 {

@@ -105,11 +105,11 @@ public class MarketDriverItem : MarketItemBehav
                 Tactics.sliderValue = 0.77f;
                 break;
             default:
-                Accuracy.sliderValue = Mathf.Clamp(driverItem.accuracy * 1.5f / 100.0f, 0.2f, 1.0f);
-                Range.sliderValue = Mathf.Clamp(driverItem.distance * 2.0f / 100.0f, 0.2f, 1.0f);
-                Tactics.sliderValue = Mathf.Clamp(driverItem.AISpeed * 1.2f / 100.0f, 0.2f, 1.0f);
-                Chance.sliderValue = Mathf.Clamp(driverItem.TeamMateChance * 1.75f / 100.0f, 0.5f, 1.0f);
-                Attack.sliderValue = Mathf.Clamp(driverItem.attack * 1.3f / 100.0f, 0.6f, 1.0f);
+                Accuracy.sliderValue = Mathf.Clamp((float)driverItem.accuracy * 1.5f / 100.0f, 0.2f, 1.0f);
+                Range.sliderValue = Mathf.Clamp((float)driverItem.distance * 2.0f / 100.0f, 0.2f, 1.0f);
+                Tactics.sliderValue = Mathf.Clamp((float)driverItem.AISpeed * 1.2f / 100.0f, 0.2f, 1.0f);
+                Chance.sliderValue = Mathf.Clamp((float)driverItem.TeamMateChance * 1.75f / 100.0f, 0.5f, 1.0f);
+                Attack.sliderValue = Mathf.Clamp((float)driverItem.attack * 1.3f / 100.0f, 0.6f, 1.0f);
                 break;
         }
 

@@ -2382,7 +2382,7 @@ namespace LorleMex
         public class MessagePayload
         {
 			public int RequestId;
-			public int RequestType;
+			public RequestType RequestType;
 			public int ParentRequestId;
 			public bool Accepted;
 			public bool Rejected;
