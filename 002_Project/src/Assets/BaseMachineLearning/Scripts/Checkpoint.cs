@@ -1,0 +1,4 @@
+// The checkpoint put on the track by name ("Checkpoint").
+public class Checkpoint : BaseCheckpoint
+{
+}
