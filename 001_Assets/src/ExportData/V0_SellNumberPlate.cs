@@ -20,7 +20,7 @@ namespace LorleMex
 		{
 			profile.Garage.NumberPlates.Remove (Number);
 			profile.Money += Price;
-			foreach (var car in profile.Garage.Cars) {
+			foreach (CarV0 car in profile.Garage.Cars) {
 				if (car.NumberPlate == Number) {
 					car.NumberPlate = string.Empty;
 					break;

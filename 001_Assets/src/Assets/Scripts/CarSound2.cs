@@ -16,7 +16,8 @@ public class CarSound2 : MonoBehaviour
 		Quickstop,
 		Reverse,
 		VelocityIncreasing,
-		VelocityDecreasing
+		VelocityDecreasing,
+		Stop = None
 	}
 	
 	public SoundState state;

@@ -175,7 +175,7 @@ public class NotificationManager : MonoBehaviour {
         AddNotification(newNotif);
     }
     
-    public static void CancelNotification(string notificationType, NotificationPayload PayloadObj) {
+    public static void CancelNotification(string notificationType, NotificationPayload PayloadObj = null) {
         
         Debug.Log("Canceling notification : " + notificationType);
         

@@ -550,14 +550,14 @@ public class EventInfo : MonoBehaviour {
 		}
 
 		List<ProfileV0.Market.Item> cars = profile.MarketPlace.GetCarsFromTier(rhood);
-		ProfileV0.Market.Item item = cars[Random.Range(0, cars.Count-1)];
+		ProfileV0.Market.Item carItem = cars[Random.Range(0, cars.Count-1)];
 		ProfileV0.Market.Item driverTier = profile.MarketPlace.GetItem("Sniper_1");
 
 		CareerAIInfo aiInfo = new CareerAIInfo
 		{
-			Car = item.Key, 
+			Car = carItem.Key, 
 			Driver = driverTier.Key,
-			CarCPI = item.CPI,
+			CarCPI = carItem.CPI,
 			DriverCPI = driverTier.CPI,
 		};
 

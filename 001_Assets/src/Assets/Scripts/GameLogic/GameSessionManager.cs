@@ -79,7 +79,7 @@ public class GameSessionManager : MonoBehaviour {
 			profile.LocalCurrentGame = gp;
 		}
 		if(profile.ReplaySession != null) {
-			current = profile.ReplaySession;
+			current = (GameSession)profile.ReplaySession;
 			current.IsReplay = true;
 			current.profile = profile;
 			current.manager = this;

@@ -177,7 +177,7 @@ namespace LorleMex
 			get
 			{
 				float perf=0f;
-				foreach (var area in Areas)
+				foreach (AreaV0 area in Areas)
 				{
 					perf+=area.Performance;
 				}
@@ -189,7 +189,7 @@ namespace LorleMex
 		public int GetStars()
 		{
 			int stars=0;
-			foreach (var item in Areas)
+			foreach (AreaV0 item in Areas)
 			{
 				stars+=item.GetStars();
 			}
@@ -199,7 +199,7 @@ namespace LorleMex
 		public int GetTotalStars()
 		{
 			int stars=0;
-			foreach (var item in Areas)
+			foreach (AreaV0 item in Areas)
 			{
 				stars+=item.GetTotalStars();
 			}
@@ -1029,7 +1029,7 @@ namespace LorleMex
 			}
 		}
 
-		public void HealFuel(int Amount, DateTime Date, int DeductMoney)
+		public void HealFuel(int Amount, DateTime Date, int DeductMoney = 0)
 		{
 			if (Amount > 0 && (Fuel + Amount) > MaxFuel)
 			{

@@ -123,7 +123,7 @@ namespace LorleMex {
 				{
 					if (!Manager.FinalRelease)
 					{
-						GameLogic GameLogic = UnityEngine.Object.FindObjectOfType(typeof(GameLogic)) as GameLogic;
+						PelriVio.GameLogic GameLogic = UnityEngine.Object.FindObjectOfType(typeof(PelriVio.GameLogic)) as PelriVio.GameLogic;
 						if (GameLogic && GameLogic.GetComponent<GameLogicGUI>() == null)
 							GameLogic.gameObject.AddComponent<GameLogicGUI>();
 

@@ -336,7 +336,7 @@ namespace PelriVio{
 				return;
 			}
 			session.GameStarted=true;
-			session.gameStartTime=Time.timeSinceLevelLoad;
+			session.gameStartTime=UnityEngine.Time.timeSinceLevelLoad;
 			
 			GamePropertyV0 property=session.Property.ToLastVersion();
 			

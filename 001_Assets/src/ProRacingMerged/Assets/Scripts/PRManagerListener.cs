@@ -815,7 +815,7 @@ public class PRManagerListener : MonoBehaviour {
             foreach (var item in carList)
             {
                 // iterate all cars in profile
-                foreach(var car in profile.Garage.Cars)
+                foreach(CarV0 car in profile.Garage.Cars)
                 {
                     // if we have one of available cars from profile, then add it to copy
                     if (car.Key == item.Key)

@@ -61,7 +61,7 @@ namespace PelriVio
             
             //power mode time zero , no need to save time at all since the game
             //is based on total count of cones
-            if (session.Property.Logic == GameLogic.FirstXCones)
+            if (session.Property.Logic == LorleMex.GameLogic.FirstXCones)
                 playerData.Time = 0;
             else
                 playerData.Time = property.Time;

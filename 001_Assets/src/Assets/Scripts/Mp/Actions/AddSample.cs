@@ -103,7 +103,7 @@ namespace PelriVio
                 return;
             }
             var sample = new PlayerSample();
-            sample.Time = Time.timeSinceLevelLoad;
+            sample.Time = UnityEngine.Time.timeSinceLevelLoad;
             sample.Position.x = PositionX;
             sample.Position.y = PositionY;
             sample.Position.z = PositionZ;

@@ -199,7 +199,7 @@ namespace PelriVio
                 newData.driver = driver;
     
     
-                newData.ai.AI.driverAccuracy = driver.accuracy;
+                newData.ai.AI.driverAccuracy = (float)(driver.accuracy);
                 newData.fc.maxConeDist = (float)(driver.distance);
                 newData.fc.AttackEnemyMinDist = (float)(driver.AttackEnemyMinDist);
                 newData.fc.TeamMateChance = (float)(driver.TeamMateChance);

@@ -210,7 +210,7 @@ public class DriverItemInfo : MonoBehaviour {
             }
             if (driverManager != null && showNextLevel) {
                 Item marketThis = driverManager.wiz.Profile.MarketPlace.GetItem(currentDriver.category + "_" + (currentDriver.level));
-                driverManager.ShowInfo(marketThis.Data, null);
+                driverManager.ShowInfo((DriverItemV0)marketThis.Data, null);
             }
 
         }
@@ -264,11 +264,11 @@ public class DriverItemInfo : MonoBehaviour {
                         Debug.LogError("Can not find driver " + currentDriver.category + "_" + (next) + " in market ");
                     }
                     else
-                        driverManager.ShowInfo(marketThis.Data, marketNext.Data);
+                        driverManager.ShowInfo((DriverItemV0)marketThis.Data, (DriverItemV0)marketNext.Data);
 
                 }
                 else
-                    driverManager.ShowInfo(marketThis.Data, null);
+                    driverManager.ShowInfo((DriverItemV0)marketThis.Data, null);
 
             }
 

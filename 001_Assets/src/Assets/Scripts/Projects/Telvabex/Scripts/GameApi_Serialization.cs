@@ -558,7 +558,7 @@ namespace PelriVio
                 action.OnTriggerEntered += new Action.OnClickedHandler(this.onReachEnd);
 
             }
-            else if (property.Logic == GameLogic.DragRace)
+            else if (property.Logic == LorleMex.GameLogic.DragRace)
             {
                 Debug.LogError("EndTrigger is not found ... :) ");
             }
@@ -580,15 +580,15 @@ namespace PelriVio
              } 
             
              
-             if (property.Logic == GameLogic.FirstXCones)
+             if (property.Logic == LorleMex.GameLogic.FirstXCones)
              {
                  session.inGameGui.timeLabel.text = "Collect _s " + property.ConeNumber + " s_in_s " + property.Time + " s_Sec";
              }
-             else if (property.Logic == GameLogic.Elimination)
+             else if (property.Logic == LorleMex.GameLogic.Elimination)
              {
                  session.inGameGui.timeLabel.text = "Collect _s " + property.ConeNumber + " s_Cones";
              }
-             else if (property.Logic == GameLogic.TimeBased)
+             else if (property.Logic == LorleMex.GameLogic.TimeBased)
              {
                  session.inGameGui.timeLabel.text = "Collect _s " + property.ConeNumber + " s_in_s " + property.Time + " s_Sec";
              }
@@ -599,7 +599,7 @@ namespace PelriVio
                  GameObject.DestroyImmediate(dragManager, true);
              }
 
-             if (property.Logic != GameLogic.FearFactor)
+             if (property.Logic != LorleMex.GameLogic.FearFactor)
              {
                  GameObject fearManager = GameObject.Find("FearManager");
                  if (fearManager)
@@ -609,7 +609,7 @@ namespace PelriVio
              }
 
 
-             if (property.Logic == GameLogic.Bonus)
+             if (property.Logic == LorleMex.GameLogic.Bonus)
              {
                  GameObject Bonus = GameObject.Find("Bonus Round");
                  GameObject Pole = GameObject.Find("PoleDance");
@@ -730,7 +730,7 @@ namespace PelriVio
             GameObject Starter = GameObject.Find("Starter");
                 if (Starter != null)
                 {
-                    if (property.Logic == GameLogic.DragRace)
+                    if (property.Logic == LorleMex.GameLogic.DragRace)
                     {
                         if (Count == 3)
                         {
