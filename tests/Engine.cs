@@ -16,6 +16,7 @@ namespace Tests
         protected Engine()
         {
             DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(DataPath);
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataPath);
             PlayerLoop.Reset();
             Application.RegisterLogCallback((condition, stackTrace, type) => Log.Add(condition));
