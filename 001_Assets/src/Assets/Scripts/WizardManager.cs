@@ -790,6 +790,10 @@ public class WizardManager : MonoBehaviour
             }
         }
         #endregion
+        if(syncSuccess && reply != null && reply.diff != null) {
+            current.ApplyDiff(reply.diff, true);
+        }
+        current.LastDiffRevisionLock = -1;
 
         watch.Stop();
 

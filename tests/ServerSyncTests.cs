@@ -1,0 +1,69 @@
+using System;
+using System.Diagnostics;
+using System.Text.Json.Nodes;
+using System.Threading;
+using GameServerStandIn;
+using LorleMex;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class ServerSyncTests : Engine
+    {
+        // J04: a profile action reaches the server with the next sync, and the server's revision comes back into the
+        // profile; the first sync (server revision 0) rebuilds the profile from the reply, the second merges into it.
+        [Fact]
+        public void ActionsReachTheServerAndItsRevisionIsApplied()
+        {
+            using (StandInServer server = StandInServer.Start(0))
+            {
+                Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+                Config.ProfileServerUrl = null;
+                try
+                {
+                    PlayerLoop.SetLevel("Garage");
+                    new GameObject("WizardManager").AddComponent<WizardManager>();
+                    PlayerLoop.Step();
+                    Wizard wizard = WizardManager.Current;
+                    string name = wizard.Profile.Name;
+
+                    foreach (string nickname in new[] { "Racer", "Drifter" })
+                    {
+                        Assert.True(wizard.ChangeNickName(nickname));
+                        WizardManager.DoSync();
+                        StepUntil(() => wizard.LastDiffRevisionLock == -1);
+
+                        JsonArray held = server.Store.Actions(name);
+                        JsonNode sent = held[held.Count - 2];
+                        Assert.Equal("V0_ChangeNickName", (string)sent["type"]);
+                        Assert.Contains(nickname, (string)sent["data"]);
+                        Assert.Equal("V0_SetRevision", (string)held[held.Count - 1]["type"]);
+                        Assert.Equal(held.Count, server.Store.Revision(name));
+                        Assert.Equal(held.Count, wizard.Profile.ServerRevision);
+                        Assert.Equal(held.Count, wizard.Profile.LastRevision);
+                        Assert.Equal(nickname, wizard.Profile.NickName);
+                    }
+                }
+                finally
+                {
+                    Application.Quit();
+                    WizardManager.ApplicationIsQuiting = false;
+                    Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+                    Config.ProfileServerUrl = null;
+                }
+            }
+        }
+
+        static void StepUntil(Func<bool> done)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            while (!done() && clock.Elapsed < TimeSpan.FromSeconds(30))
+            {
+                PlayerLoop.Step();
+                Thread.Sleep(1);
+            }
+            Assert.True(done());
+        }
+    }
+}
