@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -18,12 +19,34 @@ namespace Tests
             DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(DataPath);
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataPath);
-            PlayerLoop.Reset();
+            NewProcess();
             Application.RegisterLogCallback((condition, stackTrace, type) => Log.Add(condition));
+        }
+
+        /// <summary>The engine and the game's statics as a new start of the program has them.</summary>
+        protected static void NewProcess()
+        {
+            PlayerLoop.Reset();
+            global::Debug.Enable = true;
+            WizardManager.ApplicationIsQuiting = false;
+        }
+
+        /// <summary>Runs frames until the condition holds or the seconds (of real time: answers come over the network) are over.</summary>
+        protected static bool RunUntil(Func<bool> done, int seconds = 20)
+        {
+            DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+            while (!done())
+            {
+                if (DateTime.UtcNow > end) return false;
+                PlayerLoop.Step();
+                Thread.Sleep(1);
+            }
+            return true;
         }
 
         public void Dispose()
         {
+            Application.Quit();
             Application.RegisterLogCallback(null);
             PlayerLoop.Reset();
             try { Directory.Delete(DataPath, true); } catch (IOException) { }

@@ -158,9 +158,9 @@ namespace UnityEngine
             return int.TryParse(Environment.GetEnvironmentVariable(name), out value) && value > 0 ? value : fallback;
         }
 
-        /// <summary>From UNITY_SCREEN_WIDTH / UNITY_SCREEN_HEIGHT; by default a 1280 x 720 phone held landscape.</summary>
-        public static int width { get { return Setting("UNITY_SCREEN_WIDTH", 1280); } }
-        public static int height { get { return Setting("UNITY_SCREEN_HEIGHT", 720); } }
+        /// <summary>From UNITY_SCREEN_WIDTH / UNITY_SCREEN_HEIGHT; by default a 640 x 480 (4:3) phone held landscape.</summary>
+        public static int width { get { return Setting("UNITY_SCREEN_WIDTH", 640); } }
+        public static int height { get { return Setting("UNITY_SCREEN_HEIGHT", 480); } }
         public static float dpi { get { return 320f; } }
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;

@@ -790,6 +790,8 @@ public class WizardManager : MonoBehaviour
             }
         }
         #endregion
+        if(reply != null && reply.error == null && !close) current.ApplyDiff(reply.diff, true);
+        current.LastDiffRevisionLock = -1;
 
         watch.Stop();
 
