@@ -790,9 +790,7 @@ public class WizardManager : MonoBehaviour
             }
         }
         #endregion
-        if(syncSuccess && reply != null && reply.diff != null) {
-            current.ApplyDiff(reply.diff, true);
-        }
+        if(reply != null && reply.error == null && !close) current.ApplyDiff(reply.diff, true);
         current.LastDiffRevisionLock = -1;
 
         watch.Stop();
