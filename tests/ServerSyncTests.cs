@@ -1,7 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.Text.Json.Nodes;
-using System.Threading;
 using GameServerStandIn;
 using LorleMex;
 using UnityEngine;
@@ -32,7 +30,7 @@ namespace Tests
                     {
                         Assert.True(wizard.ChangeNickName(nickname));
                         WizardManager.DoSync();
-                        StepUntil(() => wizard.LastDiffRevisionLock == -1);
+                        Assert.True(RunUntil(() => wizard.LastDiffRevisionLock == -1));
 
                         JsonArray held = server.Store.Actions(name);
                         JsonNode sent = held[held.Count - 2];
@@ -47,23 +45,10 @@ namespace Tests
                 }
                 finally
                 {
-                    Application.Quit();
-                    WizardManager.ApplicationIsQuiting = false;
                     Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
                     Config.ProfileServerUrl = null;
                 }
             }
-        }
-
-        static void StepUntil(Func<bool> done)
-        {
-            Stopwatch clock = Stopwatch.StartNew();
-            while (!done() && clock.Elapsed < TimeSpan.FromSeconds(30))
-            {
-                PlayerLoop.Step();
-                Thread.Sleep(1);
-            }
-            Assert.True(done());
         }
     }
 }
