@@ -30,6 +30,13 @@ namespace GameServerStandIn
             public string Sender;
             public JsonObject Data;
             public double Stamp;
+            // the RequestID the sender's profile gave it
+            public int LocalId;
+            // Wizard.RequestState: 0 submitted, 1 accepted, 2 rejected, 3 canceled; by whom
+            public int State;
+            public string Actor;
+            // claimed (V0_ClaimGift, V0_ClaimRequest)
+            public bool Used;
         }
 
         readonly Dictionary<int, Match> m_Matches = new Dictionary<int, Match>();
@@ -174,7 +181,7 @@ namespace GameServerStandIn
             }
         }
 
-        // POST /Api/GetLeauge (league, limit) -> LeaugeReply: the leaders held; no "leauge" (the league table is the game's)
+        // POST /Api/GetLeauge (league, limit) -> LeaugeReply: the league (GameRules) and the leaders held in it
         public JsonObject GetLeauge(int league, int limit)
         {
             lock (m_Lock)
@@ -194,11 +201,12 @@ namespace GameServerStandIn
                         ["numOfDefenceLose"] = Int(snap["NumOfDefenceLose"]),
                     });
                 }
-                return new JsonObject { ["leaders"] = leaders };
+                return new JsonObject { ["leauge"] = League(league), ["leaders"] = leaders };
             }
         }
 
-        // POST /Api/GetRequests (name) -> GetRequestsReply: the V0_Request actions other profiles synced naming this one
+        // POST /Api/GetRequests (name) -> GetRequestsReply: the friends' requests (V0_Request, types Invite..BattleLog) other
+        // profiles synced naming this one, and this one's own requests a friend answered
         public JsonObject GetRequests(string name)
         {
             lock (m_Lock)
@@ -207,13 +215,19 @@ namespace GameServerStandIn
                 foreach (SentRequest r in m_Requests)
                 {
                     JsonArray to = r.Data["Profiles"] as JsonArray;
-                    if (r.Sender == name || to == null || !Contains(to, name)) continue;
+                    if (Int(r.Data["Type"]) > (int)RequestType.BattleLog) continue;
+                    bool mine = r.Sender == name && r.State == (int)RequestState.Accepted;
+                    if (!mine && (r.Sender == name || to == null || !Contains(to, name))) continue;
                     JsonNode payload = r.Data["Payload"] ?? r.Data["Gift"] ?? r.Data["Rent"];
                     JsonValue text = payload as JsonValue;
                     list.Add(new JsonObject
                     {
                         ["ID"] = r.Id,
                         ["Type"] = Int(r.Data["Type"]),
+                        ["RequestID"] = r.LocalId,
+                        ["Accepted"] = r.State == (int)RequestState.Accepted,
+                        ["Declined"] = r.State == (int)RequestState.Rejected,
+                        ["Used"] = r.Used,
                         ["SenderClanID"] = ClanOf(r.Sender),
                         ["SenderName"] = r.Sender,
                         ["SenderNickname"] = m_Profiles[r.Sender].Nickname,
@@ -227,11 +241,7 @@ namespace GameServerStandIn
             }
         }
 
-        /// <summary>Keeps a V0_Request a profile synced, for GetRequests.</summary>
-        void Requested(Profile p, JsonObject data, JsonNode stamp)
-        {
-            m_Requests.Add(new SentRequest { Id = m_Requests.Count + 1, Sender = p.Name, Data = data, Stamp = Number(stamp) });
-        }
+
 
         /// <summary>The reply of a request that carries the profile's diff, holding the diff to apply.</summary>
         JsonObject WithDiff(string name, string diff)
@@ -281,6 +291,24 @@ namespace GameServerStandIn
             list.Sort(delegate(JsonObject a, JsonObject b) { return Number(b["Trophy"]).CompareTo(Number(a["Trophy"])); });
             if (limit > 0 && list.Count > limit) list.RemoveRange(limit, list.Count - limit);
             return list;
+        }
+
+        /// <summary>GameRules.Leauge of an id, as the game reads it.</summary>
+        static JsonObject League(int league)
+        {
+            LorleMex.GameRules.Leauge l = LorleMex.GameRules.GetLeagueByID(league);
+            return new JsonObject
+            {
+                ["Name"] = l.Name,
+                ["Icon"] = l.Icon,
+                ["IconBorder"] = l.IconBorder,
+                ["Min"] = l.Min,
+                ["Max"] = l.Max,
+                ["NextName"] = l.NextName,
+                ["NextRange"] = l.NextRange,
+                ["NextIcon"] = l.NextIcon,
+                ["BonusMoney"] = l.BonusMoney,
+            };
         }
 
         static bool Contains(JsonArray array, string text)

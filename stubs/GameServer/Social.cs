@@ -30,6 +30,9 @@ namespace GameServerStandIn
             public string Text;
             public int ClanId;
             public JsonArray Friends;
+            // a request (V0_Request) to the players named or to the clan
+            public JsonArray To;
+            public SentRequest Request;
             public DateTime Time;
         }
 
@@ -52,7 +55,7 @@ namespace GameServerStandIn
             lock (m_Lock)
             {
                 if (Get(name) == null) return Error("no name");
-                if (string.IsNullOrEmpty(clanName)) return Error("the clan needs a name");
+                if (string.IsNullOrEmpty(clanName) || !LorleMex.GameRules.IsClanNameValid(clanName)) return Error("a clan name is 3 to 20 letters or digits");
                 if (m_Clans.Exists(c => string.Equals(c.Name, clanName, StringComparison.OrdinalIgnoreCase))) return Error("the clan name " + clanName + " is taken");
                 if (ClanOf(name) > 0) return Error("you are already in a clan");
                 Clan clan = new Clan { Id = ++m_LastClan, Name = clanName, Symbol = symbol, Description = description, Type = type, Trophy = trophy, Leader = name };
@@ -72,6 +75,9 @@ namespace GameServerStandIn
                 if (clan == null) return Error("clan not found");
                 if (ClanOf(name) > 0) return Error("you are already in a clan");
                 if (clan.Members.Count >= MaxMembers) return Error("the clan is full");
+                // GameRules.CLANTYPES: anyone can join, invitation only, closed
+                if (clan.Type == "1" && !clan.Invited.Contains(name)) return Error("this clan takes invited players only");
+                if (clan.Type == "2") return Error("this clan is closed");
                 clan.Members.Add(name);
                 clan.Invited.Remove(name);
                 return new JsonObject { ["message"] = "joined " + clan.Name };
@@ -204,7 +210,8 @@ namespace GameServerStandIn
             }
         }
 
-        // POST /Api/GetMessage (name, req = GetMessagesRequest) -> GetMessagesReply, newest first, after LastID
+        // POST /Api/GetMessage (name, req = GetMessagesRequest) -> GetMessagesReply, newest first, after LastID; a request
+        // to the clan or to players comes with its payload
         public JsonObject GetMessage(string name, string req)
         {
             lock (m_Lock)
@@ -213,6 +220,7 @@ namespace GameServerStandIn
                 bool global = Flag(request["Global"]);
                 bool clan = Flag(request["Clan"]);
                 bool friends = request["Friends"] is JsonArray;
+                bool priv = Flag(request["Private"]);
                 int myClan = ClanOf(name);
                 int lastId = Int(request["LastID"]);
                 int limit = Int(request["Limit"]);
@@ -221,11 +229,12 @@ namespace GameServerStandIn
                 {
                     Message m = m_Messages[i];
                     if (m.Id <= lastId) break;
-                    bool shown = (global && m.ClanId == 0 && m.Friends == null)
+                    bool shown = (global && m.ClanId == 0 && m.Friends == null && m.To == null)
                         || (clan && m.ClanId > 0 && m.ClanId == myClan)
-                        || (friends && m.Friends != null && (m.Name == name || Contains(m.Friends, name)));
+                        || (friends && m.Friends != null && (m.Name == name || Contains(m.Friends, name)))
+                        || (priv && m.To != null && (m.Name == name || Contains(m.To, name)));
                     if (!shown) continue;
-                    list.Add(new JsonObject
+                    JsonObject item = new JsonObject
                     {
                         ["ID"] = m.Id,
                         ["Name"] = m.Name,
@@ -233,7 +242,13 @@ namespace GameServerStandIn
                         ["Message"] = m.Text,
                         ["ClanID"] = m.ClanId,
                         ["Time"] = m.Time.ToString("o"),
-                    });
+                    };
+                    if (m.Request != null)
+                    {
+                        item["Payload"] = Payload(m.Request);
+                        item["ExpiresAt"] = Copy(m.Request.Data["ExpiresAt"]);
+                    }
+                    list.Add(item);
                 }
                 return new JsonObject { ["Messages"] = list };
             }

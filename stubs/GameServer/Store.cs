@@ -22,6 +22,10 @@ namespace GameServerStandIn
             public string Nickname;
             public string MarketCols;
             public readonly List<string> Tokens = new List<string>();
+            // the server's own actions for the profile (V0_RequestApply, V0_RequestState, ...), joined to its stream at its next sync
+            public readonly List<JsonObject> Given = new List<JsonObject>();
+            // V0_Request actions the profile synced: the RequestID its own profile gave the last one
+            public int Requests;
         }
 
         sealed class Crash
@@ -168,6 +172,13 @@ namespace GameServerStandIn
                     taken++;
                 }
             }
+            foreach (JsonObject given in p.Given)
+            {
+                given["id"] = p.Actions.Count + 1;
+                p.Actions.Add(given);
+            }
+            taken += p.Given.Count;
+            p.Given.Clear();
             if (taken > 0)
             {
                 int id = p.Actions.Count + 1;
@@ -192,15 +203,48 @@ namespace GameServerStandIn
             return new JsonObject { ["name"] = p.Name, ["actions"] = actions, ["revision"] = revision };
         }
 
-        /// <summary>What other replies read from a profile's actions: its nickname and the requests it sent.</summary>
+        /// <summary>What other replies read from a profile's actions: its nickname, the requests it sent and what it did with others' requests.</summary>
         void Noticed(Profile p, JsonObject action)
         {
             string type = Text(action["type"]);
-            if (type != "V0_Initialize" && type != "V0_ChangeNickName" && type != "V0_Request") return;
             JsonObject data = ParseObject(Text(action["data"]));
             if (data == null) return;
-            if (type == "V0_Request") Requested(p, data, action["stamp"]);
-            else if (Text(data["Nickname"]) != null) p.Nickname = Text(data["Nickname"]);
+            switch (type)
+            {
+                case "V0_Initialize":
+                case "V0_ChangeNickName":
+                    if (Text(data["Nickname"]) != null) p.Nickname = Text(data["Nickname"]);
+                    break;
+                case "V0_Request": Requested(p, data, action["stamp"]); break;
+                case "V0_RequestAccepted": Answered(p, Int(data["RequestID"]), Flag(data["Accepted"])); break;
+                case "V0_RequestCancel": Canceled(p, Int(data["RequestID"])); break;
+                case "V0_ClaimGift":
+                case "V0_ClaimRequest": Claimed(p, Int(data["RequestID"])); break;
+            }
+        }
+
+        /// <summary>
+        /// An action of the server's own for a profile (as the admin's profile editor gives one, e.g. a V0_ClanReward):
+        /// it joins the profile's stream at its next sync, before the V0_SetRevision.
+        /// </summary>
+        public void Give(string name, string type, string data)
+        {
+            lock (m_Lock)
+            {
+                Give(Get(name), type, 1, data);
+            }
+        }
+
+        void Give(Profile p, string type, int version, string data)
+        {
+            if (p == null) return;
+            p.Given.Add(new JsonObject
+            {
+                ["type"] = type,
+                ["data"] = data,
+                ["version"] = version,
+                ["stamp"] = DateTime.UtcNow.ToOADate(),
+            });
         }
 
         /// <summary>The profile named (made on its first request), or null for no name.</summary>

@@ -1106,7 +1106,7 @@ namespace LorleMex
 			RequestGlobalGift = 19,
 			RequestGlobalRent = 20,
 			// the same values under other names
-			Need_Fuel = RequestFuel, Need_Nos = RequestNos, RequestNitro = RequestNos,
+			Need_Fuel = GiftFuel, Need_Nos = GiftNos, RequestNitro = RequestNos,
 			ClanGiftRequest = RequestClanGift, PrivateGiftRequest = RequestPrivateGift,
 			ClanRentRequest = RequestClanRent, PrivateRentRequest = RequestPrivateRent,
 			Gift_Clan = RequestClanGift, Gift_Me = RequestPrivateGift, Gift_Friends = RequestGlobalGift,

@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Text.Json.Nodes;
+using GameServerStandIn;
+using LitJson;
+using LorleMex;
+using UnityEngine;
+
+namespace Tests
+{
+    /// <summary>
+    /// The game in its garage with the game-server stand-in running (GAME_SERVER_URL), for the jobs that talk to other
+    /// players; another player is a profile of the game's own (a Wizard on its own file) that syncs with the same server.
+    /// </summary>
+    public abstract class SocialGame : Engine, IDisposable
+    {
+        protected readonly StandInServer Server;
+
+        protected SocialGame()
+        {
+            Server = StandInServer.Start(0);
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
+            Config.ProfileServerUrl = null;
+            PlayerLoop.SetLevel("MainmenuGarage");
+            GameObject manager = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("manager"));
+            manager.name = "Manager";
+            new GameObject("WizardManager").AddComponent<WizardManager>();
+            PlayerLoop.Step();
+        }
+
+        protected static Wizard Game { get { return WizardManager.Current; } }
+
+        protected static string Me { get { return WizardManager.Current.Profile.Name; } }
+
+        /// <summary>The garage HUD parts the social screens reach through TelvabexGUI.MainGui.</summary>
+        protected static TelvabexGuiObj Hud(GameObject chat = null)
+        {
+            TelvabexGuiObj hud = new GameObject("garageGui").AddComponent<TelvabexGuiObj>();
+            hud.rewardGui = new GameObject("rewardGui").AddComponent<RewardManager>();
+            hud.postImageToFacebook = new GameObject("postImageToFacebook");
+            hud.chatGui = chat != null ? chat : new GameObject("chatGui");
+            TelvabexGUI.gui = null;
+            return hud;
+        }
+
+        protected static T Screen<T>(string prefab) where T : Component
+        {
+            GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(prefab));
+            go.name = prefab;
+            return go.GetComponent<T>();
+        }
+
+        /// <summary>The game's sync (WizardManager.DoSync), once the one running is over.</summary>
+        protected void Sync()
+        {
+            Xunit.Assert.True(RunUntil(() => Game.LastDiffRevisionLock == -1));
+            WizardManager.DoSync();
+            Xunit.Assert.True(RunUntil(() => Game.LastDiffRevisionLock == -1));
+        }
+
+        protected Wizard Player(string name, string nickname)
+        {
+            Wizard w = Wizard.LoadIfExistOrCreate(Path.Combine(DataPath, name + ".db"), true, name);
+            w.ChangeNickName(nickname);
+            Sync(w);
+            return w;
+        }
+
+        /// <summary>Another player's sync, as DoSync does it: the diff to the server, its answer applied.</summary>
+        protected void Sync(Wizard w)
+        {
+            JsonObject reply = Server.Store.Sync(w.Profile.Name, w.LastDiff(), null);
+            w.ApplyDiff(JsonMapper.ToObject<Wizard.Diff>(reply["diff"].ToJsonString()), true);
+            w.LastDiffRevisionLock = -1;
+        }
+
+        /// <summary>A tap on a button, and the frame after it.</summary>
+        protected static void Click(Component button)
+        {
+            button.SendMessage("OnClick");
+            PlayerLoop.Step();
+        }
+
+        public new void Dispose()
+        {
+            try
+            {
+                base.Dispose();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+                Config.ProfileServerUrl = null;
+                Server.Dispose();
+            }
+        }
+    }
+}
