@@ -26,6 +26,8 @@ namespace Tests
             manager.name = "Manager";
             new GameObject("WizardManager").AddComponent<WizardManager>();
             PlayerLoop.Step();
+            // the first sync takes the profile the server holds: the garage opens on a synced profile
+            Sync();
         }
 
         protected static Wizard Game { get { return WizardManager.Current; } }
@@ -74,9 +76,10 @@ namespace Tests
             w.LastDiffRevisionLock = -1;
         }
 
-        /// <summary>A tap on a button, and the frame after it.</summary>
+        /// <summary>A tap on a button shown since the last frame, and the frame after it.</summary>
         protected static void Click(Component button)
         {
+            PlayerLoop.Step();
             button.SendMessage("OnClick");
             PlayerLoop.Step();
         }
