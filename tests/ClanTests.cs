@@ -100,5 +100,103 @@ namespace Tests
             Assert.True(RunUntil(() => gui.myClanId == 1));
             Assert.Equal(2, ((JsonArray)Server.Store.ViewClan(1)["members"]).Count);
         }
+        /// <summary>A message of a chat list that matches, looked for at the top of the list and, dragged, at its end.</summary>
+        static ChatItemGui Message(UIDraggableRoot list, System.Func<ChatItemGui, bool> match)
+        {
+            for (int drag = 0; drag < 2; drag++)
+            {
+                ChatItemGui[] views = list.GetComponentsInChildren<ChatItemGui>();
+                foreach (ChatItemGui view in views)
+                {
+                    if (match(view)) return view;
+                }
+                if (views.Length > 0) views[0].SendMessage("OnDrag", new Vector2(0, 100));
+            }
+            return null;
+        }
+
+        Wizard InClanWithBob()
+        {
+            Wizard bob = Player("bob", "Bob");
+            Server.Store.CreateClan(bob.Profile.Name, "Rivals", "teamsymbol2", "", "0", 0);
+            Server.Store.JoinClan(Me, 1);
+            return bob;
+        }
+
+        // Clan gifts: the player offers fuel to the clan and asks it for fuel (V0_Request, through the next sync) and
+        // claims the fuel a member offered from the clan chat; the server applies the offer to the player
+        // (V0_RequestApply) and tells the member (V0_RequestState).
+        [Fact]
+        public void FuelOfferedAndAskedInTheClanAndAMembersOfferClaimed()
+        {
+            Wizard bob = InClanWithBob();
+            Assert.True(WizardExtender.OfferClanGift(bob, 1, new Wizard.Gift { Fuel = 1 }, System.DateTime.UtcNow.AddHours(2)));
+            Sync(bob);
+            ClanGui gui = OpenClans();
+
+            Click(gui.chatGui.offerButton);
+            Click(gui.clanOfferPopup.offerFuelButton);
+            Click(gui.chatGui.requestButton);
+            Click(gui.clanRequestPopup.requestFuelButton);
+            Assert.Equal(9, Game.Profile.Fuel);
+
+            ChatItemGui offer = null;
+            Assert.True(RunUntil(() => (offer = Message(gui.chatGui.chatList, m => m.claimButton.gameObject.activeSelf)) != null));
+            Assert.Equal("Bob", offer.nameLabel.TextKey);
+            Click(offer.claimButton);
+            Sync();
+            Assert.Equal(10, Game.Profile.Fuel);
+
+            Sync(bob);
+            Assert.Equal((int)Wizard.RequestState.Accepted, bob.Profile.Requests[0].State);
+            JsonArray clanChat = (JsonArray)Server.Store.GetMessage(bob.Profile.Name, "{\"Clan\":true}")["Messages"];
+            Assert.Equal(new[] { (int)Wizard.RequestType.RequestClanGift, (int)Wizard.RequestType.OfferClanGift, (int)Wizard.RequestType.OfferClanGift },
+                System.Linq.Enumerable.Select(clanChat, m => (int)m["Payload"]["RequestType"]));
+        }
+        // An offer to the clan canceled before anyone claims it comes back (V0_RequestState from the server); an offer of
+        // fuel the player does not have is refused on the device.
+        [Fact]
+        public void CanceledOfferComesBackAndFuelNotHeldCannotBeOffered()
+        {
+            InClanWithBob();
+            ClanGui gui = OpenClans();
+            Click(gui.chatGui.offerButton);
+            Click(gui.clanOfferPopup.offerNosButton);
+            Assert.Equal(99, Game.Profile.Nitro);
+            Sync();
+
+            ChatItemGui mine = null;
+            Assert.True(RunUntil(() => (mine = Message(gui.chatGui.chatList, m => m.cancelButton.gameObject.activeSelf)) != null));
+            Click(mine.cancelButton);
+            Sync();
+            Assert.Equal(100, Game.Profile.Nitro);
+            Assert.Equal((int)Wizard.RequestState.Canceled, Game.Profile.Requests[0].State);
+
+            Assert.True(Game.SetFuel(0));
+            Click(gui.chatGui.offerButton);
+            Click(gui.clanOfferPopup.offerFuelButton);
+            Assert.Equal("You don't have enough fuel", Dialog());
+            Assert.Single(Game.Profile.Requests);
+        }
+
+        // The clan season's reward the server gives (V0_ClanReward) is shown on the clan leaderboard and claimed once.
+        [Fact]
+        public void ClanSeasonRewardIsClaimedOnce()
+        {
+            ClanGui gui = OpenClans();
+            Server.Store.Give(Me, "V0_ClanReward", "{\"Nos\":5,\"Message\":\"Rivals: second of the season\"}");
+            Sync();
+            Assert.True(gui.leaderBoardGui.claimObject.activeSelf);
+            Assert.Equal("1", gui.clanLeaderboardNotificationLabel.TextKey);
+
+            Click(gui.clanLeaderboardButton);
+            Click(gui.leaderBoardGui.claimButton);
+            Assert.Equal(105, Game.Profile.Nitro);
+            Assert.Equal(0, Game.Profile.ClanRewardNitro);
+            Assert.False(gui.leaderBoardGui.claimObject.activeSelf);
+            Assert.False(gui.clanLeaderboardNotification.activeSelf);
+            Sync();
+            Assert.Equal(105, Game.Profile.Nitro);
+        }
     }
 }

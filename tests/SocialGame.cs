@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Text.Json.Nodes;
 using GameServerStandIn;
 using LitJson;
@@ -20,6 +21,8 @@ namespace Tests
         {
             Server = StandInServer.Start(0);
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
+            // a new start of the program: no request accepted yet
+            typeof(WizardExtender).GetField("lastAcceptRevision", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
             Config.ProfileServerUrl = null;
             PlayerLoop.SetLevel("MainmenuGarage");
             GameObject manager = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("manager"));
