@@ -57,5 +57,102 @@ namespace Tests
             Assert.Equal("You", Bubble(chat, "my car did not arrive").Name.text);
             Assert.Equal("my car did not arrive", (string)Server.Store.GetPosts(Me, "{}")["Posts"][0]["Message"]);
         }
+        // Without a clan the clan chat asks to join one; without Facebook the friends' chat asks to log in; neither lets
+        // the player send.
+        [Fact]
+        public void ClanAndFriendsChatsAskForAClanAndForFacebook()
+        {
+            ChatGui chat = OpenChat();
+            Click(chat.Clan);
+            Assert.Equal("Please join any clan!", chat.ErrorLabel.text);
+            Assert.True(chat.JoinClan.gameObject.activeSelf);
+            Assert.False(chat.Send.gameObject.activeSelf);
+
+            Click(chat.Friends);
+            Assert.Equal("Please Login with facebook", chat.ErrorLabel.text);
+            Assert.False(chat.JoinClan.gameObject.activeSelf);
+            Assert.False(chat.Send.gameObject.activeSelf);
+        }
+
+        ClanGui OpenClanChat()
+        {
+            Hud();
+            ClanGui gui = Screen<ClanGui>("ClanGui");
+            Assert.True(RunUntil(() => gui.GotMyClanFromServer));
+            Click(gui.widget.viewClanTab);
+            return gui;
+        }
+
+        static ChatItemGui Shown(UIDraggableRoot list, string text)
+        {
+            return list.GetComponentsInChildren<ChatItemGui>().FirstOrDefault(m => m.chatLabel.TextKey == text);
+        }
+
+        static int FromBob(ClanGui gui)
+        {
+            return gui.chatGui.Messages.Count(m => m.Name == "bob");
+        }
+
+        // The clan chat: the player writes to the clan and mutes a member from the member's message; a muted member's
+        // newest message alone is kept in the list, until the member is unmuted.
+        [Fact]
+        public void ClanChatWithAMutedMember()
+        {
+            Player("bob", "Bob");
+            Server.Store.CreateClan("bob", "Rivals", "teamsymbol2", "", "0", 0);
+            Server.Store.JoinClan(Me, 1);
+            Server.Store.PostMessage("bob", "{\"Message\":\"clan race at nine\",\"ToClan\":true}");
+            Server.Store.PostMessage("bob", "{\"Message\":\"who is in?\",\"ToClan\":true}");
+            ClanGui gui = OpenClanChat();
+            Assert.True(RunUntil(() => FromBob(gui) == 2));
+
+            gui.chatGui.chatText.text = "me";
+            Click(gui.chatGui.chatSendButton);
+            Assert.True(RunUntil(() => Shown(gui.chatGui.chatList, "me") != null));
+            Assert.Equal(1, (int)Server.Store.GetMessage(Me, "{\"Clan\":true}")["Messages"][0]["ClanID"]);
+            Assert.Empty((JsonArray)Server.Store.GetMessage(Me, "{\"Global\":true}")["Messages"]);
+
+            Click(Shown(gui.chatGui.chatList, "who is in?").userInfoAction);
+            Assert.True(gui.reportPopup.gameObject.activeSelf);
+            Assert.Equal("Bob", gui.reportPopup.playerNameLabel.TextKey);
+            Click(gui.reportPopup.muteButton);
+            Assert.Contains("bob", Game.Profile.MutedFriends);
+            Assert.True(RunUntil(() => FromBob(gui) == 1));
+            Assert.Equal("who is in?", gui.chatGui.Messages.First(m => m.Name == "bob").Message);
+
+            Click(Shown(gui.chatGui.chatList, "who is in?").userInfoAction);
+            Click(gui.reportPopup.muteButton);
+            Assert.DoesNotContain("bob", Game.Profile.MutedFriends);
+            Assert.True(RunUntil(() => FromBob(gui) == 2));
+        }
+
+        // The private chat: a gift the player offers a clan member from the member list reaches the member, who claims it;
+        // both see it in their private chats.
+        [Fact]
+        public void PrivateOfferToAClanMemberIsClaimed()
+        {
+            Wizard bob = Player("bob", "Bob");
+            Server.Store.CreateClan("bob", "Rivals", "teamsymbol2", "", "0", 0);
+            Server.Store.JoinClan(Me, 1);
+            ClanGui gui = OpenClanChat();
+            Click(gui.myClanButton);
+            ClanPlayerItemGui member = gui.membersGui.clanMembersList.GetComponentsInChildren<ClanPlayerItemGui>().First(m => m.nameLabel.TextKey == "Bob");
+            Click(member);
+            Click(gui.player_Popup.offerButton);
+            Click(gui.player_Popup.offerGui.offerNosButton);
+            Assert.Equal(99, Game.Profile.Nitro);
+            Sync();
+
+            JsonNode offer = Server.Store.GetMessage("bob", "{\"Private\":true}")["Messages"][0];
+            Assert.Equal("Bob", (string)offer["Payload"]["RequestTo"]);
+            Assert.True(bob.DefaultActionV0(new V0_RequestAccepted { RequestID = (int)offer["Payload"]["RequestId"], Accepted = true }));
+            Sync(bob);
+            Assert.Equal(101, bob.Profile.Nitro);
+
+            Sync();
+            Click(gui.clanGiftButton);
+            Assert.True(RunUntil(() => gui.privateChatGui.Messages.Count == 1 && gui.privateChatGui.Messages[0].Payload.Accepted));
+            Assert.Equal((int)Wizard.RequestState.Accepted, Game.Profile.Requests[0].State);
+        }
     }
 }
