@@ -1,0 +1,115 @@
+using System.Linq;
+using LitJson;
+using LorleMex;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class FacebookTests : SocialGame
+    {
+        FBGUI OpenFacebook()
+        {
+            Hud();
+            FBGUI fb = Screen<FBGUI>("FBGUI");
+            PlayerLoop.Step();
+            return fb;
+        }
+
+        /// <summary>
+        /// A request the server holds for the player, on the received-gifts tab's item (the game has no code that lists
+        /// the requests there: the item is given the first request the server answers, as CheckFBRequests reads them).
+        /// </summary>
+        FBRecieveGift Received(FBGUI fb)
+        {
+            Click(fb.RecieveGiftButton);
+            Wizard.GetRequestsReply reply = JsonMapper.ToObject<Wizard.GetRequestsReply>(Server.Store.GetRequests(Me).ToJsonString());
+            FBRecieveGift item = fb.RecieveGiftsTab.GetComponentInChildren<FBRecieveGift>();
+            item.Setup(reply.Requests.First(r => !r.Used && !r.Accepted));
+            item.Button.gameObject.SetActive(true);
+            return item;
+        }
+
+        static messageTowButtons TwoButtons()
+        {
+            GameObject dialog = GameObject.Find("messageTowButtons");
+            return dialog == null ? null : dialog.GetComponent<messageTowButtons>();
+        }
+
+        // J26: Facebook is never logged in: the friends screen asks to log in and the log-in fails, so no friend is
+        // listed or invited; a fuel gift another player sent through the server is claimed from the received-gifts tab.
+        [Fact]
+        public void LogInFailsAndAGiftFromAPlayerIsClaimed()
+        {
+            FBGUI fb = OpenFacebook();
+            Assert.True(fb.InviteFriendsTab.activeSelf);
+            Assert.Equal("Login", TwoButtons().titleLabel.text);
+            Click(TwoButtons().button2);
+            Assert.Null(TwoButtons());
+            Assert.False(FB.IsLoggedIn);
+            Assert.Empty(Game.Profile.FacebookFriends);
+            Assert.Equal(0, fb.InviteFriendsTab.GetComponent<FacebookInviteManager>().Offset.transform.childCount);
+            Assert.Empty(Game.Profile.InvitedFriends);
+
+            Wizard bob = Player("bob", "Bob");
+            Assert.True(WizardExtender.RequestAny(bob, new string[0], new[] { Me }, (int)Wizard.RequestType.GiftFuel, "Sent you a slot of Fuel"));
+            Sync(bob);
+            Assert.True(Game.SetFuel(5));
+            FBRecieveGift gift = Received(fb);
+            Assert.Equal("Bob", gift.Name.text);
+            Assert.Equal("Sent you a slot of Fuel", gift.Text.text);
+
+            Click(gift.Button);
+            Assert.Equal(6, Game.Profile.Fuel);
+            Assert.False(gift.Button.gameObject.activeSelf);
+            Assert.NotNull(TwoButtons());
+            Sync();
+            Assert.True((bool)Server.Store.GetRequests(Me)["Requests"][0]["Used"]);
+        }
+        static string Dialog()
+        {
+            GameObject dialog = GameObject.Find("OKmessageButton");
+            return dialog == null ? null : dialog.GetComponent<OkmessageButton>().message.text;
+        }
+
+        // A fuel gift to a full tank is refused; the player helps another player's fuel request, once in a server
+        // revision, and that player claims the help (V0_ClaimRequest) when the server answers it.
+        [Fact]
+        public void GiftToAFullTankIsRefusedAndAPlayersRequestIsHelpedOnce()
+        {
+            FBGUI fb = OpenFacebook();
+            Wizard bob = Player("bob", "Bob");
+            Assert.True(WizardExtender.RequestAny(bob, new string[0], new[] { Me }, (int)Wizard.RequestType.GiftFuel, "Sent you a slot of Fuel"));
+            Sync(bob);
+            FBRecieveGift gift = Received(fb);
+            Click(gift.Button);
+            Assert.Equal("Your fuel tank is already full", Dialog());
+            Assert.Equal(10, Game.Profile.Fuel);
+            Assert.Empty(Game.Profile.RecievedRequests);
+
+            Assert.True(WizardExtender.RequestAny(bob, new string[0], new[] { Me }, (int)Wizard.RequestType.RequestFuel, "Need your help! Give it a Fuel"));
+            Assert.True(WizardExtender.RequestAny(bob, new string[0], new[] { Me }, (int)Wizard.RequestType.RequestNos, "Need your help! Give it a Nos"));
+            Sync(bob);
+            Wizard.GetRequestsReply sent = JsonMapper.ToObject<Wizard.GetRequestsReply>(Server.Store.GetRequests(Me).ToJsonString());
+            FBRecieveGift request = fb.RecieveGiftsTab.GetComponentInChildren<FBRecieveGift>();
+            request.Setup(sent.Requests.First(r => r.Type == (int)Wizard.RequestType.RequestFuel));
+            Assert.Equal("Help", request.Button.GetComponentInChildren<UILabel>().text);
+            Click(request.Button);
+            Assert.Equal("You've helped your friend. I'm sure they won't leave you in need", Dialog());
+
+            request.Setup(sent.Requests.First(r => r.Type == (int)Wizard.RequestType.RequestNos));
+            request.Button.gameObject.SetActive(true);
+            Click(request.Button);
+            Assert.Equal("Unknown Error!", Dialog());
+            Sync();
+
+            Assert.True(bob.SetFuel(5));
+            Wizard.Request helped = JsonMapper.ToObject<Wizard.GetRequestsReply>(Server.Store.GetRequests("bob").ToJsonString()).Requests.Single();
+            Assert.True(helped.Accepted);
+            Assert.True(WizardExtender.ClaimRequest(bob, helped.ID, helped.Type, helped.SenderName, helped.Payload, true));
+            Assert.Equal(6, bob.Profile.Fuel);
+            Sync(bob);
+            Assert.True((bool)Server.Store.GetRequests("bob")["Requests"][0]["Used"]);
+        }
+    }
+}
