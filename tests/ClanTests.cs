@@ -100,19 +100,9 @@ namespace Tests
             Assert.True(RunUntil(() => gui.myClanId == 1));
             Assert.Equal(2, ((JsonArray)Server.Store.ViewClan(1)["members"]).Count);
         }
-        /// <summary>A message of a chat list that matches, looked for at the top of the list and, dragged, at its end.</summary>
         static ChatItemGui Message(UIDraggableRoot list, System.Func<ChatItemGui, bool> match)
         {
-            for (int drag = 0; drag < 2; drag++)
-            {
-                ChatItemGui[] views = list.GetComponentsInChildren<ChatItemGui>();
-                foreach (ChatItemGui view in views)
-                {
-                    if (match(view)) return view;
-                }
-                if (views.Length > 0) views[0].SendMessage("OnDrag", new Vector2(0, 100));
-            }
-            return null;
+            return InList(list, match);
         }
 
         Wizard InClanWithBob()

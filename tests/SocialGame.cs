@@ -79,6 +79,21 @@ namespace Tests
             w.LastDiffRevisionLock = -1;
         }
 
+        /// <summary>The view of a list (UIDraggableRoot) showing an item that matches, looked for as the list is and dragged to its end and its start.</summary>
+        protected static T InList<T>(UIDraggableRoot list, Func<T, bool> match) where T : Component
+        {
+            foreach (float drag in new[] { 0f, 100f, -200f })
+            {
+                T[] views = list.GetComponentsInChildren<T>();
+                if (drag != 0f && views.Length > 0) views[0].SendMessage("OnDrag", new Vector2(0, drag));
+                foreach (T view in list.GetComponentsInChildren<T>())
+                {
+                    if (match(view)) return view;
+                }
+            }
+            return null;
+        }
+
         /// <summary>A tap on a button shown since the last frame, and the frame after it.</summary>
         protected static void Click(Component button)
         {
