@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.Json.Nodes;
 using GameServerStandIn;
 using LorleMex;
@@ -187,6 +188,44 @@ namespace Tests
             Assert.False(gui.clanLeaderboardNotification.activeSelf);
             Sync();
             Assert.Equal(105, Game.Profile.Nitro);
+        }
+        static ProfileGui_ClanMenuItem Listed(Transform panel, string clan)
+        {
+            return panel.GetComponentsInChildren<ProfileGui_ClanMenuItem>().FirstOrDefault(i => utiles.findChildByName<UILabel>(i.gameObject, "Label").text == clan);
+        }
+
+        // The chat's "join a clan" leads to the profile screen's clans: the player finds a clan, joins it, leaves it, and
+        // sees it among the top clans.
+        [Fact]
+        public void ClanJoinedAndLeftFromTheProfileScreen()
+        {
+            Player("bob", "Bob");
+            Server.Store.CreateClan("bob", "Rivals", "teamsymbol2", "", "0", 0);
+            ChatGui chat = Screen<ChatGui>("ChatGui");
+            Hud(chat.gameObject);
+            PlayerLoop.Run(40);
+            Click(chat.Slider);
+            Click(chat.Clan);
+            Click(chat.JoinClan);
+            ProfileGui_ClanTab clans = Object.FindObjectOfType<ProfileGui>().GetComponentInChildren<ProfileGui_ClanTab>();
+            Assert.True(RunUntil(() => clans.createPanel.gameObject.activeSelf));
+
+            Click(utiles.findChildByName<Action>(clans.gameObject, "SearchClanTabButton"));
+            Assert.True(RunUntil(() => Listed(clans.searchPanel, "Rivals") != null));
+            Click(Listed(clans.searchPanel, "Rivals"));
+            Assert.True(RunUntil(() => clans.clanPanel.gameObject.activeSelf));
+            Action button = utiles.findChildByName<Action>(clans.clanPanel.gameObject, "LeaveBtn");
+            Assert.Equal("JOIN", button.GetComponentInChildren<UILabel>().text);
+            Click(button);
+            Assert.True(RunUntil(() => button.GetComponentInChildren<UILabel>().text == "LEAVE"));
+            Assert.Equal(1, (int)Server.Store.MyClan(Me)["clan_id"]);
+
+            Click(button);
+            Assert.True(RunUntil(() => clans.createPanel.gameObject.activeSelf));
+            Assert.Equal(0, (int)Server.Store.MyClan(Me)["clan_id"]);
+
+            Click(utiles.findChildByName<Action>(clans.gameObject, "TopClansTabButton"));
+            Assert.True(RunUntil(() => Listed(clans.topPanel, "Rivals") != null));
         }
     }
 }
