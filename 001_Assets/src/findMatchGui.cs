@@ -557,7 +557,6 @@ public class findMatchGui : MonoBehaviour {
             if (serverReply.diff != null)
             {
                 yield return StartCoroutine( WizardManager.Instance.MarketWatcher(serverReply.diff));
-                WizardManager.Current.ApplyDiff(serverReply.diff, true);
             }
 
             if (serverReply.error != null)

@@ -38,32 +38,41 @@ namespace GameServerStandIn
         readonly List<JsonObject> m_Snapshots = new List<JsonObject>();
         readonly List<Replay> m_Replays = new List<Replay>();
         readonly List<SentRequest> m_Requests = new List<SentRequest>();
+        // actions of the server's (fees, match results) waiting for their profile's next request
+        readonly Dictionary<string, List<JsonObject>> m_Pending = new Dictionary<string, List<JsonObject>>();
 
-        // POST /Api/FindAMatch (name, diff) -> FindMatchReply: an opponent only among the snapshots the game uploaded
+        // POST /Api/FindAMatch (name, diff) -> FindMatchReply: an opponent only among the snapshots the game uploaded;
+        // the match's fee (V0_FindMatchFee) comes back in the reply's diff
         public JsonObject FindAMatch(string name, string diff)
         {
             lock (m_Lock)
             {
-                JsonObject reply = WithDiff(name, diff);
+                if (Get(name) == null) return Error("no name");
                 JsonObject opponent = null;
                 for (int i = m_Snapshots.Count - 1; i >= 0 && opponent == null; i--)
                 {
                     if (Text(m_Snapshots[i]["Name"]) != name) opponent = m_Snapshots[i];
                 }
-                return Offer(reply, name, opponent);
+                Match m = Offer(name, opponent);
+                if (m != null) Queue(name, "V0_FindMatchFee", 1, new JsonObject { ["MatchID"] = m.Id });
+                return Offered(WithDiff(name, diff), m, opponent);
             }
         }
 
-        // POST /Api/Revenge (name, match_id, diff) -> FindMatchReply: the other side of that match, if its snapshot is held
+        // POST /Api/Revenge (name, match_id, diff) -> FindMatchReply: the other side of that match, if its snapshot is held;
+        // the revenge's fee (V0_RevengeFee, which marks the old match revenged) comes back in the reply's diff
         public JsonObject Revenge(string name, int matchId, string diff)
         {
             lock (m_Lock)
             {
-                JsonObject reply = WithDiff(name, diff);
+                if (Get(name) == null) return Error("no name");
                 Match old;
                 string other = null;
                 if (m_Matches.TryGetValue(matchId, out old)) other = old.Attacker == name ? old.Defender : old.Attacker;
-                return Offer(reply, name, Snapshot(other));
+                JsonObject opponent = Snapshot(other);
+                Match m = Offer(name, opponent);
+                if (m != null) Queue(name, "V0_RevengeFee", 1, new JsonObject { ["MatchID"] = m.Id, ["ForMatchID"] = matchId });
+                return Offered(WithDiff(name, diff), m, opponent);
             }
         }
 
@@ -92,6 +101,7 @@ namespace GameServerStandIn
                     m_Matches[matchId] = m;
                     m_LastMatch = Math.Max(m_LastMatch, matchId);
                 }
+                bool first = m.Session == null;
                 m.Session = session;
                 m.Replay = replay;
                 JsonObject snap = ParseObject(session);
@@ -107,8 +117,24 @@ namespace GameServerStandIn
                         if (m.Defender == null && who != name) m.Defender = who;
                     }
                 }
+                if (first && snap != null)
+                {
+                    // the attack's result for the attacker now, the defence's for the defender with its next request
+                    Queue(name, "V0_OnlineAttackResult", 2, Result(m, snap));
+                    if (m.Defender != null) Queue(m.Defender, "V0_OnlineDefenceResult", 1, Result(m, snap));
+                }
                 return WithDiff(name, diff);
             }
+        }
+
+        // GET /Api/Hosts?name= -> AllMasterServerData: this server stands for the one master server the game's hosts
+        // register with; a host is kept by the engine's MasterServer in the process that made it, so no game of
+        // another player is listed here
+        public JsonObject Hosts(string url)
+        {
+            Uri me = new Uri(url);
+            JsonObject master = new JsonObject { ["name"] = "game server stand-in", ["address"] = me.Host, ["port"] = me.Port };
+            return new JsonObject { ["masterservers"] = new JsonArray(new JsonObject { ["masterserver"] = master, ["games"] = new JsonArray() }) };
         }
 
         // POST /Api/GetMatchResult (name, match_id) -> the replay bytes uploaded with the match result, null (404) when none
@@ -242,20 +268,78 @@ namespace GameServerStandIn
             return reply;
         }
 
-        /// <summary>A new match against the snapshot given, or the error the game knows when there is none.</summary>
-        JsonObject Offer(JsonObject reply, string name, JsonObject opponent)
+        /// <summary>A new match against the snapshot given; null when there is none.</summary>
+        Match Offer(string name, JsonObject opponent)
         {
-            if (Get(name) == null) return Error("no name");
-            if (opponent == null)
+            if (opponent == null) return null;
+            Match m = new Match { Id = ++m_LastMatch, Attacker = name, Defender = Text(opponent["Name"]) };
+            m_Matches[m.Id] = m;
+            return m;
+        }
+
+        /// <summary>The reply offering the match, or the error the game knows when there is none.</summary>
+        static JsonObject Offered(JsonObject reply, Match m, JsonObject opponent)
+        {
+            if (m == null)
             {
                 reply["error"] = "No match found.";
                 return reply;
             }
-            Match m = new Match { Id = ++m_LastMatch, Attacker = name, Defender = Text(opponent["Name"]) };
-            m_Matches[m.Id] = m;
             reply["oponent"] = opponent.DeepClone();
             reply["match"] = m.Id;
             return reply;
+        }
+
+        /// <summary>The data of V0_OnlineAttackResult / V0_OnlineDefenceResult: the session the attacker uploaded.</summary>
+        static JsonObject Result(Match m, JsonObject session)
+        {
+            return new JsonObject { ["MatchId"] = m.Id, ["Time"] = session["Date"] == null ? null : session["Date"].DeepClone(), ["Session"] = session.DeepClone() };
+        }
+
+        /// <summary>Adds an action of the server's to a known profile's stream, with the next request that brings its diff.</summary>
+        void Queue(string name, string type, int version, JsonObject data)
+        {
+            if (!m_Profiles.ContainsKey(name)) return;
+            List<JsonObject> list;
+            if (!m_Pending.TryGetValue(name, out list))
+            {
+                list = new List<JsonObject>();
+                m_Pending[name] = list;
+            }
+            list.Add(new JsonObject
+            {
+                ["type"] = type,
+                ["data"] = data.ToJsonString(),
+                ["version"] = version,
+                ["stamp"] = DateTime.UtcNow.ToOADate(),
+            });
+        }
+
+        /// <summary>Appends the server's queued actions to the profile's stream (see Take); their count.</summary>
+        int Deliver(Profile p)
+        {
+            List<JsonObject> list;
+            if (!m_Pending.TryGetValue(p.Name, out list)) return 0;
+            m_Pending.Remove(p.Name);
+            foreach (JsonObject action in list)
+            {
+                action["id"] = p.Actions.Count + 1;
+                p.Actions.Add(action);
+            }
+            return list.Count;
+        }
+
+        /// <summary>A V0_EventResult a profile synced (practice, death match): its session holds the player's own snapshot.</summary>
+        void Played(Profile p, JsonObject data)
+        {
+            JsonObject session = data["Session"] as JsonObject;
+            JsonArray players = session == null ? null : session["Players"] as JsonArray;
+            if (players == null) return;
+            foreach (JsonNode player in players)
+            {
+                JsonObject profile = player == null ? null : player["Profile"] as JsonObject;
+                if (profile != null && Text(profile["Name"]) == p.Name) Keep(profile);
+            }
         }
 
         void Keep(JsonObject snapshot)

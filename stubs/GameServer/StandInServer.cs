@@ -83,13 +83,14 @@ namespace GameServerStandIn
             r["/Api/SubmitToken"] = f => Reply.Json(s.SubmitToken(f["name"], f["deviceToken"], f["platform"]));
             r["/Api/IsNickNameAvailable"] = f => Reply.Json(s.IsNickNameAvailable(f["nickname"]));
             r["/Api/CrashReport"] = f => Reply.Json(s.CrashReport(f["name"], f["data"]));
-            // online attack and defence, replays
+            // online attack and defence, replays, multiplayer hosts
             r["/Api/FindAMatch"] = f => Reply.Json(s.FindAMatch(f["name"], f["diff"]));
             r["/Api/StartMatch"] = f => s.StartMatch(f["name"], f.Int("match_id")) ? Reply.Json(new JsonObject()) : Reply.NotFound();
             r["/Api/MatchResult"] = f => Reply.Json(s.MatchResult(f["name"], f.Int("match_id"), f["session"], f["diff"], f.File("file")));
             r["/Api/Revenge"] = f => Reply.Json(s.Revenge(f["name"], f.Int("match_id"), f["diff"]));
             r["/Api/GetMatchResult"] = f => Reply.Bytes(s.GetMatchResult(f.Int("match_id")));
             r["/Api/PostReplay"] = f => Reply.Json(s.PostReplay(f["profile_name"], f["description"], f.File("data_file")));
+            r["/Api/Hosts"] = f => Reply.Json(s.Hosts(Url));
             // other players
             r["/Api/GetProfileSnapshot"] = f => Reply.Json(s.GetProfileSnapshot(f["who"]));
             r["/Api/Highscore"] = f => Reply.Json(s.Highscore(f["req"]));
@@ -108,14 +109,14 @@ namespace GameServerStandIn
             r["/Api/GetMessage"] = f => Reply.Json(s.GetMessage(f["name"], f["req"]));
             r["/Api/PostPost"] = f => Reply.Json(s.PostPost(f["name"], f["req"]));
             r["/Api/GetPosts"] = f => Reply.Json(s.GetPosts(f["name"], f["req"]));
-            // number plates, offers, inbox, multiplayer hosts: nothing is held that the game did not send
+            // number plates, offers, inbox: nothing is held that the game did not send
             r["/Api/SuggestANumbers"] = f => Reply.Json(new JsonObject { ["numbers"] = new JsonArray() });
             r["/Api/UniqueNumbers"] = f => Reply.Json(new JsonObject { ["numbers"] = new JsonArray() });
             r["/Api/BuyNumber"] = f => Reply.Json(Store.Error("no number plates are for sale on this server"));
             r["/Api/SellNumber"] = f => Reply.Json(Store.Error("this server buys no number plates"));
             r["/Api/GetOffers"] = f => Reply.Json(new JsonObject { ["Offers"] = new JsonArray() });
             r["/Api/GetNotifications"] = f => Reply.Json(new JsonObject { ["notifications"] = new JsonArray() });
-            r["/Api/Hosts"] = f => Reply.Json(new JsonObject { ["masterservers"] = new JsonArray() });
+
             return r;
         }
 

@@ -138,9 +138,9 @@ namespace GameServerStandIn
         /// <summary>
         /// Takes the actions of a diff the game sent (Wizard.LastDiff: the records after its server revision) and
         /// answers the diff it must apply, as Wizard.ApplyDiff(diff, false) does on a server: when the revisions
-        /// agree, the new actions are kept, a V0_SetRevision follows them and the answer is every action after the
-        /// client's revision (its own echoed, which Wizard.ApplyDiff(diff, true) matches and drops, then the
-        /// V0_SetRevision); when they differ nothing is kept and the answer is the server's stream (reload).
+        /// agree, the new actions are kept, the server's own waiting for the profile follow (Deliver), then a
+        /// V0_SetRevision, and the answer is every action after the client's revision (its own echoed, which
+        /// Wizard.ApplyDiff(diff, true) matches and drops, then the server's); when they differ nothing is kept and the answer is the server's stream (reload).
         /// </summary>
         JsonObject Take(Profile p, JsonObject diff, out bool reload)
         {
@@ -168,6 +168,7 @@ namespace GameServerStandIn
                     taken++;
                 }
             }
+            taken += Deliver(p);
             if (taken > 0)
             {
                 int id = p.Actions.Count + 1;
@@ -192,14 +193,15 @@ namespace GameServerStandIn
             return new JsonObject { ["name"] = p.Name, ["actions"] = actions, ["revision"] = revision };
         }
 
-        /// <summary>What other replies read from a profile's actions: its nickname and the requests it sent.</summary>
+        /// <summary>What other replies read from a profile's actions: its nickname, the requests it sent, its snapshot.</summary>
         void Noticed(Profile p, JsonObject action)
         {
             string type = Text(action["type"]);
-            if (type != "V0_Initialize" && type != "V0_ChangeNickName" && type != "V0_Request") return;
+            if (type != "V0_Initialize" && type != "V0_ChangeNickName" && type != "V0_Request" && type != "V0_EventResult") return;
             JsonObject data = ParseObject(Text(action["data"]));
             if (data == null) return;
             if (type == "V0_Request") Requested(p, data, action["stamp"]);
+            else if (type == "V0_EventResult") Played(p, data);
             else if (Text(data["Nickname"]) != null) p.Nickname = Text(data["Nickname"]);
         }
 

@@ -53,6 +53,7 @@ public class MultiplayerGui : MonoBehaviour
         state = State.Host;
 
         GamePropertyV0 property = new GamePropertyV0();
+        property.profile = Profile;
         property.Mode = GameMode.DeathMatch;
         property.Logic = GameLogic.TimeBased;
         property.ConeNumber = 10;
