@@ -1,0 +1,154 @@
+using System;
+using System.IO;
+using GameServerStandIn;
+using LorleMex;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    // J22: online attack and defence through the game-server stand-in, with two devices of their own (data folder,
+    // PlayerPrefs, profile), each a new start of the program in the garage.
+    public class OnlineTests : Engine, IDisposable
+    {
+        readonly StandInServer server = StandInServer.Start(0);
+
+        public OnlineTests()
+        {
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+            Config.ProfileServerUrl = null;
+        }
+
+        void IDisposable.Dispose()
+        {
+            Dispose();
+            server.Dispose();
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+            Config.ProfileServerUrl = null;
+        }
+
+        // The program started on a device, in the garage (a race level left first, as the game leaves it).
+        Wizard Start(string device)
+        {
+            Application.LoadLevel("MainmenuGarage");
+            PlayerLoop.Step();
+            Application.Quit();
+            string path = Path.Combine(DataPath, device);
+            Directory.CreateDirectory(path);
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", path);
+            NewProcess();
+            PlayerLoop.SetLevel("MainmenuGarage");
+            ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("manager"))).name = "Manager";
+            new GameObject("WizardManager").AddComponent<WizardManager>();
+            PlayerLoop.Step();
+            return WizardManager.Current;
+        }
+
+        // A new player with a car delivered (it leads its team).
+        Wizard Garage(string device)
+        {
+            Wizard w = Start(device);
+            Assert.True(w.SetMoney(10000) && w.SetGems(10));
+            Assert.True(w.BuyItem(w.Profile.MarketPlace.GetItem("FJCruiser"), false));
+            Assert.True(WizardExtender.Delivery(w, V0_Delivery.ItemType.Car, 0, 2, DateTime.UtcNow));
+            return w;
+        }
+
+        static void Sync(Wizard w)
+        {
+            WizardManager.DoSync();
+            Assert.True(RunUntil(() => w.LastDiffRevisionLock == -1));
+        }
+
+        // The race level as it loads: its GameSessionManager starts the session, GameLogic adds the players.
+        static PelriVio.GameSession Race()
+        {
+            new GameObject("GameSessionManager").AddComponent<GameSessionManager>();
+            PlayerLoop.Step();
+            PlayerLoop.Step();
+            return GameSessionManager.Current;
+        }
+
+        // Another player races a practice game and syncs: the server keeps its snapshot and team from the result.
+        string Opponent()
+        {
+            Wizard b = Garage("b");
+            GamePropertyV0 practice = b.Profile.Areas[0].Garages[0].Games[0].CreateCopy();
+            practice.Mode = GameMode.Practice;
+            Assert.True(b.SetCurrentGame(new[] { 0 }, new[] { 0 }, practice, true, DateTime.UtcNow));
+            Application.LoadLevel(practice.Scene);
+            PlayerLoop.Step();
+            Race();
+            result_gui.registerResult();
+            Sync(b);
+            return b.Profile.Name;
+        }
+
+        static T Find<T>() where T : UnityEngine.Object
+        {
+            return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
+        }
+
+        static GameObject Screen(string prefab)
+        {
+            GameObject screen = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(prefab));
+            PlayerLoop.Step();
+            return screen;
+        }
+
+        static void Click(GameObject screen, string button)
+        {
+            screen.transform.Find(button).GetComponent<Action>().OnClick();
+        }
+
+        [Fact]
+        public void AttackFoundOnTheServerIsRacedUploadedAndRevengedFromTheBattleLog()
+        {
+            string defender = Opponent();
+            Wizard a = Garage("a");
+            Sync(a);
+            Assert.True(a.ChangeNickName("Attacker")); // not synced yet when the search starts
+            string attacker = a.Profile.Name;
+            double money = a.Profile.Money;
+
+            GameObject online = Screen("OnlineGui");
+            UnityEngine.Random.seed = 1; // the search draws a hood-0 game raced against the other team
+            Click(online, "Gui/Button1");
+            Find<OkmessageButton>().button.OnClick(); // the sign-in advice
+            findMatchGui search = Find<findMatchGui>();
+            Assert.True(RunUntil(() => search.showProfileAnimation.gameObject.activeSelf));
+            Assert.Equal(money - a.Profile.GetFindMatchFeeV0(), a.Profile.Money);
+
+            search.challengeButton.OnClick();
+            PlayerLoop.Step();
+            TeamVSTeam team = Find<TeamVSTeam>();
+            Assert.Equal(defender, team.Enemy.Name);
+            team.raceButton.OnClick(); // the server starts the match, then the race level loads
+            Assert.True(RunUntil(() => a.Profile.LocalCurrentGame != null && Application.loadedLevelName == a.Profile.LocalCurrentGame.Scene));
+            GamePropertyV0 game = a.Profile.LocalCurrentGame;
+            Assert.Equal(GameMode.FindMatch, game.Mode);
+
+            PelriVio.GameSession race = Race();
+            Assert.Equal(new[] { 0 }, race.GetPlayerDataNot(attacker).Profile.PlayingCars);
+            FindMatchUploadData result = new FindMatchUploadData { sessionSnap = race.Snapshot, replay = race };
+            result.Save(); // as result_gui.ShowResultTitle keeps the result and uploads it
+            WizardManager.Instance.UploadFindMatchResult(result);
+            Assert.True(RunUntil(() => !result.LocalExists() && a.LastDiffRevisionLock == -1));
+            Assert.Equal(1, a.Profile.NumOfAttackLose); // no cone taken by either side
+            Assert.Equal(game.MatchId, a.Profile.BattleLogs[0].MatchId);
+
+            Wizard b = Start("b");
+            Sync(b);
+            Assert.Equal(1, b.Profile.NumOfDefenceWin);
+            Assert.Equal(16, b.Profile.Trophy);
+            battleLogRow row = Screen("battleLogsGui").GetComponent<battleLogsGui>().logs[0];
+            Assert.Equal("Attacker", row.enemyGarageName.text);
+            row.revengeButton.OnClick();
+            Assert.True(RunUntil(() => Find<TeamVSTeam>() != null));
+            TeamVSTeam revenge = Find<TeamVSTeam>();
+            Assert.Equal(attacker, revenge.Enemy.Name);
+            Assert.True(revenge.overrideGame.IsRevenge);
+            Assert.True(b.Profile.BattleLogs[0].Revenged);
+        }
+    }
+}
