@@ -150,5 +150,71 @@ namespace Tests
             Assert.True(revenge.overrideGame.IsRevenge);
             Assert.True(b.Profile.BattleLogs[0].Revenged);
         }
+        // The online screen checks fuel and then the fee before any search: nothing reaches the server.
+        [Fact]
+        public void WithoutFuelOrTheFeeNoSearchStarts()
+        {
+            Wizard a = Garage("a");
+            PlayerPrefs.SetInt("ShowFindMatchLoginWarning", 0); // the sign-in advice was dismissed before
+            GameObject online = Screen("OnlineGui");
+
+            Assert.True(a.SetFuel(0));
+            Click(online, "Gui/Button1");
+            Assert.Equal("No fuel", Find<messageTowButtons>().titleLabel.text);
+
+            Assert.True(a.SetFuel(10) && a.SetMoney(a.Profile.GetFindMatchFeeV0() - 1));
+            Click(online, "Gui/Button2");
+            Assert.Equal("Not enough money", Find<OkmessageButton>().titleLabel.text);
+            PlayerLoop.Step();
+            Assert.Null(Find<findMatchGui>());
+            Assert.Empty(server.Store.Actions(a.Profile.Name));
+        }
+
+        // With no other player's snapshot on the server there is no match, and no fee.
+        [Fact]
+        public void NoOtherPlayerMeansNoMatchAndNoFee()
+        {
+            Wizard a = Garage("a");
+            PlayerPrefs.SetInt("ShowFindMatchLoginWarning", 0);
+            Click(Screen("OnlineGui"), "Gui/Button1");
+            PlayerLoop.Step();
+            Assert.True(RunUntil(() => Find<findMatchGui>() == null));
+            Assert.Equal("No match found please try again later", Find<OkmessageButton>().message.text);
+            Assert.Equal(7000, a.Profile.Money);
+            Assert.Equal(a.Profile.LastRevision, a.Profile.ServerRevision);
+        }
+
+        // A shielded player is warned that attacking drops the shield; going on pays the fee and drops it.
+        [Fact]
+        public void AttackingDropsTheShieldAfterTheWarning()
+        {
+            Opponent();
+            Wizard a = Garage("a");
+            PlayerPrefs.SetInt("ShowFindMatchLoginWarning", 0);
+            Assert.True(WizardExtender.BuyShield(a, DateTime.UtcNow, ProfileV0.Shield.ShieldType.OneDayShield, 5));
+            Click(Screen("OnlineGui"), "Gui/Button1");
+            messageTowButtons warning = Find<messageTowButtons>();
+            Assert.Equal("Warning", warning.titleLabel.text);
+            Assert.True(a.Profile.ShieldExpireAt > DateTime.UtcNow);
+
+            warning.button2.OnClick(); // "OK"
+            PlayerLoop.Step();
+            findMatchGui search = Find<findMatchGui>();
+            Assert.True(RunUntil(() => search.showProfileAnimation.gameObject.activeSelf));
+            Assert.Equal(DateTime.MinValue, a.Profile.ShieldExpireAt);
+            Assert.Equal(6900, a.Profile.Money);
+        }
+
+        // The server refuses to start a match it did not offer; the game stays in the garage.
+        [Fact]
+        public void AMatchTheServerDidNotOfferDoesNotStart()
+        {
+            Wizard a = Garage("a");
+            WizardManager.StartMatch(a.Profile.Name, 7, new[] { 0 }, null, a.Profile.Areas[0].Garages[0].Games[0].CreateCopy());
+            Assert.True(RunUntil(() => Find<OkmessageButton>() != null));
+            Assert.Equal("Opps!", Find<OkmessageButton>().titleLabel.text);
+            Assert.Null(a.Profile.LocalCurrentGame);
+            Assert.Equal("MainmenuGarage", Application.loadedLevelName);
+        }
     }
 }
