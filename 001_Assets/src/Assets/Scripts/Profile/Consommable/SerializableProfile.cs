@@ -827,7 +827,7 @@ namespace LorleMex
 
         public override bool Validate(ProfileV0 profile)
         {
-            if (Amount > profile.Gems)
+            if (DeductMoney > profile.Gems)
             {
                 Error = "Can not buy special fuel because no gems";
                 return false;
@@ -1042,7 +1042,7 @@ namespace LorleMex
 
         public override bool Validate(ProfileV0 profile)
         {
-            if (Amount > profile.Gems)
+            if (DeductMoney > profile.Gems)
             {
                 Error = "Can not buy special fuel because no gems";
                 return false;

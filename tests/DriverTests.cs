@@ -1,0 +1,156 @@
+using System;
+using LorleMex;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class DriverTests : Engine
+    {
+        const string Screen = "GarageDrivers/gui/";
+
+        static Wizard Garage()
+        {
+            Program.LoadFirstScene();
+            Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
+            return WizardManager.Current;
+        }
+
+        static void Click(GameObject root, string path)
+        {
+            root.transform.Find(path).gameObject.SendMessage("OnClick");
+            PlayerLoop.Step();
+        }
+
+        // The garage with a delivered car and its drivers screen open on the given driver, with money and gold to spend.
+        static GameObject DriversScreen(Wizard w, double money, int gems, int driver)
+        {
+            ProfileV0.Market.Item car = w.Profile.MarketPlace.GetItem("FJCruiser");
+            Assert.True(w.SetMoney(car.Price));
+            Assert.True(w.SetGems(car.GoldForDelivery));
+            Assert.True(w.BuyItem(car, false));
+            Assert.True(w.Delivery(V0_Delivery.ItemType.Car, 0, car.GoldForDelivery, DateTime.UtcNow));
+            GameObject gui = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageDriversGui"));
+            PlayerLoop.Step();
+            Click(gui, "driverButton");
+            PlayerLoop.Run(2);
+            Click(gui, Screen + "camera/root/driver" + (driver + 1));
+            Assert.True(w.SetMoney(money));
+            Assert.True(w.SetGems(gems));
+            return gui;
+        }
+
+        // J13: a driver hired from the market's driver card and delivered at once, trained on the drivers screen and
+        // finished at once for gold, then put in the car and taken out again.
+        [Fact]
+        public void HireTrainAndAssignADriverFromTheGarage()
+        {
+            Wizard w = Garage();
+            ProfileV0.Market.Item car = w.Profile.MarketPlace.GetItem("FJCruiser");
+            Assert.True(w.SetMoney(car.Price + 2000));
+            Assert.True(w.SetGems(car.GoldForDelivery + 3));
+            Assert.True(w.BuyItem(car, false));
+            Assert.True(w.Delivery(V0_Delivery.ItemType.Car, 0, car.GoldForDelivery, DateTime.UtcNow));
+            GameObject gui = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageDriversGui"));
+            PlayerLoop.Step();
+
+            MarketDriverItem card = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("MarketDriverItem"))).GetComponent<MarketDriverItem>();
+            card.Setup(w.Profile.MarketPlace.GetItem("Sniper_1"));
+            Click(card.gameObject, "buy");
+            Click(gui, "DeliveryMessage/Button2");
+            DriverItemV0 hired = w.Profile.Garage.Drivers[1];
+            Assert.True(hired.DeliverAt <= DateTime.UtcNow);
+            Assert.Equal(1500, w.Profile.Money);
+            Assert.Equal(2, w.Profile.Gems);
+
+            Click(gui, "driverButton");
+            PlayerLoop.Run(2);
+            Click(gui, Screen + "camera/root/driver2");
+            double money = w.Profile.Money;
+            Click(gui, Screen + "upgradeButton");
+            Assert.True(hired.wasUpgradeStarted);
+            Assert.Equal(money - 1500, w.Profile.Money);
+            Click(gui, "DeliveryMessage/Button2");
+            Assert.Equal(2, hired.level);
+            Assert.Equal(40, hired.CPI);
+            Assert.Equal(0, w.Profile.Gems);
+
+            Click(gui, Screen + "assignButton");
+            Assert.Equal(1, w.Profile.Garage.Cars[0].DriverIndex);
+            Click(gui, Screen + "unassignButton");
+            Assert.Equal(-1, w.Profile.Garage.Cars[0].DriverIndex);
+        }
+
+        // Training the player waits for ends on WizardManager's timer, also after a restart of the game.
+        [Fact]
+        public void AWaitedTrainingEndsOnTheClockAfterARestart()
+        {
+            Wizard w = Garage();
+            GameObject gui = DriversScreen(w, 1500, 0, 0);
+            Click(gui, Screen + "upgradeButton");
+            Click(gui, "DeliveryMessage/Button1");
+            DateTime due = w.Profile.Garage.Drivers[0].StartUpgradeLevelDate;
+            Assert.True(due > DateTime.UtcNow.AddMinutes(29));
+            Application.Quit();
+
+            NewProcess();
+            w = Garage();
+            DriverItemV0 driver = w.Profile.Garage.Drivers[0];
+            Assert.True(driver.wasUpgradeStarted);
+            Assert.Equal(due, driver.StartUpgradeLevelDate);
+            Assert.Equal(1, driver.level);
+            driver.StartUpgradeLevelDate = DateTime.UtcNow.AddSeconds(-1);
+            PlayerLoop.Run(70);
+            Assert.Equal(2, driver.level);
+            Assert.False(driver.wasUpgradeStarted);
+            Assert.Equal(0, w.Profile.Money);
+        }
+
+        // A degraded driver keeps the level he reached and gets it back for nothing; below level 1 he cannot go.
+        [Fact]
+        public void ADroppedLevelComesBackFree()
+        {
+            Wizard w = Garage();
+            GameObject gui = DriversScreen(w, 1500, 2, 0);
+            GameObject drivers = gui.transform.Find("GarageDrivers").gameObject;
+            DriverItemV0 driver = w.Profile.Garage.Drivers[0];
+            Click(gui, Screen + "upgradeButton");
+            Click(gui, "DeliveryMessage/Button2");
+            Assert.Equal(2, driver.level);
+
+            drivers.SendMessage("DowngradeDriver");
+            Assert.Equal(1, driver.level);
+            Assert.Equal(2, driver.reachedLevel);
+            Click(gui, Screen + "upgradeButton");
+            Assert.Equal(2, driver.level);
+            Assert.Equal(0, w.Profile.Money);
+            Assert.Equal(0, w.Profile.Gems);
+
+            drivers.SendMessage("DowngradeDriver");
+            int revision = w.Profile.LastRevision;
+            drivers.SendMessage("DowngradeDriver");
+            Assert.Equal(1, driver.level);
+            Assert.Equal(revision, w.Profile.LastRevision);
+        }
+
+        // Training starts only with the money for it, and ends at once only with the gold for it.
+        [Fact]
+        public void TrainingNeedsMoneyAndTrainingNowNeedsGold()
+        {
+            Wizard w = Garage();
+            GameObject gui = DriversScreen(w, 1499, 1, 0);
+            DriverItemV0 driver = w.Profile.Garage.Drivers[0];
+            Click(gui, Screen + "upgradeButton");
+            Assert.False(driver.wasUpgradeStarted);
+            Assert.Equal(1499, w.Profile.Money);
+            Assert.NotNull(GameObject.Find("messageTowButtons"));
+
+            Assert.True(w.SetMoney(1500));
+            Click(gui, Screen + "upgradeButton");
+            Click(gui, "DeliveryMessage/Button2");
+            Assert.True(driver.wasUpgradeStarted);
+            Assert.Equal(1, driver.level);
+            Assert.Equal(1, w.Profile.Gems);
+        }
+    }
+}
