@@ -87,17 +87,26 @@ namespace Tests
             Assert.NotNull(GameObject.Find("messageTowButtons"));
         }
 
-        // Special fuel is paid by its price, whatever the number of races it is for (the race screen sells 5 for 1 gold).
+        // Special fuel is bought on the team screen (1 race for 5 gold) while the gold lasts; it is paid by its price,
+        // whatever the number of races (the race screen sells 5 for 1 gold).
         [Fact]
         public void SpecialFuelIsPaidByItsPrice()
         {
-            Wizard w = Wizard.LoadIfExistOrCreate(System.IO.Path.Combine(DataPath, "my_profile.db"), true, "u1");
-            Assert.True(w.SetGems(3));
+            Wizard w = Garage();
+            Assert.True(w.SetGems(8));
+            TeamVSTeam team = TeamVSTeam.Create();
+            PlayerLoop.Step();
+            Click(team.gameObject, "specialFuel");
+            Assert.Equal(1, w.Profile.SpecialFuel);
+            Assert.Equal(3, w.Profile.Gems);
+            Click(team.gameObject, "specialFuel");
+            Assert.Equal(1, w.Profile.SpecialFuel);
+            Assert.Equal("no gold", OkTitle());
+
             Assert.True(w.BuySpecialFuel(5, DateTime.UtcNow, 1));
             Assert.False(w.BuySpecialFuel(1, DateTime.UtcNow, 5));
-            Assert.Equal(5, w.Profile.SpecialFuel);
+            Assert.Equal(6, w.Profile.SpecialFuel);
             Assert.Equal(2, w.Profile.Gems);
-            w.Release();
         }
     }
 }
