@@ -152,5 +152,27 @@ namespace Tests
             Assert.Equal(1, driver.level);
             Assert.Equal(1, w.Profile.Gems);
         }
+
+        // The profile's list of drivers of a kind (MyDrivers, as the profile screen opens it) puts the picked driver in
+        // the car in front; a driver moved there leaves the car he drove.
+        [Fact]
+        public void ADriverPutInAnotherCarLeavesTheFirst()
+        {
+            Wizard w = Garage();
+            Assert.True(w.SetMoney(9500));
+            foreach (string key in new[] { "FJCruiser", "Mustang", "Sniper_1" })
+                Assert.True(w.BuyItem(w.Profile.MarketPlace.GetItem(key), false));
+            Garage garage = w.Profile.Garage;
+            Assert.Equal(1, garage.PrimaryCar);
+            Assert.Equal(0, garage.Cars[0].DriverIndex);
+
+            GameObject list = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("MyDrivers"));
+            list.GetComponent<Profile_MyDrivers>().onlyCategory = "Sniper";
+            PlayerLoop.Step();
+            Click(list, "camera/root/driver1");
+            Assert.Equal(0, garage.Cars[1].DriverIndex);
+            Assert.Equal(-1, garage.Cars[0].DriverIndex);
+            Assert.True(list == null);
+        }
     }
 }
