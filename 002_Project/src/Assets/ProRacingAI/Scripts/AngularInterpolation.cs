@@ -62,12 +62,12 @@ public class AngularInterpolation
 			}
 		}
 
-		int segmentCount = controlPoints.Length - 2;
+		int segmentCount = controlPoints.Length - 3;
 
 		float step = 1.0f / segmentCount;
 		int index = 1 + Mathf.Min(Mathf.FloorToInt(t * segmentCount), segmentCount - 1);
 
-		return Mathf.LerpAngle(controlPoints[index], controlPoints[index + 1], Mathf.InverseLerp(step * index, step * (index + 1), t));
+		return Mathf.LerpAngle(controlPoints[index], controlPoints[index + 1], Mathf.InverseLerp(step * (index - 1), step * index, t));
 	}
 
 	#endregion

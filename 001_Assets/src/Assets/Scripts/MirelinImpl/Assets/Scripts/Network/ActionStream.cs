@@ -97,12 +97,13 @@ namespace LorleMex
 						while (readMore)
 						{
 							int pos = (int)s_.Position;
-							lastId_ = rr.ReadInt32();
+							int id = rr.ReadInt32();
 							rr.ReadInt32();
 							rr.ReadString();
 							rr.ReadString();
 							rr.ReadDouble();
 							tail_ = (int)s_.Position;
+							lastId_ = id;
 							PushToTable(lastId_, pos);
 						}
 					}
