@@ -7,7 +7,7 @@ namespace Tests
 {
     public class DriverTests : Engine
     {
-        const string Screen = "GarageDrivers/gui/";
+        const string Panel = "GarageDrivers/gui/";
 
         static Wizard Garage()
         {
@@ -22,8 +22,8 @@ namespace Tests
             PlayerLoop.Step();
         }
 
-        // The garage with a delivered car and its drivers screen open on the given driver, with money and gold to spend.
-        static GameObject DriversScreen(Wizard w, double money, int gems, int driver)
+        // The garage (its gui with the drivers screen) and a delivered car.
+        static GameObject GarageWithCar(Wizard w)
         {
             ProfileV0.Market.Item car = w.Profile.MarketPlace.GetItem("FJCruiser");
             Assert.True(w.SetMoney(car.Price));
@@ -32,9 +32,22 @@ namespace Tests
             Assert.True(w.Delivery(V0_Delivery.ItemType.Car, 0, car.GoldForDelivery, DateTime.UtcNow));
             GameObject gui = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageDriversGui"));
             PlayerLoop.Step();
+            return gui;
+        }
+
+        // The drivers screen opened from the garage's driver button, on the given driver.
+        static void OpenDrivers(GameObject gui, int driver)
+        {
             Click(gui, "driverButton");
             PlayerLoop.Run(2);
-            Click(gui, Screen + "camera/root/driver" + (driver + 1));
+            Click(gui, Panel + "camera/root/driver" + (driver + 1));
+        }
+
+        // The drivers screen open on the first driver, with money and gold to spend.
+        static GameObject DriversScreen(Wizard w, double money, int gems)
+        {
+            GameObject gui = GarageWithCar(w);
+            OpenDrivers(gui, 0);
             Assert.True(w.SetMoney(money));
             Assert.True(w.SetGems(gems));
             return gui;
@@ -46,14 +59,9 @@ namespace Tests
         public void HireTrainAndAssignADriverFromTheGarage()
         {
             Wizard w = Garage();
-            ProfileV0.Market.Item car = w.Profile.MarketPlace.GetItem("FJCruiser");
-            Assert.True(w.SetMoney(car.Price + 2000));
-            Assert.True(w.SetGems(car.GoldForDelivery + 3));
-            Assert.True(w.BuyItem(car, false));
-            Assert.True(w.Delivery(V0_Delivery.ItemType.Car, 0, car.GoldForDelivery, DateTime.UtcNow));
-            GameObject gui = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageDriversGui"));
-            PlayerLoop.Step();
-
+            GameObject gui = GarageWithCar(w);
+            Assert.True(w.SetMoney(2000));
+            Assert.True(w.SetGems(3));
             MarketDriverItem card = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("MarketDriverItem"))).GetComponent<MarketDriverItem>();
             card.Setup(w.Profile.MarketPlace.GetItem("Sniper_1"));
             Click(card.gameObject, "buy");
@@ -63,11 +71,9 @@ namespace Tests
             Assert.Equal(1500, w.Profile.Money);
             Assert.Equal(2, w.Profile.Gems);
 
-            Click(gui, "driverButton");
-            PlayerLoop.Run(2);
-            Click(gui, Screen + "camera/root/driver2");
+            OpenDrivers(gui, 1);
             double money = w.Profile.Money;
-            Click(gui, Screen + "upgradeButton");
+            Click(gui, Panel + "upgradeButton");
             Assert.True(hired.wasUpgradeStarted);
             Assert.Equal(money - 1500, w.Profile.Money);
             Click(gui, "DeliveryMessage/Button2");
@@ -75,9 +81,9 @@ namespace Tests
             Assert.Equal(40, hired.CPI);
             Assert.Equal(0, w.Profile.Gems);
 
-            Click(gui, Screen + "assignButton");
+            Click(gui, Panel + "assignButton");
             Assert.Equal(1, w.Profile.Garage.Cars[0].DriverIndex);
-            Click(gui, Screen + "unassignButton");
+            Click(gui, Panel + "unassignButton");
             Assert.Equal(-1, w.Profile.Garage.Cars[0].DriverIndex);
         }
 
@@ -86,8 +92,8 @@ namespace Tests
         public void AWaitedTrainingEndsOnTheClockAfterARestart()
         {
             Wizard w = Garage();
-            GameObject gui = DriversScreen(w, 1500, 0, 0);
-            Click(gui, Screen + "upgradeButton");
+            GameObject gui = DriversScreen(w, 1500, 0);
+            Click(gui, Panel + "upgradeButton");
             Click(gui, "DeliveryMessage/Button1");
             DateTime due = w.Profile.Garage.Drivers[0].StartUpgradeLevelDate;
             Assert.True(due > DateTime.UtcNow.AddMinutes(29));
@@ -111,17 +117,17 @@ namespace Tests
         public void ADroppedLevelComesBackFree()
         {
             Wizard w = Garage();
-            GameObject gui = DriversScreen(w, 1500, 2, 0);
+            GameObject gui = DriversScreen(w, 1500, 2);
             GameObject drivers = gui.transform.Find("GarageDrivers").gameObject;
             DriverItemV0 driver = w.Profile.Garage.Drivers[0];
-            Click(gui, Screen + "upgradeButton");
+            Click(gui, Panel + "upgradeButton");
             Click(gui, "DeliveryMessage/Button2");
             Assert.Equal(2, driver.level);
 
             drivers.SendMessage("DowngradeDriver");
             Assert.Equal(1, driver.level);
             Assert.Equal(2, driver.reachedLevel);
-            Click(gui, Screen + "upgradeButton");
+            Click(gui, Panel + "upgradeButton");
             Assert.Equal(2, driver.level);
             Assert.Equal(0, w.Profile.Money);
             Assert.Equal(0, w.Profile.Gems);
@@ -138,15 +144,15 @@ namespace Tests
         public void TrainingNeedsMoneyAndTrainingNowNeedsGold()
         {
             Wizard w = Garage();
-            GameObject gui = DriversScreen(w, 1499, 1, 0);
+            GameObject gui = DriversScreen(w, 1499, 1);
             DriverItemV0 driver = w.Profile.Garage.Drivers[0];
-            Click(gui, Screen + "upgradeButton");
+            Click(gui, Panel + "upgradeButton");
             Assert.False(driver.wasUpgradeStarted);
             Assert.Equal(1499, w.Profile.Money);
             Assert.NotNull(GameObject.Find("messageTowButtons"));
 
             Assert.True(w.SetMoney(1500));
-            Click(gui, Screen + "upgradeButton");
+            Click(gui, Panel + "upgradeButton");
             Click(gui, "DeliveryMessage/Button2");
             Assert.True(driver.wasUpgradeStarted);
             Assert.Equal(1, driver.level);
@@ -162,7 +168,7 @@ namespace Tests
             Assert.True(w.SetMoney(9500));
             foreach (string key in new[] { "FJCruiser", "Mustang", "Sniper_1" })
                 Assert.True(w.BuyItem(w.Profile.MarketPlace.GetItem(key), false));
-            Garage garage = w.Profile.Garage;
+            LorleMex.Garage garage = w.Profile.Garage;
             Assert.Equal(1, garage.PrimaryCar);
             Assert.Equal(0, garage.Cars[0].DriverIndex);
 
