@@ -21,11 +21,37 @@ namespace UnityEngine
     public partial class Object
     {
         static int s_NextInstanceID;
+        static readonly List<WeakReference<Object>> s_Loaded = new List<WeakReference<Object>>();
         readonly int m_InstanceID = ++s_NextInstanceID;
         string m_Name = "";
         internal bool m_Destroyed;
 
         public HideFlags hideFlags { get; set; }
+
+        public Object()
+        {
+            lock (s_Loaded)
+            {
+                if (s_Loaded.Count > 1024 && (s_Loaded.Count & 1023) == 0)
+                    s_Loaded.RemoveAll(w => { Object o; return !w.TryGetTarget(out o) || o.m_Destroyed; });
+                s_Loaded.Add(new WeakReference<Object>(this));
+            }
+        }
+
+        /// <summary>Every object alive in memory (scene, assets and objects made in code), for Resources.FindObjectsOfTypeAll.</summary>
+        internal static List<Object> Loaded(Type type)
+        {
+            List<Object> found = new List<Object>();
+            lock (s_Loaded)
+            {
+                foreach (WeakReference<Object> w in s_Loaded)
+                {
+                    Object o;
+                    if (w.TryGetTarget(out o) && !o.m_Destroyed && type.IsInstanceOfType(o)) found.Add(o);
+                }
+            }
+            return found;
+        }
 
         public string name
         {

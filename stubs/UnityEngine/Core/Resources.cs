@@ -97,10 +97,10 @@ namespace UnityEngine
 
         public static Object[] FindObjectsOfTypeAll(Type type)
         {
-            List<Object> found = new List<Object>(Object.FindObjectsOfType(type));
-            foreach (Object o in s_Cache.Values)
-                if (type.IsInstanceOfType(o) && !found.Contains(o)) found.Add(o);
-            return found.ToArray();
+            List<Object> found = Object.Loaded(type);
+            Array typed = Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), found.Count);
+            for (int i = 0; i < found.Count; i++) typed.SetValue(found[i], i);
+            return (Object[])typed;
         }
 
         public static void UnloadAsset(Object assetToUnload) { }
