@@ -105,8 +105,15 @@ namespace LorleMex
                     LoweringStock = data.LoweringStock,
                     LoweringMin = data.LoweringMin,
                     LowringMax = data.LowringMax,
+                    SpacingStock = data.SpacingStock,
                     SpacingMin = data.SpacingMin,
-                    SpacingMax = data.SpacingMax
+                    SpacingMax = data.SpacingMax,
+                    GripStock = data.GripStock,
+                    GripMin = data.GripMin,
+                    GripMax = data.GripMax,
+                    StiffnessStock = data.StiffnessStock,
+                    StiffnessMin = data.StiffnessMin,
+                    StiffnessMax = data.StiffnessMax
                 };
             }
         }

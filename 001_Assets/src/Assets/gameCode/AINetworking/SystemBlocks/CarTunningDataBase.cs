@@ -22,8 +22,17 @@ public class CarTunningDataBase : ScriptableObject
         public Single LoweringMin;
         public Single LowringMax;
 
+        public Single SpacingStock;
         public Single SpacingMin;
         public Single SpacingMax;
+
+        public Single GripStock;
+        public Single GripMin;
+        public Single GripMax;
+
+        public Single StiffnessStock;
+        public Single StiffnessMin;
+        public Single StiffnessMax;
 
 
     }
