@@ -1032,8 +1032,7 @@ namespace LorleMex
 			ServiceItem service = car.ServiceItems[act.ServiceIndex];
 			if(service.serviceCost <= this.Profile.Money)
 			{
-				this.Profile.Money -= service.serviceCost;
-				this.Profile.OnMoneyChangedFire();
+				DefaultActionV0(new V0_ChangeMoney { Money = -service.serviceCost, Reason = "Service" });
 			}
             return DefaultActionV0(act);
         }
