@@ -1,0 +1,301 @@
+using System;
+using System.Collections.Generic;
+using GameServerStandIn;
+using LorleMex;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    // The garage jobs: performance upgrades (J08), looks (J09), number plates (J10), tuning (J11), service (J12),
+    // on the garage scene as it would hold them: the HUD with its mechanic screen and delivery dialog, the car stand.
+    public class GarageTests : Engine
+    {
+        const string Upgrades = "Mechanic/gui/UpgradeJob/";
+        const string Tune = "Mechanic/gui/TuneJob/Tune/";
+        const string Service = "Mechanic/gui/ServiceJob/Service/";
+
+        Wizard wizard;
+        GameObject hud;
+
+        CarV0 Car { get { return wizard.Profile.Garage.Cars[0]; } }
+
+        // A profile in the garage with money, gold and a delivered FJ Cruiser (price 3000); the game's Manager (from the
+        // first scene), the HUD and the car stand.
+        void Garage(double money = 100000, int gems = 100)
+        {
+            PlayerLoop.SetLevel("MainmenuGarage");
+            UnityEngine.Object.Instantiate(Resources.Load("manager"));
+            wizard = WizardManager.Current;
+            Assert.True(wizard.SetMoney(money));
+            Assert.True(wizard.SetGems(gems));
+            Assert.True(wizard.BuyItem(wizard.Profile.MarketPlace.GetItem("FJCruiser"), false));
+            Assert.True(wizard.Delivery(V0_Delivery.ItemType.Car, 0, 0, DateTime.UtcNow));
+            hud = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"));
+            UnityEngine.Object.Instantiate(Resources.Load("garageCar"));
+            PlayerLoop.Step();
+            Get<Action>("MechanicButton/Collider").OnClick();
+        }
+
+        T Get<T>(string path) where T : Component
+        {
+            return hud.transform.Find(path).GetComponent<T>();
+        }
+
+        void Click(string path)
+        {
+            hud.transform.Find(path).gameObject.SendMessage("OnClick");
+        }
+
+        // The two-button dialog the game shows for the screen at the path: its message, if one is shown.
+        string Dialog(string sender)
+        {
+            GameObject dialog = GameObject.Find("messageTowButtons");
+            if (dialog == null) return null;
+            UnityEngine.Object.DestroyImmediate(dialog);
+            return hud.transform.Find(sender).GetComponent<ShowMessageTwoButtonsCommand>().message;
+        }
+
+        // A new start of the program: the profile as its file replays it.
+        ProfileV0 Restart()
+        {
+            Application.Quit();
+            NewProcess();
+            PlayerLoop.SetLevel("MainmenuGarage");
+            return WizardManager.Current.Profile;
+        }
+
+        static int[] Parts(CarV0 car)
+        {
+            return new[] { car.PrimaryEngine, car.PrimaryTransmission, car.PrimaryExhaust, car.PrimaryBrake, car.PrimaryWheel, car.PrimaryNos };
+        }
+
+        // J08: each part's tab in the mechanic, its upgrade (the engine's with "upgrade max"), then "Install Now" in
+        // the delivery dialog pays the gold for the delivery time left; the first upgrade earns an achievement's cash.
+        [Fact]
+        public void PartsAreUpgradedInTheMechanicAndInstalledForGold()
+        {
+            Garage();
+            Get<Action>("Mechanic/gui/upgradeButton").OnClick();
+            foreach (string part in new[] { "engine", "transmission", "exhaust", "brake", "wheel", "nos" })
+            {
+                Get<Action>(Upgrades + part).OnClick();
+                Click(Upgrades + (part == "engine" ? "upgradeMaxButton" : "upgradeButton"));
+                Get<Action>("deliveryMessage/Button2").OnClick();
+            }
+
+            Assert.Equal(new[] { 1, 1, 1, 1, 1, 1 }, Parts(Car));
+            // parts 1000 + 700 + 500 + 600 + 800 + 900, achievement +500; gold 3 for 30 minutes, 2 for each 20
+            Assert.Equal(97000 - 4500 + 500, wizard.Profile.Money);
+            Assert.Equal(100 - 13, wizard.Profile.Gems);
+            ProfileV0 replayed = Restart();
+            Assert.Equal(new[] { 1, 1, 1, 1, 1, 1 }, Parts(replayed.Garage.Cars[0]));
+            Assert.Equal(93000, replayed.Money);
+        }
+
+        // J08/J09 rule: an upgrade the player waits for is not installed before its delivery time; once the time has
+        // passed (the mechanic closed), the garage's clock installs it.
+        [Fact]
+        public void AWaitedUpgradeIsInstalledByTheGarageClockOnlyOnceDue()
+        {
+            Garage();
+            Get<Action>("Mechanic/gui/upgradeButton").OnClick();
+            Get<Action>(Upgrades + "brake").OnClick();
+            Click(Upgrades + "upgradeButton");
+            Get<Action>("deliveryMessage/Button1").OnClick();
+            Get<Action>("Mechanic/gui/closeButton").OnClick();
+
+            Assert.True(RunUntil(() => Car.Tuning.IsDelivered)); // a tick of the clock (it also delivers the stock tune)
+            Assert.Equal(2, Car.BrakeItems.Count);
+            Assert.Equal(0, Car.PrimaryBrake);
+            Car.BrakeItems[1].DeliverAt = DateTime.UtcNow.AddSeconds(-1); // twenty minutes later
+            Assert.True(RunUntil(() => Car.PrimaryBrake == 1));
+            Assert.True(Car.BrakeItems[1].IsDelivered);
+        }
+
+        // Rule: what the player cannot pay for is refused with the game's dialog, and nothing changes hands.
+        [Fact]
+        public void UpgradesDeliveriesAndTuningThePlayerCannotPayForAreRefused()
+        {
+            Garage(3500, 0);
+            Get<Action>("Mechanic/gui/upgradeButton").OnClick();
+            Click(Upgrades + "upgradeButton"); // the transmission's tab: 700 of the 500 left
+            Assert.Equal("No Money!", Dialog(Upgrades + "transmission"));
+            Assert.Single(Car.TransmissionItems);
+
+            Get<Action>(Upgrades + "exhaust").OnClick();
+            Click(Upgrades + "upgradeButton"); // 500: bought, but no gold to install it now
+            Get<Action>("deliveryMessage/Button2").OnClick();
+            Assert.Equal("Not Enough Gold", Dialog(Upgrades + "exhaust"));
+            Assert.Equal(2, Car.ExhaustItems.Count);
+            Assert.Equal(0, Car.PrimaryExhaust);
+            Assert.Equal(0, wizard.Profile.Money);
+
+            Assert.True(RunUntil(() => Car.Tuning.IsDelivered));
+            hud.transform.Find("Mechanic/gui/tuneTab").gameObject.SendMessage("OnPress", true);
+            Get<UISlider>(Tune + "height/bar").sliderValue = 0f;
+            Get<UISlider>(Tune + "spring/bar").sliderValue = 1f;
+            Click(Tune + "tuneButton"); // 1000
+            Assert.Equal("Not Enough Money", Dialog(Tune.TrimEnd('/')));
+            Assert.True(Car.Tuning.IsDelivered);
+        }
+
+        // Rule: a part, look or delivery at an index the car does not have is refused with the action's error.
+        [Fact]
+        public void IndexesTheCarDoesNotHaveAreRefused()
+        {
+            Garage();
+            Assert.False(wizard.ChangeCarEngine(0, 1, DateTime.UtcNow));
+            Assert.Equal("Not valid engine", wizard.LastError);
+            Assert.False(wizard.ChangeCarSmoke(0, 1));
+            Assert.Equal("Not valid smoke", wizard.LastError);
+            Assert.False(wizard.UpgradeDelivery(V0_Delivery.ItemType.Nos, 0, 1, 0, DateTime.UtcNow));
+            Assert.Equal("car.NosItems.Count 1 Index is 1", wizard.LastError);
+            Assert.False(wizard.UpgradeDelivery(V0_Delivery.ItemType.Nos, 1, 0, 0, DateTime.UtcNow));
+            Assert.Equal("primary car is 1 but cars count is 1", wizard.LastError);
+        }
+
+        // J09: looks bought (ten minutes' delivery, eleven minutes ago) are put on the car by the garage's clock.
+        [Fact]
+        public void LooksBoughtArePutOnTheCarOnceDelivered()
+        {
+            Garage();
+            foreach (string look in new[] { "Blue", "neon_Blue", "Smoke_Red", "Tire_White" })
+                Assert.True(wizard.BuyItem(wizard.Profile.MarketPlace.GetItem(look), false, string.Empty, DateTime.UtcNow.AddMinutes(-11)));
+
+            Assert.True(RunUntil(() => Car.PrimaryColor == 1 && Car.PrimaryNeonColor == 1 && Car.PrimarySmoke == 1 && Car.PrimaryTireColor == 1));
+            Assert.Equal("Blue", Car.BodyColors[1].Key);
+            Assert.Equal(97000 - 300 - 400 - 300 - 200, wizard.Profile.Money);
+        }
+
+        // J11: the tuning screen's sliders and traction set a new tune; "tune" pays for it, "Tune Now" delivers it for
+        // gold, and the car on the stand gets it.
+        [Fact]
+        public void ATuneIsSetStartedAndDeliveredOntoTheCar()
+        {
+            Garage();
+            Assert.True(RunUntil(() => Car.Tuning.IsDelivered)); // the stock tune of a new car
+            hud.transform.Find("Mechanic/gui/tuneTab").gameObject.SendMessage("OnPress", true);
+            Get<UISlider>(Tune + "width/bar").sliderValue = 1f;
+            Get<UISlider>(Tune + "height/bar").sliderValue = 0f;
+            Get<UISlider>(Tune + "spring/bar").sliderValue = 1f;
+            Get<UISlider>(Tune + "damper/bar").sliderValue = 0f;
+            Click(Tune + "traction/iconOn");
+            Click(Tune + "tuneButton");
+            Assert.Equal(96000, wizard.Profile.Money);
+            Assert.False(Car.Tuning.IsDelivered);
+
+            Get<Action>("deliveryMessage/Button2").OnClick();
+            PlayerLoop.Step();
+            Assert.Equal(99, wizard.Profile.Gems);
+            Assert.True(Car.Tuning.IsDelivered);
+            Assert.True(Car.Tuning.TractionControl);
+            WheelCollider wheel = GarageCar.visualModel.transform.Find("WheelFL").GetComponent<WheelCollider>();
+            Assert.Equal(0.45f, wheel.suspensionDistance, 3);
+            Assert.Equal(40000f, wheel.suspensionSpring.spring);
+            Assert.Equal(1000f, wheel.suspensionSpring.damper);
+            Assert.Equal(-0.1f, GarageCar.visualModel.transform.Find("WheelFL").GetComponent<CarWheel>().wheelSpacing, 3);
+        }
+
+        // J12: the service of the car's service item is paid (200), then the repair finishes it; closing the screen
+        // saves the services, and a new start keeps both.
+        [Fact]
+        public void TheCarIsServicedAndRepaired()
+        {
+            Garage();
+            hud.transform.Find("Mechanic/gui/serviceTab").gameObject.SendMessage("OnPress", true);
+            ServiceItemInfo info = Get<ServiceItemInfo>(Service.TrimEnd('/'));
+            info.Initialize(Car.ServiceItems[0]);
+            Assert.Equal("Price: 200", info.descLabel.TextKey);
+
+            Click(Service + "serviceButton");
+            Assert.Equal(96800, wizard.Profile.Money);
+            Assert.True(info.repairButton.activeSelf);
+            Click(Service + "repairButton");
+            Assert.Equal(1, Car.ServiceItems[0].health);
+            Get<Action>("Mechanic/gui/closeButton").OnClick();
+
+            ProfileV0 replayed = Restart();
+            Assert.Equal(96800, replayed.Money);
+            Assert.Equal(1, replayed.Garage.Cars[0].ServiceItems[0].health);
+        }
+
+        // Rule: a plate's price is set by the length of its number, doubled for a palindrome; a plate is a known
+        // country's code and one to five letters or digits.
+        [Fact]
+        public void NumberPlatePricesAndValidity()
+        {
+            Assert.Equal(200, GameRules.NumberPlatePrice("AE_12321", true));
+            Assert.Equal(20000, GameRules.NumberPlatePrice("AE_7", true));
+            Assert.Equal(5000, GameRules.NumberPlatePrice("SA_12", true));
+            Assert.True(GameRules.IsNumberPlateValid("KW_ab1"));
+            Assert.False(GameRules.IsNumberPlateValid("AE_123456"));
+            Assert.False(GameRules.IsNumberPlateValid("XX_12"));
+        }
+
+        // J10: the plate screen asks the server for numbers like the one typed, and buying and selling go to the
+        // server with the profile's diff; this server sells and buys no plates, so the profile keeps none.
+        [Fact]
+        public void NumberPlatesAreBoughtAndSoldThroughTheServer()
+        {
+            using (StandInServer server = StandInServer.Start(0))
+            {
+                List<string> requests = new List<string>();
+                server.Log = line => { lock (requests) requests.Add(line); };
+                Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+                Config.ProfileServerUrl = null;
+                try
+                {
+                    Garage();
+                    GameObject plates = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("numberPlateGui"));
+                    plates.transform.Find("input").GetComponent<UIInput>().text = "12321";
+                    Assert.True(RunUntil(() => { lock (requests) return requests.Exists(r => r.Contains("/Api/SuggestANumbers")); }));
+                    plates.transform.Find("buyButton").gameObject.SendMessage("OnClick");
+                    plates.transform.Find("sellButton").gameObject.SendMessage("OnClick");
+                    Assert.True(RunUntil(() => { lock (requests) return requests.Exists(r => r.Contains("/Api/SellNumber")); }));
+                    Assert.True(RunUntil(() => wizard.LastDiffRevisionLock == -1));
+                    lock (requests) Assert.Contains(requests, r => r.Contains("/Api/BuyNumber"));
+                    Assert.Empty(wizard.Profile.Garage.NumberPlates);
+                    Assert.Equal(97000, wizard.Profile.Money);
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+                    Config.ProfileServerUrl = null;
+                }
+            }
+        }
+
+        // J10 rule: a plate bought or sold arrives in the server's diff, which the plate screen applies to the profile.
+        [Fact]
+        public void APlateBoughtAndSoldArrivesInTheServersDiff()
+        {
+            Garage();
+            int n = wizard.Profile.LastRevision;
+            double stamp = DateTime.UtcNow.ToOADate();
+            wizard.ApplyDiff(new Wizard.Diff
+            {
+                name = wizard.Profile.Name,
+                revision = n,
+                actions = new[]
+                {
+                    new Wizard.Diff.Action { id = n + 1, type = "V0_BuyNumberPlate", data = "{\"Number\":\"AE_12321\",\"Money\":200,\"Gems\":0}", version = 1, stamp = stamp },
+                }
+            }, true);
+            Assert.Equal(new[] { "AE_12321" }, wizard.Profile.Garage.NumberPlates.ToArray());
+            Assert.Equal(96800, wizard.Profile.Money);
+
+            wizard.ApplyDiff(new Wizard.Diff
+            {
+                name = wizard.Profile.Name,
+                revision = n + 1,
+                actions = new[]
+                {
+                    new Wizard.Diff.Action { id = n + 2, type = "V0_SellNumberPlate", data = "{\"Number\":\"AE_12321\",\"Price\":100}", version = 1, stamp = stamp },
+                }
+            }, true);
+            Assert.Empty(wizard.Profile.Garage.NumberPlates);
+            Assert.Equal(96900, wizard.Profile.Money);
+        }
+    }
+}
