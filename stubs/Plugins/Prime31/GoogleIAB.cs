@@ -28,8 +28,17 @@ public static class GoogleIAB
         GoogleIABManager.Answer(delegate { GoogleIABManager.RaisePurchaseFailed("User canceled: " + sku + " was not paid", UserCanceled); });
     }
 
+    // Only a purchase a test marked paid is owned, and can be consumed once.
     public static void consumeProduct(string sku)
     {
-        GoogleIABManager.Answer(delegate { GoogleIABManager.RaiseConsumePurchaseFailed("Item not owned: " + sku); });
+        GooglePurchase owned = GoogleIABManager.TakeOwned(sku);
+        if (owned != null)
+        {
+            GoogleIABManager.Answer(delegate { GoogleIABManager.RaiseConsumePurchaseSucceeded(owned); });
+        }
+        else
+        {
+            GoogleIABManager.Answer(delegate { GoogleIABManager.RaiseConsumePurchaseFailed("Item not owned: " + sku); });
+        }
     }
 }

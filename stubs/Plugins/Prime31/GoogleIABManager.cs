@@ -1,5 +1,6 @@
 // Stand-in of Prime31 GoogleIABManager (Google in-app billing events): raises the answers of GoogleIAB one frame later.
-// RaisePurchaseSucceeded is for tests only: nothing in the game or the stand-ins calls it.
+// RaisePurchaseSucceeded is for tests only: nothing in the game or the stand-ins calls it. A purchase it marks paid
+// is owned until the game consumes it, as Google Play keeps it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -17,11 +18,13 @@ public class GoogleIABManager : MonoBehaviour
     public static event Action<string> consumePurchaseFailedEvent;
 
     static readonly List<Action> s_Pending = new List<Action>();
+    static readonly List<GooglePurchase> s_Owned = new List<GooglePurchase>();
     static GoogleIABManager s_Instance;
 
     /// <summary>Test only: raises purchaseSucceededEvent at once, as if the player had paid for this purchase.</summary>
     public static void RaisePurchaseSucceeded(GooglePurchase purchase)
     {
+        s_Owned.Add(purchase);
         if (purchaseSucceededEvent != null)
         {
             purchaseSucceededEvent(purchase);
@@ -61,6 +64,22 @@ public class GoogleIABManager : MonoBehaviour
         if (purchaseFailedEvent != null)
         {
             purchaseFailedEvent(error, response);
+        }
+    }
+
+    // The paid purchase of this product, taken off the owned ones; null when none was paid.
+    internal static GooglePurchase TakeOwned(string sku)
+    {
+        GooglePurchase owned = s_Owned.Find(delegate(GooglePurchase p) { return p.productId == sku; });
+        s_Owned.Remove(owned);
+        return owned;
+    }
+
+    internal static void RaiseConsumePurchaseSucceeded(GooglePurchase purchase)
+    {
+        if (consumePurchaseSucceededEvent != null)
+        {
+            consumePurchaseSucceededEvent(purchase);
         }
     }
 

@@ -40,7 +40,7 @@ namespace LorleMex
 		{
 			lock(cache)
 			{
-				string DBPath = Path.Combine(Wizard.MarketRootPath, "market_" + MarketID + ".sqlite");
+				string DBPath = Path.Combine(Wizard.MarketRootPath, MarketID + ".sql");
 			
 				ProfileV0.Market market = null;
 			

@@ -1,0 +1,123 @@
+using System;
+using LorleMex;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class BuyTests : Engine
+    {
+        Wizard w;
+        DeliveryMessage delivery;
+
+        // The garage with its market screen, as the garage scene holds it, and a profile with the given cash and gold.
+        void OpenMarket(string tab, double money, int gems)
+        {
+            PlayerLoop.SetLevel("MainmenuGarage");
+            w = WizardManager.Current;
+            Assert.True(w.SetMoney(money));
+            Assert.True(w.SetGems(gems));
+            GameObject screen = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("MarketScreen"));
+            PlayerLoop.Step();
+            delivery = screen.GetComponent<TelvabexGuiObj>().deliveryMessage;
+            TelvabexGUI.MainGui.onMarketClicked(null, tab);
+            PlayerLoop.Step();
+        }
+
+        // The Buy button of the market item showing this key.
+        static T ClickBuy<T>(string name) where T : MarketItemBehav
+        {
+            foreach (T item in UnityEngine.Object.FindObjectsOfType(typeof(T)))
+            {
+                if (item.gameObject.activeInHierarchy && item.transform.Find("name").GetComponent<UILabel>().text == name)
+                {
+                    item.transform.Find("Buy").SendMessage("OnClick");
+                    return item;
+                }
+            }
+            throw new Xunit.Sdk.XunitException("no market item " + name);
+        }
+
+        static messageTowButtons TwoButtons()
+        {
+            return (messageTowButtons)UnityEngine.Object.FindObjectOfType(typeof(messageTowButtons));
+        }
+
+        [Fact]
+        public void CarBoughtInTheMarketWaitsForDeliveryOrArrivesAtOnceForGold()
+        {
+            OpenMarket("Car", 10000, 10);
+            ClickBuy<MarketCarItem>("FJ Cruiser");
+
+            CarV0 car = w.Profile.Garage.Cars[0];
+            Assert.Equal(7000, w.Profile.Money);
+            Assert.InRange((car.DeliverAt - DateTime.UtcNow).TotalMinutes, 19, 20);
+            Assert.True(delivery.gameObject.activeSelf);
+
+            delivery.button2.OnClick(); // "Deliver Now": 2 gold for 20 minutes
+            Assert.Equal(8, w.Profile.Gems);
+            Assert.True(car.DeliverAt <= DateTime.UtcNow);
+            Assert.False(delivery.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void DriverHiredInTheMarketArrivesAfterItsWait()
+        {
+            OpenMarket("drivers", 1000, 0);
+            ClickBuy<MarketDriverItem>("Sniper");
+
+            delivery.button1.OnClick(); // "I'll Wait"
+            DriverItemV0 driver = w.Profile.Garage.Drivers[1];
+            Assert.Equal("Sniper_1", driver.key);
+            Assert.Equal(500, w.Profile.Money);
+            Assert.InRange((driver.DeliverAt - DateTime.UtcNow).TotalMinutes, 9, 10);
+            Assert.False(delivery.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void WithoutTheCashNothingIsBoughtAndWithoutTheGoldNothingIsDelivered()
+        {
+            OpenMarket("Car", 5000, 0);
+            ShowMessageTwoButtonsCommand ask = ClickBuy<MarketCarItem>("Mustang").GetComponent<ShowMessageTwoButtonsCommand>();
+            Assert.Empty(w.Profile.Garage.Cars);
+            Assert.Equal(5000, w.Profile.Money);
+            Assert.Equal("Not Enough Cash", ask.message);
+            Assert.Equal("Shop", ask.button2Command); // the store has listed nothing to buy cash with
+
+            MarketCarItem cruiser = ClickBuy<MarketCarItem>("FJ Cruiser");
+            delivery.button2.OnClick();
+            ask = cruiser.GetComponent<ShowMessageTwoButtonsCommand>();
+            Assert.Equal(0, w.Profile.Gems);
+            Assert.Contains("no enough gems", w.LastError);
+            Assert.True(w.Profile.Garage.Cars[0].DeliverAt > DateTime.UtcNow);
+            Assert.Equal("Not Enough Gold", ask.message);
+        }
+
+        [Fact]
+        public void BuyUtilAsksBeforeSpendingGoldAndRefusesWhatCannotBePaid()
+        {
+            PlayerLoop.SetLevel("MainmenuGarage");
+            w = WizardManager.Current;
+            ProfileV0.Market.Item camaro = w.MarketPlace.GetItem("Police_Camaro");
+            int succeeded = 0, failed = 0;
+            System.Action ok = () => succeeded++, fail = () => failed++;
+
+            BuyUtil.BuyCar(camaro, ok, fail);
+            Assert.Equal("Oops!", ((OkmessageButton)UnityEngine.Object.FindObjectOfType(typeof(OkmessageButton))).titleLabel.text);
+            Assert.Equal(1, failed);
+
+            Assert.True(w.SetGems(25));
+            BuyUtil.BuyCar(camaro, ok, fail);
+            TwoButtons().button2.OnClick(); // "Cancel"
+            Assert.Equal(2, failed);
+            Assert.Empty(w.Profile.Garage.Cars);
+
+            PlayerLoop.Step();
+            BuyUtil.BuyCar(camaro, ok, fail);
+            TwoButtons().button1.OnClick(); // "OK"
+            Assert.Equal(1, succeeded);
+            Assert.Equal(5, w.Profile.Gems);
+            Assert.Equal("Police_Camaro", w.Profile.Garage.Cars[0].Key);
+        }
+    }
+}
