@@ -283,7 +283,7 @@ public class TelvabexGuiObj : MonoBehaviour
             return;
         }
 
-        profile.Garage.PrimaryCar = carIndex;
+        WizardManager.Current.ChangePrimaryCar(carIndex);
         WizardManager.Current.SellItem(profile.Garage.Cars[carIndex].Key, DateTime.UtcNow);
     }
 
