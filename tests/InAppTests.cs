@@ -1,0 +1,118 @@
+using System;
+using LorleMex;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class InAppTests : Engine, IDisposable
+    {
+        Wizard w;
+        GoogleInAppManager store;
+
+        // The garage with the store manager the buy buttons create, once it has listed the products.
+        void OpenStore()
+        {
+            Program.LoadFirstScene();
+            Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
+            w = WizardManager.Current;
+            GoogleInAppManager.ProductList = null; // a new start has listed nothing yet
+            store = new GameObject("InAppManager").AddComponent<GoogleInAppManager>();
+            Assert.True(RunUntil(() => GoogleInAppManager.ProductList != null));
+        }
+
+        // The billing plugin's events are static: a new start has none of this store's handlers.
+        public new void Dispose()
+        {
+            if (store != null)
+            {
+                UnityEngine.Object.DestroyImmediate(store.gameObject);
+            }
+            base.Dispose();
+        }
+
+        static GooglePurchase Paid(string product, string order)
+        {
+            return new GooglePurchase { packageName = "com.norvotor.dubairacing2", orderId = order, productId = product, originalJson = "{\"orderId\":\"" + order + "\",\"productId\":\"" + product + "\"}" };
+        }
+
+        static string Message()
+        {
+            return ((OkmessageButton)UnityEngine.Object.FindObjectOfType(typeof(OkmessageButton))).titleLabel.text;
+        }
+
+        [Fact]
+        public void GoldIsGrantedOnlyForAPaidPurchaseAndOnlyOnce()
+        {
+            OpenStore();
+            store.IH_purchaseProduct("DRGold_50");
+            PlayerLoop.Step();
+            Assert.Equal("Purchase Failed", Message());
+            Assert.Equal(0, w.Profile.Gems);
+
+            GooglePurchase paid = Paid("drgold_50", "GPA.1");
+            GoogleIABManager.RaisePurchaseSucceeded(paid);
+            PlayerLoop.Step();
+            Assert.Equal(50, w.Profile.Gems);
+            Assert.Contains(paid.originalJson, w.Profile.InAppCertificates);
+
+            GoogleIABManager.RaisePurchaseSucceeded(paid);
+            PlayerLoop.Step();
+            Assert.Equal(50, w.Profile.Gems);
+        }
+
+        [Fact]
+        public void PremiumCarPaidInTheStoreIsInTheGarageAtOnce()
+        {
+            OpenStore();
+            GooglePurchase paid = Paid("drpremium_fatman", "GPA.2");
+            GoogleIABManager.RaisePurchaseSucceeded(paid);
+            PlayerLoop.Step();
+
+            CarV0 car = w.Profile.Garage.Cars[0];
+            Assert.Equal("Premium_Fatman", car.Key);
+            Assert.True(car.DeliverAt <= DateTime.UtcNow);
+            Assert.Equal(0, w.Profile.Money);
+            Assert.Contains(paid.originalJson, w.Profile.InAppCertificates);
+        }
+
+        [Fact]
+        public void PurchaseOfAnotherAppGrantsNothing()
+        {
+            OpenStore();
+            GooglePurchase paid = Paid("drgold_105", "GPA.3");
+            paid.packageName = "com.example.other";
+            GoogleIABManager.RaisePurchaseSucceeded(paid);
+            PlayerLoop.Step();
+
+            Assert.Equal("Transaction is Corrupted!", Message());
+            Assert.Equal(0, w.Profile.Gems);
+            Assert.Empty(w.Profile.InAppCertificates);
+        }
+
+        [Fact]
+        public void MarketOffersTheStoreButAPlayerNotSignedInCannotBuy()
+        {
+            OpenStore();
+            UnityEngine.Object.Instantiate(Resources.Load("MarketScreen"));
+            PlayerLoop.Step();
+            TelvabexGUI.MainGui.onMarketClicked(null, "Car");
+            PlayerLoop.Step();
+            MarketCarItem mustang = null;
+            foreach (MarketCarItem item in UnityEngine.Object.FindObjectsOfType(typeof(MarketCarItem)))
+            {
+                if (item.CarKey == "Mustang") mustang = item;
+            }
+
+            mustang.transform.Find("Buy").SendMessage("OnClick");
+            ShowMessageTwoButtonsCommand ask = mustang.GetComponent<ShowMessageTwoButtonsCommand>();
+            Assert.Equal("Not Enough Cash", ask.message);
+            Assert.Equal("InAppBuy", ask.button2Command);
+            mustang.SendMessage("OnButton2"); // the dialog's "Buy"
+            PlayerLoop.Step();
+            Assert.Equal("Login", ((messageTowButtons)UnityEngine.Object.FindObjectOfType(typeof(messageTowButtons))).titleLabel.text);
+            Assert.Empty(w.Profile.Garage.Cars);
+            Assert.Equal(0, w.Profile.Gems + w.Profile.Money);
+        }
+    }
+}
