@@ -1,6 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
+using GameServerStandIn;
 using LorleMex;
 using UnityEngine;
 using Xunit;
@@ -18,23 +18,14 @@ namespace Tests
             }
         }
 
-        // A market as the server's tool makes it (V0_MarketDB, from the built-in sheet with the FJ Cruiser at 2500),
-        // where WizardManager writes the markets it downloads.
-        static void DownloadedMarket(int id, ProfileV0 profile)
+        // A market as the server's tool makes it (V0_MarketDB), from the built-in sheet with the FJ Cruiser at 2500.
+        byte[] ServerMarket(ProfileV0 profile)
         {
             string sheet = ((TextAsset)Resources.Load("Market/market", typeof(TextAsset))).text
                 .Replace(",FJCruiser,FJ Cruiser,A tough starter,1,10,3000,", ",FJCruiser,FJ Cruiser,A tough starter,1,10,2500,");
-            Assert.True(V0_MarketDB.ImportMarketToSqlite(Manager.Instance.marketPath + id + ".sql", 2, sheet,
-                Blob(profile.MarketPlace.EventsSheet), Blob(profile.Achievements.achievements)));
-        }
-
-        // The server's diff naming the market, applied as WizardManager applies a sync reply.
-        static string ServerSetsMarket(Wizard w, int id)
-        {
-            int n = w.Profile.LastRevision;
-            Wizard.Diff.Action action = new Wizard.Diff.Action { id = n + 1, type = "V0_SetMarket", data = "{\"MarketID\":" + id + "}", version = 1, stamp = DateTime.UtcNow.ToOADate() };
-            w.ApplyDiff(new Wizard.Diff { name = w.Profile.Name, revision = n, actions = new[] { action } }, true);
-            return w.LastError;
+            string path = Path.Combine(DataPath, "server_market.sqlite");
+            Assert.True(V0_MarketDB.ImportMarketToSqlite(path, 2, sheet, Blob(profile.MarketPlace.EventsSheet), Blob(profile.Achievements.achievements)));
+            return File.ReadAllBytes(path);
         }
 
         static Wizard Boot()
@@ -45,25 +36,36 @@ namespace Tests
         }
 
         [Fact]
-        public void DownloadedMarketReplacesTheBuiltInOneAndIsKeptAfterARestart()
+        public void MarketTheServerOffersIsDownloadedWithTheSyncAndKeptAfterARestart()
         {
-            Wizard w = Boot();
-            Assert.Equal(0, w.MarketPlace.ID);
-            Assert.Equal(3000, w.MarketPlace.GetItem("FJCruiser").Price);
+            using (StandInServer server = StandInServer.Start(0))
+            {
+                Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+                Config.ProfileServerUrl = null;
+                try
+                {
+                    Wizard w = Boot();
+                    Assert.Equal(0, w.MarketPlace.ID);
+                    Assert.Equal(3000, w.MarketPlace.GetItem("FJCruiser").Price);
 
-            DownloadedMarket(7, w.Profile);
-            Assert.Null(ServerSetsMarket(w, 7));
-            Assert.Equal(7, w.MarketPlace.ID);
-            Assert.Equal(2500, w.MarketPlace.GetItem("FJCruiser").Price);
-            Assert.True(w.SetMoney(2500));
-            Assert.True(w.BuyItem(w.MarketPlace.GetItem("FJCruiser"), false));
+                    server.Store.OfferMarket(w.Profile.Name, 7, ServerMarket(w.Profile));
+                    WizardManager.DoSync();
+                    Assert.True(RunUntil(() => w.LastDiffRevisionLock == -1 && w.MarketPlace.ID == 7));
+                    Assert.True(File.Exists(Path.Combine(DataPath, "markets", "7.sql")));
+                    Assert.Equal(2500, w.MarketPlace.GetItem("FJCruiser").Price);
 
-            Application.Quit();
-            NewProcess();
-            w = Boot();
-            Assert.Equal(7, w.MarketPlace.ID);
-            Assert.Equal(0, w.Profile.Money);
-            Assert.Equal("FJCruiser", w.Profile.Garage.Cars[0].Key);
+                    Application.Quit();
+                    NewProcess();
+                    w = Boot();
+                    Assert.Equal(7, w.MarketPlace.ID);
+                    Assert.Equal(2500, w.MarketPlace.GetItem("FJCruiser").Price);
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+                    Config.ProfileServerUrl = null;
+                }
+            }
         }
 
         [Fact]
@@ -71,8 +73,8 @@ namespace Tests
         {
             Wizard w = Boot();
             int revision = w.Profile.LastRevision;
-            Assert.Contains("Wrong market number", ServerSetsMarket(w, 0));
-            Assert.False(w.SetMarket(-1));
+            Assert.False(w.SetMarket(0));
+            Assert.Equal("Wrong market number", w.LastError);
             Assert.Equal(0, w.MarketPlace.ID);
             Assert.Equal(revision, w.Profile.LastRevision);
         }

@@ -148,8 +148,8 @@ namespace GameServerStandIn
             }
             else
             {
-                // e.g. /Marketplace/<id>.sql: the stand-in holds no markets
-                reply = Reply.NotFound();
+                // /Marketplace/<id>.sql: a market the store offers, else not found
+                reply = Reply.Bytes(Store.Market(request.Path.Value));
             }
 
             Action<string> log = Log;
