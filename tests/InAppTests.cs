@@ -111,6 +111,10 @@ namespace Tests
             mustang.SendMessage("OnButton2"); // the dialog's "Buy"
             PlayerLoop.Step();
             Assert.Equal("Login", ((messageTowButtons)UnityEngine.Object.FindObjectOfType(typeof(messageTowButtons))).titleLabel.text);
+
+            int failed = 0;
+            BuyUtil.BuyCar(w.MarketPlace.GetItem("Premium_Fatman"), null, () => failed++);
+            Assert.Equal(1, failed);
             Assert.Empty(w.Profile.Garage.Cars);
             Assert.Equal(0, w.Profile.Gems + w.Profile.Money);
         }
