@@ -14,6 +14,7 @@ namespace Tests
         void OpenMarket(string tab, double money, int gems)
         {
             PlayerLoop.SetLevel("MainmenuGarage");
+            GoogleInAppManager.ProductList = null; // a new start has listed nothing from the store
             w = WizardManager.Current;
             Assert.True(w.SetMoney(money));
             Assert.True(w.SetGems(gems));

@@ -21,13 +21,14 @@ namespace Tests
             Assert.True(RunUntil(() => GoogleInAppManager.ProductList != null));
         }
 
-        // The billing plugin's events are static: a new start has none of this store's handlers.
+        // The billing plugin's events and the store's listing are static: a new start has none of them.
         public new void Dispose()
         {
             if (store != null)
             {
                 UnityEngine.Object.DestroyImmediate(store.gameObject);
             }
+            GoogleInAppManager.ProductList = null;
             base.Dispose();
         }
 
