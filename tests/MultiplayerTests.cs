@@ -35,6 +35,7 @@ namespace Tests
             PlayerLoop.SetLevel("MainmenuGarage");
             ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("manager"))).name = "Manager";
             new GameObject("WizardManager").AddComponent<WizardManager>();
+            PlayerLoop.Step();
             Wizard w = WizardManager.Current;
             Assert.True(w.SetMoney(10000) && w.BuyItem(w.Profile.MarketPlace.GetItem("FJCruiser"), false));
             GameObject system = new GameObject("NetworkSystem");
@@ -82,6 +83,8 @@ namespace Tests
 
             result_gui.registerResult();
             Assert.Equal(GameMode.DeathMatch, w.Profile.GameSessionHistory[0].gp.Mode);
+            Application.LoadLevel("MainmenuGarage"); // the race level is left, its session ends
+            PlayerLoop.Step();
         }
 
         // The join list polls the hosts the server knows: its master server, and no game of another player.

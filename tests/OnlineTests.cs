@@ -48,7 +48,7 @@ namespace Tests
         Wizard Garage(string device)
         {
             Wizard w = Start(device);
-            Assert.True(w.SetMoney(10000) && w.SetGems(10));
+            Assert.True(w.SetMoney(10000), w.LastError); Assert.True(w.SetGems(10), w.LastError);
             Assert.True(w.BuyItem(w.Profile.MarketPlace.GetItem("FJCruiser"), false));
             Assert.True(WizardExtender.Delivery(w, V0_Delivery.ItemType.Car, 0, 2, DateTime.UtcNow));
             return w;
