@@ -140,7 +140,8 @@ namespace GameServerStandIn
         /// answers the diff it must apply, as Wizard.ApplyDiff(diff, false) does on a server: when the revisions
         /// agree, the new actions are kept, the server's own waiting for the profile follow (Deliver), then a
         /// V0_SetRevision, and the answer is every action after the client's revision (its own echoed, which
-        /// Wizard.ApplyDiff(diff, true) matches and drops, then the server's); when they differ nothing is kept and the answer is the server's stream (reload).
+        /// Wizard.ApplyDiff(diff, true) matches and drops, then the server's); when they differ nothing is kept and
+        /// the answer is the server's stream (reload).
         /// </summary>
         JsonObject Take(Profile p, JsonObject diff, out bool reload)
         {
