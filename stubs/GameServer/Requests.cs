@@ -64,8 +64,7 @@ namespace GameServerStandIn
             int type = Int(r.Data["Type"]);
             if (accepted && IsOffer(type))
             {
-                JsonObject apply = new JsonObject { ["Who"] = r.Sender, ["RequestInfo"] = Info(r) };
-                Give(p, "V0_RequestApply", 2, apply.ToJsonString());
+                Queue(p.Name, "V0_RequestApply", 2, new JsonObject { ["Who"] = r.Sender, ["RequestInfo"] = Info(r) });
             }
             if (type > (int)RequestType.BattleLog) Told(r);
         }
@@ -89,8 +88,7 @@ namespace GameServerStandIn
 
         void Told(SentRequest r)
         {
-            JsonObject state = new JsonObject { ["RequestID"] = r.LocalId, ["State"] = r.State, ["Who"] = r.Actor };
-            Give(m_Profiles[r.Sender], "V0_RequestState", 1, state.ToJsonString());
+            Queue(r.Sender, "V0_RequestState", 1, new JsonObject { ["RequestID"] = r.LocalId, ["State"] = r.State, ["Who"] = r.Actor });
         }
 
         SentRequest FindRequest(int id)

@@ -22,8 +22,6 @@ namespace GameServerStandIn
             public string Nickname;
             public string MarketCols;
             public readonly List<string> Tokens = new List<string>();
-            // the server's own actions for the profile (V0_RequestApply, V0_RequestState, ...), joined to its stream at its next sync
-            public readonly List<JsonObject> Given = new List<JsonObject>();
             // V0_Request actions the profile synced: the RequestID its own profile gave the last one
             public int Requests;
         }
@@ -142,9 +140,10 @@ namespace GameServerStandIn
         /// <summary>
         /// Takes the actions of a diff the game sent (Wizard.LastDiff: the records after its server revision) and
         /// answers the diff it must apply, as Wizard.ApplyDiff(diff, false) does on a server: when the revisions
-        /// agree, the new actions are kept, a V0_SetRevision follows them and the answer is every action after the
-        /// client's revision (its own echoed, which Wizard.ApplyDiff(diff, true) matches and drops, then the
-        /// V0_SetRevision); when they differ nothing is kept and the answer is the server's stream (reload).
+        /// agree, the new actions are kept, the server's own waiting for the profile follow (Deliver), then a
+        /// V0_SetRevision, and the answer is every action after the client's revision (its own echoed, which
+        /// Wizard.ApplyDiff(diff, true) matches and drops, then the server's); when they differ nothing is kept and
+        /// the answer is the server's stream (reload).
         /// </summary>
         JsonObject Take(Profile p, JsonObject diff, out bool reload)
         {
@@ -172,13 +171,7 @@ namespace GameServerStandIn
                     taken++;
                 }
             }
-            foreach (JsonObject given in p.Given)
-            {
-                given["id"] = p.Actions.Count + 1;
-                p.Actions.Add(given);
-            }
-            taken += p.Given.Count;
-            p.Given.Clear();
+            taken += Deliver(p);
             if (taken > 0)
             {
                 int id = p.Actions.Count + 1;
@@ -203,7 +196,10 @@ namespace GameServerStandIn
             return new JsonObject { ["name"] = p.Name, ["actions"] = actions, ["revision"] = revision };
         }
 
-        /// <summary>What other replies read from a profile's actions: its nickname, the requests it sent and what it did with others' requests.</summary>
+        /// <summary>
+        /// What other replies read from a profile's actions: its nickname, the requests it sent and what it did with
+        /// others' requests, its snapshot.
+        /// </summary>
         void Noticed(Profile p, JsonObject action)
         {
             string type = Text(action["type"]);
@@ -215,6 +211,7 @@ namespace GameServerStandIn
                 case "V0_ChangeNickName":
                     if (Text(data["Nickname"]) != null) p.Nickname = Text(data["Nickname"]);
                     break;
+                case "V0_EventResult": Played(p, data); break;
                 case "V0_Request": Requested(p, data, action["stamp"]); break;
                 case "V0_RequestAccepted": Answered(p, Int(data["RequestID"]), Flag(data["Accepted"])); break;
                 case "V0_RequestCancel": Canceled(p, Int(data["RequestID"])); break;
@@ -231,20 +228,8 @@ namespace GameServerStandIn
         {
             lock (m_Lock)
             {
-                Give(Get(name), type, 1, data);
+                Queue(name, type, 1, ParseObject(data));
             }
-        }
-
-        void Give(Profile p, string type, int version, string data)
-        {
-            if (p == null) return;
-            p.Given.Add(new JsonObject
-            {
-                ["type"] = type,
-                ["data"] = data,
-                ["version"] = version,
-                ["stamp"] = DateTime.UtcNow.ToOADate(),
-            });
         }
 
         /// <summary>The profile named (made on its first request), or null for no name.</summary>
