@@ -154,5 +154,39 @@ namespace Tests
             Assert.True(RunUntil(() => gui.privateChatGui.Messages.Count == 1 && gui.privateChatGui.Messages[0].Payload.Accepted));
             Assert.Equal((int)Wizard.RequestState.Accepted, Game.Profile.Requests[0].State);
         }
+        static string Dialog()
+        {
+            GameObject dialog = GameObject.Find("OKmessageButton");
+            return dialog == null ? null : dialog.GetComponent<OkmessageButton>().message.text;
+        }
+
+        void InviteFromTheChat(ChatGui chat, string text)
+        {
+            Object.Destroy(GameObject.Find("OKmessageButton"));
+            Click(Bubble(chat, text).UserInfo);
+            // the user info asks the server for the player's clan first
+            System.DateTime asked = System.DateTime.UtcNow.AddSeconds(1);
+            RunUntil(() => System.DateTime.UtcNow > asked);
+            Click(chat.AddToClan);
+            Assert.True(RunUntil(() => Dialog() != null));
+        }
+
+        // Inviting a player from the chat needs a clan; the player's invitation lets the other into an invitation-only clan.
+        [Fact]
+        public void InvitationToTheClanFromTheChat()
+        {
+            Player("bob", "Bob");
+            Server.Store.PostMessage("bob", "{\"Message\":\"looking for a clan\"}");
+            ChatGui chat = OpenChat();
+            Assert.True(RunUntil(() => Bubble(chat, "looking for a clan") != null));
+            InviteFromTheChat(chat, "looking for a clan");
+            Assert.Equal("Please join a Clan", Dialog());
+
+            Server.Store.CreateClan(Me, "Racers", "teamsymbol1", "", "1", 0);
+            Assert.Equal("this clan takes invited players only", (string)Server.Store.JoinClan("bob", 1)["error"]);
+            InviteFromTheChat(chat, "looking for a clan");
+            Assert.Equal("Invitation to join the clan is sent.", Dialog());
+            Assert.Null(Server.Store.JoinClan("bob", 1)["error"]);
+        }
     }
 }

@@ -50,6 +50,10 @@ namespace Tests
             Assert.Empty(Game.Profile.FacebookFriends);
             Assert.Equal(0, fb.InviteFriendsTab.GetComponent<FacebookInviteManager>().Offset.transform.childCount);
             Assert.Empty(Game.Profile.InvitedFriends);
+            Click(fb.GiftButton);
+            Assert.Equal("Login", TwoButtons().titleLabel.text);
+            Click(TwoButtons().button1);
+            Assert.Null(TwoButtons());
 
             Wizard bob = Player("bob", "Bob");
             Assert.True(WizardExtender.RequestAny(bob, new string[0], new[] { Me }, (int)Wizard.RequestType.GiftFuel, "Sent you a slot of Fuel"));
