@@ -1,0 +1,98 @@
+using System.Collections.Generic;
+using LorleMex;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class AchievementsTests : Engine
+    {
+        static void Click(GameObject root, string child)
+        {
+            utiles.findChildByName(root, child).SendMessage("OnClick");
+            PlayerLoop.Step();
+        }
+
+        [Fact]
+        public void ACompletedAchievementIsClaimedFromThePdaForItsGold()
+        {
+            PlayerLoop.SetLevel("MainmenuGarage");
+            Wizard w = WizardManager.Current;
+            GameObject hud = (GameObject)Object.Instantiate(Resources.Load("topMenuGui"));
+            PlayerLoop.Step();
+            int gems = w.Profile.Gems;
+
+            Assert.True(w.AchievementCompleted("SlideFreshAchivement1", 500));
+            Assert.Equal("1", utiles.findChildByName<UILabel>(hud, "notificationLabel").text);
+            Click(hud, "pdaButton");
+            Click(hud, "AchievementsButton");
+            GameObject item = utiles.findChildByName(hud, "item1");
+            Assert.Equal("SlideFreshAchivement1", item.GetComponent<AchievementInfo>().key);
+
+            Click(item, "ClaimButton");
+            Assert.True(w.Profile.GetAchievement("SlideFreshAchivement1").Claimed);
+            Assert.Equal(gems + 3, w.Profile.Gems);
+            Assert.NotNull(GameObject.Find("OKmessageButton"));
+            Assert.False(utiles.findChildByName(item, "ClaimButton").GetComponent<Collider>().enabled);
+        }
+
+        [Fact]
+        public void AnAchievementCountsUntilDoneAndIsClaimedOnceWhenDone()
+        {
+            PlayerLoop.SetLevel("MainmenuGarage");
+            Wizard w = WizardManager.Current;
+            double money = w.Profile.Money;
+            int gems = w.Profile.Gems;
+
+            Assert.False(w.AchievementCompleted("NoSuchAchievement", 1));
+            Assert.True(w.AchievementCompleted("SlideFresh", 1));
+            Assert.False(w.AchievementCompleted("SlideFresh", 1));
+            Assert.Equal(money + 5, w.Profile.Money);
+            Assert.Equal(1, w.Profile.XP);
+
+            Assert.True(w.AchievementCompleted("SlideFreshAchivement2", 999));
+            Assert.False(w.ClaimAchievement("SlideFreshAchivement2"));
+            Assert.True(w.AchievementCompleted("SlideFreshAchivement2", 1));
+            Assert.True(w.ClaimAchievement("SlideFreshAchivement2"));
+            Assert.False(w.ClaimAchievement("SlideFreshAchivement2"));
+            Assert.Equal(gems + 5, w.Profile.Gems);
+        }
+
+        [Fact]
+        public void EachLevelReachedGivesAGem()
+        {
+            PlayerLoop.SetLevel("MainmenuGarage");
+            Wizard w = WizardManager.Current;
+            int level, xp, next;
+            Assert.True(w.SetXP(109));
+            int gems = w.Profile.Gems;
+            GameRules.Calc_Level_SupXP(w.Profile.XP, out level, out xp, out next);
+            Assert.Equal(1, level);
+
+            Assert.True(w.AchievementCompleted("SlideFresh", 1));
+            GameRules.Calc_Level_SupXP(w.Profile.XP, out level, out xp, out next);
+            Assert.Equal(2, level);
+            Assert.Equal(gems + 1, w.Profile.Gems);
+        }
+
+        [Fact]
+        public void ABoughtHoodIsUnlockedOnTheTopMenuAndTheHighestStaysUnlocked()
+        {
+            PlayerLoop.SetLevel("MainmenuGarage");
+            Wizard w = WizardManager.Current;
+            GameObject hud = (GameObject)Object.Instantiate(Resources.Load("topMenuGui"));
+            PlayerLoop.Step();
+            GameObject locked = utiles.findChildByName(hud, "lockedHood");
+            locked.SetActive(true);
+
+            Assert.True(w.BuyHood(2, "t1", "r1"));
+            Assert.False(locked.activeSelf);
+            Assert.Equal(2, hud.GetComponent<TelvabexGuiObj>().guiHood);
+            Assert.True(w.BuyHood(1, string.Empty, string.Empty));
+            Assert.Equal(1, w.Profile.LastOpenedArea);
+            Assert.Equal(2, w.Profile.LastUnlockedHood);
+            Assert.Equal(new List<int> { 2, 1 }, w.Profile.BoughtHoods);
+            Assert.Equal(new List<string> { "r1" }, w.Profile.InAppCertificates);
+        }
+    }
+}
