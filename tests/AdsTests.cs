@@ -1,0 +1,32 @@
+using LorleMex;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class AdsTests : Engine
+    {
+        [Fact]
+        public void WithNoVideoAdTheFuelDialogsWatchButtonIsOffAndGivesNoFuel()
+        {
+            PlayerLoop.SetLevel("MainmenuGarage");
+            Wizard w = WizardManager.Current;
+            Assert.True(w.SetFuel(w.Profile.MaxFuel - 5));
+            GameObject hud = (GameObject)Object.Instantiate(Resources.Load("topMenuGui"));
+            PlayerLoop.Step();
+
+            utiles.findChildByName(hud, "AddFuelButton").SendMessage("OnClick");
+            PlayerLoop.Step();
+            GameObject dialog = GameObject.Find("DeliveryVideoMessage");
+            GameObject watch = utiles.findChildByName(dialog, "Button3");
+            Assert.False(watch.GetComponent<Collider>().enabled);
+            Assert.Equal("generic_btn_d", utiles.findChildByName<UITextureDynamic>(watch, "texture").File);
+
+            watch.SendMessage("OnClick");
+            PlayerLoop.Step();
+            Assert.True(dialog == null);
+            Assert.Equal(w.Profile.MaxFuel - 5, w.Profile.Fuel);
+            Assert.Contains("No video ad to show for Fuel", Log);
+        }
+    }
+}
