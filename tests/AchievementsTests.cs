@@ -7,6 +7,16 @@ namespace Tests
 {
     public class AchievementsTests : Engine
     {
+        /// <summary>The garage's top menu and its PDA, joined as the garage scene joins them.</summary>
+        static GameObject Garage(out GameObject top)
+        {
+            top = (GameObject)Object.Instantiate(Resources.Load("topMenu"));
+            GameObject gui = (GameObject)Object.Instantiate(Resources.Load("pdaGui"));
+            top.GetComponent<top_menu_gui>().pdaGui = gui.GetComponent<TelvabexGuiObj>().pdaGui;
+            PlayerLoop.Step();
+            return gui;
+        }
+
         static void Click(GameObject root, string child)
         {
             utiles.findChildByName(root, child).SendMessage("OnClick");
@@ -18,15 +28,15 @@ namespace Tests
         {
             PlayerLoop.SetLevel("MainmenuGarage");
             Wizard w = WizardManager.Current;
-            GameObject hud = (GameObject)Object.Instantiate(Resources.Load("topMenuGui"));
-            PlayerLoop.Step();
+            GameObject top;
+            GameObject gui = Garage(out top);
             int gems = w.Profile.Gems;
 
             Assert.True(w.AchievementCompleted("SlideFreshAchivement1", 500));
-            Assert.Equal("1", utiles.findChildByName<UILabel>(hud, "notificationLabel").text);
-            Click(hud, "pdaButton");
-            Click(hud, "AchievementsButton");
-            GameObject item = utiles.findChildByName(hud, "item1");
+            Assert.Equal("1", utiles.findChildByName<UILabel>(top, "notificationLabel").text);
+            Click(top, "pda");
+            Click(gui, "AchievementsButton");
+            GameObject item = utiles.findChildByName(gui, "item1");
             Assert.Equal("SlideFreshAchivement1", item.GetComponent<AchievementInfo>().key);
 
             Click(item, "ClaimButton");
@@ -80,14 +90,14 @@ namespace Tests
         {
             PlayerLoop.SetLevel("MainmenuGarage");
             Wizard w = WizardManager.Current;
-            GameObject hud = (GameObject)Object.Instantiate(Resources.Load("topMenuGui"));
-            PlayerLoop.Step();
-            GameObject locked = utiles.findChildByName(hud, "lockedHood");
+            GameObject top;
+            GameObject gui = Garage(out top);
+            GameObject locked = utiles.findChildByName(gui, "lockedHood");
             locked.SetActive(true);
 
             Assert.True(w.BuyHood(2, "t1", "r1"));
             Assert.False(locked.activeSelf);
-            Assert.Equal(2, hud.GetComponent<TelvabexGuiObj>().guiHood);
+            Assert.Equal(2, gui.GetComponent<TelvabexGuiObj>().guiHood);
             Assert.True(w.BuyHood(1, string.Empty, string.Empty));
             Assert.Equal(1, w.Profile.LastOpenedArea);
             Assert.Equal(2, w.Profile.LastUnlockedHood);

@@ -12,10 +12,10 @@ namespace Tests
             PlayerLoop.SetLevel("MainmenuGarage");
             Wizard w = WizardManager.Current;
             Assert.True(w.SetFuel(w.Profile.MaxFuel - 5));
-            GameObject hud = (GameObject)Object.Instantiate(Resources.Load("topMenuGui"));
+            GameObject hud = (GameObject)Object.Instantiate(Resources.Load("topMenu"));
             PlayerLoop.Step();
 
-            utiles.findChildByName(hud, "AddFuelButton").SendMessage("OnClick");
+            utiles.findChildByName(hud, "addFuel").SendMessage("OnClick");
             PlayerLoop.Step();
             GameObject dialog = GameObject.Find("DeliveryVideoMessage");
             GameObject watch = utiles.findChildByName(dialog, "Button3");

@@ -25,14 +25,14 @@ namespace Tests
             Wizard w = WizardManager.Current;
             w.SetFuel(w.Profile.MaxFuel - 2);
             new GameObject("NotificationManager").AddComponent<NotificationManager>();
-            GameObject hud = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("topMenuGui"));
+            GameObject hud = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("topMenu"));
             PlayerLoop.Step();
             return hud;
         }
 
         static void WaitForFuel(GameObject hud)
         {
-            utiles.findChildByName(hud, "AddFuelButton").SendMessage("OnClick");
+            utiles.findChildByName(hud, "addFuel").SendMessage("OnClick");
             PlayerLoop.Step();
             utiles.findChildByName(GameObject.Find("DeliveryVideoMessage"), "Button1").SendMessage("OnClick");
             PlayerLoop.Step();
