@@ -13,9 +13,11 @@ namespace Tests
         [Fact]
         public void TheDeveloperPanelRunsWithTheDeveloperLogAndItsBuyAllCarsAndLoadEventActionsWork()
         {
-            PlayerLoop.SetLevel("MainmenuGarage");
+            Program.LoadFirstScene();
+            Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
             Wizard w = WizardManager.Current;
             ProfileV0 profile = w.Profile;
+            Application.RegisterLogCallback((condition, stackTrace, type) => Log.Add(condition));
             profile.DeveloperLog = true;
             PlayerLoop.Run(2);
             Assert.NotNull(WizardManager.Instance.GetComponent<WizardManagerGUI>());
@@ -93,6 +95,7 @@ namespace Tests
             try
             {
                 PlayerLoop.SetLevel("MainmenuGarage");
+                new GameObject("WizardManager").AddComponent<WizardManager>();
                 new GameObject("TelvabexSimulator").AddComponent<TelvabexSimulator>();
                 Assert.True(RunUntil(() => Application.loadedLevelName == "DubaiMall"));
 
