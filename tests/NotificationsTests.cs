@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using GameServerStandIn;
 using LorleMex;
 using UnityEngine;
 using Xunit;
@@ -90,6 +91,44 @@ namespace Tests
                 new NotificationManager.NotificationPayload { Key = "Mustang", Index = 1 });
             Assert.Equal("FJCruiser", NotificationManager.scheduledNotifications[2].notificationPayload.Key);
             Assert.Equal(3, Scheduled().Count);
+        }
+
+        [Fact]
+        public void TheInboxAndTheOffersAreAskedOfTheGameServer()
+        {
+            using (StandInServer server = StandInServer.Start(0))
+            {
+                List<string> requests = new List<string>();
+                server.Log = line => { lock (requests) requests.Add(line); };
+                Func<string, int> asked = line => { lock (requests) return requests.FindAll(r => r == line).Count; };
+                Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+                Config.ProfileServerUrl = null;
+                try
+                {
+                    PlayerLoop.SetLevel("MainmenuGarage");
+                    Wizard w = WizardManager.Current;
+                    Assert.True(WizardExtender.ChangeTutorial(w, w.Profile.TotalTutorial, 0, 0));
+                    GameObject top = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("topMenu"));
+                    GameObject gui = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("pdaGui"));
+                    top.GetComponent<top_menu_gui>().pdaGui = gui.GetComponent<TelvabexGuiObj>().pdaGui;
+                    PlayerLoop.Step();
+                    top.transform.Find("pda").gameObject.SendMessage("OnClick");
+                    Assert.True(RunUntil(() => asked("GET /Api/GetNotifications 200") == 2));
+                    Assert.True(RunUntil(() => PlayerPrefs.HasKey(w.Profile.Name + "_LastInboxNotificationID")));
+                    Assert.Equal(0, PlayerPrefs.GetInt(w.Profile.Name + "_LastInboxNotificationID"));
+                    Assert.Equal("0", top.transform.Find("pda/notificationLabel").GetComponent<UILabel>().text);
+
+                    GameObject offer = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("OfferGui"));
+                    Assert.True(RunUntil(() => Log.Contains("No offers")));
+                    Assert.Equal(1, asked("POST /Api/GetOffers 200"));
+                    Assert.False(offer.transform.Find("root").gameObject.activeSelf);
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+                    Config.ProfileServerUrl = null;
+                }
+            }
         }
     }
 }
