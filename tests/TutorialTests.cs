@@ -70,5 +70,24 @@ namespace Tests
             Assert.Equal(total, w.Profile.CompletedTutorial);
             Assert.Equal(money + 1000, w.Profile.Money);
         }
+
+        [Fact]
+        public void PastTheThirdStepTheTopMenuMakesUpTheStarterTeamAndPurse()
+        {
+            PlayerLoop.SetLevel("MainmenuGarage");
+            Wizard w = WizardManager.Current;
+            Assert.True(WizardExtender.ChangeTutorial(w, 3, 0, 0));
+            Assert.Empty(w.Profile.Garage.Cars);
+
+            Object.Instantiate(Resources.Load("topMenu"));
+            PlayerLoop.Step();
+            ProfileV0 profile = w.Profile;
+            ProfileV0.Market.Item car = profile.MarketPlace.GetItem("FJCruiser");
+            Assert.Equal("FJCruiser", profile.Garage.Cars[0].Key);
+            Assert.Equal(WizardManager.Instance.TutorialMoney - car.Price, profile.Money);
+            Assert.Equal(WizardManager.Instance.TutorialGems - car.GoldForDelivery, profile.Gems);
+            Assert.Equal(100, profile.Nitro);
+            Assert.Equal(3, profile.CompletedTutorial);
+        }
     }
 }
