@@ -1,4 +1,5 @@
-// Stand-in of the Facebook SDK for Unity (5.x/6.x API: FB, FBResult): never logged in; every call answers with an error result.
+// Stand-in of the Facebook SDK for Unity (5.x/6.x API: FB, FBResult): never logged in; every call answers with an error
+// result, on the next frame, as the SDK answers after its round trip.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -72,7 +73,32 @@ public static class FB
     {
         if (callback != null)
         {
-            callback(new FBResult("{\"error\":{\"message\":\"" + NotLoggedIn + "\",\"error_code\":190}}", NotLoggedIn));
+            FacebookAnswers.Later(() => callback(new FBResult("{\"error\":{\"message\":\"" + NotLoggedIn + "\",\"error_code\":190}}", NotLoggedIn)));
         }
+    }
+}
+
+/// <summary>The SDK's own object that hands its answers to the game in a later frame.</summary>
+class FacebookAnswers : MonoBehaviour
+{
+    static FacebookAnswers s_Instance;
+    readonly List<System.Action> m_Pending = new List<System.Action>();
+
+    internal static void Later(System.Action answer)
+    {
+        if (s_Instance == null)
+        {
+            GameObject go = new GameObject("FacebookAnswers");
+            DontDestroyOnLoad(go);
+            s_Instance = go.AddComponent<FacebookAnswers>();
+        }
+        s_Instance.m_Pending.Add(answer);
+    }
+
+    void Update()
+    {
+        System.Action[] answers = m_Pending.ToArray();
+        m_Pending.Clear();
+        foreach (System.Action answer in answers) answer();
     }
 }

@@ -1,7 +1,7 @@
 // Part of the engine stand-in: Instantiate. The copy is made as Unity's serializer would:
 // a game script's public and [SerializeField] fields of serializable types are copied (lists, arrays and
-// [Serializable] classes deeply), engine and plug-in components keep all their state, and a reference to an
-// object inside the copied tree is re-pointed to its copy.
+// [Serializable] classes deeply; a null string, array or list becomes an empty one), engine and plug-in components
+// keep all their state, and a reference to an object inside the copied tree is re-pointed to its copy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -135,7 +135,20 @@ namespace UnityEngine
         static void CopyFields(object src, object dst, Dictionary<object, object> map)
         {
             foreach (FieldInfo f in Fields(src.GetType()))
-                f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
+            {
+                object value = CopyValue(f.GetValue(src), map, 0);
+                if (value == null && !IsEngineType(f.DeclaringType)) value = Empty(f.FieldType);
+                f.SetValue(dst, value);
+            }
+        }
+
+        /// <summary>What Unity's serializer makes of a null string, array or list of a script: an empty one.</summary>
+        static object Empty(Type t)
+        {
+            if (t == typeof(string)) return "";
+            if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+            return null;
         }
 
         static object CopyValue(object value, Dictionary<object, object> map, int depth)
