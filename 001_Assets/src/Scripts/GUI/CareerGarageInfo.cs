@@ -100,8 +100,6 @@ public class CareerGarageInfo : MonoBehaviour {
 	private void OnEnable() {
         Stopwatch sw = new Stopwatch();
         sw.Start();
-        if (!callbackInitialized)
-            initializeCallBack();
 
         ProfileV0 profile = WizardManager.Current.Profile;
         profile.OnBuyCar += refreshGui;
@@ -123,6 +121,8 @@ public class CareerGarageInfo : MonoBehaviour {
             Debug.LogError("current game is null");
             return; 
         }
+        if (!callbackInitialized)
+            initializeCallBack();
 
         this.oldSelected = -1;
 

@@ -185,6 +185,7 @@ namespace LorleMex
             profile.RecievedCash = new List<RecievedCash>();
             profile.AcceptedRequests = new List<ProfileV0.AcceptedRequest>();
             profile.InAppCertificates = new List<string>();
+            profile.purshasedItems = new List<ProfileV0.Market.Item>();
             InitializeMarket(ref profile);
             InitializeTunning(ref profile);
             InitializeGarage(ref profile);
