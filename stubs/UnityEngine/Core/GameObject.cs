@@ -272,6 +272,13 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static GameObject CreatePrimitive(PrimitiveType type) { return new GameObject(type.ToString()); }
+        /// <summary>A primitive has a renderer and a collider, as in Unity (no mesh: nothing is drawn).</summary>
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            GameObject go = new GameObject(type.ToString());
+            go.AddComponent<MeshRenderer>();
+            go.AddComponent<BoxCollider>();
+            return go;
+        }
     }
 }

@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using LorleMex;
+using PelriVio;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    // Races: picking and starting one (J17), the race session (J18), its result and rewards (J19).
+    // The garage and race levels are empty (no scenes ship): what they hold comes from the prefabs the
+    // levels would contain (careerGarageInfo; raceLevel and inGameGui). No physics: a car that reaches a
+    // cone gets the trigger message a collision would send.
+    public class RaceTests : Engine
+    {
+        Wizard w;
+        ProfileV0 p;
+
+        // The garage level with the game's managers and a player who owns one car.
+        void GarageWithACar()
+        {
+            PlayerLoop.SetLevel("MainmenuGarage");
+            ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("manager"))).name = "Manager";
+            new GameObject("WizardManager").AddComponent<WizardManager>();
+            PlayerLoop.Step();
+            w = WizardManager.Current;
+            p = w.Profile;
+            w.SetMoney(3000);
+            Assert.True(w.BuyItem(p.MarketPlace.GetItem("FJCruiser"), false));
+        }
+
+        CareerGarageInfo CareerScreen()
+        {
+            new GameObject("TelvabexGUI").AddComponent<TelvabexGuiObj>();
+            GameObject screen = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("careerGarageInfo"));
+            PlayerLoop.Step();
+            return screen.GetComponent<CareerGarageInfo>();
+        }
+
+        static void Click(GameObject root, string button)
+        {
+            root.transform.Find(button).GetComponent<Action>().OnClick();
+        }
+
+        // The loading screen takes the game to the race level, which holds the race's objects.
+        GameSession RaceStarted(string scene)
+        {
+            Assert.True(RunUntil(() => Application.loadedLevelName == scene));
+            UnityEngine.Object.Instantiate(Resources.Load("raceLevel"));
+            UnityEngine.Object.Instantiate(Resources.Load("inGameGui"));
+            GameSession session = GameSessionManager.Current;
+            Assert.True(RunUntil(() => session.GameStarted && session.LastSpawnedCone != null));
+            return session;
+        }
+
+        // A career game as the team screen starts it: the verb, then the loading screen.
+        GameSession Race(GamePropertyV0 game)
+        {
+            Assert.True(w.SetCurrentGame(new[] { 0 }, null, game, true, DateTime.UtcNow));
+            LoadingGui.Load(LoadingGui.Type.GameLoading);
+            return RaceStarted(game.Scene);
+        }
+
+        static void Frames(float seconds)
+        {
+            PlayerLoop.Run((int)(seconds * 60));
+        }
+
+        // The car drives into the cone: the cone's trigger gets the car's collider.
+        static void Collect(GameSession session, CarData car)
+        {
+            GameObject cone = session.LastSpawnedCone;
+            car.Obj.transform.position = cone.transform.position;
+            cone.SendMessage("OnTriggerEnter", car.Obj.GetComponentInChildren<Collider>());
+            Frames(0.1f);
+        }
+
+        static CarData Opponent(GameSession session)
+        {
+            return session.GetPlayerDataNot(session.MainPlayer.Profile.Name).MainCar;
+        }
+
+        // The result page registers the result once its animation has shown the achievements.
+        static void ResultShown(GameSession session)
+        {
+            Frames(3.5f);
+            result_gui result = session.inGameGui.resultGui;
+            Assert.True(result.gameObject.activeInHierarchy);
+            result.SendMessage("OnShowAchievments");
+            Frames(1f);
+        }
+
+        List<string> Records()
+        {
+            List<string> classes = new List<string>();
+            using (FileStream file = File.OpenRead(Path.Combine(DataPath, "my_profile.db")))
+            using (ActionStream actions = new ActionStream(file))
+            {
+                ActionStream.Action action;
+                for (int id = 0; (action = actions.Next(id)) != null; id = action.ID) classes.Add(action.Class);
+            }
+            return classes;
+        }
+
+        [Fact]
+        public void CareerScreenStartsTheChosenGameThroughTheTeamScreenAndTheLoadingScreen()
+        {
+            GarageWithACar();
+            CareerGarageInfo info = CareerScreen();
+            info.games[0].GetComponent<Action>().OnClick();
+            Click(info.gameObject, "careerRace");
+            PlayerLoop.Step();
+            TeamVSTeam team = (TeamVSTeam)UnityEngine.Object.FindObjectOfType(typeof(TeamVSTeam));
+            team.raceButton.OnClick();
+
+            Assert.True(RunUntil(() => Application.loadedLevelName == "DubaiMall"));
+            Assert.Equal("Event 1", p.LocalCurrentGame.Name);
+            Assert.Equal("DubaiMall", p.CurrentGame.Scene);
+            Assert.Equal(new List<int> { 0 }, p.PlayingCars);
+            Application.Quit();
+            Assert.Contains("V0_SetCurrentGame", Records());
+        }
+
+        [Fact]
+        public void RaceButtonStopsAtALockedGameAndAtAnEmptyTank()
+        {
+            GarageWithACar();
+            CareerGarageInfo info = CareerScreen();
+            int revision = p.LastRevision;
+
+            // the boss game needs a star from the first game
+            info.games[1].GetComponent<Action>().OnClick();
+            Click(info.gameObject, "careerRace");
+            OkmessageButton locked = ((GameObject)GameObject.Find("OKmessageButton")).GetComponent<OkmessageButton>();
+            Assert.Equal("Locked", locked.titleLabel.text);
+            Assert.Contains("Star from the previous event", locked.message.text);
+
+            // not enough fuel: the mechanic offers to wait, to fill the tank with gold or to watch a video
+            w.SetFuel(0);
+            info.games[0].GetComponent<Action>().OnClick();
+            Click(info.gameObject, "careerRace");
+            GameObject message = GameObject.Find("DeliveryVideoMessage(Clone)");
+            Assert.Equal("Not Enough Fuel", message.transform.Find("title").GetComponent<UILabelDynamic>().TextKey);
+            Assert.Equal("10", message.transform.Find("deliveryGold").GetComponent<UILabelDynamic>().TextKey);
+
+            Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(TeamVSTeam)));
+            Assert.Null(p.LocalCurrentGame);
+            Assert.Equal(revision + 1, p.LastRevision);
+        }
+    }
+}
