@@ -50,13 +50,25 @@ namespace Tests
             UnityEngine.Object.Instantiate(Resources.Load("raceLevel"));
             UnityEngine.Object.Instantiate(Resources.Load("inGameGui"));
             GameSession session = GameSessionManager.Current;
-            Assert.True(RunUntil(() => session.GameStarted && session.LastSpawnedCone != null));
+            Assert.True(RunUntil(() => session.GameStarted && (session.LastSpawnedCone != null || session.Property.Logic == LorleMex.GameLogic.DragRace)));
             return session;
         }
 
         // A career game as the team screen starts it: the verb, then the loading screen.
-        GameSession Race(GamePropertyV0 game)
+        GameSession Race(int garage, int game)
         {
+            Assert.True(w.SetCurrentGame(new[] { 0 }, null, 0, garage, game, true, DateTime.UtcNow));
+            LoadingGui.Load(LoadingGui.Type.GameLoading);
+            return RaceStarted(p.LocalCurrentGame.Scene);
+        }
+
+        // The first career game played under other rules, as an event that brings its own game does.
+        GameSession Race(LorleMex.GameLogic logic, int time)
+        {
+            GamePropertyV0 game = p.Areas[0].Garages[0].Games[0].CreateCopy();
+            game.profile = p;
+            game.Logic = logic;
+            game.Time = time;
             Assert.True(w.SetCurrentGame(new[] { 0 }, null, game, true, DateTime.UtcNow));
             LoadingGui.Load(LoadingGui.Type.GameLoading);
             return RaceStarted(game.Scene);
@@ -88,7 +100,7 @@ namespace Tests
             result_gui result = session.inGameGui.resultGui;
             Assert.True(result.gameObject.activeInHierarchy);
             result.SendMessage("OnShowAchievments");
-            Frames(1f);
+            Frames(3f);
         }
 
         List<string> Records()
@@ -147,6 +159,118 @@ namespace Tests
             Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(TeamVSTeam)));
             Assert.Null(p.LocalCurrentGame);
             Assert.Equal(revision + 1, p.LastRevision);
+        }
+
+        [Fact]
+        public void OpponentDrivesToTheConeAndTheFirstToCollectTheConesWins()
+        {
+            GarageWithACar();
+            GameSession s = Race(0, 0);
+            CarData opponent = Opponent(s);
+            Frames(1f);
+            Assert.Equal(2, s.Players.Count);
+            Assert.IsType<ConeCollectingAI>(opponent.ai.AI);
+            Assert.Same(s.LastSpawnedCone.transform, opponent.ai.AI.OvrideDest);
+            Assert.True(opponent.carControl.motorInput > 0);
+
+            Collect(s, opponent);
+            for (int i = 0; i < 5; i++) Collect(s, s.MainPlayer.MainCar);
+
+            Assert.True(s.GameFinished);
+            Assert.Equal(new[] { 5, 1 }, new[] { s.MainPlayer.ConeCollected.Count, opponent.ConeCollected.Count });
+            Assert.Same(s.MainPlayer, s.GetGarageBasedRanking()[0]);
+            Assert.Equal(6, s.gameActions.FindAll(a => a is CollectCone).Count);
+            ResultShown(s);
+            Assert.Equal("You Won", s.inGameGui.resultGui.victory_label.text);
+        }
+
+        [Fact]
+        public void TimeBasedRaceEndsWhenTheTimeIsUpAndATieBringsTheKillerCone()
+        {
+            GarageWithACar();
+            GameSession s = Race(LorleMex.GameLogic.TimeBased, 3);
+            Frames(2f);
+            Assert.True(s.MainPlayer.Time > 0 && s.MainPlayer.Time < 3);
+            Frames(2f);
+            Assert.NotNull(s.KillerCone);
+            Assert.False(s.GameFinished);
+
+            Collect(s, s.MainPlayer.MainCar);
+            Assert.True(s.GameFinished);
+            Assert.Same(s.MainPlayer, s.GetGarageBasedRanking()[0]);
+        }
+
+        [Fact]
+        public void EliminationTakesOutTheCarWithFewerConesWhenTheRoundTimeIsUp()
+        {
+            GarageWithACar();
+            GameSession s = Race(LorleMex.GameLogic.Elimination, 3);
+            Collect(s, s.MainPlayer.MainCar);
+            Frames(4f);
+            Assert.True(Opponent(s).eliminated);
+            Assert.False(s.MainPlayer.MainCar.eliminated);
+            Assert.True(s.GameFinished);
+        }
+
+        [Fact]
+        public void DragRaceHasNoConeAndEndsWhenThePlayerReachesTheEnd()
+        {
+            GarageWithACar();
+            GameSession s = Race(LorleMex.GameLogic.DragRace, 60);
+            Assert.Null(s.LastSpawnedCone);
+            Assert.IsType<DragRaceAI>(Opponent(s).ai.AI);
+            GameObject end = GameObject.Find("EndTrigger");
+            s.MainPlayer.MainCar.Obj.transform.position = end.transform.position;
+            end.SendMessage("OnTriggerEnter", s.MainPlayer.MainCar.Obj.GetComponentInChildren<Collider>());
+            Assert.True(s.GameFinished);
+            Assert.True(s.Snapshot.GetPlayer(p.Name).WinPercentage >= 0.5);
+        }
+
+        [Fact]
+        public void WonCareerRaceRegistersTheRewardsAndOpensTheNextGame()
+        {
+            GarageWithACar();
+            double money = p.Money;
+            GameSession s = Race(0, 0);
+            for (int i = 0; i < 5; i++) Collect(s, s.MainPlayer.MainCar);
+            ResultShown(s);
+
+            GamePropertyV0 first = p.Areas[0].Garages[0].Games[0];
+            string reason;
+            Assert.True(p.Money > money);
+            Assert.True(p.XP >= first.RewardXP);
+            Assert.Equal(9, p.Fuel);
+            Assert.Equal(1, p.NumOfWins);
+            Assert.Equal(3, first.GetStars());
+            Assert.False(p.Areas[0].Garages[0].Games[1].IsRestricted(out reason));
+            double gained = p.Money;
+            Application.Quit();
+
+            Assert.Contains("V0_CareerResult", Records());
+            NewProcess();
+            Wizard replayed = Wizard.LoadIfExistOrCreate(Path.Combine(DataPath, "my_profile.db"), true, p.Name);
+            Assert.Equal(gained, replayed.Profile.Money);
+            Assert.Equal(1, replayed.Profile.NumOfWins);
+            replayed.Release();
+        }
+
+        [Fact]
+        public void LostCareerRaceCostsFuelAndOpensNothing()
+        {
+            GarageWithACar();
+            GameSession s = Race(0, 0);
+            CarData opponent = Opponent(s);
+            for (int i = 0; i < 5; i++) Collect(s, opponent);
+            Assert.True(s.GameFinished);
+            ResultShown(s);
+
+            string reason;
+            Assert.Equal("You Lost", s.inGameGui.resultGui.victory_label.text);
+            Assert.Equal(1, p.NumOfLosses);
+            Assert.Equal(0, p.NumOfWins);
+            Assert.Equal(9, p.Fuel);
+            Assert.True(p.Areas[0].Garages[0].Games[1].IsRestricted(out reason));
+            Assert.Equal(1, p.Areas[0].Garages[0].Games[0].Profiles[0].NumOfWins);
         }
     }
 }

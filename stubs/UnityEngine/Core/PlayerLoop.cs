@@ -170,6 +170,9 @@ namespace UnityEngine
             s_QuitRequested = false;
             foreach (MonoBehaviour b in Lifecycle.Behaviours())
                 if (!b.m_Destroyed && b.m_GameObject.activeInHierarchy) Messages.Call(b, "OnApplicationQuit");
+            // then, as Unity does, every object of the scene ends (OnDisable, OnDestroy)
+            foreach (GameObject go in Lifecycle.SceneObjects())
+                if ((object)go.transform.m_Parent == null && !go.m_IsAsset) Lifecycle.DestroyNow(go);
             s_Quit = true;
             PlayerPrefs.Save();
         }
