@@ -17,6 +17,11 @@ namespace Tests
         Wizard w;
         ProfileV0 p;
 
+        public RaceTests()
+        {
+            PRManager.PRNotifications = null;   // a new process has no PR manager notifications yet
+        }
+
         // The garage level with the game's managers and a player who owns one car.
         void GarageWithACar()
         {
@@ -30,12 +35,15 @@ namespace Tests
             Assert.True(w.BuyItem(p.MarketPlace.GetItem("FJCruiser"), false));
         }
 
+        // The career screen of the garage level, with the level's HUD (its top menu is the screen's topMenu).
         CareerGarageInfo CareerScreen()
         {
             new GameObject("TelvabexGUI").AddComponent<TelvabexGuiObj>();
-            GameObject screen = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("careerGarageInfo"));
+            GameObject top = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("topMenu"));
+            CareerGarageInfo screen = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("careerGarageInfo"))).GetComponent<CareerGarageInfo>();
+            screen.topMenu = top.GetComponent<top_menu_gui>();
             PlayerLoop.Step();
-            return screen.GetComponent<CareerGarageInfo>();
+            return screen;
         }
 
         static void Click(GameObject root, string button)
@@ -221,6 +229,7 @@ namespace Tests
             Assert.IsType<DragRaceAI>(Opponent(s).ai.AI);
             GameObject end = GameObject.Find("EndTrigger");
             s.MainPlayer.MainCar.Obj.transform.position = end.transform.position;
+            Frames(0.3f);
             end.SendMessage("OnTriggerEnter", s.MainPlayer.MainCar.Obj.GetComponentInChildren<Collider>());
             Assert.True(s.GameFinished);
             Assert.True(s.Snapshot.GetPlayer(p.Name).WinPercentage >= 0.5);
@@ -271,6 +280,87 @@ namespace Tests
             Assert.Equal(9, p.Fuel);
             Assert.True(p.Areas[0].Garages[0].Games[1].IsRestricted(out reason));
             Assert.Equal(1, p.Areas[0].Garages[0].Games[0].Profiles[0].NumOfWins);
+        }
+
+        // The PR manager's button on the garage HUD and a day of the PDA's calendar, shown (Setup) with the events of the day.
+        EventInfo CalendarToday()
+        {
+            ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("prManager"))).name = "prManager";
+            Frames(0.1f);
+            EventInfo day = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("eventInfo"))).GetComponent<EventInfo>();
+            List<ProfileV0.CalendarEvent> events = new List<ProfileV0.CalendarEvent>();
+            foreach (ProfileV0.Appointment appointment in p.CurrentAppointments) events.Add(p.AllCalendarEvents[appointment.Type.ToString()]);
+            day.Setup(events, DateTime.UtcNow, day.Pages);
+            Frames(0.1f);
+            return day;
+        }
+
+        [Fact]
+        public void SponsorAppointmentComesWhenMoneyRunsLowAndItsRaceIsPlayedFromTheCalendar()
+        {
+            GarageWithACar();
+            w.ChangeTutorial(p.TotalTutorial, 0, 0);
+            EventInfo day = CalendarToday();
+            ProfileV0.Appointment sponsor = p.GetScheduledAppointment("AppointmentEvent1");
+            Assert.NotNull(sponsor);
+            GameObject button = GameObject.Find("prManager");
+            Assert.Equal(p.CurrentAppointments.Count.ToString(), button.transform.Find("notificationLabel").GetComponent<UILabel>().text);
+            Assert.Contains(PRManager.PRNotifications, n => n.Text == p.AllCalendarEvents["AppointmentEvent1"].Message);
+
+            day.eventDetail.EnterButton.OnClick();
+            PlayerLoop.Step();
+            TeamVSTeam team = (TeamVSTeam)UnityEngine.Object.FindObjectOfType(typeof(TeamVSTeam));
+            Assert.Equal("Event 5", team.overrideGame.Name);
+            team.raceButton.OnClick();
+            GameSession s = RaceStarted("AirportDrifting");
+            Assert.Equal(GameMode.Sponsor, s.Property.Mode);
+            for (int i = 0; i < 5; i++) Collect(s, s.MainPlayer.MainCar);
+            ResultShown(s);
+
+            Assert.True(sponsor.Played);
+            Assert.Equal(1, p.LastSponseredEventSession);
+            Assert.Equal(3, p.Areas[0].Garages[2].Games[0].GetStars());
+        }
+
+        [Fact]
+        public void DeniedAppointmentStaysDeniedAndDoesNotComeBackWithinItsGracePeriod()
+        {
+            GarageWithACar();
+            w.ChangeTutorial(p.TotalTutorial, 0, 0);
+            EventInfo day = CalendarToday();
+            day.eventDetail.DenyButton.OnClick();
+            Assert.True(p.GetScheduledAppointment("AppointmentEvent1").Denied);
+            Assert.Equal("You've denied this event", day.eventDetail.EventCountDown.text);
+
+            int revision = p.LastRevision;
+            w.SetMoney(10);
+            Frames(0.1f);
+            Assert.Equal(revision + 1, p.LastRevision);
+            Assert.Single(p.CurrentAppointments.FindAll(a => a.Type == ProfileV0.AppointmentsType.AppointmentEvent1));
+        }
+
+        [Fact]
+        public void DailyBattleIsRacedInARentedPremiumCarAndThenWaitsForTheNextDay()
+        {
+            GarageWithACar();
+            CareerGarageInfo info = CareerScreen();
+            info.Hide();
+            info.guiGarage = 3;
+            info.Show();
+            PlayerLoop.Step();
+            Click(info.gameObject, "careerRace");
+            GameSession s = RaceStarted("WTC_Day");
+            Assert.Equal(GameMode.DailyEvent, s.Property.Mode);
+            Assert.Equal("Premium_Mustang", s.MainPlayer.MainCar.car.Key);
+            for (int i = 0; i < 5; i++) Collect(s, s.MainPlayer.MainCar);
+            ResultShown(s);
+
+            string reason;
+            Assert.Single(p.DailyEventHistory);
+            Assert.True(p.Money >= 200);
+            Assert.True(p.Areas[0].Garages[3].Games[0].IsRestricted(out reason));
+            Assert.Equal("Daily Event has been played.", reason);
+            Assert.False(p.Areas[0].Garages[3].Games[1].IsRestricted(out reason));
         }
     }
 }

@@ -26,7 +26,7 @@ public class PRManagerListener : MonoBehaviour {
 	// Use this for initialization
 	void  Start ()
     {
-		
+		PRManager.Start();
 		NotificationCount = 0;
         AppointmentSystem.NotificationCount = 0;
 
