@@ -22,7 +22,7 @@ namespace Tests
             PRManager.PRNotifications = null;   // a new process has no PR manager notifications yet
         }
 
-        // The garage level with the game's managers and a player who owns one car.
+        // The garage level with the game's managers and a player who owns one car, delivered.
         void GarageWithACar()
         {
             PlayerLoop.SetLevel("MainmenuGarage");
@@ -31,8 +31,11 @@ namespace Tests
             PlayerLoop.Step();
             w = WizardManager.Current;
             p = w.Profile;
-            w.SetMoney(3000);
-            Assert.True(w.BuyItem(p.MarketPlace.GetItem("FJCruiser"), false));
+            ProfileV0.Market.Item car = p.MarketPlace.GetItem("FJCruiser");
+            w.SetMoney(car.Price);
+            w.SetGems(car.GoldForDelivery);
+            Assert.True(w.BuyItem(car, false));
+            Assert.True(w.Delivery(V0_Delivery.ItemType.Car, 0, car.GoldForDelivery, DateTime.UtcNow));
         }
 
         // The career screen of the garage level, with the level's HUD (its top menu is the screen's topMenu).
@@ -62,10 +65,20 @@ namespace Tests
             return session;
         }
 
+        // The race level loaded again, for a replay: its session is the recorded one, there is no game logic.
+        GameSession RaceStartedAgain(string scene)
+        {
+            Assert.True(RunUntil(() => Application.loadedLevelName == "EmptyScene"));
+            Assert.True(RunUntil(() => Application.loadedLevelName == scene));
+            UnityEngine.Object.Instantiate(Resources.Load("raceLevel"));
+            UnityEngine.Object.Instantiate(Resources.Load("inGameGui"));
+            return GameSessionManager.Current;
+        }
+
         // A career game as the team screen starts it: the verb, then the loading screen.
         GameSession Race(int garage, int game)
         {
-            Assert.True(w.SetCurrentGame(new[] { 0 }, null, 0, garage, game, true, DateTime.UtcNow));
+            Assert.True(w.SetCurrentGame(new[] { 0 }, new[] { -1 }, 0, garage, game, true, DateTime.UtcNow));
             LoadingGui.Load(LoadingGui.Type.GameLoading);
             return RaceStarted(p.LocalCurrentGame.Scene);
         }
@@ -77,7 +90,7 @@ namespace Tests
             game.profile = p;
             game.Logic = logic;
             game.Time = time;
-            Assert.True(w.SetCurrentGame(new[] { 0 }, null, game, true, DateTime.UtcNow));
+            Assert.True(w.SetCurrentGame(new[] { 0 }, new[] { -1 }, game, true, DateTime.UtcNow));
             LoadingGui.Load(LoadingGui.Type.GameLoading);
             return RaceStarted(game.Scene);
         }
@@ -138,6 +151,7 @@ namespace Tests
             Assert.Equal("Event 1", p.LocalCurrentGame.Name);
             Assert.Equal("DubaiMall", p.CurrentGame.Scene);
             Assert.Equal(new List<int> { 0 }, p.PlayingCars);
+            Assert.Equal(new List<int> { -1 }, p.PlayingDrivers);
             Application.Quit();
             Assert.Contains("V0_SetCurrentGame", Records());
         }
@@ -361,6 +375,25 @@ namespace Tests
             Assert.True(p.Areas[0].Garages[3].Games[0].IsRestricted(out reason));
             Assert.Equal("Daily Event has been played.", reason);
             Assert.False(p.Areas[0].Garages[3].Games[1].IsRestricted(out reason));
+        }
+
+        [Fact]
+        public void ReplayOfTheRaceIsPlayedBackFromItsRecordedActions()
+        {
+            GarageWithACar();
+            GameSession s = Race(0, 0);
+            for (int i = 0; i < 5; i++) Collect(s, s.MainPlayer.MainCar);
+            ResultShown(s);
+            int revision = p.LastRevision;
+
+            s.inGameGui.resultGui.viewReplayButton.OnClick();
+            Click(GameObject.Find("messageTowButtons"), "Button1");
+            GameSession replay = RaceStartedAgain("DubaiMall");
+            Assert.True(replay.IsReplay);
+            Assert.True(RunUntil(() => GameSessionManager.CurrentAction == replay.GameActionsCount));
+            Assert.True(replay.GameFinished);
+            Assert.Equal(5, replay.MainPlayer.ConeCollected.Count);
+            Assert.Equal(revision, p.LastRevision);
         }
     }
 }
