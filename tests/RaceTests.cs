@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using GameServerStandIn;
 using LorleMex;
 using PelriVio;
 using UnityEngine;
@@ -394,6 +395,41 @@ namespace Tests
             Assert.True(replay.GameFinished);
             Assert.Equal(5, replay.MainPlayer.ConeCollected.Count);
             Assert.Equal(revision, p.LastRevision);
+        }
+
+        [Fact]
+        public void ReplayGoesUpToTheGameServerAndAMatchReplayComesDownToBeWatched()
+        {
+            using (StandInServer server = StandInServer.Start(0))
+            {
+                List<string> requests = new List<string>();
+                server.Log = line => { lock (requests) requests.Add(line); };
+                Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+                Config.ProfileServerUrl = null;
+                try
+                {
+                    GarageWithACar();
+                    GameSession s = Race(0, 0);
+                    for (int i = 0; i < 5; i++) Collect(s, s.MainPlayer.MainCar);
+                    Frames(3.5f);
+                    WizardManager.Instance.StartCoroutine(WizardManager.Instance.UploadReplay(s));
+                    Assert.True(RunUntil(() => { lock (requests) return requests.Contains("POST /Api/PostReplay 200"); }));
+
+                    // the server holds the replay of an online match (uploaded with its result)
+                    server.Store.MatchResult("rival", 7, "{}", null, s.SerializeToBytes());
+                    WizardManager.Instance.StartCoroutine(WizardManager.Instance.replay(7));
+                    GameSession replay = RaceStartedAgain("DubaiMall");
+                    Assert.Contains("POST /Api/GetMatchResult 200", requests);
+                    Assert.True(replay.IsReplay);
+                    Assert.True(RunUntil(() => GameSessionManager.CurrentAction == replay.GameActionsCount));
+                    Assert.Equal(5, replay.MainPlayer.ConeCollected.Count);
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+                    Config.ProfileServerUrl = null;
+                }
+            }
         }
     }
 }
