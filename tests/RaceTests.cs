@@ -85,10 +85,11 @@ namespace Tests
         }
 
         // The first career game played under other rules, as an event that brings its own game does.
-        GameSession Race(LorleMex.GameLogic logic, int time)
+        GameSession Race(LorleMex.GameLogic logic, int time, GameMode mode = GameMode.Career)
         {
             GamePropertyV0 game = p.Areas[0].Garages[0].Games[0].CreateCopy();
             game.profile = p;
+            game.Mode = mode;
             game.Logic = logic;
             game.Time = time;
             Assert.True(w.SetCurrentGame(new[] { 0 }, new[] { -1 }, game, true, DateTime.UtcNow));
@@ -430,6 +431,47 @@ namespace Tests
                     Config.ProfileServerUrl = null;
                 }
             }
+        }
+
+        [Fact]
+        public void BeatingTheGarageBossPaysItsGoldAndClosesTheBossGame()
+        {
+            GarageWithACar();
+            for (int game = 0; game < 2; game++)
+            {
+                GameSession s = Race(0, game);
+                for (int i = 0; i < 5; i++) Collect(s, s.MainPlayer.MainCar);
+                ResultShown(s);
+            }
+
+            string reason;
+            Assert.Equal(p.Areas[0].Garages[0].Games[1].RewardGold, p.Gems);
+            Assert.NotNull(GameObject.Find("boss_popup"));
+            Assert.True(p.Areas[0].Garages[0].Games[1].IsRestricted(out reason));
+            Assert.Equal("You can not play the Boss game twice.", reason);
+            Assert.Equal(8, p.Fuel);
+        }
+
+        [Fact]
+        public void PracticeRaceSettlesTheNitroBoughtInTheRaceAndGivesNoCareerReward()
+        {
+            GarageWithACar();
+            w.SetGems(3);
+            double money = p.Money;
+            GameSession s = Race(LorleMex.GameLogic.FirstXCones, 90, GameMode.Practice);
+            s.inGameGui.nitroButton[0].OnClick();
+            Assert.Equal(1, s.MainPlayer.BoughtNitro);
+            for (int i = 0; i < 5; i++) Collect(s, s.MainPlayer.MainCar);
+            ResultShown(s);
+
+            Assert.Equal(3 - p.NitroPrice, p.Gems);
+            Assert.Equal(100 + p.NitroCountEveryBuy, p.Nitro);
+            Assert.Equal(money, p.Money);
+            Assert.Equal(0, p.NumOfWins);
+            Assert.Equal(0, p.Areas[0].Garages[0].Games[0].Performance);
+            Application.Quit();
+            Assert.Contains("V0_EventResult", Records());
+            Assert.DoesNotContain("V0_CareerResult", Records());
         }
     }
 }
