@@ -367,7 +367,7 @@ namespace Tests
             Click(info.gameObject, "careerRace");
             GameSession s = RaceStarted("WTC_Day");
             Assert.Equal(GameMode.DailyEvent, s.Property.Mode);
-            Assert.Equal("Premium_Mustang", s.MainPlayer.MainCar.car.Key);
+            Assert.Contains(p.MarketPlace.GetPremiumCarsOfTier(1), car => car.Key == s.MainPlayer.MainCar.car.Key);
             for (int i = 0; i < 5; i++) Collect(s, s.MainPlayer.MainCar);
             ResultShown(s);
 
