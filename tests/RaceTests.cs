@@ -9,10 +9,11 @@ using Xunit;
 
 namespace Tests
 {
-    // Races: picking and starting one (J17), the race session (J18), its result and rewards (J19).
-    // The garage and race levels are empty (no scenes ship): what they hold comes from the prefabs the
-    // levels would contain (careerGarageInfo; raceLevel and inGameGui). No physics: a car that reaches a
-    // cone gets the trigger message a collision would send.
+    // Races: picking and starting one (J17), the race session (J18), its result and rewards (J19), calendar
+    // events (J20) and replays (J21). The garage and race levels are empty (no scenes ship): what they hold comes
+    // from the prefabs the levels would contain (careerGarageInfo, prManager, eventInfo; raceLevel and inGameGui).
+    // No physics: a car that reaches a cone gets the trigger message a collision would send. No animation: the
+    // result page gets the animation event that ends its animation.
     public class RaceTests : Engine
     {
         Wizard w;
@@ -116,7 +117,7 @@ namespace Tests
             return session.GetPlayerDataNot(session.MainPlayer.Profile.Name).MainCar;
         }
 
-        // The result page registers the result once its animation has shown the achievements.
+        // The result page's animation ends with the event OnShowAchievments, after which the result is registered.
         static void ResultShown(GameSession session)
         {
             Frames(3.5f);
@@ -124,6 +125,20 @@ namespace Tests
             Assert.True(result.gameObject.activeInHierarchy);
             result.SendMessage("OnShowAchievments");
             Frames(3f);
+        }
+
+        // The PR manager's button on the garage HUD, then a day of the PDA's calendar, shown (Setup) as the calendar
+        // page would show it, with the events of the day's appointments.
+        EventInfo CalendarToday()
+        {
+            ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("prManager"))).name = "prManager";
+            Frames(0.1f);
+            EventInfo day = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("eventInfo"))).GetComponent<EventInfo>();
+            List<ProfileV0.CalendarEvent> events = new List<ProfileV0.CalendarEvent>();
+            foreach (ProfileV0.Appointment appointment in p.CurrentAppointments) events.Add(p.AllCalendarEvents[appointment.Type.ToString()]);
+            day.Setup(events, DateTime.UtcNow, day.Pages);
+            Frames(0.1f);
+            return day;
         }
 
         List<string> Records()
@@ -298,17 +313,45 @@ namespace Tests
             Assert.Equal(1, p.Areas[0].Garages[0].Games[0].Profiles[0].NumOfWins);
         }
 
-        // The PR manager's button on the garage HUD and a day of the PDA's calendar, shown (Setup) with the events of the day.
-        EventInfo CalendarToday()
+        [Fact]
+        public void BeatingTheGarageBossPaysItsGoldAndClosesTheBossGame()
         {
-            ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("prManager"))).name = "prManager";
-            Frames(0.1f);
-            EventInfo day = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("eventInfo"))).GetComponent<EventInfo>();
-            List<ProfileV0.CalendarEvent> events = new List<ProfileV0.CalendarEvent>();
-            foreach (ProfileV0.Appointment appointment in p.CurrentAppointments) events.Add(p.AllCalendarEvents[appointment.Type.ToString()]);
-            day.Setup(events, DateTime.UtcNow, day.Pages);
-            Frames(0.1f);
-            return day;
+            GarageWithACar();
+            for (int game = 0; game < 2; game++)
+            {
+                GameSession s = Race(0, game);
+                for (int i = 0; i < 5; i++) Collect(s, s.MainPlayer.MainCar);
+                ResultShown(s);
+            }
+
+            string reason;
+            Assert.Equal(p.Areas[0].Garages[0].Games[1].RewardGold, p.Gems);
+            Assert.NotNull(GameObject.Find("boss_popup"));
+            Assert.True(p.Areas[0].Garages[0].Games[1].IsRestricted(out reason));
+            Assert.Equal("You can not play the Boss game twice.", reason);
+            Assert.Equal(8, p.Fuel);
+        }
+
+        [Fact]
+        public void PracticeRaceSettlesTheNitroBoughtInTheRaceAndGivesNoCareerReward()
+        {
+            GarageWithACar();
+            w.SetGems(3);
+            double money = p.Money;
+            GameSession s = Race(LorleMex.GameLogic.FirstXCones, 90, GameMode.Practice);
+            s.inGameGui.nitroButton[0].OnClick();
+            Assert.Equal(1, s.MainPlayer.BoughtNitro);
+            for (int i = 0; i < 5; i++) Collect(s, s.MainPlayer.MainCar);
+            ResultShown(s);
+
+            Assert.Equal(3 - p.NitroPrice, p.Gems);
+            Assert.Equal(100 + p.NitroCountEveryBuy, p.Nitro);
+            Assert.Equal(money, p.Money);
+            Assert.Equal(0, p.NumOfWins);
+            Assert.Equal(0, p.Areas[0].Garages[0].Games[0].Performance);
+            Application.Quit();
+            Assert.Contains("V0_EventResult", Records());
+            Assert.DoesNotContain("V0_CareerResult", Records());
         }
 
         [Fact]
@@ -431,47 +474,6 @@ namespace Tests
                     Config.ProfileServerUrl = null;
                 }
             }
-        }
-
-        [Fact]
-        public void BeatingTheGarageBossPaysItsGoldAndClosesTheBossGame()
-        {
-            GarageWithACar();
-            for (int game = 0; game < 2; game++)
-            {
-                GameSession s = Race(0, game);
-                for (int i = 0; i < 5; i++) Collect(s, s.MainPlayer.MainCar);
-                ResultShown(s);
-            }
-
-            string reason;
-            Assert.Equal(p.Areas[0].Garages[0].Games[1].RewardGold, p.Gems);
-            Assert.NotNull(GameObject.Find("boss_popup"));
-            Assert.True(p.Areas[0].Garages[0].Games[1].IsRestricted(out reason));
-            Assert.Equal("You can not play the Boss game twice.", reason);
-            Assert.Equal(8, p.Fuel);
-        }
-
-        [Fact]
-        public void PracticeRaceSettlesTheNitroBoughtInTheRaceAndGivesNoCareerReward()
-        {
-            GarageWithACar();
-            w.SetGems(3);
-            double money = p.Money;
-            GameSession s = Race(LorleMex.GameLogic.FirstXCones, 90, GameMode.Practice);
-            s.inGameGui.nitroButton[0].OnClick();
-            Assert.Equal(1, s.MainPlayer.BoughtNitro);
-            for (int i = 0; i < 5; i++) Collect(s, s.MainPlayer.MainCar);
-            ResultShown(s);
-
-            Assert.Equal(3 - p.NitroPrice, p.Gems);
-            Assert.Equal(100 + p.NitroCountEveryBuy, p.Nitro);
-            Assert.Equal(money, p.Money);
-            Assert.Equal(0, p.NumOfWins);
-            Assert.Equal(0, p.Areas[0].Garages[0].Games[0].Performance);
-            Application.Quit();
-            Assert.Contains("V0_EventResult", Records());
-            Assert.DoesNotContain("V0_CareerResult", Records());
         }
     }
 }
