@@ -22,6 +22,8 @@ namespace GameServerStandIn
             public string Nickname;
             public string MarketCols;
             public readonly List<string> Tokens = new List<string>();
+            // V0_Request actions the profile synced: the RequestID its own profile gave the last one
+            public int Requests;
         }
 
         sealed class Crash
@@ -194,16 +196,40 @@ namespace GameServerStandIn
             return new JsonObject { ["name"] = p.Name, ["actions"] = actions, ["revision"] = revision };
         }
 
-        /// <summary>What other replies read from a profile's actions: its nickname, the requests it sent, its snapshot.</summary>
+        /// <summary>
+        /// What other replies read from a profile's actions: its nickname, the requests it sent and what it did with
+        /// others' requests, its snapshot.
+        /// </summary>
         void Noticed(Profile p, JsonObject action)
         {
             string type = Text(action["type"]);
-            if (type != "V0_Initialize" && type != "V0_ChangeNickName" && type != "V0_Request" && type != "V0_EventResult") return;
             JsonObject data = ParseObject(Text(action["data"]));
             if (data == null) return;
-            if (type == "V0_Request") Requested(p, data, action["stamp"]);
-            else if (type == "V0_EventResult") Played(p, data);
-            else if (Text(data["Nickname"]) != null) p.Nickname = Text(data["Nickname"]);
+            switch (type)
+            {
+                case "V0_Initialize":
+                case "V0_ChangeNickName":
+                    if (Text(data["Nickname"]) != null) p.Nickname = Text(data["Nickname"]);
+                    break;
+                case "V0_EventResult": Played(p, data); break;
+                case "V0_Request": Requested(p, data, action["stamp"]); break;
+                case "V0_RequestAccepted": Answered(p, Int(data["RequestID"]), Flag(data["Accepted"])); break;
+                case "V0_RequestCancel": Canceled(p, Int(data["RequestID"])); break;
+                case "V0_ClaimGift":
+                case "V0_ClaimRequest": Claimed(p, Int(data["RequestID"])); break;
+            }
+        }
+
+        /// <summary>
+        /// An action of the server's own for a profile (as the admin's profile editor gives one, e.g. a V0_ClanReward):
+        /// it joins the profile's stream at its next sync, before the V0_SetRevision.
+        /// </summary>
+        public void Give(string name, string type, string data)
+        {
+            lock (m_Lock)
+            {
+                Queue(name, type, 1, ParseObject(data));
+            }
         }
 
         /// <summary>The profile named (made on its first request), or null for no name.</summary>

@@ -1,0 +1,231 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using GameServerStandIn;
+using LorleMex;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class ClanTests : SocialGame
+    {
+        ClanGui OpenClans()
+        {
+            Hud();
+            ClanGui gui = Screen<ClanGui>("ClanGui");
+            Assert.True(RunUntil(() => gui.GotMyClanIdFromServer));
+            Click(gui.widget.viewClanTab);
+            PlayerLoop.Step();
+            return gui;
+        }
+
+        // J24: from the garage's clan widget the player creates a clan, sees it with its members and among the top clans,
+        // and leaves it; the server stand-in holds the clan while the player is in it.
+        [Fact]
+        public void ClanIsCreatedShownAmongTheTopAndLeft()
+        {
+            ClanGui gui = OpenClans();
+            Assert.True(gui.page.activeSelf);
+            Assert.True(gui.createGui.gameObject.activeSelf);
+
+            gui.createGui.clanNameInput.text = "Racers";
+            Click(gui.createGui.clanCreateButton);
+            Assert.True(RunUntil(() => gui.GotMyClanFromServer));
+            JsonObject clan = Server.Store.ViewClan(gui.myClanId);
+            Assert.Equal("Racers", (string)clan["name"]);
+            Assert.Equal(Me, (string)clan["leader"]);
+
+            Click(gui.myClanButton);
+            Assert.True(gui.membersGui.gameObject.activeSelf);
+            Assert.Equal("Racers", gui.membersGui.clanName.TextKey);
+            Assert.Equal("1/50", gui.membersGui.clanMembersCount.TextKey);
+            Assert.True(gui.membersGui.clanLeaveButton.gameObject.activeSelf);
+
+            Click(gui.clanLeaderboardButton);
+            Assert.True(RunUntil(() => gui.topClansList.Items.Count == 1));
+            ClanItemGui top = gui.topClansList.GetComponentInChildren<ClanItemGui>();
+            Assert.Equal("Racers", top.nameLabel.TextKey);
+
+            Click(gui.myClanButton);
+            Click(gui.membersGui.clanLeaveButton);
+            Assert.True(RunUntil(() => gui.myClanId == -1));
+            Assert.Equal(0, (int)Server.Store.MyClan(Me)["clan_id"]);
+            Assert.Empty((JsonArray)Server.Store.GetClans(null)["clans"]);
+        }
+        static string Dialog()
+        {
+            GameObject dialog = GameObject.Find("OKmessageButton");
+            return dialog == null ? null : dialog.GetComponent<OkmessageButton>().message.text;
+        }
+
+        void FindAndJoin(ClanGui gui, string search)
+        {
+            Object.Destroy(GameObject.Find("OKmessageButton"));
+            Click(gui.clanSearchButton);
+            gui.searchGui.searchClanInput.text = search;
+            Click(gui.searchGui.searchClanButton);
+            ClanItemGui found = gui.searchGui.searchClansList.GetComponentInChildren<ClanItemGui>(true);
+            Assert.True(RunUntil(() => found.gameObject.activeSelf && found.nameLabel.TextKey.StartsWith(search)));
+            Click(found);
+            Assert.True(RunUntil(() => gui.membersGui.gameObject.activeSelf && gui.membersGui.clanName.TextKey.StartsWith(search)));
+            Click(gui.membersGui.clanJoinButton);
+        }
+
+        // The clan name follows the game's rule (GameRules.IsClanNameValid) on the server; a full clan is refused on the
+        // device; an invitation-only clan refuses the player until a member invites it.
+        [Fact]
+        public void BadNameFullClanAndInvitationOnlyClanAreRefused()
+        {
+            Wizard bob = Player("bob", "Bob");
+            Server.Store.CreateClan(bob.Profile.Name, "Rivals", "teamsymbol2", "", "1", 0);
+            Server.Store.CreateClan("racer0", "Full", "teamsymbol1", "", "0", 0);
+            for (int i = 1; i < 50; i++) Server.Store.JoinClan("racer" + i, 2);
+            ClanGui gui = OpenClans();
+
+            gui.createGui.clanNameInput.text = "R!";
+            Click(gui.createGui.clanCreateButton);
+            Assert.True(RunUntil(() => Dialog() != null));
+            Assert.Equal("a clan name is 3 to 20 letters or digits", Dialog());
+            Assert.Equal(2, ((JsonArray)Server.Store.GetClans(null)["clans"]).Count);
+
+            FindAndJoin(gui, "Full");
+            Assert.Equal("Clan is full.", Dialog());
+            Assert.Equal(0, (int)Server.Store.MyClan(Me)["clan_id"]);
+
+            FindAndJoin(gui, "Riv");
+            Assert.True(RunUntil(() => Dialog() != null));
+            Assert.Equal("this clan takes invited players only", Dialog());
+
+            Server.Store.InviteToMyClan(bob.Profile.Name, Me);
+            Click(gui.membersGui.clanJoinButton);
+            Assert.True(RunUntil(() => gui.myClanId == 1));
+            Assert.Equal(2, ((JsonArray)Server.Store.ViewClan(1)["members"]).Count);
+        }
+        static ChatItemGui Message(UIDraggableRoot list, System.Func<ChatItemGui, bool> match)
+        {
+            return InList(list, match);
+        }
+
+        Wizard InClanWithBob()
+        {
+            Wizard bob = Player("bob", "Bob");
+            Server.Store.CreateClan(bob.Profile.Name, "Rivals", "teamsymbol2", "", "0", 0);
+            Server.Store.JoinClan(Me, 1);
+            return bob;
+        }
+
+        // Clan gifts: the player offers fuel to the clan and asks it for fuel (V0_Request, through the next sync) and
+        // claims the fuel a member offered from the clan chat; the server applies the offer to the player
+        // (V0_RequestApply) and tells the member (V0_RequestState).
+        [Fact]
+        public void FuelOfferedAndAskedInTheClanAndAMembersOfferClaimed()
+        {
+            Wizard bob = InClanWithBob();
+            Assert.True(WizardExtender.OfferClanGift(bob, 1, new Wizard.Gift { Fuel = 1 }, System.DateTime.UtcNow.AddHours(2)));
+            Sync(bob);
+            ClanGui gui = OpenClans();
+
+            Click(gui.chatGui.offerButton);
+            Click(gui.clanOfferPopup.offerFuelButton);
+            Click(gui.chatGui.requestButton);
+            Click(gui.clanRequestPopup.requestFuelButton);
+            Assert.Equal(9, Game.Profile.Fuel);
+
+            ChatItemGui offer = null;
+            Assert.True(RunUntil(() => (offer = Message(gui.chatGui.chatList, m => m.claimButton.gameObject.activeSelf)) != null));
+            Assert.Equal("Bob", offer.nameLabel.TextKey);
+            Click(offer.claimButton);
+            Sync();
+            Assert.Equal(10, Game.Profile.Fuel);
+
+            Sync(bob);
+            Assert.Equal((int)Wizard.RequestState.Accepted, bob.Profile.Requests[0].State);
+            JsonArray clanChat = (JsonArray)Server.Store.GetMessage(bob.Profile.Name, "{\"Clan\":true}")["Messages"];
+            Assert.Equal(new[] { (int)Wizard.RequestType.RequestClanGift, (int)Wizard.RequestType.OfferClanGift, (int)Wizard.RequestType.OfferClanGift },
+                System.Linq.Enumerable.Select(clanChat, m => (int)m["Payload"]["RequestType"]));
+        }
+        // An offer to the clan canceled before anyone claims it comes back (V0_RequestState from the server); an offer of
+        // fuel the player does not have is refused on the device.
+        [Fact]
+        public void CanceledOfferComesBackAndFuelNotHeldCannotBeOffered()
+        {
+            InClanWithBob();
+            ClanGui gui = OpenClans();
+            Click(gui.chatGui.offerButton);
+            Click(gui.clanOfferPopup.offerNosButton);
+            Assert.Equal(99, Game.Profile.Nitro);
+            Sync();
+
+            ChatItemGui mine = null;
+            Assert.True(RunUntil(() => (mine = Message(gui.chatGui.chatList, m => m.cancelButton.gameObject.activeSelf)) != null));
+            Click(mine.cancelButton);
+            Sync();
+            Assert.Equal(100, Game.Profile.Nitro);
+            Assert.Equal((int)Wizard.RequestState.Canceled, Game.Profile.Requests[0].State);
+
+            Assert.True(Game.SetFuel(0));
+            Click(gui.chatGui.offerButton);
+            Click(gui.clanOfferPopup.offerFuelButton);
+            Assert.Equal("You don't have enough fuel", Dialog());
+            Assert.Single(Game.Profile.Requests);
+        }
+
+        // The clan season's reward the server gives (V0_ClanReward) is shown on the clan leaderboard and claimed once.
+        [Fact]
+        public void ClanSeasonRewardIsClaimedOnce()
+        {
+            ClanGui gui = OpenClans();
+            Server.Store.Give(Me, "V0_ClanReward", "{\"Nos\":5,\"Message\":\"Rivals: second of the season\"}");
+            Sync();
+            Assert.True(gui.leaderBoardGui.claimObject.activeSelf);
+            Assert.Equal("1", gui.clanLeaderboardNotificationLabel.TextKey);
+
+            Click(gui.clanLeaderboardButton);
+            Click(gui.leaderBoardGui.claimButton);
+            Assert.Equal(105, Game.Profile.Nitro);
+            Assert.Equal(0, Game.Profile.ClanRewardNitro);
+            Assert.False(gui.leaderBoardGui.claimObject.activeSelf);
+            Assert.False(gui.clanLeaderboardNotification.activeSelf);
+            Sync();
+            Assert.Equal(105, Game.Profile.Nitro);
+        }
+        static ProfileGui_ClanMenuItem Listed(Transform panel, string clan)
+        {
+            return panel.GetComponentsInChildren<ProfileGui_ClanMenuItem>().FirstOrDefault(i => utiles.findChildByName<UILabel>(i.gameObject, "Label").text == clan);
+        }
+
+        // The chat's "join a clan" leads to the profile screen's clans: the player finds a clan, joins it, leaves it, and
+        // sees it among the top clans.
+        [Fact]
+        public void ClanJoinedAndLeftFromTheProfileScreen()
+        {
+            Player("bob", "Bob");
+            Server.Store.CreateClan("bob", "Rivals", "teamsymbol2", "", "0", 0);
+            ChatGui chat = Screen<ChatGui>("ChatGui");
+            Hud(chat.gameObject);
+            PlayerLoop.Run(40);
+            Click(chat.Slider);
+            Click(chat.Clan);
+            Click(chat.JoinClan);
+            ProfileGui_ClanTab clans = Object.FindObjectOfType<ProfileGui>().GetComponentInChildren<ProfileGui_ClanTab>();
+            Assert.True(RunUntil(() => clans.createPanel.gameObject.activeSelf));
+
+            Click(utiles.findChildByName<Action>(clans.gameObject, "SearchClanTabButton"));
+            Assert.True(RunUntil(() => Listed(clans.searchPanel, "Rivals") != null));
+            Click(Listed(clans.searchPanel, "Rivals"));
+            Assert.True(RunUntil(() => clans.clanPanel.gameObject.activeSelf));
+            Action button = utiles.findChildByName<Action>(clans.clanPanel.gameObject, "LeaveBtn");
+            Assert.Equal("JOIN", button.GetComponentInChildren<UILabel>().text);
+            Click(button);
+            Assert.True(RunUntil(() => button.GetComponentInChildren<UILabel>().text == "LEAVE"));
+            Assert.Equal(1, (int)Server.Store.MyClan(Me)["clan_id"]);
+
+            Click(button);
+            Assert.True(RunUntil(() => clans.createPanel.gameObject.activeSelf));
+            Assert.Equal(0, (int)Server.Store.MyClan(Me)["clan_id"]);
+
+            Click(utiles.findChildByName<Action>(clans.gameObject, "TopClansTabButton"));
+            Assert.True(RunUntil(() => Listed(clans.topPanel, "Rivals") != null));
+        }
+    }
+}
