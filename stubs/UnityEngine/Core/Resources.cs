@@ -2,7 +2,7 @@
 //   <path>.prefab  a view, as plain JSON (see PrefabReader); Load returns the prefab asset to Instantiate;
 //   <path>.asset   a ScriptableObject, the same JSON for one object;
 //   <path>.txt / .json / .bytes / .xml / .csv  a TextAsset.
-// Art (textures, sounds, materials, ...) is not shipped: asked for by its type it is a blank placeholder.
+// Art (textures, sounds, materials, fonts and atlases, ...) is not shipped: asked for by its type it is a blank placeholder.
 // The folder is UNITY_RESOURCES_PATH, by default Resources beside the running program.
 using System;
 using System.Collections.Generic;
@@ -45,6 +45,16 @@ namespace UnityEngine
                 blank.name = Path.GetFileName(path);
                 return blank;
             }
+            if (IsPluginArt(type))
+            {
+                string key = path + "|" + type.FullName;
+                Object cached;
+                if (s_Cache.TryGetValue(key, out cached) && !cached.m_Destroyed) return cached;
+                GameObject holder = new GameObject(Path.GetFileName(path), true);
+                Component blank = Lifecycle.Attach(holder, type);
+                s_Cache[key] = blank;
+                return blank;
+            }
             return null;
         }
 
@@ -53,6 +63,12 @@ namespace UnityEngine
             return typeof(Object).IsAssignableFrom(type) && type != typeof(Object) && type != typeof(GameObject)
                 && !typeof(Component).IsAssignableFrom(type) && !typeof(ScriptableObject).IsAssignableFrom(type)
                 && type != typeof(TextAsset) && !type.IsAbstract;
+        }
+
+        /// <summary>A component of a stand-in package (an NGUI font or atlas) is art too: blank when asked for by its type.</summary>
+        static bool IsPluginArt(Type type)
+        {
+            return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type.Assembly.GetName().Name == "Plugins";
         }
 
         static Object LoadFile(string path)
