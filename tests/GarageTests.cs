@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using GameServerStandIn;
 using LorleMex;
 using UnityEngine;
@@ -233,15 +232,13 @@ namespace Tests
             Assert.False(GameRules.IsNumberPlateValid("XX_12"));
         }
 
-        // J10: the plate screen asks the server for numbers like the one typed, and buying and selling go to the
-        // server with the profile's diff; this server sells and buys no plates, so the profile keeps none.
+        // J10: the plate screen suggests the number typed when it is free; the plate picked is bought through the server
+        // for its price in cash and sold back for the same; a plate another profile has bought is refused.
         [Fact]
         public void NumberPlatesAreBoughtAndSoldThroughTheServer()
         {
             using (StandInServer server = StandInServer.Start(0))
             {
-                List<string> requests = new List<string>();
-                server.Log = line => { lock (requests) requests.Add(line); };
                 Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
                 Config.ProfileServerUrl = null;
                 try
@@ -249,14 +246,27 @@ namespace Tests
                     Garage();
                     GameObject plates = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("numberPlateGui"));
                     plates.transform.Find("input").GetComponent<UIInput>().text = "12321";
-                    Assert.True(RunUntil(() => { lock (requests) return requests.Exists(r => r.Contains("/Api/SuggestANumbers")); }));
+                    Assert.True(RunUntil(() => plates.transform.Find("suggested/table").childCount == 1));
+                    plates.transform.Find("suggested/table").GetChild(0).gameObject.SendMessage("OnSelectItem");
                     plates.transform.Find("buyButton").gameObject.SendMessage("OnClick");
+                    Assert.True(RunUntil(() => wizard.Profile.Garage.NumberPlates.Count == 1 && wizard.LastDiffRevisionLock == -1));
+                    Assert.Equal("AE_12321", wizard.Profile.Garage.NumberPlates[0]);
+                    Assert.Equal(96800, wizard.Profile.Money);
+                    Assert.Equal("AE_12321", server.Store.UniqueNumbers()["numbers"][0]["number"].GetValue<string>());
+
+                    plates.transform.Find("player/table").GetChild(0).gameObject.SendMessage("OnSelectItem");
                     plates.transform.Find("sellButton").gameObject.SendMessage("OnClick");
-                    Assert.True(RunUntil(() => { lock (requests) return requests.Exists(r => r.Contains("/Api/SellNumber")); }));
+                    Assert.True(RunUntil(() => wizard.Profile.Garage.NumberPlates.Count == 0 && wizard.LastDiffRevisionLock == -1));
+                    Assert.Equal(97000, wizard.Profile.Money);
+                    Assert.Empty(server.Store.UniqueNumbers()["numbers"].AsArray());
+
+                    Assert.Null(server.Store.BuyNumber("rival", "AE_12321", null)["error"]);
+                    int revision = wizard.Profile.LastRevision;
+                    plates.transform.Find("buyButton").gameObject.SendMessage("OnClick");
                     Assert.True(RunUntil(() => wizard.LastDiffRevisionLock == -1));
-                    lock (requests) Assert.Contains(requests, r => r.Contains("/Api/BuyNumber"));
                     Assert.Empty(wizard.Profile.Garage.NumberPlates);
                     Assert.Equal(97000, wizard.Profile.Money);
+                    Assert.Equal(revision, wizard.Profile.LastRevision);
                 }
                 finally
                 {
@@ -264,38 +274,6 @@ namespace Tests
                     Config.ProfileServerUrl = null;
                 }
             }
-        }
-
-        // J10 rule: a plate bought or sold arrives in the server's diff, which the plate screen applies to the profile.
-        [Fact]
-        public void APlateBoughtAndSoldArrivesInTheServersDiff()
-        {
-            Garage();
-            int n = wizard.Profile.LastRevision;
-            double stamp = DateTime.UtcNow.ToOADate();
-            wizard.ApplyDiff(new Wizard.Diff
-            {
-                name = wizard.Profile.Name,
-                revision = n,
-                actions = new[]
-                {
-                    new Wizard.Diff.Action { id = n + 1, type = "V0_BuyNumberPlate", data = "{\"Number\":\"AE_12321\",\"Money\":200,\"Gems\":0}", version = 1, stamp = stamp },
-                }
-            }, true);
-            Assert.Equal(new[] { "AE_12321" }, wizard.Profile.Garage.NumberPlates.ToArray());
-            Assert.Equal(96800, wizard.Profile.Money);
-
-            wizard.ApplyDiff(new Wizard.Diff
-            {
-                name = wizard.Profile.Name,
-                revision = n + 1,
-                actions = new[]
-                {
-                    new Wizard.Diff.Action { id = n + 2, type = "V0_SellNumberPlate", data = "{\"Number\":\"AE_12321\",\"Price\":100}", version = 1, stamp = stamp },
-                }
-            }, true);
-            Assert.Empty(wizard.Profile.Garage.NumberPlates);
-            Assert.Equal(96900, wizard.Profile.Money);
         }
     }
 }

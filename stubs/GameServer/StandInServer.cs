@@ -109,11 +109,12 @@ namespace GameServerStandIn
             r["/Api/GetMessage"] = f => Reply.Json(s.GetMessage(f["name"], f["req"]));
             r["/Api/PostPost"] = f => Reply.Json(s.PostPost(f["name"], f["req"]));
             r["/Api/GetPosts"] = f => Reply.Json(s.GetPosts(f["name"], f["req"]));
-            // number plates, offers, inbox: nothing is held that the game did not send
-            r["/Api/SuggestANumbers"] = f => Reply.Json(new JsonObject { ["numbers"] = new JsonArray() });
-            r["/Api/UniqueNumbers"] = f => Reply.Json(new JsonObject { ["numbers"] = new JsonArray() });
-            r["/Api/BuyNumber"] = f => Reply.Json(Store.Error("no number plates are for sale on this server"));
-            r["/Api/SellNumber"] = f => Reply.Json(Store.Error("this server buys no number plates"));
+            // number plates
+            r["/Api/SuggestANumbers"] = f => Reply.Json(s.SuggestANumbers(f["number"]));
+            r["/Api/UniqueNumbers"] = f => Reply.Json(s.UniqueNumbers());
+            r["/Api/BuyNumber"] = f => Reply.Json(s.BuyNumber(f["name"], f["number"], f["diff"]));
+            r["/Api/SellNumber"] = f => Reply.Json(s.SellNumber(f["name"], f["number"], f["diff"]));
+            // offers, inbox: nothing is held that the game did not send
             r["/Api/GetOffers"] = f => Reply.Json(new JsonObject { ["Offers"] = new JsonArray() });
             r["/Api/GetNotifications"] = f => Reply.Json(new JsonObject { ["notifications"] = new JsonArray() });
 

@@ -45,9 +45,10 @@ public class NumberPlateManage : MonoBehaviour {
             if (lastNumber != desiredNumber || lastCountry != desiredCountry || desiredRefresh)
             {
                 desiredRefresh = false;
+                string askedNumber = desiredNumber, askedCountry = desiredCountry;
                 var form = new WWWForm();
                 form.AddField("name", WizardManager.Current.Profile.Name);
-                form.AddField("number", desiredCountry + "_" + desiredNumber);
+                form.AddField("number", askedCountry + "_" + askedNumber);
 
                 var ww = new WWW(Config.ProfileServerUrl + "/Api/SuggestANumbers", form);
                 yield return ww;
@@ -77,8 +78,8 @@ public class NumberPlateManage : MonoBehaviour {
                                                                        };
                         }
                         suggestedNumberPlates.Reposition();
-                        lastNumber = desiredNumber;
-                        lastCountry = desiredCountry;
+                        lastNumber = askedNumber;
+                        lastCountry = askedCountry;
                     }
                     catch (Exception e)
                     {
