@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Linq;
 using LorleMex;
 
 public class NumberJobApply : MonoBehaviour
@@ -17,21 +16,9 @@ public class NumberJobApply : MonoBehaviour
 		for(int i = 0; i < profile.Garage.NumberPlates.Count; i++)
 		{
 			string number = profile.Garage.NumberPlates[i];
-			string code = GameRules.NumberPlateCode(number);
-			GameRules.NumberPlate plate = GameRules.NUMBERPLATES.FirstOrDefault(n => n.Code == code);
-			if(plate == null)
+			NumberPlateSelect select = NumberJobCustom.AddPlate(ItemList, number);
+			if(select == null)
 				continue;
-
-			GameObject prefab = (GameObject)Resources.Load(plate.MenuPrefab, typeof(GameObject));
-			if(prefab == null)
-				continue;
-
-			GameObject go = (GameObject)Instantiate(prefab);
-			go.transform.parent = ItemList.transform;
-			go.transform.localPosition = Vector3.zero;
-			go.transform.localScale = prefab.transform.localScale;
-
-			NumberPlateSelect select = go.GetComponent<NumberPlateSelect>();
 			select.SetupNumber(number);
 			int plateIndex = i;
 			select.OnClickEvent += (sender) => apply(sender, plateIndex);

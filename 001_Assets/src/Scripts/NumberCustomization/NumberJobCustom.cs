@@ -76,30 +76,43 @@ public class NumberJobCustom : MonoBehaviour
 	void fill(Wizard.NumberPlate[] numbers)
 	{
 		clear();
-		foreach(Wizard.NumberPlate numPl in numbers)
-		{
-			string code = GameRules.NumberPlateCode(numPl.number);
-			GameRules.NumberPlate plate = GameRules.NUMBERPLATES.FirstOrDefault(n => n.Code == code);
-			if(plate == null)
-				continue;
-
-			GameObject prefab = (GameObject)Resources.Load(plate.MenuPrefab, typeof(GameObject));
-			if(prefab == null)
-				continue;
-
-			GameObject go = (GameObject)Instantiate(prefab);
-			go.transform.parent = ItemList.transform;
-			go.transform.localPosition = Vector3.zero;
-			go.transform.localScale = prefab.transform.localScale;
-
-			NumberPlateSelect select = go.GetComponent<NumberPlateSelect>();
-			select.SetupNumberPlate(numPl);
-			select.OnBuyEvent += (sender) => StartCoroutine(DoBuy(sender.NumberPlate));
-		}
-		ItemList.Reposition();
+		Fill(this, ItemList, numbers);
 	}
 
-	IEnumerator DoBuy(string numberPlate)
+	// The number plates for sale, each with its buy button, in a job's list.
+	public static void Fill(MonoBehaviour job, UITable list, Wizard.NumberPlate[] numbers)
+	{
+		foreach(Wizard.NumberPlate numPl in numbers)
+		{
+			NumberPlateSelect select = AddPlate(list, numPl.number);
+			if(select == null)
+				continue;
+			select.SetupNumberPlate(numPl);
+			select.OnBuyEvent += (sender) => job.StartCoroutine(DoBuy(sender.NumberPlate));
+		}
+		list.Reposition();
+	}
+
+	// A plate of the number's country added to a job's list; null when the game has no plate for it.
+	public static NumberPlateSelect AddPlate(UITable list, string number)
+	{
+		string code = GameRules.NumberPlateCode(number);
+		GameRules.NumberPlate plate = GameRules.NUMBERPLATES.FirstOrDefault(n => n.Code == code);
+		if(plate == null)
+			return null;
+
+		GameObject prefab = (GameObject)Resources.Load(plate.MenuPrefab, typeof(GameObject));
+		if(prefab == null)
+			return null;
+
+		GameObject go = (GameObject)Instantiate(prefab);
+		go.transform.parent = list.transform;
+		go.transform.localPosition = Vector3.zero;
+		go.transform.localScale = prefab.transform.localScale;
+		return go.GetComponent<NumberPlateSelect>();
+	}
+
+	static IEnumerator DoBuy(string numberPlate)
 	{
 		Manager.Instance.ShowLoading("Number plate buying", false, false, false);
 		while(WizardManager.Current.LastDiffRevisionLock != -1)

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using System.Linq;
 using LorleMex;
 using LitJson;
 
@@ -38,21 +37,9 @@ public class NumberJobMyNumbers : MonoBehaviour
 		clear();
 		foreach(string number in WizardManager.Current.Profile.Garage.NumberPlates)
 		{
-			string code = GameRules.NumberPlateCode(number);
-			GameRules.NumberPlate plate = GameRules.NUMBERPLATES.FirstOrDefault(n => n.Code == code);
-			if(plate == null)
+			NumberPlateSelect select = NumberJobCustom.AddPlate(ItemList, number);
+			if(select == null)
 				continue;
-
-			GameObject prefab = (GameObject)Resources.Load(plate.MenuPrefab, typeof(GameObject));
-			if(prefab == null)
-				continue;
-
-			GameObject go = (GameObject)Instantiate(prefab);
-			go.transform.parent = ItemList.transform;
-			go.transform.localPosition = Vector3.zero;
-			go.transform.localScale = prefab.transform.localScale;
-
-			NumberPlateSelect select = go.GetComponent<NumberPlateSelect>();
 			select.SetupNumber(number);
 			select.OnSellEvent += (sender) => StartCoroutine(DoSell(sender.NumberPlate));
 		}
