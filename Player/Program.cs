@@ -3,8 +3,9 @@ using System.Threading;
 using UnityEngine;
 
 // Unity's part of the start: the first scene, LoginScene, holds the game's Manager (the "manager" prefab:
-// Manager and InGameLog) and the WizardManager; then frames run, 60 a second as on the device, until the game
-// quits or the count given on the command line is reached (none: until the game quits). The log is printed.
+// Manager and InGameLog) and the WizardManager with the "TutorialManager" prefab under it; then frames run, 60 a
+// second as on the device, until the game quits or the count given on the command line is reached (none: until the
+// game quits). The log is printed.
 public static class Program
 {
     public static void LoadFirstScene()
@@ -12,7 +13,11 @@ public static class Program
         PlayerLoop.SetLevel("LoginScene");
         GameObject manager = (GameObject)Object.Instantiate(Resources.Load("manager"));
         manager.name = "Manager";
-        new GameObject("WizardManager").AddComponent<WizardManager>();
+        GameObject wizard = new GameObject("WizardManager");
+        wizard.AddComponent<WizardManager>();
+        GameObject tutorial = (GameObject)Object.Instantiate(Resources.Load("TutorialManager"));
+        tutorial.name = "TutorialManager";
+        tutorial.transform.parent = wizard.transform;
     }
 
     public static int Main(string[] args)

@@ -13,9 +13,7 @@ namespace Tests
         [Fact]
         public void TheDeveloperPanelRunsWithTheDeveloperLogAndItsBuyAllCarsAndLoadEventActionsWork()
         {
-            Program.LoadFirstScene();
-            Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
-            Wizard w = WizardManager.Current;
+            Wizard w = StartInGarage();
             ProfileV0 profile = w.Profile;
             Application.RegisterLogCallback((condition, stackTrace, type) => Log.Add(condition));
             profile.DeveloperLog = true;

@@ -11,9 +11,7 @@ namespace Tests
 
         static Wizard Garage()
         {
-            Program.LoadFirstScene();
-            Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
-            return WizardManager.Current;
+            return StartInGarage();
         }
 
         static void Click(GameObject root, string path)

@@ -44,6 +44,16 @@ namespace Tests
             return true;
         }
 
+        /// <summary>The game started as Player starts it, with the tutorial switched off in the Manager as a developer
+        /// does, up to the garage.</summary>
+        protected static LorleMex.Wizard StartInGarage()
+        {
+            Program.LoadFirstScene();
+            UnityEngine.Object.FindObjectOfType<Manager>().showTutorial = false;
+            Xunit.Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
+            return WizardManager.Current;
+        }
+
         public void Dispose()
         {
             Application.Quit();

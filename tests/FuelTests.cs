@@ -9,9 +9,7 @@ namespace Tests
     {
         static Wizard Garage()
         {
-            Program.LoadFirstScene();
-            Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
-            return WizardManager.Current;
+            return StartInGarage();
         }
 
         static GameObject TopMenu()

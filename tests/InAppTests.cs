@@ -13,9 +13,7 @@ namespace Tests
         // The garage with the store manager the buy buttons create, once it has listed the products.
         void OpenStore()
         {
-            Program.LoadFirstScene();
-            Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
-            w = WizardManager.Current;
+            w = StartInGarage();
             GoogleInAppManager.ProductList = null; // a new start has listed nothing yet
             store = new GameObject("InAppManager").AddComponent<GoogleInAppManager>();
             Assert.True(RunUntil(() => GoogleInAppManager.ProductList != null));

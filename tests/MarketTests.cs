@@ -30,9 +30,7 @@ namespace Tests
 
         static Wizard Boot()
         {
-            Program.LoadFirstScene();
-            Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
-            return WizardManager.Current;
+            return StartInGarage();
         }
 
         [Fact]

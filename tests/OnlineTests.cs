@@ -73,7 +73,7 @@ namespace Tests
         string Opponent()
         {
             Wizard b = Garage("b");
-            GamePropertyV0 practice = b.Profile.Areas[0].Garages[0].Games[0].CreateCopy();
+            GamePropertyV0 practice = b.Profile.Areas[0].Garages[1].Games[0].CreateCopy();
             practice.Mode = GameMode.Practice;
             Assert.True(b.SetCurrentGame(new[] { 0 }, new[] { 0 }, practice, true, DateTime.UtcNow));
             Application.LoadLevel(practice.Scene);
@@ -210,7 +210,7 @@ namespace Tests
         public void AMatchTheServerDidNotOfferDoesNotStart()
         {
             Wizard a = Garage("a");
-            WizardManager.StartMatch(a.Profile.Name, 7, new[] { 0 }, null, a.Profile.Areas[0].Garages[0].Games[0].CreateCopy());
+            WizardManager.StartMatch(a.Profile.Name, 7, new[] { 0 }, null, a.Profile.Areas[0].Garages[1].Games[0].CreateCopy());
             Assert.True(RunUntil(() => Find<OkmessageButton>() != null));
             Assert.Equal("Opps!", Find<OkmessageButton>().titleLabel.text);
             Assert.Null(a.Profile.LocalCurrentGame);

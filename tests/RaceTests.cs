@@ -88,7 +88,7 @@ namespace Tests
         // The first career game played under other rules, as an event that brings its own game does.
         GameSession Race(LorleMex.GameLogic logic, int time, GameMode mode = GameMode.Career)
         {
-            GamePropertyV0 game = p.Areas[0].Garages[0].Games[0].CreateCopy();
+            GamePropertyV0 game = p.Areas[0].Garages[1].Games[0].CreateCopy();
             game.profile = p;
             game.Mode = mode;
             game.Logic = logic;
@@ -204,7 +204,7 @@ namespace Tests
         public void OpponentDrivesToTheConeAndTheFirstToCollectTheConesWins()
         {
             GarageWithACar();
-            GameSession s = Race(0, 0);
+            GameSession s = Race(1, 0);
             CarData opponent = Opponent(s);
             Frames(1f);
             Assert.Equal(2, s.Players.Count);
@@ -271,18 +271,18 @@ namespace Tests
         {
             GarageWithACar();
             double money = p.Money;
-            GameSession s = Race(0, 0);
+            GameSession s = Race(1, 0);
             for (int i = 0; i < 5; i++) Collect(s, s.MainPlayer.MainCar);
             ResultShown(s);
 
-            GamePropertyV0 first = p.Areas[0].Garages[0].Games[0];
+            GamePropertyV0 first = p.Areas[0].Garages[1].Games[0];
             string reason;
             Assert.True(p.Money > money);
             Assert.True(p.XP >= first.RewardXP);
             Assert.Equal(9, p.Fuel);
             Assert.Equal(1, p.NumOfWins);
             Assert.Equal(3, first.GetStars());
-            Assert.False(p.Areas[0].Garages[0].Games[1].IsRestricted(out reason));
+            Assert.False(p.Areas[0].Garages[1].Games[1].IsRestricted(out reason));
             double gained = p.Money;
             Application.Quit();
 
@@ -298,9 +298,11 @@ namespace Tests
         public void LostCareerRaceCostsFuelAndOpensNothing()
         {
             GarageWithACar();
-            GameSession s = Race(0, 0);
+            GameSession s = Race(1, 0);
             CarData opponent = Opponent(s);
             for (int i = 0; i < 5; i++) Collect(s, opponent);
+            // a career garage offers to save the race; the player declines
+            Click(((SaveMeMessage)UnityEngine.Object.FindObjectOfType(typeof(SaveMeMessage))).gameObject, "Button1");
             Assert.True(s.GameFinished);
             ResultShown(s);
 
@@ -309,8 +311,8 @@ namespace Tests
             Assert.Equal(1, p.NumOfLosses);
             Assert.Equal(0, p.NumOfWins);
             Assert.Equal(9, p.Fuel);
-            Assert.True(p.Areas[0].Garages[0].Games[1].IsRestricted(out reason));
-            Assert.Equal(1, p.Areas[0].Garages[0].Games[0].Profiles[0].NumOfWins);
+            Assert.True(p.Areas[0].Garages[1].Games[1].IsRestricted(out reason));
+            Assert.Equal(1, p.Areas[0].Garages[1].Games[0].Profiles[0].NumOfWins);
         }
 
         [Fact]
@@ -319,15 +321,15 @@ namespace Tests
             GarageWithACar();
             for (int game = 0; game < 2; game++)
             {
-                GameSession s = Race(0, game);
+                GameSession s = Race(1, game);
                 for (int i = 0; i < 5; i++) Collect(s, s.MainPlayer.MainCar);
                 ResultShown(s);
             }
 
             string reason;
-            Assert.Equal(p.Areas[0].Garages[0].Games[1].RewardGold, p.Gems);
+            Assert.Equal(p.Areas[0].Garages[1].Games[1].RewardGold, p.Gems);
             Assert.NotNull(GameObject.Find("boss_popup"));
-            Assert.True(p.Areas[0].Garages[0].Games[1].IsRestricted(out reason));
+            Assert.True(p.Areas[0].Garages[1].Games[1].IsRestricted(out reason));
             Assert.Equal("You can not play the Boss game twice.", reason);
             Assert.Equal(8, p.Fuel);
         }
@@ -348,7 +350,7 @@ namespace Tests
             Assert.Equal(100 + p.NitroCountEveryBuy, p.Nitro);
             Assert.Equal(money, p.Money);
             Assert.Equal(0, p.NumOfWins);
-            Assert.Equal(0, p.Areas[0].Garages[0].Games[0].Performance);
+            Assert.Equal(0, p.Areas[0].Garages[1].Games[0].Performance);
             Application.Quit();
             Assert.Contains("V0_EventResult", Records());
             Assert.DoesNotContain("V0_CareerResult", Records());
@@ -378,7 +380,7 @@ namespace Tests
 
             Assert.True(sponsor.Played);
             Assert.Equal(1, p.LastSponseredEventSession);
-            Assert.Equal(3, p.Areas[0].Garages[2].Games[0].GetStars());
+            Assert.Equal(3, p.Areas[0].Garages[3].Games[0].GetStars());
         }
 
         [Fact]
@@ -404,7 +406,7 @@ namespace Tests
             GarageWithACar();
             CareerGarageInfo info = CareerScreen();
             info.Hide();
-            info.guiGarage = 3;
+            info.guiGarage = 4;
             info.Show();
             PlayerLoop.Step();
             Click(info.gameObject, "careerRace");
@@ -417,16 +419,16 @@ namespace Tests
             string reason;
             Assert.Single(p.DailyEventHistory);
             Assert.True(p.Money >= 200);
-            Assert.True(p.Areas[0].Garages[3].Games[0].IsRestricted(out reason));
+            Assert.True(p.Areas[0].Garages[4].Games[0].IsRestricted(out reason));
             Assert.Equal("Daily Event has been played.", reason);
-            Assert.False(p.Areas[0].Garages[3].Games[1].IsRestricted(out reason));
+            Assert.False(p.Areas[0].Garages[4].Games[1].IsRestricted(out reason));
         }
 
         [Fact]
         public void ReplayOfTheRaceIsPlayedBackFromItsRecordedActions()
         {
             GarageWithACar();
-            GameSession s = Race(0, 0);
+            GameSession s = Race(1, 0);
             for (int i = 0; i < 5; i++) Collect(s, s.MainPlayer.MainCar);
             ResultShown(s);
             int revision = p.LastRevision;
@@ -453,7 +455,7 @@ namespace Tests
                 try
                 {
                     GarageWithACar();
-                    GameSession s = Race(0, 0);
+                    GameSession s = Race(1, 0);
                     for (int i = 0; i < 5; i++) Collect(s, s.MainPlayer.MainCar);
                     Frames(3.5f);
                     WizardManager.Instance.StartCoroutine(WizardManager.Instance.UploadReplay(s));

@@ -11,9 +11,7 @@ namespace Tests
     {
         static Wizard Garage()
         {
-            Program.LoadFirstScene();
-            Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
-            return WizardManager.Current;
+            return StartInGarage();
         }
 
         // A shield's card of the market as the shield tab sets it up, its buy button clicked; the answer is an OK message.

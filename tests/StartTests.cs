@@ -26,20 +26,20 @@ namespace Tests
         }
 
         [Fact]
-        public void FirstStartCreatesTheProfileAndReachesTheGarageSecondStartReplaysIt()
+        public void FirstStartCreatesTheProfileAndReachesTheTutorialSecondStartReplaysIt()
         {
             Program.LoadFirstScene();
-            Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
+            Assert.True(RunUntil(() => Application.loadedLevelName == "TutorialScene"));
             string name = WizardManager.Current.Profile.Name;
             Application.Quit();
-            Assert.Equal(new[] { "V0_Initialize", "V0_Log" }, Records());
+            Assert.Equal(new[] { "V0_Initialize", "V0_Log", "V0_ChangeTutorial" }, Records());
 
             NewProcess();
             Program.LoadFirstScene();
-            Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
+            Assert.True(RunUntil(() => Application.loadedLevelName == "TutorialScene"));
             Assert.Equal(name, WizardManager.Current.Profile.Name);
             Application.Quit();
-            Assert.Equal(new[] { "V0_Initialize", "V0_Log", "V0_Log" }, Records());
+            Assert.Equal(new[] { "V0_Initialize", "V0_Log", "V0_ChangeTutorial", "V0_Log", "V0_ChangeTutorial" }, Records());
         }
     }
 }

@@ -6,33 +6,83 @@ namespace Tests
 {
     public class TutorialTests : Engine
     {
-        /// <summary>The first start with the tutorial on: the LoginScene holds the TutorialManager under the WizardManager.</summary>
+        /// <summary>The first start: a new player is taken to the tutorial scene, where the TutorialManager of the LoginScene shows its first step.</summary>
         static GameObject StartWithTutorial()
         {
             Program.LoadFirstScene();
-            Object.FindObjectOfType<Manager>().showTutorial = true;
-            GameObject tutorial = (GameObject)Object.Instantiate(Resources.Load("TutorialManager"));
-            tutorial.name = "TutorialManager";
-            tutorial.transform.parent = GameObject.Find("WizardManager").transform;
             Assert.True(RunUntil(() => Application.loadedLevelName == "TutorialScene"));
-            return tutorial;
+            return GameObject.Find("TutorialManager");
+        }
+
+        static void Tap(GameObject tutorial, string card)
+        {
+            GameObject shown = utiles.findChildByName(tutorial, card);
+            Assert.True(shown.activeInHierarchy);
+            utiles.findChildByName(shown, "bgTexture").SendMessage("OnClick");
+            PlayerLoop.Run(2);
         }
 
         [Fact]
-        public void FirstStartShowsTheTutorialWhoseCardStartsTheFirstTutorialRace()
+        public void NewPlayerPlaysTheTutorialRaceGetsTheStarterTeamAndEndsTheTutorial()
         {
             GameObject tutorial = StartWithTutorial();
             ProfileV0 profile = WizardManager.Current.Profile;
             Assert.Equal(0, profile.CompletedTutorial);
-            GameObject card = utiles.findChildByName(tutorial, "startRace");
-            Assert.True(card.activeInHierarchy);
 
-            utiles.findChildByName(card, "bgTexture").SendMessage("OnClick");
+            // the first card starts the tutorial race in a car the game lends
+            Tap(tutorial, "startRace");
             Assert.True(RunUntil(() => Application.loadedLevelName == "DubaiMall"));
             Assert.Equal(1, profile.CompletedTutorial);
-            Assert.Equal("Event 1", profile.LocalCurrentGame.Key);
+            Assert.Equal("Tutorial", profile.LocalCurrentGame.Key);
+            Object.Instantiate(Resources.Load("raceLevel"));
+            Object.Instantiate(Resources.Load("inGameGui"));
+            PelriVio.GameSession session = GameSessionManager.Current;
+
+            // before the start's lights the race's steps show: controls, then nitro
+            Assert.True(RunUntil(() => utiles.findChildByName(tutorial, "steer").activeInHierarchy));
+            Tap(tutorial, "steer");
+            Assert.Equal(WizardManager.Instance.TutorialMoney, profile.Money);
+            Assert.Equal(WizardManager.Instance.TutorialGems, profile.Gems);
+            Assert.Equal("Sniper_1", profile.Garage.Drivers[0].key);
+            Tap(tutorial, "nitro");
+            Assert.Equal(3, profile.CompletedTutorial);
             Assert.Equal(1f, Time.timeScale);
-            Assert.False(card.activeInHierarchy);
+
+            Assert.True(RunUntil(() => session.GameStarted && session.LastSpawnedCone != null));
+            for (int i = 0; i < 5; i++)
+            {
+                GameObject cone = session.LastSpawnedCone;
+                session.MainPlayer.MainCar.Obj.transform.position = cone.transform.position;
+                cone.SendMessage("OnTriggerEnter", session.MainPlayer.MainCar.Obj.GetComponentInChildren<Collider>());
+                PlayerLoop.Run(6);
+            }
+            Assert.True(session.GameFinished);
+            PlayerLoop.Run(210);
+            session.inGameGui.resultGui.SendMessage("OnShowAchievments");
+            PlayerLoop.Run(180);
+            Assert.Equal(100, profile.Areas[0].Garages[0].Games[0].Performance);
+
+            // the result's next goes to the garage, whose top menu makes up the starter team; the last step ends it
+            session.inGameGui.resultGui.nextButton.OnClick();
+            Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
+            Object.Instantiate(Resources.Load("topMenu"));
+            PlayerLoop.Step();
+            Assert.Equal("FJCruiser", profile.Garage.Cars[0].Key);
+            Tap(tutorial, "welcome");
+            Assert.True(profile.TutorialFinished);
+        }
+
+        [Fact]
+        public void ARestartHalfWayGoesBackToTheTutorialScene()
+        {
+            Tap(StartWithTutorial(), "startRace");
+            Assert.True(RunUntil(() => Application.loadedLevelName == "DubaiMall"));
+            Application.Quit();
+
+            NewProcess();
+            StartWithTutorial();
+            Assert.Equal(0, WizardManager.Current.Profile.CompletedTutorial);
+            Assert.True(utiles.findChildByName(GameObject.Find("TutorialManager"), "startRace").activeInHierarchy);
         }
 
         [Fact]

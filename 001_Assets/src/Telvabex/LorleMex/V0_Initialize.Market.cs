@@ -141,6 +141,11 @@ namespace LorleMex
                     {
                         GamePropertyV0 game = sheetGarage.Games[k].CreateCopy();
                         game.profile = profile;
+                        // a tutorial game lends the player the market's first car
+                        if (game.Mode == GameMode.Tutorial)
+                        {
+                            game.OverrideMyCar.Add(((CarV0)profile.MarketPlace.GetDefaultCar().Data).CreateCopy());
+                        }
                         garage.Games.Add(game);
                         profile.Events[game.Name] = game;
                     }
