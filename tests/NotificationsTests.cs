@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.Json.Nodes;
 using GameServerStandIn;
 using LorleMex;
 using UnityEngine;
@@ -19,13 +20,13 @@ namespace Tests
             TimeZoneInfo.ClearCachedData();
         }
 
-        /// <summary>The garage with its top menu and the notification manager, the player's tank short of fuel.</summary>
+        /// <summary>The garage reached from the start, with its top menu, the player's tank short of fuel.</summary>
         static GameObject Garage()
         {
-            PlayerLoop.SetLevel("MainmenuGarage");
+            Program.LoadFirstScene();
+            Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
             Wizard w = WizardManager.Current;
             w.SetFuel(w.Profile.MaxFuel - 2);
-            new GameObject("NotificationManager").AddComponent<NotificationManager>();
             GameObject hud = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("topMenu"));
             PlayerLoop.Step();
             return hud;
@@ -93,35 +94,43 @@ namespace Tests
             Assert.Equal(3, Scheduled().Count);
         }
 
+        // J28: the inbox shows the notifications the server's operator wrote; the garage's offer sells the offered car.
         [Fact]
-        public void TheInboxAndTheOffersAreAskedOfTheGameServer()
+        public void TheInboxShowsTheServersNotificationsAndTheOfferedCarIsBought()
         {
             using (StandInServer server = StandInServer.Start(0))
             {
-                List<string> requests = new List<string>();
-                server.Log = line => { lock (requests) requests.Add(line); };
-                Func<string, int> asked = line => { lock (requests) return requests.FindAll(r => r == line).Count; };
+                server.Store.Notify(new JsonObject { ["Message"] = "Welcome to the garage" });
+                server.Store.Notify(new JsonObject { ["Message"] = "New cars in the market" });
+                server.Store.Offer("FJCruiser", "/Offers/FJCruiser.png", new byte[] { 1 });
                 Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
                 Config.ProfileServerUrl = null;
                 try
                 {
-                    PlayerLoop.SetLevel("MainmenuGarage");
+                    GameObject top = Garage();
                     Wizard w = WizardManager.Current;
                     Assert.True(WizardExtender.ChangeTutorial(w, w.Profile.TotalTutorial, 0, 0));
-                    GameObject top = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("topMenu"));
                     GameObject gui = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("pdaGui"));
                     top.GetComponent<top_menu_gui>().pdaGui = gui.GetComponent<TelvabexGuiObj>().pdaGui;
-                    PlayerLoop.Step();
+                    UILabel count = top.transform.Find("pda/notificationLabel").GetComponent<UILabel>();
+                    Assert.True(RunUntil(() => count.text == "2"));
                     top.transform.Find("pda").gameObject.SendMessage("OnClick");
-                    Assert.True(RunUntil(() => asked("GET /Api/GetNotifications 200") == 2));
-                    Assert.True(RunUntil(() => PlayerPrefs.HasKey(w.Profile.Name + "_LastInboxNotificationID")));
-                    Assert.Equal(0, PlayerPrefs.GetInt(w.Profile.Name + "_LastInboxNotificationID"));
-                    Assert.Equal("0", top.transform.Find("pda/notificationLabel").GetComponent<UILabel>().text);
+                    Assert.True(RunUntil(() => count.text == "0"));
+                    List<string> rows = new List<string>();
+                    foreach (Transform row in utiles.findChildByName(gui, "table").transform)
+                    {
+                        if (row.gameObject.activeInHierarchy) rows.Add(row.GetComponent<InboxNotification>().Text.TextKey);
+                    }
+                    Assert.Equal(new List<string> { "Welcome to the garage", "New cars in the market" }, rows);
 
+                    ProfileV0.Market.Item car = w.Profile.MarketPlace.GetItem("FJCruiser");
+                    w.SetMoney(car.Price);
                     GameObject offer = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("OfferGui"));
-                    Assert.True(RunUntil(() => Log.Contains("No offers")));
-                    Assert.Equal(1, asked("POST /Api/GetOffers 200"));
-                    Assert.False(offer.transform.Find("root").gameObject.activeSelf);
+                    Assert.True(RunUntil(() => offer.transform.Find("root").gameObject.activeSelf));
+                    offer.transform.Find("root/buy").gameObject.SendMessage("OnClick");
+                    utiles.findChildByName(GameObject.Find("messageTowButtons"), "Button1").SendMessage("OnClick");
+                    Assert.Equal("FJCruiser", w.Profile.Garage.Cars[0].Key);
+                    Assert.Equal(0, w.Profile.Money);
                 }
                 finally
                 {

@@ -244,6 +244,7 @@ namespace Tests
         {
             GarageWithACar();
             GameSession s = Race(LorleMex.GameLogic.Elimination, 3);
+            Assert.StartsWith("Elimination ", utiles.findChildByName<UILabel>(s.inGameGui.gameObject, "logicLabel").text);
             Collect(s, s.MainPlayer.MainCar);
             Frames(4f);
             Assert.True(Opponent(s).eliminated);

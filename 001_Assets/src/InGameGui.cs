@@ -489,7 +489,7 @@ public class InGameGui : MonoBehaviour
 
         GamePropertyV0 property =GameSessionManager.Current.Property.ToLastVersion();
         UILabel logicLabel = utiles.findChildByName<UILabel>(gameObject, "logicLabel");
-        logicLabel.text = property.Logic.ToString();
+        logicLabel.text = property.Logic.Name();
         if (property.Logic == GameLogic.TimeBased)
         {
             logicLabel.text = logicLabel.text + " " + property.ConeNumber;

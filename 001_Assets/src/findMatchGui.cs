@@ -183,7 +183,7 @@ public class findMatchGui : MonoBehaviour {
 		
         sceneName.text = myProfile.GetReadableSceneName(game.Scene);
         sceneImage.File = "CareerGarage/preview/"+game.Scene;
-        logicLabel.text = game.Logic.ToString();
+        logicLabel.text = game.Logic.Name();
         goalLabel.text = LorleMex.GamePropertyExtendor.GetGoalText(game);
 
         var bestCars = enemy.GetBestCars();

@@ -114,9 +114,9 @@ namespace GameServerStandIn
             r["/Api/UniqueNumbers"] = f => Reply.Json(s.UniqueNumbers());
             r["/Api/BuyNumber"] = f => Reply.Json(s.BuyNumber(f["name"], f["number"], f["diff"]));
             r["/Api/SellNumber"] = f => Reply.Json(s.SellNumber(f["name"], f["number"], f["diff"]));
-            // offers, inbox: nothing is held that the game did not send
-            r["/Api/GetOffers"] = f => Reply.Json(new JsonObject { ["Offers"] = new JsonArray() });
-            r["/Api/GetNotifications"] = f => Reply.Json(new JsonObject { ["notifications"] = new JsonArray() });
+            // offers, inbox: what the operator gave (Store.Offer, Notify, Feed)
+            r["/Api/GetOffers"] = f => Reply.Json(s.Offers());
+            r["/Api/GetNotifications"] = f => Reply.Json(s.Notifications());
 
             return r;
         }
@@ -150,8 +150,8 @@ namespace GameServerStandIn
             }
             else
             {
-                // /Marketplace/<id>.sql: a market the store offers, else not found
-                reply = Reply.Bytes(Store.Market(request.Path.Value));
+                // /Marketplace/<id>.sql: a market the store offers, an offer's picture, else not found
+                reply = Reply.Bytes(Store.Market(request.Path.Value) ?? Store.Picture(request.Path.Value));
             }
 
             Action<string> log = Log;

@@ -1113,7 +1113,7 @@ public class result_gui : MonoBehaviour {
 				WizardManager.Current.AddEventResult(session.Snapshot, DateTime.UtcNow);
 			}
 			else{
-				Debug.LogError("unknown game mode " + sessionProperty.Mode);
+				Debug.LogError("unknown game mode " + sessionProperty.Mode.Name());
 			} 
 			currentLevel = profile.Level;
 			if (!showMessage && currentLevel > oldLevel)

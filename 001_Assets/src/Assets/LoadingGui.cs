@@ -377,7 +377,7 @@ public class LoadingGui : MonoBehaviour
                 Debug.LogError("Property is null");
                 return;
             }
-            logicLabel.text = Profile.LocalCurrentGame.Logic.ToString();
+            logicLabel.text = Profile.LocalCurrentGame.Logic.Name();
             logicDescriptionLabel.text = LorleMex.GamePropertyExtendor.GetLogicDescription(Profile.LocalCurrentGame);
             hoodName.text = Profile.GetReadableSceneName(Profile.LocalCurrentGame.Scene);
             garageName.text = Profile.LocalCurrentGame.Profiles.Count > 0 ? Profile.LocalCurrentGame.Profiles[0].NickName + "'s Garage" : string.Empty;

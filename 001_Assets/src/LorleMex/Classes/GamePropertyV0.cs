@@ -166,7 +166,7 @@ namespace LorleMex
 			string result = string.Empty;
 			for(int i = 0; i < Logics.Length; i++)
 			{
-				result += "GameLogic." + Logics[i].ToString();
+				result += "GameLogic." + Logics[i].Name();
 				if(i != Logics.Length -1)
 					result += ", ";
 			}
@@ -422,7 +422,7 @@ namespace LorleMex
 
 		public string DumpGameInfo()
 		{
-			string result = this.Mode + "\n" + this.Logic + "\n" + this.Scene +
+			string result = this.Mode.Name() + "\n" + this.Logic.Name() + "\n" + this.Scene +
 				" AI : " + Profiles.Count + " Performance : " + Performance + " Time : "+ Time +
 					"\n Cone Number " + ConeNumber + " ConeTime : " + ConeTime;
 			return result;

@@ -546,7 +546,7 @@ public class CareerGarageInfo : MonoBehaviour {
         }
 
         //mode
-        game.logicLabel.text = g.Logic.ToString();
+        game.logicLabel.text = g.Logic.Name();
 
         // goals
         game.star1_goal_label.text = GamePropertyExtendor.GetGoalText(g, 1);

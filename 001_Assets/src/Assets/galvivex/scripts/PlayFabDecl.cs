@@ -87,6 +87,17 @@ namespace LorleMex
     }
 
     public delegate void ProfileActionHandler(ref ProfileV0 profile);
+
+    public static class EnumNames
+    {
+        /// <summary>The value's own name (its [ProtoEnum] member): ToString may give one of the alias names above.</summary>
+        public static string Name(this Enum value)
+        {
+            foreach (System.Reflection.FieldInfo f in value.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+                if (f.IsDefined(typeof(ProtoBuf.ProtoEnumAttribute), false) && f.GetValue(null).Equals(value)) return f.Name;
+            return value.ToString();
+        }
+    }
 }
 namespace PelriVio
 {

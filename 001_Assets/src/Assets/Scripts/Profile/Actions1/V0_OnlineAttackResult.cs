@@ -193,7 +193,7 @@ namespace LorleMex
 			
 			report =  "Online Attack\n";
 			report += "Scene: " + gamePropsV0.Scene + "\n";
-			report += "GameMode: " + gamePropsV0.Mode + "\n";
+			report += "GameMode: " + gamePropsV0.Mode.Name() + "\n";
 			report += "WinPercentage: " + mainD.WinPercentage + "\n";
 			report += "BonusPercentage: " + mainD.BonusPercentage + "\n";
 			report += "Players:\n";

@@ -204,7 +204,7 @@ public class battleLogsGui : MonoBehaviour {
 			}
 			
 			if(property!=null){
-				blog.logicLabel.text=property.Logic.ToString();
+				blog.logicLabel.text=LorleMex.EnumNames.Name(property.Logic);
 			}else{
 				Debug.LogError("property is null");
 			}
