@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using LorleMex;
 using UnityEngine;
@@ -24,27 +25,17 @@ namespace Tests
             Assert.DoesNotContain(Log, line => line.Contains("Exception"));
 
             // "Buy All Cars": the panel raises money and gold by the cars' prices, then buys and delivers each car
-            List<ProfileV0.Market.Item> cars = profile.MarketPlace.GetAllItemsByCategory(ProfileV0.Market.Category.Car);
-            double price = 0, gold = 0;
-            foreach (ProfileV0.Market.Item car in cars)
-            {
-                price += car.Price;
-                gold += car.Gold;
-            }
-            Assert.True(w.SetMoney(profile.Money + price));
-            Assert.True(w.SetGems(profile.Gems + (int)gold));
-            foreach (ProfileV0.Market.Item car in cars)
-            {
-                Assert.True(w.BuyItem(car, true));
-                Assert.True(WizardExtender.Delivery(w, V0_Delivery.ItemType.Car, profile.Garage.Cars.Count - 1, 0, DateTime.UtcNow));
-            }
-            Assert.Equal(cars.Count, profile.Garage.Cars.Count);
-            for (int i = 0; i < cars.Count; i++) Assert.Equal(cars[i].Key, profile.Garage.Cars[i].Key);
+            GUIInput.Tap("Buy All Cars");
+            PlayerLoop.Step();
+            foreach (ProfileV0.Market.Item car in profile.MarketPlace.GetAllItemsByCategory(ProfileV0.Market.Category.Car))
+                Assert.Contains(car.Key, profile.Garage.Cars.Cast<CarV0>().Select(c => c.Key));
 
-            // "Load" with event number 2
-            GamePropertyV0 game = profile.Events["Event 2"].ToLastVersion();
-            Assert.True(w.SetCurrentGame(null, null, game.Hood, game.Garage, game.Game, true, DateTime.UtcNow));
-            LoadingGui.Load(LoadingGui.Type.GameLoading);
+            // "Load" with event number 2 typed into the field beside it
+            GUIInput.Type("Buy All Cars", "2");
+            PlayerLoop.Step();
+            GUIInput.Tap("Load");
+            PlayerLoop.Step();
+            Assert.Equal("Event 2", profile.LocalCurrentGame.Key);
             Assert.True(RunUntil(() => Application.loadedLevelName == "DubaiMall_backyard"));
         }
 

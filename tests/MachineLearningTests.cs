@@ -6,19 +6,6 @@ namespace Tests
 {
     public class MachineLearningTests : Engine
     {
-        // What the "Start Trial" button of its OnGUI does with the two file fields filled in.
-        class Trainer : BaseMachineLearning
-        {
-            public void StartTrial(string open, string save)
-            {
-                openFile = open;
-                saveFile = save;
-                racingLine = BaseRacingLine.FromJson(File.ReadAllText(openFile), gameObject);
-                Time.timeScale = simulationSpeedMultiplier;
-                StartCoroutine(ExecuteBaseMachineLearning());
-            }
-        }
-
         [Fact]
         public void TuningKeepsTheSectorChangeThatShortensTheLap()
         {
@@ -33,21 +20,27 @@ namespace Tests
             File.WriteAllText(open, BaseRacingLine.ToJson(track));
             Object.DestroyImmediate(track.gameObject);
 
-            BaseCheckpointManager checkpoints = new GameObject("CheckpointManager").AddComponent<BaseCheckpointManager>();
             GameObject car = new GameObject("car");
             new GameObject("ColliderWheels").transform.parent = car.transform;
-            Rigidbody body = car.AddComponent<Rigidbody>();
+            car.AddComponent<Rigidbody>();
             Collider carCollider = car.AddComponent<BoxCollider>();
             car.AddComponent<CarControl>();
             car.AddComponent<AI4EdyVehiclePhysics>().AI = new ProRacingAI();
-            Trainer trainer = new GameObject("BaseMachineLearning").AddComponent<Trainer>();
-            trainer.AIRigidbody = body;
+            BaseMachineLearning trainer = new GameObject("BaseMachineLearning").AddComponent<BaseMachineLearning>();
             trainer.constraints = new MachineLearningConstraints();
-            trainer.stepValue = 0.1f;
             PlayerLoop.Step();
 
-            trainer.StartTrial(open, save);
+            // the panel's fields typed in, then "Start Trial" tapped
+            foreach (string[] field in new[] { new[] { "Step Value: ", "0.1" }, new[] { "Track Information File: ", open }, new[] { "Save Changes to File: ", save } })
+            {
+                GUIInput.Type(field[0], field[1]);
+                PlayerLoop.Step();
+            }
+            GUIInput.Tap("Start Trial");
+            PlayerLoop.Step();
+            BaseCheckpointManager checkpoints = BaseCheckpointManager.instance;
             BaseRacingLine line = trainer.GetComponent<BaseRacingLine>();
+            Assert.NotNull(line);
             bool wasActive = false;
             int lapFrames = 0;
             for (int frame = 0; frame < 5000 && !PlayerLoop.HasQuit; frame++)

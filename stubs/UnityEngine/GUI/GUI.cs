@@ -1,6 +1,7 @@
 // Stand-in of Unity 4's immediate-mode GUI (GUI, GUILayout, GUILayoutOption, GUILayoutUtility, GUIUtility,
-// FocusType): the controls draw nothing and are never pressed or changed by a user: Button is false, a field
-// returns the text it was given, a toggle, slider or grid its value. GUI.skin is a default skin, never null.
+// FocusType): the controls draw nothing; a button is pressed and a text field typed into only when the host asks
+// (GUIInput), else Button is false and a field returns the text it was given; a toggle, slider or grid returns its
+// value. GUI.skin is a default skin, never null.
 using System;
 using System.Collections.Generic;
 
@@ -27,13 +28,13 @@ namespace UnityEngine
         public static bool changed { get; set; }
         public static Color contentColor { get; set; } = Color.white;
 
-        public static void Label(Rect position, string text) { }
-        public static void Label(Rect position, string text, GUIStyle style) { }
+        public static void Label(Rect position, string text) { GUIInput.Caption(text); }
+        public static void Label(Rect position, string text, GUIStyle style) { GUIInput.Caption(text); }
         public static void Box(Rect position, string text) { }
         public static void DrawTexture(Rect position, Texture image) { }
         public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { }
-        public static bool Button(Rect position, string text) { return false; }
-        public static string TextField(Rect position, string text) { return text; }
+        public static bool Button(Rect position, string text) { return GUIInput.Pressed(text); }
+        public static string TextField(Rect position, string text) { return GUIInput.Typed(text); }
         public static bool Toggle(Rect position, bool value, string text) { return value; }
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
         public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount) { return selected; }
@@ -63,15 +64,15 @@ namespace UnityEngine
         public static GUILayoutOption Width(float width) { return new GUILayoutOption(0, width); }
         public static GUILayoutOption Height(float height) { return new GUILayoutOption(1, height); }
 
-        public static void Label(string text, params GUILayoutOption[] options) { }
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
+        public static void Label(string text, params GUILayoutOption[] options) { GUIInput.Caption(text); }
+        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { GUIInput.Caption(text); }
         public static void Box(string text, params GUILayoutOption[] options) { }
         public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { }
-        public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return false; }
-        public static bool RepeatButton(string text, params GUILayoutOption[] options) { return false; }
-        public static bool RepeatButton(string text, GUIStyle style, params GUILayoutOption[] options) { return false; }
-        public static string TextField(string text, params GUILayoutOption[] options) { return text; }
+        public static bool Button(string text, params GUILayoutOption[] options) { return GUIInput.Pressed(text); }
+        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUIInput.Pressed(text); }
+        public static bool RepeatButton(string text, params GUILayoutOption[] options) { return GUIInput.Pressed(text); }
+        public static bool RepeatButton(string text, GUIStyle style, params GUILayoutOption[] options) { return GUIInput.Pressed(text); }
+        public static string TextField(string text, params GUILayoutOption[] options) { return GUIInput.Typed(text); }
         public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
         public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) { return value; }
         public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
