@@ -365,7 +365,11 @@ namespace Tests
             Assert.NotNull(sponsor);
             GameObject button = GameObject.Find("prManager");
             Assert.Equal(p.CurrentAppointments.Count.ToString(), button.transform.Find("notificationLabel").GetComponent<UILabel>().text);
-            Assert.Contains(PRManager.PRNotifications, n => n.Text == p.AllCalendarEvents["AppointmentEvent1"].Message);
+            UnityEngine.Object.Instantiate(Resources.Load("garageGui"));
+            button.SendMessage("OnClick");
+            PlayerLoop.Step();
+            Assert.Contains(GameObject.Find("PRManagerGUI").GetComponentsInChildren<PRNotification>(), n => n.Text.TextKey == p.AllCalendarEvents["AppointmentEvent1"].Message);
+            button.SendMessage("OnClick");
 
             day.eventDetail.EnterButton.OnClick();
             PlayerLoop.Step();

@@ -7,11 +7,20 @@ namespace Tests
 {
     public class SettingsTests : Engine
     {
+        static void Garage()
+        {
+            Program.LoadFirstScene();
+            Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
+        }
+
+        /// <summary>The garage's settings entry: the screen "UI Root (2D)(settings)" holds the settings screen.</summary>
         static SettingsUI OpenSettings()
         {
-            new GameObject("GUIManager").AddComponent<GUIManager>().onSettingsClicked(null, null);
+            GameObject garage = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"));
             PlayerLoop.Step();
-            return GameObject.Find("SettingsUI").GetComponent<SettingsUI>();
+            garage.GetComponent<TelvabexGuiObj>().onSettingsClicked(null, null);
+            PlayerLoop.Step();
+            return GameObject.Find("UI Root (2D)(settings)").GetComponentInChildren<SettingsUI>();
         }
 
         static void Click(SettingsUI settings, string child)
@@ -22,7 +31,7 @@ namespace Tests
         [Fact]
         public void ControlsVolumeAndRateUsAreKeptAfterClosing()
         {
-            PlayerLoop.SetLevel("MainmenuGarage");
+            Garage();
             ProfileV0 profile = WizardManager.Current.Profile;
             double money = profile.Money;
 
@@ -30,6 +39,7 @@ namespace Tests
             Click(settings, "TiltControl");
             Click(settings, "RightHandControl");
             settings.musicSlider.sliderValue = 0.2f;
+            utiles.findChildByName<UISlider>(settings.gameObject, "tilt_slider").sliderValue = 0.8f;
             Click(settings, "RateButton");
             Click(settings, "RateButton");
             Click(settings, "backButton");
@@ -40,10 +50,11 @@ namespace Tests
 
             Application.Quit();
             NewProcess();
-            PlayerLoop.SetLevel("MainmenuGarage");
+            Garage();
             profile = WizardManager.Current.Profile;
             Assert.Equal(0.2f, profile.MusicVolume);
             Assert.Equal("Accelerometer", profile.ControlType);
+            Assert.Equal(0.8f, profile.AccelerometerSensitivity);
             Assert.True(profile.ControlFlip);
             Assert.Equal(money + 100, profile.Money);
         }
@@ -51,7 +62,7 @@ namespace Tests
         [Fact]
         public void SocialRewardsAreGivenOnceOrAfterTheirDaysAndSmsFallsBackToEmail()
         {
-            PlayerLoop.SetLevel("MainmenuGarage");
+            Garage();
             Wizard w = WizardManager.Current;
             double money = w.Profile.Money;
             int gems = w.Profile.Gems;
@@ -74,7 +85,7 @@ namespace Tests
         [Fact]
         public void DeveloperLogSwitchAddsAndRemovesTheDeveloperPanel()
         {
-            PlayerLoop.SetLevel("MainmenuGarage");
+            Garage();
             ProfileV0 profile = WizardManager.Current.Profile;
             SettingsUI settings = OpenSettings();
             GameObject wizardManager = WizardManager.Instance.gameObject;
@@ -94,9 +105,9 @@ namespace Tests
         [Fact]
         public void LanguageIsKeptAndAnUnknownCountryBecomesTheDefaultOne()
         {
-            PlayerLoop.SetLevel("MainmenuGarage");
+            Garage();
             Wizard w = WizardManager.Current;
-            Assert.True(w.SetLanguage("AR"));
+            Click(OpenSettings(), "ArabicLanguageButton");
             Assert.True(w.SetCountry("AE"));
             Assert.Equal("AE", w.Profile.CountryCode);
             Assert.True(w.SetCountry("XX"));
@@ -104,9 +115,45 @@ namespace Tests
 
             Application.Quit();
             NewProcess();
-            PlayerLoop.SetLevel("MainmenuGarage");
-            Assert.Equal("AR", WizardManager.Current.Profile.CurrentLanguage);
+            Garage();
+            Assert.Equal("Arabic", WizardManager.Current.Profile.CurrentLanguage);
+            Assert.Equal(LanguageCode.AR, Translations.CurrentLanguage);
             Assert.Equal("CG", WizardManager.Current.Profile.CountryCode);
+        }
+
+        // J30 from a race: the pause button's menu opens the same settings screen; the race takes up the controls set there.
+        [Fact]
+        public void SettingsOpenFromTheRacesPauseMenu()
+        {
+            Garage();
+            Wizard w = WizardManager.Current;
+            ProfileV0.Market.Item car = w.Profile.MarketPlace.GetItem("FJCruiser");
+            w.SetMoney(car.Price);
+            w.SetGems(car.GoldForDelivery);
+            Assert.True(w.BuyItem(car, false));
+            Assert.True(w.Delivery(V0_Delivery.ItemType.Car, 0, car.GoldForDelivery, DateTime.UtcNow));
+            Assert.True(w.SetCurrentGame(new[] { 0 }, new[] { -1 }, 0, 0, 0, true, DateTime.UtcNow));
+            LoadingGui.Load(LoadingGui.Type.GameLoading);
+            Assert.True(RunUntil(() => Application.loadedLevelName == w.Profile.LocalCurrentGame.Scene));
+            UnityEngine.Object.Instantiate(Resources.Load("raceLevel"));
+            GameObject race = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("inGameGui"));
+            Assert.True(RunUntil(() => GameSessionManager.Current.GameStarted));
+
+            race.transform.Find("pause").gameObject.SendMessage("OnClick");
+            PlayerLoop.Step();
+            Assert.True(GameSessionManager.Current.Paused);
+            race.transform.Find("pauseMenu/settings").gameObject.SendMessage("OnClick");
+            PlayerLoop.Step();
+            SettingsUI settings = GameObject.Find("SettingsUI").GetComponent<SettingsUI>();
+            Click(settings, "SteeringControl");
+            utiles.findChildByName<UISlider>(settings.gameObject, "steering_slider").sliderValue = 0.7f;
+            Click(settings, "backButton");
+            race.transform.Find("pauseMenu/resume").gameObject.SendMessage("OnClick");
+
+            Assert.Null(GameObject.Find("SettingsUI"));
+            Assert.False(GameSessionManager.Current.Paused);
+            Assert.Equal("Steering", w.Profile.ControlType);
+            Assert.Equal(0.7f, w.Profile.SteeringSensitivity);
         }
     }
 }
