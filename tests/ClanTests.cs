@@ -13,7 +13,7 @@ namespace Tests
         {
             Hud();
             ClanGui gui = Screen<ClanGui>("ClanGui");
-            Assert.True(RunUntil(() => gui.GotMyClanIdFromServer));
+            Assert.True(RunUntil(() => gui.GotMyClanIdFromServer && (gui.myClanId <= 0 || gui.GotMyClanFromServer)));
             Click(gui.widget.viewClanTab);
             PlayerLoop.Step();
             return gui;
@@ -151,6 +151,15 @@ namespace Tests
         {
             InClanWithBob();
             ClanGui gui = OpenClans();
+            // a car is offered as a gift or for rent, or not at all
+            Click(gui.chatGui.offerButton);
+            Click(gui.clanOfferPopup.offerCarButton);
+            GameObject how = GameObject.Find("OfferMessage(Clone)");
+            Assert.Equal("Rent this to your clan team", utiles.findChildByName<UILabelDynamic>(how, "message2").TextKey);
+            Click(utiles.findChildByName<Action>(how, "Button3"));
+            Assert.Null(GameObject.Find("OfferMessage(Clone)"));
+            Assert.False(gui.clanOfferPopup.gameObject.activeSelf);
+
             Click(gui.chatGui.offerButton);
             Click(gui.clanOfferPopup.offerNosButton);
             Assert.Equal(99, Game.Profile.Nitro);
