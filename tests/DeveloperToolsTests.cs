@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using LorleMex;
+using PelriVio;
 using UnityEngine;
 using Xunit;
 
@@ -75,8 +77,24 @@ namespace Tests
             Assert.Equal(9, replayed.Settings.Whales.MinSessionToDisplayAd);
         }
 
+        // The race level holds the race's objects (raceLevel, inGameGui); with no physics, the car reaching a cone
+        // is the cone's trigger getting the car's collider, here every two seconds until the game is over.
+        static void PlayEvent()
+        {
+            Assert.True(RunUntil(() => Application.loadedLevelName == "DubaiMall"));
+            UnityEngine.Object.Instantiate(Resources.Load("raceLevel"));
+            UnityEngine.Object.Instantiate(Resources.Load("inGameGui"));
+            GameSession session = GameSessionManager.Current;
+            Assert.True(RunUntil(() => session.GameStarted));
+            do
+            {
+                PlayerLoop.Run(120);
+                session.LastSpawnedCone.SendMessage("OnTriggerEnter", session.MainPlayer.MainCar.Obj.GetComponentInChildren<Collider>());
+            } while (!session.GameFinished);
+        }
+
         [Fact]
-        public void TheBalancingAutoplayBuildsItsGarageAndLoadsTheFirstEvent()
+        public void TheBalancingAutoplayPlaysItsEventsAndRecordsTheirResults()
         {
             string folder = Directory.GetCurrentDirectory();
             // the simulator splits its events between its running copies: here it is the only one
@@ -87,15 +105,21 @@ namespace Tests
             {
                 PlayerLoop.SetLevel("MainmenuGarage");
                 new GameObject("WizardManager").AddComponent<WizardManager>();
-                new GameObject("TelvabexSimulator").AddComponent<TelvabexSimulator>();
-                Assert.True(RunUntil(() => Application.loadedLevelName == "DubaiMall"));
+                new GameObject("TelvabexSimulator").AddComponent<TelvabexSimulator>().DynamicEvents = true;
+                PlayEvent();
+                Assert.True(RunUntil(() => Application.loadedLevelName == "EmptyScene"));
+                PlayEvent();
+                PlayerLoop.Step();
 
                 ProfileV0 profile = WizardManager.Current.Profile;
                 Assert.Equal("SimTester", profile.NickName);
-                Assert.Equal("Event 1", profile.LocalCurrentGame.Key);
-                Assert.Equal("FJCruiser", profile.Garage.Cars[0].Key);
                 Assert.Equal("Sniper_1", profile.Garage.Drivers[0].key);
                 Assert.True(File.Exists(Path.Combine(DataPath, "simulator_profile1.db")));
+                string[] results = File.ReadAllLines(Path.Combine(DataPath, "Events", "EventsTableExcel.txt"));
+                Assert.Equal(2, results.Length);
+                Assert.StartsWith("DubaiMall\tSniper_1\tFJCruiser\t0 0 0 0 0\t", results[0]);
+                Assert.StartsWith("DubaiMall\tSniper_1\tFJCruiser\t1 0 0 0 0\t", results[1]);
+                Assert.True(double.Parse(results[1].Split('\t')[4], CultureInfo.InvariantCulture) > 0);
             }
             finally
             {

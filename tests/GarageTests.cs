@@ -159,7 +159,7 @@ namespace Tests
         public void LooksBoughtArePutOnTheCarOnceDelivered()
         {
             Garage();
-            foreach (string look in new[] { "Blue", "neon_Blue", "Smoke_Red", "Tire_White" })
+            foreach (string look in new[] { "Blue", "neon_Blue", "smoke_Red", "Tire_White" })
                 Assert.True(wizard.BuyItem(wizard.Profile.MarketPlace.GetItem(look), false, string.Empty, DateTime.UtcNow.AddMinutes(-11)));
 
             Assert.True(RunUntil(() => Car.PrimaryColor == 1 && Car.PrimaryNeonColor == 1 && Car.PrimarySmoke == 1 && Car.PrimaryTireColor == 1));

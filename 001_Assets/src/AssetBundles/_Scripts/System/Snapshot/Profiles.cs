@@ -66,7 +66,7 @@ namespace LorleMex
 
         public void Clear()
         {
-            this.profiles = null;
+            this.profiles = new SnapshotV0[0];
         }
         #endregion Methods
 
