@@ -117,6 +117,8 @@ namespace GameServerStandIn
             // offers, inbox: what the operator gave (Store.Offer, Notify, Feed)
             r["/Api/GetOffers"] = f => Reply.Json(s.Offers());
             r["/Api/GetNotifications"] = f => Reply.Json(s.Notifications());
+            // the ad boards' image server (AdServer)
+            r["/random_file.php"] = f => Reply.Bytes(Encoding.UTF8.GetBytes(AdServer.RandomFile(f["folder"])));
 
             return r;
         }
@@ -150,8 +152,8 @@ namespace GameServerStandIn
             }
             else
             {
-                // /Marketplace/<id>.sql: a market the store offers, an offer's picture, else not found
-                reply = Reply.Bytes(Store.Market(request.Path.Value) ?? Store.Picture(request.Path.Value));
+                // /Marketplace/<id>.sql: a market the store offers, an offer's picture, an ad board's, else not found
+                reply = Reply.Bytes(Store.Market(request.Path.Value) ?? Store.Picture(request.Path.Value) ?? AdServer.Image(request.Path.Value));
             }
 
             Action<string> log = Log;

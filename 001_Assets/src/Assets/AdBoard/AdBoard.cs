@@ -84,7 +84,7 @@ public class AdBoard : MonoBehaviour
     IEnumerator getRandomImage()
     {
 		
-      string url = "http://adserver.example/random_file.php?folder=adboard_images/&extensions=jpg|png&board_id="+boardID;
+      string url = Config.AdServerUrl + "random_file.php?folder=adboard_images/&extensions=jpg|png&board_id="+boardID;
 
       WWW www = new WWW(url);
 
@@ -93,7 +93,7 @@ public class AdBoard : MonoBehaviour
       if (www.error == null)
       {
 		  
-        WWW imageReq = new WWW("http://adserver.example/"+www.text);
+        WWW imageReq = new WWW(Config.AdServerUrl+www.text);
         yield return imageReq;
         imageContainers = new AdImageContainer[1];
         imageContainers[0] = new AdImageContainer();

@@ -33,6 +33,20 @@ public static class Config
     }
     #endregion
 
+    #region Ad server
+    public const string DefaultAdServerUrl = "http://adserver.example/";
+
+    // the ad boards' image server, ending with '/'; AD_SERVER_URL in the environment
+    public static string AdServerUrl
+    {
+        get
+        {
+            string url = Environment.GetEnvironmentVariable("AD_SERVER_URL");
+            return string.IsNullOrEmpty(url) ? DefaultAdServerUrl : url;
+        }
+    }
+    #endregion
+
     #region Player
     // this device's id, made once and kept in the PlayerPrefs (Wizard.ZeroDB keeps it)
     public static string InstanceID
