@@ -19,8 +19,8 @@ namespace Tests
             return gui;
         }
 
-        // J24: from the garage's clan widget the player creates a clan, sees it with its members and among the top clans,
-        // and leaves it; the server stand-in holds the clan while the player is in it.
+        // J24: from the garage's clan widget the player creates a clan and sees it with its members (a new member on the
+        // next tap of "My clan") and among the top clans, and leaves it; the server stand-in holds the clan and its members.
         [Fact]
         public void ClanIsCreatedShownAmongTheTopAndLeft()
         {
@@ -35,11 +35,17 @@ namespace Tests
             Assert.Equal("Racers", (string)clan["name"]);
             Assert.Equal(Me, (string)clan["leader"]);
 
-            Click(gui.myClanButton);
-            Assert.True(gui.membersGui.gameObject.activeSelf);
+            Assert.True(RunUntil(() => gui.membersGui.gameObject.activeSelf));
+            Assert.False(gui.createGui.gameObject.activeSelf);
             Assert.Equal("Racers", gui.membersGui.clanName.TextKey);
             Assert.Equal("1/50", gui.membersGui.clanMembersCount.TextKey);
             Assert.True(gui.membersGui.clanLeaveButton.gameObject.activeSelf);
+            Assert.False(gui.membersGui.clanBackButton.gameObject.activeSelf);
+
+            Player("bob", "Bob");
+            Server.Store.JoinClan("bob", gui.myClanId);
+            Click(gui.myClanButton);
+            Assert.True(RunUntil(() => gui.membersGui.clanMembersCount.TextKey == "2/50"));
 
             Click(gui.clanLeaderboardButton);
             Assert.True(RunUntil(() => gui.topClansList.Items.Count == 1));
@@ -50,7 +56,7 @@ namespace Tests
             Click(gui.membersGui.clanLeaveButton);
             Assert.True(RunUntil(() => gui.myClanId == -1));
             Assert.Equal(0, (int)Server.Store.MyClan(Me)["clan_id"]);
-            Assert.Empty((JsonArray)Server.Store.GetClans(null)["clans"]);
+            Assert.Equal("bob", (string)Server.Store.ViewClan(1)["members"][0]["name"]);
         }
         static string Dialog()
         {

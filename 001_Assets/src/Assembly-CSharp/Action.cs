@@ -228,6 +228,7 @@ public class Action : MonoBehaviour
             }
                      
             if (OnSelect != null) OnSelect.Invoke(this, Data);
+            if (OnClicked != null) OnClicked.Invoke(this, Data);
          }
       }               
    }
