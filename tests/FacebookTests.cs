@@ -16,17 +16,12 @@ namespace Tests
             return fb;
         }
 
-        /// <summary>
-        /// A request the server holds for the player, on the received-gifts tab's item (the game has no code that lists
-        /// the requests there: the item is given the first request the server answers, as CheckFBRequests reads them).
-        /// </summary>
-        FBRecieveGift Received(FBGUI fb)
+        /// <summary>The received-gifts tab opened, its item showing the request the server holds that matches.</summary>
+        static FBRecieveGift Received(FBGUI fb, System.Func<FBRecieveGift, bool> match)
         {
             Click(fb.RecieveGiftButton);
-            Wizard.GetRequestsReply reply = JsonMapper.ToObject<Wizard.GetRequestsReply>(Server.Store.GetRequests(Me).ToJsonString());
-            FBRecieveGift item = fb.RecieveGiftsTab.GetComponentInChildren<FBRecieveGift>();
-            item.Setup(reply.Requests.First(r => !r.Used && !r.Accepted));
-            item.Button.gameObject.SetActive(true);
+            FBRecieveGift item = null;
+            Assert.True(RunUntil(() => (item = fb.RecieveGiftsTab.GetComponentsInChildren<FBRecieveGift>().FirstOrDefault(match)) != null));
             return item;
         }
 
@@ -46,6 +41,8 @@ namespace Tests
             Assert.Equal("Login", TwoButtons().titleLabel.text);
             Click(TwoButtons().button2);
             Assert.Null(TwoButtons());
+            PlayerLoop.Step();
+            Assert.Null(GameObject.Find("PopupMessage"));
             Assert.False(FB.IsLoggedIn);
             Assert.Empty(Game.Profile.FacebookFriends);
             Assert.Equal(0, fb.InviteFriendsTab.GetComponent<FacebookInviteManager>().Offset.transform.childCount);
@@ -59,7 +56,7 @@ namespace Tests
             Assert.True(WizardExtender.RequestAny(bob, new string[0], new[] { Me }, (int)Wizard.RequestType.GiftFuel, "Sent you a slot of Fuel"));
             Sync(bob);
             Assert.True(Game.SetFuel(5));
-            FBRecieveGift gift = Received(fb);
+            FBRecieveGift gift = Received(fb, g => g.Type == (int)Wizard.RequestType.GiftFuel);
             Assert.Equal("Bob", gift.Name.text);
             Assert.Equal("Sent you a slot of Fuel", gift.Text.text);
 
@@ -85,7 +82,7 @@ namespace Tests
             Wizard bob = Player("bob", "Bob");
             Assert.True(WizardExtender.RequestAny(bob, new string[0], new[] { Me }, (int)Wizard.RequestType.GiftFuel, "Sent you a slot of Fuel"));
             Sync(bob);
-            FBRecieveGift gift = Received(fb);
+            FBRecieveGift gift = Received(fb, g => g.Type == (int)Wizard.RequestType.GiftFuel);
             Click(gift.Button);
             Assert.Equal("Your fuel tank is already full", Dialog());
             Assert.Equal(10, Game.Profile.Fuel);
@@ -94,15 +91,14 @@ namespace Tests
             Assert.True(WizardExtender.RequestAny(bob, new string[0], new[] { Me }, (int)Wizard.RequestType.RequestFuel, "Need your help! Give it a Fuel"));
             Assert.True(WizardExtender.RequestAny(bob, new string[0], new[] { Me }, (int)Wizard.RequestType.RequestNos, "Need your help! Give it a Nos"));
             Sync(bob);
-            Wizard.GetRequestsReply sent = JsonMapper.ToObject<Wizard.GetRequestsReply>(Server.Store.GetRequests(Me).ToJsonString());
-            FBRecieveGift request = fb.RecieveGiftsTab.GetComponentInChildren<FBRecieveGift>();
-            request.Setup(sent.Requests.First(r => r.Type == (int)Wizard.RequestType.RequestFuel));
+            Click(fb.Close);
+            fb = Screen<FBGUI>("FBGUI");
+            FBRecieveGift request = Received(fb, g => g.Type == (int)Wizard.RequestType.RequestFuel);
             Assert.Equal("Help", request.Button.GetComponentInChildren<UILabel>().text);
             Click(request.Button);
             Assert.Equal("You've helped your friend. I'm sure they won't leave you in need", Dialog());
 
-            request.Setup(sent.Requests.First(r => r.Type == (int)Wizard.RequestType.RequestNos));
-            request.Button.gameObject.SetActive(true);
+            request = Received(fb, g => g.Type == (int)Wizard.RequestType.RequestNos);
             Click(request.Button);
             Assert.Equal("Unknown Error!", Dialog());
             Sync();

@@ -6,8 +6,13 @@ using UnityEngine;
 
 public class CheckFBRequests : MonoBehaviour
 {
+    // the received-gifts tab's item (FBGUI): one is shown for each request the player can answer or claim
+    public FBRecieveGift Item;
+
     void Start()
     {
+        if (Item != null)
+            Item.gameObject.SetActive(false);
         StartCoroutine("LoadRequestsFromServer");
     }
 
@@ -43,13 +48,27 @@ public class CheckFBRequests : MonoBehaviour
         }
 
         int pending = 0;
+        int shown = 0;
         foreach (Wizard.Request request in reply.Requests)
         {
             if (!request.Accepted && !request.Declined && !request.Used)
                 pending++;
+            if (Item != null && !request.Declined && !request.Used && (!request.Accepted || request.SenderName == WizardManager.Current.Profile.Name))
+                Show(request, shown++);
         }
 
         if (pending > 0)
             NotificationManager.ScheduleNotification(NotificationManager.NotificationType.ReceiveGift, null);
+    }
+
+    void Show(Wizard.Request request, int index)
+    {
+        Transform list = Item.transform.parent;
+        GameObject item = index < list.childCount ? list.GetChild(index).gameObject : (GameObject)Instantiate(Item.gameObject);
+        item.transform.parent = list;
+        item.SetActive(true);
+        FBRecieveGift gift = item.GetComponent<FBRecieveGift>();
+        gift.Setup(request);
+        gift.Button.gameObject.SetActive(true);
     }
 }

@@ -23,8 +23,19 @@ public class FacebookManager
 
 	public void LogOut()
 	{
-		if (WizardManager.HasCurrent)
-			WizardManager.Current.Profile.OnFacebookLogInStatusChangedFire();
+		logInStatusChanged();
+	}
+
+	// outside a profile action: fired as the game fires its other events there (Top-Menu's onFbImageChanged)
+	void logInStatusChanged()
+	{
+		if (!WizardManager.HasCurrent)
+			return;
+		ProfileV0 profile = WizardManager.Current.Profile;
+		bool pre = profile.FirstTimeExecution;
+		profile.FirstTimeExecution = true;
+		profile.OnFacebookLogInStatusChangedFire();
+		profile.FirstTimeExecution = pre;
 	}
 
 	public void GetFriends()
@@ -42,8 +53,7 @@ public class FacebookManager
 		else
 			GetFriends();
 
-		if (WizardManager.HasCurrent)
-			WizardManager.Current.Profile.OnFacebookLogInStatusChangedFire();
+		logInStatusChanged();
 	}
 
 	void onGetFriendsDone(FBResult result)
