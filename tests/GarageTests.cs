@@ -233,7 +233,8 @@ namespace Tests
         }
 
         // J10: the plate screen suggests the number typed when it is free; the plate picked is bought through the server
-        // for its price in cash and sold back for the same; a plate another profile has bought is refused.
+        // for its price in cash and sold back for the same; a plate another profile has bought, or one the player's cash
+        // does not pay for, is refused.
         [Fact]
         public void NumberPlatesAreBoughtAndSoldThroughTheServer()
         {
@@ -260,13 +261,26 @@ namespace Tests
                     Assert.Equal(97000, wizard.Profile.Money);
                     Assert.Empty(server.Store.UniqueNumbers()["numbers"].AsArray());
 
-                    Assert.Null(server.Store.BuyNumber("rival", "AE_12321", null)["error"]);
+                    Wizard rival = Wizard.LoadIfExistOrCreate(System.IO.Path.Combine(DataPath, "rival.db"), true, "rival");
+                    Assert.True(rival.SetMoney(1000));
+                    Assert.Null(server.Store.BuyNumber("rival", "AE_12321", rival.LastDiff())["error"]);
                     int revision = wizard.Profile.LastRevision;
                     plates.transform.Find("buyButton").gameObject.SendMessage("OnClick");
                     Assert.True(RunUntil(() => wizard.LastDiffRevisionLock == -1));
                     Assert.Empty(wizard.Profile.Garage.NumberPlates);
                     Assert.Equal(97000, wizard.Profile.Money);
                     Assert.Equal(revision, wizard.Profile.LastRevision);
+
+                    // the server sells no plate the player's cash does not pay for, as the game's rule refuses it
+                    Assert.True(wizard.SetMoney(300));
+                    plates.transform.Find("input").GetComponent<UIInput>().text = "55";
+                    Assert.True(RunUntil(() => plates.transform.Find("suggested/table").GetComponentInChildren<NumberPlateSelect>().NumberPlate == "AE_55"));
+                    plates.transform.Find("suggested/table").GetChild(0).gameObject.SendMessage("OnSelectItem");
+                    plates.transform.Find("buyButton").gameObject.SendMessage("OnClick");
+                    Assert.True(RunUntil(() => wizard.LastDiffRevisionLock == -1));
+                    Assert.Empty(wizard.Profile.Garage.NumberPlates);
+                    Assert.Equal(300, wizard.Profile.Money);
+                    Assert.Single(server.Store.UniqueNumbers()["numbers"].AsArray());
                 }
                 finally
                 {
