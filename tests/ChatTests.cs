@@ -79,7 +79,10 @@ namespace Tests
             Hud();
             ClanGui gui = Screen<ClanGui>("ClanGui");
             Assert.True(RunUntil(() => gui.GotMyClanFromServer));
+            Wizard.ViewClanReply loaded = gui.myClan;
             Click(gui.widget.viewClanTab);
+            // the page opens on "My clan", which shows the clan afresh from the server
+            Assert.True(RunUntil(() => gui.membersGui.viewClan != loaded));
             return gui;
         }
 
@@ -135,7 +138,6 @@ namespace Tests
             Server.Store.CreateClan("bob", "Rivals", "teamsymbol2", "", "0", 0);
             Server.Store.JoinClan(Me, 1);
             ClanGui gui = OpenClanChat();
-            Click(gui.myClanButton);
             ClanPlayerItemGui member = gui.membersGui.clanMembersList.GetComponentsInChildren<ClanPlayerItemGui>().First(m => m.nameLabel.TextKey == "Bob");
             Click(member);
             Click(gui.player_Popup.offerButton);

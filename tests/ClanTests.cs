@@ -13,7 +13,7 @@ namespace Tests
         {
             Hud();
             ClanGui gui = Screen<ClanGui>("ClanGui");
-            Assert.True(RunUntil(() => gui.GotMyClanIdFromServer));
+            Assert.True(RunUntil(() => gui.GotMyClanIdFromServer && (gui.myClanId <= 0 || gui.GotMyClanFromServer)));
             Click(gui.widget.viewClanTab);
             PlayerLoop.Step();
             return gui;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using GameServerStandIn;
 using LorleMex;
 using UnityEngine;
@@ -274,8 +275,9 @@ namespace Tests
                     // the server sells no plate the player's cash does not pay for, as the game's rule refuses it
                     Assert.True(wizard.SetMoney(300));
                     plates.transform.Find("input").GetComponent<UIInput>().text = "55";
-                    Assert.True(RunUntil(() => plates.transform.Find("suggested/table").GetComponentInChildren<NumberPlateSelect>().NumberPlate == "AE_55"));
-                    plates.transform.Find("suggested/table").GetChild(0).gameObject.SendMessage("OnSelectItem");
+                    NumberPlateSelect plate = null;
+                    Assert.True(RunUntil(() => (plate = plates.transform.Find("suggested/table").GetComponentsInChildren<NumberPlateSelect>().FirstOrDefault(n => n.NumberPlate == "AE_55")) != null));
+                    plate.gameObject.SendMessage("OnSelectItem");
                     plates.transform.Find("buyButton").gameObject.SendMessage("OnClick");
                     Assert.True(RunUntil(() => wizard.LastDiffRevisionLock == -1));
                     Assert.Empty(wizard.Profile.Garage.NumberPlates);

@@ -98,8 +98,9 @@ namespace Tests
             Hud();
             ClanGui gui = Screen<ClanGui>("ClanGui");
             Assert.True(RunUntil(() => gui.GotMyClanFromServer));
+            Wizard.ViewClanReply loaded = gui.myClan;
             Click(gui.widget.viewClanTab);
-            Click(gui.myClanButton);
+            Assert.True(RunUntil(() => gui.membersGui.viewClan != loaded));
 
             Click(Member(gui.membersGui.clanMembersList, "Dave"));
             Click(gui.player_Popup.viewProfileButton);
