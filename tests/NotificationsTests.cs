@@ -23,9 +23,7 @@ namespace Tests
         /// <summary>The garage reached from the start, with its top menu, the player's tank short of fuel.</summary>
         static GameObject Garage()
         {
-            Program.LoadFirstScene();
-            Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
-            Wizard w = WizardManager.Current;
+            Wizard w = StartInGarage();
             w.SetFuel(w.Profile.MaxFuel - 2);
             GameObject hud = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("topMenu"));
             PlayerLoop.Step();

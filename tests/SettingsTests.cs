@@ -9,8 +9,7 @@ namespace Tests
     {
         static void Garage()
         {
-            Program.LoadFirstScene();
-            Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
+            StartInGarage();
         }
 
         /// <summary>The garage's settings entry: the screen "UI Root (2D)(settings)" holds the settings screen.</summary>
@@ -132,7 +131,7 @@ namespace Tests
             w.SetGems(car.GoldForDelivery);
             Assert.True(w.BuyItem(car, false));
             Assert.True(w.Delivery(V0_Delivery.ItemType.Car, 0, car.GoldForDelivery, DateTime.UtcNow));
-            Assert.True(w.SetCurrentGame(new[] { 0 }, new[] { -1 }, 0, 0, 0, true, DateTime.UtcNow));
+            Assert.True(w.SetCurrentGame(new[] { 0 }, new[] { -1 }, 0, 1, 0, true, DateTime.UtcNow));
             LoadingGui.Load(LoadingGui.Type.GameLoading);
             Assert.True(RunUntil(() => Application.loadedLevelName == w.Profile.LocalCurrentGame.Scene));
             UnityEngine.Object.Instantiate(Resources.Load("raceLevel"));
