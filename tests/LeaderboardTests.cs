@@ -33,6 +33,24 @@ namespace Tests
             return Object.FindObjectOfType<ProfileGui>();
         }
 
+        // J02: the profile screen's edit panel: the player types a new nickname, picks a country and confirms; the server
+        // finds the name free, the profile takes both and the server holds the name after the next sync.
+        [Fact]
+        public void NicknameAndCountryAreChangedFromTheProfileScreen()
+        {
+            ProfileGui profile = OpenProfile();
+            Click(utiles.findChildByName<Action>(profile.gameObject, "editProfileButton"));
+            ProfileGui_EditProfile edit = profile.GetComponentInChildren<ProfileGui_EditProfile>();
+            utiles.findChildByName<UIInput>(edit.gameObject, "garageNameInput").text = "Racer";
+            Click(utiles.findChildByName<Action>(edit.gameObject, "flagAE"));
+            Click(utiles.findChildByName<Action>(edit.gameObject, "confirmButton"));
+            Assert.True(RunUntil(() => Game.Profile.NickName == "Racer"));
+            Assert.Equal("AE", Game.Profile.CountryCode);
+            Assert.False(edit.gameObject.activeSelf);
+            Sync();
+            Assert.False((bool)Server.Store.IsNickNameAvailable("Racer")["available"]);
+        }
+
         // J27: the profile screen opened from the garage shows the player's own trophies and league, the leaders of its
         // league and the top players, all, of its country and of its Facebook friends, from the players the server holds.
         [Fact]

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 // The game's input field: keeps its text and limit in the UIInput of its object. What is typed reaches
-// eventReceiver (this object when empty) as OnInputChanged with the last character, and Enter as OnSubmit.
+// eventReceiver (this object when empty) as OnInputChanged with the last character, and Enter as OnSubmit;
+// a UILabelDynamic of the object takes it as its TextKey.
 public class UIInputDynamic : MonoBehaviour
 {
     public GameObject eventReceiver;
@@ -73,6 +74,13 @@ public class UIInputDynamic : MonoBehaviour
         {
             textValue = current;
             lastText = current;
+
+            // a name field the screens read from its label (garageNameInput's TextKey) shows what is typed
+            UILabelDynamic shown = GetComponent<UILabelDynamic>();
+            if (shown != null)
+            {
+                shown.TextKey = current;
+            }
 
             char c = (current.Length > 0) ? current[current.Length - 1] : '\b';
             getReceiver().SendMessage("OnInputChanged", c, SendMessageOptions.DontRequireReceiver);
