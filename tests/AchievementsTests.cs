@@ -7,12 +7,11 @@ namespace Tests
 {
     public class AchievementsTests : Engine
     {
-        /// <summary>The garage's top menu and its PDA, joined as the garage scene joins them.</summary>
+        /// <summary>The garage's HUD, with its top menu and its PDA.</summary>
         static GameObject Garage(out GameObject top)
         {
-            top = (GameObject)Object.Instantiate(Resources.Load("topMenu"));
-            GameObject gui = (GameObject)Object.Instantiate(Resources.Load("pdaGui"));
-            top.GetComponent<top_menu_gui>().pdaGui = gui.GetComponent<TelvabexGuiObj>().pdaGui;
+            GameObject gui = (GameObject)Object.Instantiate(Resources.Load("garageGui"));
+            top = gui.transform.Find("topMenu").gameObject;
             PlayerLoop.Step();
             return gui;
         }

@@ -10,7 +10,7 @@ namespace Tests
         Wizard w;
         DeliveryMessage delivery;
 
-        // The garage with its market screen, as the garage scene holds it, and a profile with the given cash and gold.
+        // The garage with its HUD and market screen, as the garage scene holds them, and a profile with the given cash and gold.
         void OpenMarket(string tab, double money, int gems)
         {
             PlayerLoop.SetLevel("MainmenuGarage");
@@ -18,7 +18,7 @@ namespace Tests
             w = WizardManager.Current;
             Assert.True(w.SetMoney(money));
             Assert.True(w.SetGems(gems));
-            GameObject screen = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("MarketScreen"));
+            GameObject screen = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"));
             PlayerLoop.Step();
             delivery = screen.GetComponent<TelvabexGuiObj>().deliveryMessage;
             TelvabexGUI.MainGui.onMarketClicked(null, tab);

@@ -10,8 +10,7 @@ namespace Tests
     {
         ChatGui OpenChat()
         {
-            ChatGui chat = Screen<ChatGui>("ChatGui");
-            Hud(chat.gameObject);
+            ChatGui chat = Hud().chatGui.GetComponent<ChatGui>();
             PlayerLoop.Run(40);
             Click(chat.Slider);
             return chat;

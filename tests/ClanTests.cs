@@ -201,8 +201,7 @@ namespace Tests
         {
             Player("bob", "Bob");
             Server.Store.CreateClan("bob", "Rivals", "teamsymbol2", "", "0", 0);
-            ChatGui chat = Screen<ChatGui>("ChatGui");
-            Hud(chat.gameObject);
+            ChatGui chat = Hud().chatGui.GetComponent<ChatGui>();
             PlayerLoop.Run(40);
             Click(chat.Slider);
             Click(chat.Clan);

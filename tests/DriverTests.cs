@@ -7,7 +7,7 @@ namespace Tests
 {
     public class DriverTests : Engine
     {
-        const string Panel = "GarageDrivers/gui/";
+        const string Panel = "garageDriversGui/GarageDrivers/gui/";
 
         static Wizard Garage()
         {
@@ -22,7 +22,7 @@ namespace Tests
             PlayerLoop.Step();
         }
 
-        // The garage (its gui with the drivers screen) and a delivered car.
+        // The garage (its HUD with the drivers screen) and a delivered car.
         static GameObject GarageWithCar(Wizard w)
         {
             ProfileV0.Market.Item car = w.Profile.MarketPlace.GetItem("FJCruiser");
@@ -30,7 +30,7 @@ namespace Tests
             Assert.True(w.SetGems(car.GoldForDelivery));
             Assert.True(w.BuyItem(car, false));
             Assert.True(w.Delivery(V0_Delivery.ItemType.Car, 0, car.GoldForDelivery, DateTime.UtcNow));
-            GameObject gui = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageDriversGui"));
+            GameObject gui = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"));
             PlayerLoop.Step();
             return gui;
         }
@@ -38,7 +38,7 @@ namespace Tests
         // The drivers screen opened from the garage's driver button, on the given driver.
         static void OpenDrivers(GameObject gui, int driver)
         {
-            Click(gui, "driverButton");
+            Click(gui, "garageDriversGui/driverButton");
             PlayerLoop.Run(2);
             Click(gui, Panel + "camera/root/driver" + (driver + 1));
         }
@@ -53,8 +53,8 @@ namespace Tests
             return gui;
         }
 
-        // J13: a driver hired from the market's driver card and delivered at once, trained on the drivers screen and
-        // finished at once for gold, then put in the car and taken out again.
+        // J13: a driver hired from the market's driver card (the top menu's "+ driver") and delivered at once, trained on the
+        // drivers screen and finished at once for gold, then put in the car and taken out again.
         [Fact]
         public void HireTrainAndAssignADriverFromTheGarage()
         {
@@ -62,10 +62,10 @@ namespace Tests
             GameObject gui = GarageWithCar(w);
             Assert.True(w.SetMoney(2000));
             Assert.True(w.SetGems(3));
-            MarketDriverItem card = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("MarketDriverItem"))).GetComponent<MarketDriverItem>();
-            card.Setup(w.Profile.MarketPlace.GetItem("Sniper_1"));
-            Click(card.gameObject, "buy");
-            Click(gui, "DeliveryMessage/Button2");
+            Click(gui, "topMenu/addDriver");
+            MarketDriverItem card = Array.Find(gui.GetComponentsInChildren<MarketDriverItem>(), d => d.Name.text == w.Profile.MarketPlace.GetItem("Sniper_1").Name);
+            Click(card.gameObject, "Buy");
+            Click(gui, "deliveryMessage/Button2");
             DriverItemV0 hired = w.Profile.Garage.Drivers[1];
             Assert.True(hired.DeliverAt <= DateTime.UtcNow);
             Assert.Equal(1500, w.Profile.Money);
@@ -76,7 +76,7 @@ namespace Tests
             Click(gui, Panel + "upgradeButton");
             Assert.True(hired.wasUpgradeStarted);
             Assert.Equal(money - 1500, w.Profile.Money);
-            Click(gui, "DeliveryMessage/Button2");
+            Click(gui, "deliveryMessage/Button2");
             Assert.Equal(2, hired.level);
             Assert.Equal(40, hired.CPI);
             Assert.Equal(0, w.Profile.Gems);
@@ -94,7 +94,7 @@ namespace Tests
             Wizard w = Garage();
             GameObject gui = DriversScreen(w, 1500, 0);
             Click(gui, Panel + "upgradeButton");
-            Click(gui, "DeliveryMessage/Button1");
+            Click(gui, "deliveryMessage/Button1");
             DateTime due = w.Profile.Garage.Drivers[0].StartUpgradeLevelDate;
             Assert.True(due > DateTime.UtcNow.AddMinutes(29));
             Application.Quit();
@@ -118,10 +118,10 @@ namespace Tests
         {
             Wizard w = Garage();
             GameObject gui = DriversScreen(w, 1500, 2);
-            GameObject drivers = gui.transform.Find("GarageDrivers").gameObject;
+            GameObject drivers = gui.transform.Find("garageDriversGui/GarageDrivers").gameObject;
             DriverItemV0 driver = w.Profile.Garage.Drivers[0];
             Click(gui, Panel + "upgradeButton");
-            Click(gui, "DeliveryMessage/Button2");
+            Click(gui, "deliveryMessage/Button2");
             Assert.Equal(2, driver.level);
 
             drivers.SendMessage("DowngradeDriver");
@@ -153,7 +153,7 @@ namespace Tests
 
             Assert.True(w.SetMoney(1500));
             Click(gui, Panel + "upgradeButton");
-            Click(gui, "DeliveryMessage/Button2");
+            Click(gui, "deliveryMessage/Button2");
             Assert.True(driver.wasUpgradeStarted);
             Assert.Equal(1, driver.level);
             Assert.Equal(1, w.Profile.Gems);

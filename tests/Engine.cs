@@ -29,6 +29,8 @@ namespace Tests
             PlayerLoop.Reset();
             global::Debug.Enable = true;
             WizardManager.ApplicationIsQuiting = false;
+            GoogleInAppManager.productPredefined.Clear();
+            GoogleInAppManager.ProductList = null;
         }
 
         /// <summary>Runs frames until the condition holds or the seconds (of real time: answers come over the network) are over.</summary>

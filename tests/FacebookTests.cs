@@ -10,10 +10,8 @@ namespace Tests
     {
         FBGUI OpenFacebook()
         {
-            Hud();
-            FBGUI fb = Screen<FBGUI>("FBGUI");
-            PlayerLoop.Step();
-            return fb;
+            Click(utiles.findChildByName<Action>(Hud().gameObject, "addFriend"));
+            return Object.FindObjectOfType<FBGUI>();
         }
 
         /// <summary>

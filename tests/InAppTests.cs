@@ -5,31 +5,19 @@ using Xunit;
 
 namespace Tests
 {
-    public class InAppTests : Engine, IDisposable
+    public class InAppTests : Engine
     {
         Wizard w;
         GoogleInAppManager store;
 
-        // The garage with the store manager the buy buttons create, once it has listed the products.
+        // The garage, once the game's store manager (on the Manager of the first scene) has listed the products.
         void OpenStore()
         {
             Program.LoadFirstScene();
             Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
             w = WizardManager.Current;
-            GoogleInAppManager.ProductList = null; // a new start has listed nothing yet
-            store = new GameObject("InAppManager").AddComponent<GoogleInAppManager>();
+            store = (GoogleInAppManager)UnityEngine.Object.FindObjectOfType(typeof(GoogleInAppManager));
             Assert.True(RunUntil(() => GoogleInAppManager.ProductList != null));
-        }
-
-        // The billing plugin's events and the store's listing are static: a new start has none of them.
-        public new void Dispose()
-        {
-            if (store != null)
-            {
-                UnityEngine.Object.DestroyImmediate(store.gameObject);
-            }
-            GoogleInAppManager.ProductList = null;
-            base.Dispose();
         }
 
         static GooglePurchase Paid(string product, string order)
@@ -95,7 +83,7 @@ namespace Tests
         public void MarketOffersTheStoreButAPlayerNotSignedInCannotBuy()
         {
             OpenStore();
-            UnityEngine.Object.Instantiate(Resources.Load("MarketScreen"));
+            UnityEngine.Object.Instantiate(Resources.Load("garageGui"));
             PlayerLoop.Step();
             TelvabexGUI.MainGui.onMarketClicked(null, "Car");
             PlayerLoop.Step();
@@ -118,6 +106,24 @@ namespace Tests
             Assert.Equal(1, failed);
             Assert.Empty(w.Profile.Garage.Cars);
             Assert.Equal(0, w.Profile.Gems + w.Profile.Money);
+        }
+
+        // J32: the market's shop lists the store's gold and cash; a player not signed in is asked to sign in to buy.
+        [Fact]
+        public void ShopListsTheStoresGoldAndCashAndAsksToSignIn()
+        {
+            OpenStore();
+            TelvabexGuiObj hud = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"))).GetComponent<TelvabexGuiObj>();
+            PlayerLoop.Step();
+            hud.shopButton.SendMessage("OnClick");
+            PlayerLoop.Step();
+            InAppPurcahse shop = (InAppPurcahse)UnityEngine.Object.FindObjectOfType(typeof(InAppPurcahse));
+            InAppItem[] gold = shop.GoldTable.GetComponentsInChildren<InAppItem>();
+            Assert.Equal(8, gold.Length);
+            Assert.Equal(8, shop.MoneyTable.GetComponentsInChildren<InAppItem>(true).Length);
+
+            gold[0].SendMessage("OnClick");
+            Assert.Equal("Login", ((messageTowButtons)UnityEngine.Object.FindObjectOfType(typeof(messageTowButtons))).titleLabel.text);
         }
     }
 }

@@ -28,8 +28,7 @@ namespace Tests
 
         ProfileGui OpenProfile()
         {
-            Hud().onPlayerNameButtonClicked(null, null);
-            PlayerLoop.Step();
+            Click(Hud().playerNameButton);
             return Object.FindObjectOfType<ProfileGui>();
         }
 

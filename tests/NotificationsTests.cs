@@ -108,9 +108,7 @@ namespace Tests
                     PlayerLoop.SetLevel("MainmenuGarage");
                     Wizard w = WizardManager.Current;
                     Assert.True(WizardExtender.ChangeTutorial(w, w.Profile.TotalTutorial, 0, 0));
-                    GameObject top = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("topMenu"));
-                    GameObject gui = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("pdaGui"));
-                    top.GetComponent<top_menu_gui>().pdaGui = gui.GetComponent<TelvabexGuiObj>().pdaGui;
+                    GameObject top = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"))).transform.Find("topMenu").gameObject;
                     PlayerLoop.Step();
                     top.transform.Find("pda").gameObject.SendMessage("OnClick");
                     Assert.True(RunUntil(() => asked("GET /Api/GetNotifications 200") == 2));

@@ -40,15 +40,15 @@ namespace Tests
             Assert.True(w.Delivery(V0_Delivery.ItemType.Car, 0, car.GoldForDelivery, DateTime.UtcNow));
         }
 
-        // The career screen of the garage level, with the level's HUD (its top menu is the screen's topMenu).
+        // The career screen of the garage level, opened on the garage's HUD from its race button and the area's first garage.
         CareerGarageInfo CareerScreen()
         {
-            new GameObject("TelvabexGUI").AddComponent<TelvabexGuiObj>();
-            GameObject top = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("topMenu"));
-            CareerGarageInfo screen = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("careerGarageInfo"))).GetComponent<CareerGarageInfo>();
-            screen.topMenu = top.GetComponent<top_menu_gui>();
+            GameObject hud = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"));
             PlayerLoop.Step();
-            return screen;
+            Click(hud, "raceButton");
+            hud.transform.Find("areaGui/garage1").SendMessage("OnClick");
+            PlayerLoop.Step();
+            return hud.GetComponentInChildren<CareerGarageInfo>();
         }
 
         static void Click(GameObject root, string button)

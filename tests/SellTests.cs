@@ -17,7 +17,7 @@ namespace Tests
             {
                 Assert.True(w.BuyItem(w.MarketPlace.GetItem(key), false));
             }
-            UnityEngine.Object.Instantiate(Resources.Load("MarketScreen"));
+            UnityEngine.Object.Instantiate(Resources.Load("garageGui"));
             PlayerLoop.Step();
             return w;
         }

@@ -9,21 +9,28 @@ namespace Tests
 {
     public class ShieldTests : Engine
     {
+        // The garage with its HUD, the market's shields opened from the top menu's add-shield button.
         static Wizard Garage()
         {
             Program.LoadFirstScene();
             Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
+            GameObject hud = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"));
+            PlayerLoop.Step();
+            hud.transform.Find("topMenu/addShield").SendMessage("OnClick");
             return WizardManager.Current;
         }
 
-        // A shield's card of the market as the shield tab sets it up, its buy button clicked; the answer is an OK message.
-        static string Buy(Wizard w, string key)
+        static ShieldItemBehav Card(string key)
+        {
+            return TelvabexGUI.MainGui.Market.transform.Find("ShieldPanel/" + key).GetComponent<ShieldItemBehav>();
+        }
+
+        // A shield's card of the market, its buy button clicked; the answer is an OK message.
+        static string Buy(string key)
         {
             GameObject message = GameObject.Find("OKmessageButton");
             if (message != null) UnityEngine.Object.DestroyImmediate(message);
-            ShieldItemBehav card = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("ShieldItem"))).GetComponent<ShieldItemBehav>();
-            card.SetupShieldItem(w.Profile.MarketPlace.GetItem(key));
-            card.buy.OnClick();
+            Card(key).buy.OnClick();
             Assert.True(RunUntil(() => GameObject.Find("OKmessageButton") != null));
             return GameObject.Find("OKmessageButton").GetComponent<OkmessageButton>().titleLabel.text;
         }
@@ -42,7 +49,7 @@ namespace Tests
                     Wizard w = Garage();
                     Assert.True(w.SetGems(120));
                     DateTime bought = DateTime.UtcNow;
-                    Assert.Equal("Congratz! You're \nShielded now", Buy(w, "Shield_01"));
+                    Assert.Equal("Congratz! You're \nShielded now", Buy("Shield_01"));
                     Assert.Equal(20, w.Profile.Gems);
                     Assert.InRange(w.Profile.ShieldExpireAt, bought.AddDays(1), DateTime.UtcNow.AddDays(1));
                     JsonArray held = server.Store.Actions(w.Profile.Name);
@@ -63,19 +70,19 @@ namespace Tests
         {
             Wizard w = Garage();
             Assert.True(w.SetGems(500));
-            Assert.Equal("No Internet!", Buy(w, "Shield_01"));
+            Assert.Equal("No Internet!", Buy("Shield_01"));
             DateTime expiry = w.Profile.ShieldExpireAt;
 
-            Assert.Equal("Buy Failed!", Buy(w, "Shield_01"));
+            Assert.Equal("Buy Failed!", Buy("Shield_01"));
             Assert.Equal(expiry, w.Profile.ShieldExpireAt);
             Assert.Equal(400, w.Profile.Gems);
 
-            Assert.Equal("No Internet!", Buy(w, "Shield_02"));
+            Assert.Equal("No Internet!", Buy("Shield_02"));
             Assert.Equal(expiry.AddDays(2), w.Profile.ShieldExpireAt);
             Assert.Equal(250, w.Profile.Gems);
 
             w.Profile.OneDayShield.CreationDate = DateTime.UtcNow.AddDays(-6);
-            Assert.Equal("No Internet!", Buy(w, "Shield_01"));
+            Assert.Equal("No Internet!", Buy("Shield_01"));
             Assert.Equal(expiry.AddDays(3), w.Profile.ShieldExpireAt);
         }
 
@@ -84,9 +91,7 @@ namespace Tests
         {
             Wizard w = Garage();
             Assert.True(w.SetGems(99));
-            ShieldItemBehav card = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("ShieldItem"))).GetComponent<ShieldItemBehav>();
-            card.SetupShieldItem(w.Profile.MarketPlace.GetItem("Shield_01"));
-            card.buy.OnClick();
+            Card("Shield_01").buy.OnClick();
             PlayerLoop.Run(2);
             Assert.NotNull(GameObject.Find("messageTowButtons"));
             Assert.Equal(DateTime.MinValue, w.Profile.ShieldExpireAt);

@@ -37,14 +37,11 @@ namespace Tests
 
         protected static string Me { get { return WizardManager.Current.Profile.Name; } }
 
-        /// <summary>The garage HUD parts the social screens reach through TelvabexGUI.MainGui.</summary>
-        protected static TelvabexGuiObj Hud(GameObject chat = null)
+        /// <summary>The garage's HUD (its main GUI, TelvabexGUI.MainGui), after its first frame.</summary>
+        protected static TelvabexGuiObj Hud()
         {
-            TelvabexGuiObj hud = new GameObject("garageGui").AddComponent<TelvabexGuiObj>();
-            hud.rewardGui = new GameObject("rewardGui").AddComponent<RewardManager>();
-            hud.postImageToFacebook = new GameObject("postImageToFacebook");
-            hud.chatGui = chat != null ? chat : new GameObject("chatGui");
-            TelvabexGUI.gui = null;
+            TelvabexGuiObj hud = Screen<TelvabexGuiObj>("garageGui");
+            PlayerLoop.Step();
             return hud;
         }
 

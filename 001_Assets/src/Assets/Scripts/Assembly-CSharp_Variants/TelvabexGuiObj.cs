@@ -27,6 +27,7 @@ public class TelvabexGuiObj : MonoBehaviour
     public Action MechanicButton;
     public Action MechanicButton2;
     public Action buyHoodButton;
+    public Action playerNameButton;
 
     public GameObject Market;
     public DriverManager GarageDrivers;
@@ -64,6 +65,8 @@ public class TelvabexGuiObj : MonoBehaviour
             MechanicButton2.OnClicked += onMechanicClicked;
         if (buyHoodButton != null)
             buyHoodButton.OnClicked += buyHoodClicked;
+        if (playerNameButton != null)
+            playerNameButton.OnClicked += onPlayerNameButtonClicked;
 
         guiHood = WizardManager.Current.Profile.GetLastUnlockedHood();
     }
@@ -178,6 +181,20 @@ public class TelvabexGuiObj : MonoBehaviour
         {
             tabs.GaragePanel.SetActive(true);
             tabs.GaragePanel.GetComponent<MarketGarageManager>().ShowGarageItems();
+        }
+        else if (tab == "shield")
+        {
+            tabs.ShieldPanel.SetActive(true);
+            foreach (ProfileV0.Market.Item item in WizardManager.Current.Profile.MarketPlace.GetAllItemsByCategory(ProfileV0.Market.Category.Shield))
+            {
+                if (tabs.ShieldPanel.transform.Find(item.Key) != null)
+                    continue;
+
+                GameObject card = (GameObject)Instantiate(Resources.Load(ProfileV0.Market.Category.Shield, typeof(GameObject)));
+                card.name = item.Key;
+                card.transform.parent = tabs.ShieldPanel.transform;
+                card.GetComponent<ShieldItemBehav>().SetupShieldItem(item);
+            }
         }
         else
         {

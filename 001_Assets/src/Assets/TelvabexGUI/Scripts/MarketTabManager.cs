@@ -7,6 +7,7 @@ public class MarketTabManager : MonoBehaviour
     public GameObject GaragePanel;
     public GameObject DriverPanel;
     public GameObject BundlePanel;
+    public GameObject ShieldPanel;
 
     public Action closeButton;
 
@@ -28,6 +29,8 @@ public class MarketTabManager : MonoBehaviour
             DriverPanel.SetActive(false);
         if (BundlePanel != null)
             BundlePanel.SetActive(false);
+        if (ShieldPanel != null)
+            ShieldPanel.SetActive(false);
     }
 
     public void OnCloseButtonClicked(Action self, object data)
