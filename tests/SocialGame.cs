@@ -37,11 +37,12 @@ namespace Tests
 
         protected static string Me { get { return WizardManager.Current.Profile.Name; } }
 
-        /// <summary>The garage's HUD (its main GUI, TelvabexGUI.MainGui), after its first frame.</summary>
+        /// <summary>The garage's HUD (its main GUI, TelvabexGUI.MainGui), after its first second: the game's once-a-second
+        /// checks (the fuel clock) have run, as before a player's first tap.</summary>
         protected static TelvabexGuiObj Hud()
         {
             TelvabexGuiObj hud = Screen<TelvabexGuiObj>("garageGui");
-            PlayerLoop.Step();
+            PlayerLoop.Run(70);
             return hud;
         }
 
