@@ -61,6 +61,27 @@ namespace Tests
             Assert.False(delivery.gameObject.activeSelf);
         }
 
+        // The top menu's deal bar, on the deal the game made at an earlier start (kept in the player's preferences): the
+        // deal's car is bought on the deal screen and the bar goes.
+        [Fact]
+        public void DealCarIsBoughtFromTheDealBar()
+        {
+            PlayerLoop.SetLevel("MainmenuGarage");
+            w = WizardManager.Current;
+            PlayerPrefs.SetString(w.Profile.Name + "_DealEndDate", DateTime.Now.AddHours(72).ToString());
+            PlayerPrefs.SetString(w.Profile.Name + "_DealCar", "Mustang");
+            Assert.True(w.SetMoney(6000));
+            Transform top = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"))).transform.Find("topMenu");
+            PlayerLoop.Step();
+            top.Find("dealBar").SendMessage("OnClick");
+            PlayerLoop.Step();
+            GameObject.Find("DealGui").transform.Find("buy").SendMessage("OnClick");
+
+            Assert.Equal("Mustang", w.Profile.Garage.Cars[0].Key);
+            Assert.Equal(0, w.Profile.Money);
+            Assert.False(top.Find("dealBar").gameObject.activeSelf);
+        }
+
         [Fact]
         public void DriverHiredInTheMarketArrivesAfterItsWait()
         {
