@@ -205,7 +205,7 @@ namespace Tests
             Garage();
             hud.transform.Find("Mechanic/gui/serviceTab").gameObject.SendMessage("OnPress", true);
             ServiceItemInfo info = Get<ServiceItemInfo>(Service.TrimEnd('/'));
-            info.Initialize(Car.ServiceItems[0]);
+            Assert.Equal("Service", info.nameLabel.TextKey);
             Assert.Equal("Price: 200", info.descLabel.TextKey);
 
             Click(Service + "serviceButton");

@@ -482,6 +482,7 @@ namespace LorleMex
 								service.Races = int.Parse(q.GetString("race"));
 								service.Car = q.GetString("car");
 								service.Type = q.GetString("type");
+								service.ServiceName = marketItem.Name;
 								service.serviceCost = (int)marketItem.Price;
 								service.serviceTime = (int)marketItem.WaitingTime;
 								marketItem.Data = service;

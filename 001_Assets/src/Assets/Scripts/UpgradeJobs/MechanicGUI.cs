@@ -43,6 +43,12 @@ public class MechanicGUI : MonoBehaviour
             upgradeButton.OnClicked += onUpgradeButtonClicked;
         }
 
+        // the service tab shows the primary car's service
+        ServiceItemInfo[] service = GetComponentsInChildren<ServiceItemInfo>(true);
+        Garage garage = wiz.Profile.Garage;
+        if (service.Length > 0 && garage.PrimaryCar >= 0 && garage.Cars[garage.PrimaryCar].ServiceItems.Count > 0)
+            service[0].Initialize(garage.Cars[garage.PrimaryCar].ServiceItems[0]);
+
         showing = true;
     }
 
