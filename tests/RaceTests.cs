@@ -239,24 +239,40 @@ namespace Tests
             Assert.Same(s.MainPlayer, s.GetGarageBasedRanking()[0]);
         }
 
-        [Fact]
-        public void EliminationTakesOutTheCarWithFewerConesWhenTheRoundTimeIsUp()
+        // The career screen on the hood picked on the map, its game picked, its race button, then the team screen's.
+        GameSession RaceFromCareerScreen(int hood, int game, string scene)
         {
-            GarageWithACar();
-            GameSession s = Race(LorleMex.GameLogic.Elimination, 3);
-            Assert.StartsWith("Elimination ", utiles.findChildByName<UILabel>(s.inGameGui.gameObject, "logicLabel").text);
-            Collect(s, s.MainPlayer.MainCar);
-            Frames(4f);
-            Assert.True(Opponent(s).eliminated);
-            Assert.False(s.MainPlayer.MainCar.eliminated);
-            Assert.True(s.GameFinished);
+            CareerGarageInfo info = CareerScreen();
+            info.Hide();
+            info.guiHood = hood;
+            info.guiGarage = 0;
+            info.Show();
+            PlayerLoop.Step();
+            info.games[game].GetComponent<Action>().OnClick();
+            Click(info.gameObject, "careerRace");
+            PlayerLoop.Step();
+            ((TeamVSTeam)UnityEngine.Object.FindObjectOfType(typeof(TeamVSTeam))).raceButton.OnClick();
+            return RaceStarted(scene);
         }
 
+        // J29, J18: the first hood's career games won give the stars the next hood asks for; that hood's drag race and
+        // its elimination start from the career screen. The drag race has no cone and ends at the end line; the
+        // elimination takes out the car with fewer cones when the round's time is up.
         [Fact]
-        public void DragRaceHasNoConeAndEndsWhenThePlayerReachesTheEnd()
+        public void FinishingTheFirstHoodOpensTheNextWhoseDragRaceAndEliminationStartFromTheCareerScreen()
         {
             GarageWithACar();
-            GameSession s = Race(LorleMex.GameLogic.DragRace, 60);
+            foreach (int[] game in new[] { new[] { 1, 0 }, new[] { 1, 1 }, new[] { 2, 0 }, new[] { 2, 1 } })
+            {
+                GameSession won = Race(game[0], game[1]);
+                for (int i = 0; i < 5; i++) Collect(won, won.MainPlayer.MainCar);
+                ResultShown(won);
+            }
+            Assert.Equal(1, p.LastUnlockedHood);
+            Assert.Equal(1, p.GetLastUnlockedHood());
+
+            GameSession s = RaceFromCareerScreen(1, 0, "MOE_backyard_1");
+            Assert.Equal(LorleMex.GameLogic.DragRace, s.Property.Logic);
             Assert.Null(s.LastSpawnedCone);
             Assert.IsType<DragRaceAI>(Opponent(s).ai.AI);
             GameObject end = GameObject.Find("EndTrigger");
@@ -265,6 +281,15 @@ namespace Tests
             end.SendMessage("OnTriggerEnter", s.MainPlayer.MainCar.Obj.GetComponentInChildren<Collider>());
             Assert.True(s.GameFinished);
             Assert.True(s.Snapshot.GetPlayer(p.Name).WinPercentage >= 0.5);
+            ResultShown(s);
+
+            s = RaceFromCareerScreen(1, 1, "MOE_backyard_2");
+            Assert.StartsWith("Elimination ", utiles.findChildByName<UILabel>(s.inGameGui.gameObject, "logicLabel").text);
+            Collect(s, s.MainPlayer.MainCar);
+            Frames(s.Property.Time + 1);
+            Assert.True(Opponent(s).eliminated);
+            Assert.False(s.MainPlayer.MainCar.eliminated);
+            Assert.True(s.GameFinished);
         }
 
         [Fact]
@@ -341,10 +366,20 @@ namespace Tests
             GarageWithACar();
             w.SetGems(3);
             double money = p.Money;
-            GameSession s = Race(LorleMex.GameLogic.FirstXCones, 90, GameMode.Practice);
+            // the practice garage's cone-time game, started from the career screen: no opponent, each cone adds time
+            CareerGarageInfo info = CareerScreen();
+            info.Hide();
+            info.guiGarage = 5;
+            info.Show();
+            PlayerLoop.Step();
+            Click(info.gameObject, "careerRace");
+            GameSession s = RaceStarted("DubaiMall_backyard_3");
+            Assert.Equal(LorleMex.GameLogic.ConeTime, s.Property.Logic);
+            Assert.Single(s.Players);
             s.inGameGui.nitroButton[0].OnClick();
             Assert.Equal(1, s.MainPlayer.BoughtNitro);
-            for (int i = 0; i < 5; i++) Collect(s, s.MainPlayer.MainCar);
+            for (int i = 0; i < 2; i++) Collect(s, s.MainPlayer.MainCar);
+            Assert.True(RunUntil(() => s.GameFinished));
             ResultShown(s);
 
             Assert.Equal(3 - p.NitroPrice, p.Gems);

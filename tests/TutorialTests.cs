@@ -31,7 +31,7 @@ namespace Tests
 
             // the first card starts the tutorial race in a car the game lends
             Tap(tutorial, "startRace");
-            Assert.True(RunUntil(() => Application.loadedLevelName == "DubaiMall"));
+            Assert.True(RunUntil(() => Application.loadedLevelName == "JBRDrifting_tutorial"));
             Assert.Equal(1, profile.CompletedTutorial);
             Assert.Equal("Tutorial", profile.LocalCurrentGame.Key);
             Object.Instantiate(Resources.Load("raceLevel"));
@@ -76,7 +76,7 @@ namespace Tests
         public void ARestartHalfWayGoesBackToTheTutorialScene()
         {
             Tap(StartWithTutorial(), "startRace");
-            Assert.True(RunUntil(() => Application.loadedLevelName == "DubaiMall"));
+            Assert.True(RunUntil(() => Application.loadedLevelName == "JBRDrifting_tutorial"));
             Application.Quit();
 
             NewProcess();
