@@ -25,9 +25,10 @@ namespace Tests
         {
             Program.LoadFirstScene();
             Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
+            GameObject hud = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"))).transform.Find("topMenu").gameObject;
+            PlayerLoop.Run(70);   // the HUD's first second: the fuel clock has started, as before a player's first tap
             Wizard w = WizardManager.Current;
             w.SetFuel(w.Profile.MaxFuel - 2);
-            GameObject hud = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"))).transform.Find("topMenu").gameObject;
             PlayerLoop.Step();
             return hud;
         }

@@ -13,12 +13,14 @@ namespace Tests
             Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
         }
 
-        /// <summary>The garage's settings entry: the screen "UI Root (2D)(settings)" holds the settings screen.</summary>
+        /// <summary>The garage's settings entry, the profile screen's settings tab: "UI Root (2D)(settings)" holds the screen.</summary>
         static SettingsUI OpenSettings()
         {
             GameObject garage = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"));
             PlayerLoop.Step();
-            garage.GetComponent<TelvabexGuiObj>().onSettingsClicked(null, null);
+            garage.GetComponent<TelvabexGuiObj>().playerNameButton.SendMessage("OnClick");
+            PlayerLoop.Step();
+            utiles.findChildByName(GameObject.Find("profile_gui"), "3SettingsButton").SendMessage("OnClick");
             PlayerLoop.Step();
             return GameObject.Find("UI Root (2D)(settings)").GetComponentInChildren<SettingsUI>();
         }
