@@ -13,9 +13,7 @@ namespace Tests
         // The garage, once the game's store manager (on the Manager of the first scene) has listed the products.
         void OpenStore()
         {
-            Program.LoadFirstScene();
-            Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
-            w = WizardManager.Current;
+            w = StartInGarage();
             store = (GoogleInAppManager)UnityEngine.Object.FindObjectOfType(typeof(GoogleInAppManager));
             Assert.True(RunUntil(() => GoogleInAppManager.ProductList != null));
         }

@@ -7,12 +7,6 @@ namespace Tests
 {
     public class SettingsTests : Engine
     {
-        static void Garage()
-        {
-            Program.LoadFirstScene();
-            Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
-        }
-
         /// <summary>The garage's settings entry, the profile screen's settings tab: "UI Root (2D)(settings)" holds the screen.</summary>
         static SettingsUI OpenSettings()
         {
@@ -33,7 +27,7 @@ namespace Tests
         [Fact]
         public void ControlsVolumeAndRateUsAreKeptAfterClosing()
         {
-            Garage();
+            StartInGarage();
             ProfileV0 profile = WizardManager.Current.Profile;
             double money = profile.Money;
 
@@ -52,7 +46,7 @@ namespace Tests
 
             Application.Quit();
             NewProcess();
-            Garage();
+            StartInGarage();
             profile = WizardManager.Current.Profile;
             Assert.Equal(0.2f, profile.MusicVolume);
             Assert.Equal("Accelerometer", profile.ControlType);
@@ -64,7 +58,7 @@ namespace Tests
         [Fact]
         public void SocialRewardsAreGivenOnceOrAfterTheirDaysAndSmsFallsBackToEmail()
         {
-            Garage();
+            StartInGarage();
             Wizard w = WizardManager.Current;
             double money = w.Profile.Money;
             int gems = w.Profile.Gems;
@@ -87,7 +81,7 @@ namespace Tests
         [Fact]
         public void DeveloperLogSwitchAddsAndRemovesTheDeveloperPanel()
         {
-            Garage();
+            StartInGarage();
             ProfileV0 profile = WizardManager.Current.Profile;
             SettingsUI settings = OpenSettings();
             GameObject wizardManager = WizardManager.Instance.gameObject;
@@ -107,7 +101,7 @@ namespace Tests
         [Fact]
         public void LanguageIsKeptAndAnUnknownCountryBecomesTheDefaultOne()
         {
-            Garage();
+            StartInGarage();
             Wizard w = WizardManager.Current;
             Click(OpenSettings(), "ArabicLanguageButton");
             Assert.True(w.SetCountry("AE"));
@@ -117,7 +111,7 @@ namespace Tests
 
             Application.Quit();
             NewProcess();
-            Garage();
+            StartInGarage();
             Assert.Equal("Arabic", WizardManager.Current.Profile.CurrentLanguage);
             Assert.Equal(LanguageCode.AR, Translations.CurrentLanguage);
             Assert.Equal("CG", WizardManager.Current.Profile.CountryCode);
@@ -127,14 +121,14 @@ namespace Tests
         [Fact]
         public void SettingsOpenFromTheRacesPauseMenu()
         {
-            Garage();
+            StartInGarage();
             Wizard w = WizardManager.Current;
             ProfileV0.Market.Item car = w.Profile.MarketPlace.GetItem("FJCruiser");
             w.SetMoney(car.Price);
             w.SetGems(car.GoldForDelivery);
             Assert.True(w.BuyItem(car, false));
             Assert.True(w.Delivery(V0_Delivery.ItemType.Car, 0, car.GoldForDelivery, DateTime.UtcNow));
-            Assert.True(w.SetCurrentGame(new[] { 0 }, new[] { -1 }, 0, 0, 0, true, DateTime.UtcNow));
+            Assert.True(w.SetCurrentGame(new[] { 0 }, new[] { -1 }, 0, 1, 0, true, DateTime.UtcNow));
             LoadingGui.Load(LoadingGui.Type.GameLoading);
             Assert.True(RunUntil(() => Application.loadedLevelName == w.Profile.LocalCurrentGame.Scene));
             UnityEngine.Object.Instantiate(Resources.Load("raceLevel"));

@@ -12,12 +12,11 @@ namespace Tests
         // The garage with its HUD, the market's shields opened from the top menu's add-shield button.
         static Wizard Garage()
         {
-            Program.LoadFirstScene();
-            Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
+            Wizard w = StartInGarage();
             GameObject hud = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"));
             PlayerLoop.Step();
             hud.transform.Find("topMenu/addShield").SendMessage("OnClick");
-            return WizardManager.Current;
+            return w;
         }
 
         static ShieldItemBehav Card(string key)
