@@ -78,7 +78,7 @@ namespace Tests
         }
 
         // The clan name follows the game's rule (GameRules.IsClanNameValid) on the server; a full clan is refused on the
-        // device; an invitation-only clan refuses the player until a member invites it.
+        // device (and "back" returns to the search); an invitation-only clan refuses the player until a member invites it.
         [Fact]
         public void BadNameFullClanAndInvitationOnlyClanAreRefused()
         {
@@ -97,6 +97,9 @@ namespace Tests
             FindAndJoin(gui, "Full");
             Assert.Equal("Clan is full.", Dialog());
             Assert.Equal(0, (int)Server.Store.MyClan(Me)["clan_id"]);
+            Assert.True(gui.membersGui.clanBackButton.gameObject.activeSelf);
+            Click(gui.membersGui.clanBackButton);
+            Assert.True(gui.searchGui.gameObject.activeSelf);
 
             FindAndJoin(gui, "Riv");
             Assert.True(RunUntil(() => Dialog() != null));
