@@ -10,7 +10,7 @@ namespace Tests
         Wizard w;
         DeliveryMessage delivery;
 
-        // The garage with its market screen, as the garage scene holds it, and a profile with the given cash and gold.
+        // The garage with its HUD and market screen, as the garage scene holds them, and a profile with the given cash and gold.
         void OpenMarket(string tab, double money, int gems)
         {
             PlayerLoop.SetLevel("MainmenuGarage");
@@ -18,7 +18,7 @@ namespace Tests
             w = WizardManager.Current;
             Assert.True(w.SetMoney(money));
             Assert.True(w.SetGems(gems));
-            GameObject screen = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("MarketScreen"));
+            GameObject screen = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"));
             PlayerLoop.Step();
             delivery = screen.GetComponent<TelvabexGuiObj>().deliveryMessage;
             TelvabexGUI.MainGui.onMarketClicked(null, tab);
@@ -59,6 +59,27 @@ namespace Tests
             Assert.Equal(8, w.Profile.Gems);
             Assert.True(car.DeliverAt <= DateTime.UtcNow);
             Assert.False(delivery.gameObject.activeSelf);
+        }
+
+        // The top menu's deal bar, on the deal the game made at an earlier start (kept in the player's preferences): the
+        // deal's car is bought on the deal screen and the bar goes.
+        [Fact]
+        public void DealCarIsBoughtFromTheDealBar()
+        {
+            PlayerLoop.SetLevel("MainmenuGarage");
+            w = WizardManager.Current;
+            PlayerPrefs.SetString(w.Profile.Name + "_DealEndDate", DateTime.Now.AddHours(72).ToString());
+            PlayerPrefs.SetString(w.Profile.Name + "_DealCar", "Mustang");
+            Assert.True(w.SetMoney(6000));
+            Transform top = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"))).transform.Find("topMenu");
+            PlayerLoop.Step();
+            top.Find("dealBar").SendMessage("OnClick");
+            PlayerLoop.Step();
+            GameObject.Find("DealGui").transform.Find("buy").SendMessage("OnClick");
+
+            Assert.Equal("Mustang", w.Profile.Garage.Cars[0].Key);
+            Assert.Equal(0, w.Profile.Money);
+            Assert.False(top.Find("dealBar").gameObject.activeSelf);
         }
 
         [Fact]

@@ -29,6 +29,8 @@ namespace Tests
             PlayerLoop.Reset();
             global::Debug.Enable = true;
             WizardManager.ApplicationIsQuiting = false;
+            GoogleInAppManager.productPredefined.Clear();
+            GoogleInAppManager.ProductList = null;
         }
 
         /// <summary>Runs frames until the condition holds or the seconds (of real time: answers come over the network) are over.</summary>
@@ -42,6 +44,16 @@ namespace Tests
                 Thread.Sleep(1);
             }
             return true;
+        }
+
+        /// <summary>The game started as Player starts it, with the tutorial switched off in the Manager as a developer
+        /// does, up to the garage.</summary>
+        protected static LorleMex.Wizard StartInGarage()
+        {
+            Program.LoadFirstScene();
+            UnityEngine.Object.FindObjectOfType<Manager>().showTutorial = false;
+            Xunit.Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
+            return WizardManager.Current;
         }
 
         public void Dispose()

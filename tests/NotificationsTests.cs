@@ -20,14 +20,12 @@ namespace Tests
             TimeZoneInfo.ClearCachedData();
         }
 
-        /// <summary>The garage reached from the start, with its top menu, the player's tank short of fuel.</summary>
+        /// <summary>The garage reached from the start, with its HUD; its top menu, the player's tank short of fuel.</summary>
         static GameObject Garage()
         {
-            Program.LoadFirstScene();
-            Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
-            Wizard w = WizardManager.Current;
+            Wizard w = StartInGarage();
             w.SetFuel(w.Profile.MaxFuel - 2);
-            GameObject hud = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("topMenu"));
+            GameObject hud = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"))).transform.Find("topMenu").gameObject;
             PlayerLoop.Step();
             return hud;
         }
@@ -110,8 +108,7 @@ namespace Tests
                     GameObject top = Garage();
                     Wizard w = WizardManager.Current;
                     Assert.True(WizardExtender.ChangeTutorial(w, w.Profile.TotalTutorial, 0, 0));
-                    GameObject gui = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("pdaGui"));
-                    top.GetComponent<top_menu_gui>().pdaGui = gui.GetComponent<TelvabexGuiObj>().pdaGui;
+                    GameObject gui = top.transform.parent.Find("pdaGui").gameObject;
                     UILabel count = top.transform.Find("pda/notificationLabel").GetComponent<UILabel>();
                     Assert.True(RunUntil(() => count.text == "2"));
                     top.transform.Find("pda").gameObject.SendMessage("OnClick");
