@@ -23,9 +23,11 @@ namespace Tests
         /// <summary>The garage reached from the start, with its HUD; its top menu, the player's tank short of fuel.</summary>
         static GameObject Garage()
         {
-            Wizard w = StartInGarage();
-            w.SetFuel(w.Profile.MaxFuel - 2);
+            StartInGarage();
             GameObject hud = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"))).transform.Find("topMenu").gameObject;
+            PlayerLoop.Run(70);   // the HUD's first second: the fuel clock has started, as before a player's first tap
+            Wizard w = WizardManager.Current;
+            w.SetFuel(w.Profile.MaxFuel - 2);
             PlayerLoop.Step();
             return hud;
         }

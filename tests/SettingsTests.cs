@@ -7,17 +7,14 @@ namespace Tests
 {
     public class SettingsTests : Engine
     {
-        static void Garage()
-        {
-            StartInGarage();
-        }
-
-        /// <summary>The garage's settings entry: the screen "UI Root (2D)(settings)" holds the settings screen.</summary>
+        /// <summary>The garage's settings entry, the profile screen's settings tab: "UI Root (2D)(settings)" holds the screen.</summary>
         static SettingsUI OpenSettings()
         {
             GameObject garage = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"));
             PlayerLoop.Step();
-            garage.GetComponent<TelvabexGuiObj>().onSettingsClicked(null, null);
+            garage.GetComponent<TelvabexGuiObj>().playerNameButton.SendMessage("OnClick");
+            PlayerLoop.Step();
+            utiles.findChildByName(GameObject.Find("profile_gui"), "3SettingsButton").SendMessage("OnClick");
             PlayerLoop.Step();
             return GameObject.Find("UI Root (2D)(settings)").GetComponentInChildren<SettingsUI>();
         }
@@ -30,7 +27,7 @@ namespace Tests
         [Fact]
         public void ControlsVolumeAndRateUsAreKeptAfterClosing()
         {
-            Garage();
+            StartInGarage();
             ProfileV0 profile = WizardManager.Current.Profile;
             double money = profile.Money;
 
@@ -49,7 +46,7 @@ namespace Tests
 
             Application.Quit();
             NewProcess();
-            Garage();
+            StartInGarage();
             profile = WizardManager.Current.Profile;
             Assert.Equal(0.2f, profile.MusicVolume);
             Assert.Equal("Accelerometer", profile.ControlType);
@@ -61,7 +58,7 @@ namespace Tests
         [Fact]
         public void SocialRewardsAreGivenOnceOrAfterTheirDaysAndSmsFallsBackToEmail()
         {
-            Garage();
+            StartInGarage();
             Wizard w = WizardManager.Current;
             double money = w.Profile.Money;
             int gems = w.Profile.Gems;
@@ -84,7 +81,7 @@ namespace Tests
         [Fact]
         public void DeveloperLogSwitchAddsAndRemovesTheDeveloperPanel()
         {
-            Garage();
+            StartInGarage();
             ProfileV0 profile = WizardManager.Current.Profile;
             SettingsUI settings = OpenSettings();
             GameObject wizardManager = WizardManager.Instance.gameObject;
@@ -104,7 +101,7 @@ namespace Tests
         [Fact]
         public void LanguageIsKeptAndAnUnknownCountryBecomesTheDefaultOne()
         {
-            Garage();
+            StartInGarage();
             Wizard w = WizardManager.Current;
             Click(OpenSettings(), "ArabicLanguageButton");
             Assert.True(w.SetCountry("AE"));
@@ -114,7 +111,7 @@ namespace Tests
 
             Application.Quit();
             NewProcess();
-            Garage();
+            StartInGarage();
             Assert.Equal("Arabic", WizardManager.Current.Profile.CurrentLanguage);
             Assert.Equal(LanguageCode.AR, Translations.CurrentLanguage);
             Assert.Equal("CG", WizardManager.Current.Profile.CountryCode);
@@ -124,7 +121,7 @@ namespace Tests
         [Fact]
         public void SettingsOpenFromTheRacesPauseMenu()
         {
-            Garage();
+            StartInGarage();
             Wizard w = WizardManager.Current;
             ProfileV0.Market.Item car = w.Profile.MarketPlace.GetItem("FJCruiser");
             w.SetMoney(car.Price);
