@@ -361,7 +361,7 @@ namespace Tests
         }
 
         [Fact]
-        public void PracticeRaceSettlesTheNitroBoughtInTheRaceAndGivesNoCareerReward()
+        public void PracticeRaceSettlesTheNitroBoughtAndUsedInTheRaceAndGivesNoCareerReward()
         {
             GarageWithACar();
             w.SetGems(3);
@@ -378,12 +378,14 @@ namespace Tests
             Assert.Single(s.Players);
             s.inGameGui.nitroButton[0].OnClick();
             Assert.Equal(1, s.MainPlayer.BoughtNitro);
+            s.inGameGui.boostButton[0].SendMessage("OnPress", true);
+            Assert.Equal(1, s.MainPlayer.UsedNitro);
             for (int i = 0; i < 2; i++) Collect(s, s.MainPlayer.MainCar);
             Assert.True(RunUntil(() => s.GameFinished));
             ResultShown(s);
 
             Assert.Equal(3 - p.NitroPrice, p.Gems);
-            Assert.Equal(100 + p.NitroCountEveryBuy, p.Nitro);
+            Assert.Equal(100 + p.NitroCountEveryBuy - 1, p.Nitro);
             Assert.Equal(money, p.Money);
             Assert.Equal(0, p.NumOfWins);
             Assert.Equal(0, p.Areas[0].Garages[1].Games[0].Performance);
