@@ -157,11 +157,21 @@ namespace Tests
         public void CareerScreenStartsTheChosenGameThroughTheTeamScreenAndTheLoadingScreen()
         {
             GarageWithACar();
+            ProfileV0.Market.Item mustang = p.MarketPlace.GetItem("Mustang");
+            w.SetMoney(mustang.Price);
+            Assert.True(w.BuyItem(mustang, false));
+            Assert.True(w.Delivery(V0_Delivery.ItemType.Car, 1, 0, DateTime.UtcNow.AddDays(-1)));
             CareerGarageInfo info = CareerScreen();
             info.games[0].GetComponent<Action>().OnClick();
             Click(info.gameObject, "careerRace");
             PlayerLoop.Step();
             TeamVSTeam team = (TeamVSTeam)UnityEngine.Object.FindObjectOfType(typeof(TeamVSTeam));
+            // the team takes the car of the highest CPI; its slot lists the garage's other cars, the first is picked
+            team.myTeam1.slots[0].carImage.GetComponent<Action>().OnClick();
+            PlayerLoop.Step();
+            Assert.Null(GameObject.Find("MyCars/camera/root/Car2"));
+            ((GameObject)GameObject.Find("MyCars/camera/root/Car1")).GetComponent<Action>().OnClick();
+            Assert.Null(GameObject.Find("MyCars"));
             team.raceButton.OnClick();
 
             Assert.True(RunUntil(() => Application.loadedLevelName == "DubaiMall"));
