@@ -219,6 +219,7 @@ namespace Tests
             Frames(1f);
             Assert.Equal(2, s.Players.Count);
             Assert.IsType<ConeCollectingAI>(opponent.ai.AI);
+            Assert.Same(opponent.ai.AI.AIDriversList.Find(d => d.name == "Sniper").InputStatesList, opponent.ai.AI.InputStatesList);
             Assert.Same(s.LastSpawnedCone.transform, opponent.ai.AI.OvrideDest);
             Assert.True(opponent.carControl.motorInput > 0);
 
