@@ -28,8 +28,8 @@ namespace Tests
             Config.ProfileServerUrl = null;
         }
 
-        // A player with a car, in the garage as its scene holds it (the lobby's NetworkSystem, the GuiManager), and
-        // the multiplayer screen opened from the online screen; it opens on the list of hosts to join.
+        // A player with a car, in the garage with its HUD (the lobby's NetworkSystem lives on the Manager), and the
+        // multiplayer screen opened from the online screen; it opens on the list of hosts to join.
         Wizard OpenLobby()
         {
             PlayerLoop.SetLevel("MainmenuGarage");
@@ -38,10 +38,8 @@ namespace Tests
             PlayerLoop.Step();
             Wizard w = WizardManager.Current;
             Assert.True(w.SetMoney(10000) && w.BuyItem(w.Profile.MarketPlace.GetItem("FJCruiser"), false));
-            GameObject system = new GameObject("NetworkSystem");
-            system.AddComponent<NetworkView>();
-            lobby = system.AddComponent<NetworkSystem>();
-            new GameObject("GuiManager").AddComponent<GuiManager>();
+            lobby = (NetworkSystem)UnityEngine.Object.FindObjectOfType(typeof(NetworkSystem));
+            UnityEngine.Object.Instantiate(Resources.Load("garageGui"));
             GameObject online = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("OnlineGui"));
             PlayerLoop.Step();
             online.transform.Find("Gui/Button6").GetComponent<Action>().OnClick();
