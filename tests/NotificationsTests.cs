@@ -25,7 +25,8 @@ namespace Tests
         {
             StartInGarage();
             GameObject hud = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"))).transform.Find("topMenu").gameObject;
-            PlayerLoop.Run(70);   // the HUD's first second: the fuel clock has started, as before a player's first tap
+            // the HUD's first second: the fuel clock has started, as before a player's first tap
+            Assert.True(RunUntil(() => WizardManager.Current.Profile.LastHealFuelDate > DateTime.MinValue));
             Wizard w = WizardManager.Current;
             w.SetFuel(w.Profile.MaxFuel - 2);
             PlayerLoop.Step();
