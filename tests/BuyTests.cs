@@ -141,5 +141,42 @@ namespace Tests
             Assert.Equal(5, w.Profile.Gems);
             Assert.Equal("Police_Camaro", w.Profile.Garage.Cars[0].Key);
         }
+
+        // J06, the garage's own items, in the garage level (its set of upgrades and decorations, garageLevel, and its HUD):
+        // a player with a car opens the market from the top menu's add-driver button and taps its garage tab; a decoration
+        // bought from its card waits for its delivery; the garage's levels, bought from the upgrade card, are delivered at
+        // once for gold, the card then offering the next, and the garage shows the upgrade.
+        [Fact]
+        public void GarageDecorationAndTheGaragesLevelsAreBoughtOnTheMarketsGarageTab()
+        {
+            w = StartInGarage();
+            Assert.True(w.SetMoney(35000));
+            Assert.True(w.BuyItem(w.MarketPlace.GetItem("FJCruiser"), false)); // 3000
+            Assert.True(w.SetGems(20));
+            Transform set = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageLevel"))).transform;
+            Transform top = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"))).transform.Find("topMenu");
+            PlayerLoop.Step();
+            top.Find("addDriver").SendMessage("OnClick");
+            top.Find("garage").SendMessage("OnClick");
+            Transform garage = TelvabexGUI.MainGui.Market.transform.Find("GaragePanel");
+            delivery = TelvabexGUI.MainGui.deliveryMessage;
+
+            garage.Find("Table/Page1/Decor_Neon_Sign/Buy").SendMessage("OnClick");
+            delivery.button1.OnClick(); // "I'll Wait"
+            GarageDecorItem decor = w.Profile.Garage.Decorations[0];
+            Assert.Equal("Decor_Neon_Sign", decor.Key);
+            Assert.InRange((decor.DeliverAt - DateTime.UtcNow).TotalMinutes, 29, 30);
+
+            garage.Find("GarageUpgrade/Buy").SendMessage("OnClick");
+            delivery.button2.OnClick(); // "Deliver Now": 6 gold for an hour
+            Assert.Equal("Workshop", garage.Find("GarageUpgrade/name").GetComponent<UILabel>().text);
+            garage.Find("GarageUpgrade/Buy").SendMessage("OnClick");
+            delivery.button2.OnClick(); // 9 gold for an hour and a half
+            Assert.Equal(new[] { "Garage_Level_1", "Garage_Level_2" }, w.Profile.Garage.GarageItems.ConvertAll(g => g.Key));
+            Assert.True(w.Profile.Garage.GarageItems[1].DeliverAt <= DateTime.UtcNow);
+            Assert.Equal(0, w.Profile.Money);
+            Assert.Equal(5, w.Profile.Gems);
+            Assert.True(set.Find("Upgrades/garage_1").gameObject.activeSelf);
+        }
     }
 }
