@@ -293,6 +293,7 @@ namespace Tests
             Assert.True(s.GameFinished);
             Assert.True(s.Snapshot.GetPlayer(p.Name).WinPercentage >= 0.5);
             ResultShown(s);
+            Assert.Equal(3, p.Areas[1].Garages[0].Games[0].GetStars()); // the lead over the car behind gives the stars
 
             s = RaceFromCareerScreen(1, 1, "MOE_backyard_2");
             Assert.StartsWith("Elimination ", utiles.findChildByName<UILabel>(s.inGameGui.gameObject, "logicLabel").text);
@@ -434,6 +435,25 @@ namespace Tests
             Assert.True(sponsor.Played);
             Assert.Equal(1, p.LastSponseredEventSession);
             Assert.Equal(3, p.Areas[0].Garages[3].Games[0].GetStars());
+        }
+
+        // The sponsor appointment brings the sponsor race of the last unlocked hood (here a bought one).
+        [Fact]
+        public void SponsorAppointmentOfTheNextHoodIsRacedFromTheCalendar()
+        {
+            GarageWithACar();
+            Assert.True(w.BuyHood(1, string.Empty, string.Empty));
+            w.ChangeTutorial(p.TotalTutorial, 0, 0);
+            EventInfo day = CalendarToday();
+            Assert.NotNull(p.GetScheduledAppointment("AppointmentEvent1"));
+            day.eventDetail.EnterButton.OnClick();
+            PlayerLoop.Step();
+            TeamVSTeam team = (TeamVSTeam)UnityEngine.Object.FindObjectOfType(typeof(TeamVSTeam));
+            Assert.Equal("Event 8", team.overrideGame.Name);
+            team.raceButton.OnClick();
+            GameSession s = RaceStarted("MOE_backyard_2");
+            Assert.Equal(GameMode.Sponsor, s.Property.Mode);
+            Assert.Equal(1, s.Property.Hood);
         }
 
         [Fact]

@@ -534,7 +534,7 @@ namespace LorleMex
 				else
 					winPercenate.x=0;
 				
-				diff=(float)(scoreSorted[0].GetMainCar().DistanceToEnd-scoreSorted[1].GetMainCar().DistanceToEnd);
+				diff=(float)(GetPlayerNot(me).GetMainCar().DistanceToEnd-me.GetMainCar().DistanceToEnd);
 				if(gameProperty.ConeNumber==0)
 					winPercenate.y=0;
 				else
