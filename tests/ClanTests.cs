@@ -188,6 +188,63 @@ namespace Tests
             Assert.Single(Game.Profile.Requests);
         }
 
+        /// <summary>Chat, offer, car, then "Gift it" (Button1) or "Rent it" (Button2).</summary>
+        static void OfferCar(ClanGui gui, string how)
+        {
+            Click(gui.chatGui.offerButton);
+            Click(gui.clanOfferPopup.offerCarButton);
+            Click(utiles.findChildByName<Action>(GameObject.Find("OfferMessage(Clone)"), how));
+        }
+
+        /// <summary>The member claims the newest offer of the clan chat, as its claim button does, and syncs twice.</summary>
+        void ClaimNewestOffer(Wizard member)
+        {
+            Sync();
+            JsonArray chat = (JsonArray)Server.Store.GetMessage(member.Profile.Name, "{\"Clan\":true}")["Messages"];
+            Assert.True(WizardExtender.RequestAccepted(member, (int)chat[0]["Payload"]["RequestId"], true));
+            Sync(member);
+            Sync(member);
+        }
+
+        // Clan cars: "Gift it" lists the cars kept to gift and "add" buys one for gold; "Rent it" lists the garage's cars.
+        // A member claims both offers: the gift becomes its car, the rented car is lent to it for a gem (V0_RequestApply),
+        // and the player's own car stays in its garage, rented out.
+        [Fact]
+        public void CarsGiftedAndRentedToTheClanAreClaimedByAMember()
+        {
+            Wizard bob = InClanWithBob();
+            Assert.True(bob.SetGems(1));
+            Assert.True(Game.SetGems(20));
+            Assert.True(Game.SetMoney(6000));
+            Assert.True(Game.BuyItem(Game.Profile.MarketPlace.GetItem("Mustang"), false));
+            ClanGui gui = OpenClans();
+
+            OfferCar(gui, "Button1");
+            Assert.Null(gui.offerCar.carsList.GetComponentInChildren<ClanProfileCarGui>());
+            Click(gui.offerCar.addButton);
+            GiftingCarItem toBuy = gui.buyGiftingCar.carssList.GetComponentInChildren<GiftingCarItem>();
+            Assert.Equal("Police Camaro", toBuy.name.TextKey);
+            Click(toBuy);
+            Click(((messageTowButtons)Object.FindObjectOfType(typeof(messageTowButtons))).button1); // "OK"
+            Click(gui.offerCar.carsList.GetComponentInChildren<ClanProfileCarGui>());
+            Assert.Empty(Game.Profile.Garage.GiftingCars);
+            ClaimNewestOffer(bob);
+            Assert.Equal("Police_Camaro", bob.Profile.Garage.Cars[0].Key);
+
+            OfferCar(gui, "Button2");
+            ClanProfileCarGui mine = gui.offerCar.carsList.GetComponentInChildren<ClanProfileCarGui>();
+            Assert.Equal("Mustang", mine.name.TextKey);
+            Click(mine);
+            ClaimNewestOffer(bob);
+            Assert.Equal("Mustang", bob.Profile.Garage.Cars[1].Key);
+            Assert.Equal("Mustang", bob.Profile.Garage.RentedCars[0].Key);
+            Assert.Equal(0, bob.Profile.Gems);
+
+            Sync();
+            Assert.All(Game.Profile.Requests, r => Assert.Equal((int)Wizard.RequestState.Accepted, r.State));
+            Assert.True(Game.Profile.Garage.Cars[0].IsRented());
+        }
+
         // The clan season's reward the server gives (V0_ClanReward) is shown on the clan leaderboard and claimed once.
         [Fact]
         public void ClanSeasonRewardIsClaimedOnce()
