@@ -437,12 +437,14 @@ namespace Tests
             Assert.Equal(3, p.Areas[0].Garages[3].Games[0].GetStars());
         }
 
-        // The sponsor appointment brings the sponsor race of the last unlocked hood (here a bought one).
+        // The sponsor appointment brings the sponsor race of the last unlocked hood (here a bought one); the opponent
+        // drives a car of the hood of the player's last race (here the next hood, set as the team screen sets it).
         [Fact]
         public void SponsorAppointmentOfTheNextHoodIsRacedFromTheCalendar()
         {
             GarageWithACar();
             Assert.True(w.BuyHood(1, string.Empty, string.Empty));
+            Assert.True(w.SetCurrentGame(new[] { 0 }, new[] { -1 }, 1, 0, 0, true, DateTime.UtcNow));
             w.ChangeTutorial(p.TotalTutorial, 0, 0);
             EventInfo day = CalendarToday();
             Assert.NotNull(p.GetScheduledAppointment("AppointmentEvent1"));
@@ -454,6 +456,7 @@ namespace Tests
             GameSession s = RaceStarted("MOE_backyard_2");
             Assert.Equal(GameMode.Sponsor, s.Property.Mode);
             Assert.Equal(1, s.Property.Hood);
+            Assert.Contains(p.MarketPlace.GetCarsFromTier(2), car => car.Key == Opponent(s).car.Key);
         }
 
         [Fact]
@@ -495,6 +498,37 @@ namespace Tests
             Assert.True(p.Areas[0].Garages[4].Games[0].IsRestricted(out reason));
             Assert.Equal("Daily Event has been played.", reason);
             Assert.False(p.Areas[0].Garages[4].Games[1].IsRestricted(out reason));
+        }
+
+        // With the next hood unlocked, the daily battle rents a premium car of that hood and races one of its cars.
+        [Fact]
+        public void DailyBattleOfTheNextHoodIsRacedInThatHoodsCars()
+        {
+            GarageWithACar();
+            Assert.True(w.BuyHood(1, string.Empty, string.Empty));
+            CareerGarageInfo info = CareerScreen();
+            info.Hide();
+            info.guiHood = 0;
+            info.guiGarage = 4;
+            info.Show();
+            PlayerLoop.Step();
+            Click(info.gameObject, "careerRace");
+            GameSession s = RaceStarted("WTC_Day");
+            Assert.Contains(p.MarketPlace.GetPremiumCarsOfTier(2), car => car.Key == s.MainPlayer.MainCar.car.Key);
+            Assert.Contains(p.MarketPlace.GetCarsFromTier(2), car => car.Key == Opponent(s).car.Key);
+        }
+
+        // A mystery driver asks for a car of the last unlocked hood the player does not own yet.
+        [Fact]
+        public void MysteryAppointmentOfTheNextHoodAsksForAnUnownedCarOfThatHood()
+        {
+            GarageWithACar();
+            Assert.True(w.BuyHood(1, string.Empty, string.Empty));
+            w.SetMoney(100);
+            w.ChangeTutorial(p.TotalTutorial, 0, 0);
+            CalendarToday();
+            string car = p.GetScheduledAppointment("AppointmentEvent40").Restrictions[0];
+            Assert.Contains(p.MarketPlace.GetCarsFromTier(2), item => item.Key == car);
         }
 
         [Fact]
