@@ -178,5 +178,56 @@ namespace Tests
             Assert.Equal(5, w.Profile.Gems);
             Assert.True(set.Find("Upgrades/garage_1").gameObject.activeSelf);
         }
+
+        // J06, a bundle: the market opened from the top menu's add-driver button and its bundles tab tapped; the bundle,
+        // bought from its card for its cars' price, brings its cars and its driver, delivered at once for gold.
+        [Fact]
+        public void BundleBoughtOnTheBundlesTabBringsItsCarsAndDriver()
+        {
+            w = StartInGarage();
+            Assert.True(w.SetMoney(9000));
+            Assert.True(w.SetGems(10));
+            Transform top = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"))).transform.Find("topMenu");
+            PlayerLoop.Step();
+            top.Find("addDriver").SendMessage("OnClick");
+            top.Find("bundles").SendMessage("OnClick");
+            TelvabexGUI.MainGui.Market.transform.Find("BundlePanel/Table/Page1/Bundle_1/Buy").SendMessage("OnClick");
+            TelvabexGUI.MainGui.deliveryMessage.button2.OnClick(); // "Deliver Now": 6 gold for an hour
+
+            Assert.Equal("FJCruiser", w.Profile.Garage.Cars[0].Key);
+            Assert.Equal("Mustang", w.Profile.Garage.Cars[1].Key);
+            DriverItemV0 driver = w.Profile.Garage.Drivers[w.Profile.Garage.Drivers.Count - 1];
+            Assert.Equal("Sniper_2", driver.key);
+            Assert.True(driver.DeliverAt <= DateTime.UtcNow && w.Profile.Garage.Cars[1].DeliverAt <= DateTime.UtcNow);
+            Assert.Equal(0, w.Profile.Money);
+            Assert.Equal(4, w.Profile.Gems);
+        }
+
+        // J06, the featured tab: it shows a premium car of the player's hood (drawn from the hood's premium cars), the
+        // hood's cars by performance and the top menu's bundle offer; a player past the tutorial buys the premium car for gold
+        // from its card.
+        [Fact]
+        public void PremiumCarOnTheFeaturedTabIsBoughtForGold()
+        {
+            w = StartInGarage();
+            Assert.True(w.ChangeTutorial(w.Profile.TotalTutorial, 0, 0));
+            Transform top = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"))).transform.Find("topMenu");
+            PlayerLoop.Step();
+            Assert.True(w.SetGems(20));
+            top.Find("addDriver").SendMessage("OnClick");
+            UnityEngine.Random.seed = 1; // the draw picks the Police Camaro
+            top.Find("featured").SendMessage("OnClick");
+            PlayerLoop.Step();
+            Transform featured = TelvabexGUI.MainGui.Market.transform.Find("FeaturedPanel");
+            Assert.Equal("Police Camaro", featured.Find("Featured/name").GetComponent<UILabel>().text);
+            Assert.Equal("Mustang", featured.Find("Item1/name").GetComponent<UILabel>().text);
+            Assert.Equal("Starter team", featured.Find("Offer/name").GetComponent<UILabel>().text);
+
+            featured.Find("Featured/Buy").SendMessage("OnClick");
+            TelvabexGUI.MainGui.deliveryMessage.button1.OnClick(); // "I'll Wait"
+            CarV0 car = w.Profile.GetCarByKeyInReverseOrder("Police_Camaro");
+            Assert.InRange((car.DeliverAt - DateTime.UtcNow).TotalMinutes, 39, 40);
+            Assert.Equal(0, w.Profile.Gems);
+        }
     }
 }

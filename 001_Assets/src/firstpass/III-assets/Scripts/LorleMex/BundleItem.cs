@@ -36,6 +36,7 @@ namespace LorleMex
                 string key = bundleItem.Drivers[i];
                 ProfileV0.Market.Item itemD = profile.MarketPlace.GetItem(key);
                 itemD.WaitingTime = item.WaitingTime;
+                DriverItemV0.AddDriver(itemD, profile, buyTime);
             }
 
             profile.OnBuyItemFire();
