@@ -245,6 +245,31 @@ namespace Tests
             Assert.True(Game.Profile.Garage.Cars[0].IsRented());
         }
 
+        // Clan drivers: the chat's offer of a driver lists the garage's drivers, and the one tapped is rented to the clan; a
+        // member who claims it gets a driver of its category and level for gems (V0_RequestApply), and the player's is rented out.
+        [Fact]
+        public void DriverRentedToTheClanIsClaimedByAMember()
+        {
+            Wizard bob = InClanWithBob();
+            Assert.True(bob.SetGems(1));
+            ClanGui gui = OpenClans();
+
+            Click(gui.chatGui.offerButton);
+            Click(gui.clanOfferPopup.offerDriverButton);
+            ClanProfileDriverGui mine = gui.offerDriver.driversList.GetComponentInChildren<ClanProfileDriverGui>();
+            Assert.Equal("Sniper_1", mine.driver.key);
+            Click(mine);
+            Assert.False(gui.offerDriver.gameObject.activeSelf);
+            ClaimNewestOffer(bob);
+            Assert.Equal("Sniper_1", bob.Profile.Garage.RentedDrivers[0].key);
+            Assert.Contains(bob.Profile.Garage.RentedDrivers[0], bob.Profile.Garage.Drivers.Cast<DriverItemV0>());
+            Assert.Equal(0, bob.Profile.Gems);
+
+            Sync();
+            Assert.Equal((int)Wizard.RequestState.Accepted, Game.Profile.Requests[0].State);
+            Assert.True(Game.Profile.Garage.Drivers[0].IsRented());
+        }
+
         // The clan season's reward the server gives (V0_ClanReward) is shown on the clan leaderboard and claimed once.
         [Fact]
         public void ClanSeasonRewardIsClaimedOnce()
