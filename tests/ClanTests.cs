@@ -270,6 +270,39 @@ namespace Tests
             Assert.True(Game.Profile.Garage.Drivers[0].IsRented());
         }
 
+        // Asking the clan for a driver lists the market's drivers; a member sends one of its own for the request (as the
+        // chat's send does: a private rent), and the player claims it from the gifts tab for a gem.
+        [Fact]
+        public void DriverAskedOfTheClanIsSentByAMemberAndClaimed()
+        {
+            Wizard bob = InClanWithBob();
+            Assert.True(Game.SetGems(1));
+            ClanGui gui = OpenClans();
+
+            Click(gui.chatGui.requestButton);
+            Click(gui.clanRequestPopup.requestDriverButton);
+            ClanProfileDriverGui asked = gui.offerDriver.driversList.GetComponentInChildren<ClanProfileDriverGui>();
+            Assert.Equal("Sniper_1", asked.driver.key);
+            Click(asked);
+            Sync();
+            JsonObject request = (JsonObject)Server.Store.GetMessage(bob.Profile.Name, "{\"Clan\":true}")["Messages"][0];
+            Assert.Equal((int)Wizard.RequestType.RequestClanRent, (int)request["Payload"]["RequestType"]);
+            Assert.Equal("Sniper_1", (string)request["Payload"]["Rent"]["Driver"]["Key"]);
+            Assert.True(WizardExtender.RequestAccepted(bob, (int)request["Payload"]["RequestId"], true));
+            Assert.True(WizardExtender.OfferPrivateRent(bob, Me, new Wizard.Rent { Driver = bob.Profile.Garage.Drivers[0].GetSnapshot() }, System.DateTime.UtcNow.AddHours(2)));
+            Sync(bob);
+            Sync();
+
+            Click(gui.clanGiftButton);
+            ChatItemGui sent = null;
+            Assert.True(RunUntil(() => (sent = Message(gui.privateChatGui.chatList, m => m.goldClaimButton.gameObject.activeSelf)) != null));
+            Click(sent.goldClaimButton);
+            Sync();
+            Sync();
+            Assert.Equal("Sniper_1", Game.Profile.Garage.RentedDrivers[0].key);
+            Assert.Equal(0, Game.Profile.Gems);
+        }
+
         // The clan season's reward the server gives (V0_ClanReward) is shown on the clan leaderboard and claimed once.
         [Fact]
         public void ClanSeasonRewardIsClaimedOnce()
