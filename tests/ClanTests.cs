@@ -188,6 +188,121 @@ namespace Tests
             Assert.Single(Game.Profile.Requests);
         }
 
+        /// <summary>Chat, offer, car, then "Gift it" (Button1) or "Rent it" (Button2).</summary>
+        static void OfferCar(ClanGui gui, string how)
+        {
+            Click(gui.chatGui.offerButton);
+            Click(gui.clanOfferPopup.offerCarButton);
+            Click(utiles.findChildByName<Action>(GameObject.Find("OfferMessage(Clone)"), how));
+        }
+
+        /// <summary>The member claims the newest offer of the clan chat, as its claim button does, and syncs twice.</summary>
+        void ClaimNewestOffer(Wizard member)
+        {
+            Sync();
+            JsonArray chat = (JsonArray)Server.Store.GetMessage(member.Profile.Name, "{\"Clan\":true}")["Messages"];
+            Assert.True(WizardExtender.RequestAccepted(member, (int)chat[0]["Payload"]["RequestId"], true));
+            Sync(member);
+            Sync(member);
+        }
+
+        // Clan cars: "Gift it" lists the cars kept to gift and "add" buys one for gold; "Rent it" lists the garage's cars.
+        // A member claims both offers: the gift becomes its car, the rented car is lent to it for a gem (V0_RequestApply),
+        // and the player's own car stays in its garage, rented out.
+        [Fact]
+        public void CarsGiftedAndRentedToTheClanAreClaimedByAMember()
+        {
+            Wizard bob = InClanWithBob();
+            Assert.True(bob.SetGems(1));
+            Assert.True(Game.SetGems(20));
+            Assert.True(Game.SetMoney(6000));
+            Assert.True(Game.BuyItem(Game.Profile.MarketPlace.GetItem("Mustang"), false));
+            ClanGui gui = OpenClans();
+
+            OfferCar(gui, "Button1");
+            Assert.Null(gui.offerCar.carsList.GetComponentInChildren<ClanProfileCarGui>());
+            Click(gui.offerCar.addButton);
+            GiftingCarItem toBuy = gui.buyGiftingCar.carssList.GetComponentInChildren<GiftingCarItem>();
+            Assert.Equal("Police Camaro", toBuy.name.TextKey);
+            Click(toBuy);
+            Click(((messageTowButtons)Object.FindObjectOfType(typeof(messageTowButtons))).button1); // "OK"
+            Click(gui.offerCar.carsList.GetComponentInChildren<ClanProfileCarGui>());
+            Assert.Empty(Game.Profile.Garage.GiftingCars);
+            ClaimNewestOffer(bob);
+            Assert.Equal("Police_Camaro", bob.Profile.Garage.Cars[0].Key);
+
+            OfferCar(gui, "Button2");
+            ClanProfileCarGui mine = gui.offerCar.carsList.GetComponentInChildren<ClanProfileCarGui>();
+            Assert.Equal("Mustang", mine.name.TextKey);
+            Click(mine);
+            ClaimNewestOffer(bob);
+            Assert.Equal("Mustang", bob.Profile.Garage.Cars[1].Key);
+            Assert.Equal("Mustang", bob.Profile.Garage.RentedCars[0].Key);
+            Assert.Equal(0, bob.Profile.Gems);
+
+            Sync();
+            Assert.All(Game.Profile.Requests, r => Assert.Equal((int)Wizard.RequestState.Accepted, r.State));
+            Assert.True(Game.Profile.Garage.Cars[0].IsRented());
+        }
+
+        // Clan drivers: the chat's offer of a driver lists the garage's drivers, and the one tapped is rented to the clan; a
+        // member who claims it gets a driver of its category and level for gems (V0_RequestApply), and the player's is rented out.
+        [Fact]
+        public void DriverRentedToTheClanIsClaimedByAMember()
+        {
+            Wizard bob = InClanWithBob();
+            Assert.True(bob.SetGems(1));
+            ClanGui gui = OpenClans();
+
+            Click(gui.chatGui.offerButton);
+            Click(gui.clanOfferPopup.offerDriverButton);
+            ClanProfileDriverGui mine = gui.offerDriver.driversList.GetComponentInChildren<ClanProfileDriverGui>();
+            Assert.Equal("Sniper_1", mine.driver.key);
+            Click(mine);
+            Assert.False(gui.offerDriver.gameObject.activeSelf);
+            ClaimNewestOffer(bob);
+            Assert.Equal("Sniper_1", bob.Profile.Garage.RentedDrivers[0].key);
+            Assert.Contains(bob.Profile.Garage.RentedDrivers[0], bob.Profile.Garage.Drivers.Cast<DriverItemV0>());
+            Assert.Equal(0, bob.Profile.Gems);
+
+            Sync();
+            Assert.Equal((int)Wizard.RequestState.Accepted, Game.Profile.Requests[0].State);
+            Assert.True(Game.Profile.Garage.Drivers[0].IsRented());
+        }
+
+        // Asking the clan for a driver lists the market's drivers; a member sends one of its own for the request (as the
+        // chat's send does: a private rent), and the player claims it from the gifts tab for a gem.
+        [Fact]
+        public void DriverAskedOfTheClanIsSentByAMemberAndClaimed()
+        {
+            Wizard bob = InClanWithBob();
+            Assert.True(Game.SetGems(1));
+            ClanGui gui = OpenClans();
+
+            Click(gui.chatGui.requestButton);
+            Click(gui.clanRequestPopup.requestDriverButton);
+            ClanProfileDriverGui asked = gui.offerDriver.driversList.GetComponentInChildren<ClanProfileDriverGui>();
+            Assert.Equal("Sniper_1", asked.driver.key);
+            Click(asked);
+            Sync();
+            JsonObject request = (JsonObject)Server.Store.GetMessage(bob.Profile.Name, "{\"Clan\":true}")["Messages"][0];
+            Assert.Equal((int)Wizard.RequestType.RequestClanRent, (int)request["Payload"]["RequestType"]);
+            Assert.Equal("Sniper_1", (string)request["Payload"]["Rent"]["Driver"]["Key"]);
+            Assert.True(WizardExtender.RequestAccepted(bob, (int)request["Payload"]["RequestId"], true));
+            Assert.True(WizardExtender.OfferPrivateRent(bob, Me, new Wizard.Rent { Driver = bob.Profile.Garage.Drivers[0].GetSnapshot() }, System.DateTime.UtcNow.AddHours(2)));
+            Sync(bob);
+            Sync();
+
+            Click(gui.clanGiftButton);
+            ChatItemGui sent = null;
+            Assert.True(RunUntil(() => (sent = Message(gui.privateChatGui.chatList, m => m.goldClaimButton.gameObject.activeSelf)) != null));
+            Click(sent.goldClaimButton);
+            Sync();
+            Sync();
+            Assert.Equal("Sniper_1", Game.Profile.Garage.RentedDrivers[0].key);
+            Assert.Equal(0, Game.Profile.Gems);
+        }
+
         // The clan season's reward the server gives (V0_ClanReward) is shown on the clan leaderboard and claimed once.
         [Fact]
         public void ClanSeasonRewardIsClaimedOnce()
