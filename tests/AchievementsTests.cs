@@ -25,8 +25,7 @@ namespace Tests
         [Fact]
         public void ACompletedAchievementIsClaimedFromThePdaForItsGold()
         {
-            PlayerLoop.SetLevel("MainmenuGarage");
-            Wizard w = WizardManager.Current;
+            Wizard w = StartInGarage();
             GameObject top;
             GameObject gui = Garage(out top);
             int gems = w.Profile.Gems;
@@ -87,8 +86,7 @@ namespace Tests
         [Fact]
         public void ABoughtHoodIsUnlockedOnTheTopMenuAndTheHighestStaysUnlocked()
         {
-            PlayerLoop.SetLevel("MainmenuGarage");
-            Wizard w = WizardManager.Current;
+            Wizard w = StartInGarage();
             GameObject top;
             GameObject gui = Garage(out top);
             GameObject locked = utiles.findChildByName(gui, "lockedHood");

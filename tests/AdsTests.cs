@@ -9,8 +9,9 @@ namespace Tests
         [Fact]
         public void WithNoVideoAdTheFuelDialogsWatchButtonIsOffAndGivesNoFuel()
         {
-            PlayerLoop.SetLevel("MainmenuGarage");
-            Wizard w = WizardManager.Current;
+            Wizard w = StartInGarage();
+            // the game captures its log from the start (InGameLog): the log is seen there
+            ((InGameLog)Object.FindObjectOfType(typeof(InGameLog))).OnLog += (condition, stackTrace, type) => Log.Add(condition);
             Assert.True(w.SetFuel(w.Profile.MaxFuel - 5));
             GameObject hud = (GameObject)Object.Instantiate(Resources.Load("topMenu"));
             PlayerLoop.Step();

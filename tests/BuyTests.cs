@@ -13,9 +13,7 @@ namespace Tests
         // The garage with its HUD and market screen, as the garage scene holds them, and a profile with the given cash and gold.
         void OpenMarket(string tab, double money, int gems)
         {
-            PlayerLoop.SetLevel("MainmenuGarage");
-            GoogleInAppManager.ProductList = null; // a new start has listed nothing from the store
-            w = WizardManager.Current;
+            w = StartInGarage();
             Assert.True(w.SetMoney(money));
             Assert.True(w.SetGems(gems));
             GameObject screen = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"));
@@ -66,8 +64,7 @@ namespace Tests
         [Fact]
         public void DealCarIsBoughtFromTheDealBar()
         {
-            PlayerLoop.SetLevel("MainmenuGarage");
-            w = WizardManager.Current;
+            w = StartInGarage();
             PlayerPrefs.SetString(w.Profile.Name + "_DealEndDate", DateTime.Now.AddHours(72).ToString());
             PlayerPrefs.SetString(w.Profile.Name + "_DealCar", "Mustang");
             Assert.True(w.SetMoney(6000));
@@ -104,7 +101,7 @@ namespace Tests
             Assert.Empty(w.Profile.Garage.Cars);
             Assert.Equal(5000, w.Profile.Money);
             Assert.Equal("Not Enough Cash", ask.message);
-            Assert.Equal("Shop", ask.button2Command); // the store has listed nothing to buy cash with
+            Assert.Equal("InAppBuy", ask.button2Command); // a cash pack the store listed at the start
 
             MarketCarItem cruiser = ClickBuy<MarketCarItem>("FJ Cruiser");
             delivery.button2.OnClick();
@@ -118,8 +115,7 @@ namespace Tests
         [Fact]
         public void BuyUtilAsksBeforeSpendingGoldAndRefusesWhatCannotBePaid()
         {
-            PlayerLoop.SetLevel("MainmenuGarage");
-            w = WizardManager.Current;
+            w = StartInGarage();
             ProfileV0.Market.Item camaro = w.MarketPlace.GetItem("Police_Camaro");
             int succeeded = 0, failed = 0;
             System.Action ok = () => succeeded++, fail = () => failed++;

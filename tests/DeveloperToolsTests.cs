@@ -42,8 +42,7 @@ namespace Tests
         [Fact]
         public void AdminActionsSetTheProfileAndTheAdminViewsReplayItsStream()
         {
-            PlayerLoop.SetLevel("MainmenuGarage");
-            Wizard w = WizardManager.Current;
+            Wizard w = StartInGarage();
             int gems = w.Profile.Gems;
             Assert.True(w.SetMoney(123));
             int revision = w.Profile.LastRevision;
@@ -69,8 +68,7 @@ namespace Tests
 
             Application.Quit();
             NewProcess();
-            PlayerLoop.SetLevel("MainmenuGarage");
-            ProfileV0 replayed = WizardManager.Current.Profile;
+            ProfileV0 replayed = StartInGarage().Profile;
             Assert.Equal(123, replayed.Money);
             Assert.Equal(9, replayed.Settings.Whales.MinSessionToDisplayAd);
         }

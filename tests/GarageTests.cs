@@ -20,13 +20,11 @@ namespace Tests
 
         CarV0 Car { get { return wizard.Profile.Garage.Cars[0]; } }
 
-        // A profile in the garage with money, gold and a delivered FJ Cruiser (price 3000); the game's Manager (from the
-        // first scene), the HUD and the car stand.
+        // The game started up to the garage, a profile with money, gold and a delivered FJ Cruiser (price 3000), the HUD
+        // and the car stand.
         void Garage(double money = 100000, int gems = 100)
         {
-            PlayerLoop.SetLevel("MainmenuGarage");
-            UnityEngine.Object.Instantiate(Resources.Load("manager"));
-            wizard = WizardManager.Current;
+            wizard = StartInGarage();
             Assert.True(wizard.SetMoney(money));
             Assert.True(wizard.SetGems(gems));
             Assert.True(wizard.BuyItem(wizard.Profile.MarketPlace.GetItem("FJCruiser"), false));
@@ -61,8 +59,7 @@ namespace Tests
         {
             Application.Quit();
             NewProcess();
-            PlayerLoop.SetLevel("MainmenuGarage");
-            return WizardManager.Current.Profile;
+            return StartInGarage().Profile;
         }
 
         static int[] Parts(CarV0 car)

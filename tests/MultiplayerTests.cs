@@ -32,11 +32,7 @@ namespace Tests
         // multiplayer screen opened from the online screen; it opens on the list of hosts to join.
         Wizard OpenLobby()
         {
-            PlayerLoop.SetLevel("MainmenuGarage");
-            ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("manager"))).name = "Manager";
-            new GameObject("WizardManager").AddComponent<WizardManager>();
-            PlayerLoop.Step();
-            Wizard w = WizardManager.Current;
+            Wizard w = StartInGarage();
             Assert.True(w.SetMoney(10000) && w.BuyItem(w.Profile.MarketPlace.GetItem("FJCruiser"), false));
             lobby = (NetworkSystem)UnityEngine.Object.FindObjectOfType(typeof(NetworkSystem));
             UnityEngine.Object.Instantiate(Resources.Load("garageGui"));
@@ -71,7 +67,8 @@ namespace Tests
             Assert.True(RunUntil(() => Application.loadedLevelName == "DubaiMall"));
             Assert.Equal("ready", lobby.PlayerList[0].state);
 
-            new GameObject("GameSessionManager").AddComponent<GameSessionManager>(); // the race level's
+            UnityEngine.Object.Instantiate(Resources.Load("raceLevel")); // what the race level holds
+            UnityEngine.Object.Instantiate(Resources.Load("inGameGui"));
             PlayerLoop.Step();
             PlayerLoop.Step();
             PelriVio.GameSession match = GameSessionManager.Current;

@@ -37,11 +37,7 @@ namespace Tests
             Directory.CreateDirectory(path);
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", path);
             NewProcess();
-            PlayerLoop.SetLevel("MainmenuGarage");
-            ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("manager"))).name = "Manager";
-            new GameObject("WizardManager").AddComponent<WizardManager>();
-            PlayerLoop.Step();
-            return WizardManager.Current;
+            return StartInGarage();
         }
 
         // A new player with a car delivered (it leads its team).
@@ -60,10 +56,11 @@ namespace Tests
             Assert.True(RunUntil(() => w.LastDiffRevisionLock == -1));
         }
 
-        // The race level as it loads: its GameSessionManager starts the session, GameLogic adds the players.
+        // The race level as it loads (raceLevel, inGameGui): its GameSessionManager starts the session, GameLogic adds the players.
         static PelriVio.GameSession Race()
         {
-            new GameObject("GameSessionManager").AddComponent<GameSessionManager>();
+            UnityEngine.Object.Instantiate(Resources.Load("raceLevel"));
+            UnityEngine.Object.Instantiate(Resources.Load("inGameGui"));
             PlayerLoop.Step();
             PlayerLoop.Step();
             return GameSessionManager.Current;
@@ -155,6 +152,7 @@ namespace Tests
         public void WithoutFuelOrTheFeeNoSearchStarts()
         {
             Wizard a = Garage("a");
+            int held = server.Store.Actions(a.Profile.Name).Count; // the start's sync
             PlayerPrefs.SetInt("ShowFindMatchLoginWarning", 0); // the sign-in advice was dismissed before
             GameObject online = Screen("OnlineGui");
 
@@ -167,7 +165,7 @@ namespace Tests
             Assert.Equal("Not enough money", Find<OkmessageButton>().titleLabel.text);
             PlayerLoop.Step();
             Assert.Null(Find<findMatchGui>());
-            Assert.Empty(server.Store.Actions(a.Profile.Name));
+            Assert.Equal(held, server.Store.Actions(a.Profile.Name).Count);
         }
 
         // With no other player's snapshot on the server there is no match, and no fee.

@@ -24,14 +24,10 @@ namespace Tests
             PRManager.PRNotifications = null;   // a new process has no PR manager notifications yet
         }
 
-        // The garage level with the game's managers and a player who owns one car, delivered.
+        // The game started up to the garage, and a player who owns one car, delivered.
         void GarageWithACar()
         {
-            PlayerLoop.SetLevel("MainmenuGarage");
-            ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("manager"))).name = "Manager";
-            new GameObject("WizardManager").AddComponent<WizardManager>();
-            PlayerLoop.Step();
-            w = WizardManager.Current;
+            w = StartInGarage();
             p = w.Profile;
             ProfileV0.Market.Item car = p.MarketPlace.GetItem("FJCruiser");
             w.SetMoney(car.Price);

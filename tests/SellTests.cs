@@ -10,8 +10,7 @@ namespace Tests
         // The garage with its HUD, and a profile that has bought these cars from the market.
         static Wizard GarageWith(params string[] cars)
         {
-            PlayerLoop.SetLevel("MainmenuGarage");
-            Wizard w = WizardManager.Current;
+            Wizard w = StartInGarage();
             Assert.True(w.SetMoney(10000));
             foreach (string key in cars)
             {
@@ -42,8 +41,7 @@ namespace Tests
 
             Application.Quit();
             NewProcess();
-            PlayerLoop.SetLevel("MainmenuGarage");
-            w = WizardManager.Current;
+            w = StartInGarage();
             Assert.Equal(new[] { "Mustang" }, Keys(w.Profile.Garage.Cars));
             Assert.Equal(4000, w.Profile.Money);
         }

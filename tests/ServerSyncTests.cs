@@ -2,7 +2,6 @@ using System;
 using System.Text.Json.Nodes;
 using GameServerStandIn;
 using LorleMex;
-using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -10,7 +9,7 @@ namespace Tests
     public class ServerSyncTests : Engine
     {
         // J04: a profile action reaches the server with the next sync, and the server's revision comes back into the
-        // profile; the first sync (server revision 0) rebuilds the profile from the reply, the second merges into it.
+        // profile; the start's first sync (server revision 0) rebuilds the profile from the reply, the next ones merge into it.
         [Fact]
         public void ActionsReachTheServerAndItsRevisionIsApplied()
         {
@@ -20,11 +19,9 @@ namespace Tests
                 Config.ProfileServerUrl = null;
                 try
                 {
-                    PlayerLoop.SetLevel("Garage");
-                    new GameObject("WizardManager").AddComponent<WizardManager>();
-                    PlayerLoop.Step();
-                    Wizard wizard = WizardManager.Current;
+                    Wizard wizard = StartInGarage();
                     string name = wizard.Profile.Name;
+                    Assert.True(wizard.Profile.ServerRevision > 0 && wizard.Profile.ServerRevision == server.Store.Revision(name));
 
                     foreach (string nickname in new[] { "Racer", "Drifter" })
                     {

@@ -24,13 +24,8 @@ namespace Tests
             // a new start of the program: no request accepted yet
             typeof(WizardExtender).GetField("lastAcceptRevision", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
             Config.ProfileServerUrl = null;
-            PlayerLoop.SetLevel("MainmenuGarage");
-            GameObject manager = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("manager"));
-            manager.name = "Manager";
-            new GameObject("WizardManager").AddComponent<WizardManager>();
-            PlayerLoop.Step();
-            // the first sync takes the profile the server holds: the garage opens on a synced profile
-            Sync();
+            // the start's first sync takes the profile the server holds: the garage opens on a synced profile
+            StartInGarage();
         }
 
         protected static Wizard Game { get { return WizardManager.Current; } }

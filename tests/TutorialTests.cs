@@ -124,9 +124,14 @@ namespace Tests
         [Fact]
         public void PastTheThirdStepTheTopMenuMakesUpTheStarterTeamAndPurse()
         {
-            PlayerLoop.SetLevel("MainmenuGarage");
+            // a player who left the tutorial race past its third step starts again: the game goes to the garage
+            StartWithTutorial();
+            Assert.True(WizardExtender.ChangeTutorial(WizardManager.Current, 3, 0, 0));
+            Application.Quit();
+            NewProcess();
+            Program.LoadFirstScene();
+            Assert.True(RunUntil(() => Application.loadedLevelName == "MainmenuGarage"));
             Wizard w = WizardManager.Current;
-            Assert.True(WizardExtender.ChangeTutorial(w, 3, 0, 0));
             Assert.Empty(w.Profile.Garage.Cars);
 
             Object.Instantiate(Resources.Load("topMenu"));
