@@ -101,7 +101,7 @@ namespace Tests
             {
                 PlayerLoop.SetLevel("MainmenuGarage");
                 new GameObject("WizardManager").AddComponent<WizardManager>();
-                new GameObject("TelvabexSimulator").AddComponent<TelvabexSimulator>().DynamicEvents = true;
+                UnityEngine.Object.Instantiate(Resources.Load("TelvabexSimulator")); // the autoplay scene's simulator
                 PlayEvent();
                 Assert.True(RunUntil(() => Application.loadedLevelName == "EmptyScene"));
                 PlayEvent();
