@@ -157,8 +157,8 @@ namespace Tests
             Assert.Equal(1, w.Profile.Gems);
         }
 
-        // The profile's list of drivers of a kind (MyDrivers, as the profile screen opens it) puts the picked driver in
-        // the car in front; a driver moved there leaves the car he drove.
+        // The profile screen's Sniper button (opened from the garage's player name) lists the player's Sniper drivers
+        // (MyDrivers); the picked driver goes in the car in front; a driver moved there leaves the car he drove.
         [Fact]
         public void ADriverPutInAnotherCarLeavesTheFirst()
         {
@@ -170,9 +170,12 @@ namespace Tests
             Assert.Equal(1, garage.PrimaryCar);
             Assert.Equal(0, garage.Cars[0].DriverIndex);
 
-            GameObject list = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("MyDrivers"));
-            list.GetComponent<Profile_MyDrivers>().onlyCategory = "Sniper";
+            GameObject gui = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"));
             PlayerLoop.Step();
+            Click(gui, "topMenu/playerNameButton");
+            Click(GameObject.Find("profile_gui"), "Panel/AnchorCenterProfile/page/Sniper");
+            GameObject list = GameObject.Find("MyDrivers");
+            Assert.Equal("Sniper", list.GetComponent<Profile_MyDrivers>().onlyCategory);
             Click(list, "camera/root/driver1");
             Assert.Equal(0, garage.Cars[1].DriverIndex);
             Assert.Equal(-1, garage.Cars[0].DriverIndex);

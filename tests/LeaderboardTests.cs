@@ -78,6 +78,27 @@ namespace Tests
             Click(utiles.findChildByName<Action>(top.gameObject, "friendButton"));
             Assert.True(RunUntil(() => Names(top.PlayerList).Length == 0));
         }
+        // J13/J27: the profile screen's badges and driver kinds: the tier 1 badge says what earns it; with no Wolfpack
+        // driver its button offers to buy one and "Yes" closes the screen on the market's drivers.
+        [Fact]
+        public void ProfileScreensBadgeTellsItsTierAndADriverKindLeadsToTheMarket()
+        {
+            ProfileGui profile = OpenProfile();
+            Click(utiles.findChildByName<Action>(profile.gameObject, "Tier1Badge"));
+            OkmessageButton badge = Object.FindObjectOfType<OkmessageButton>();
+            Assert.Equal("Tier 1 Badge", badge.titleLabel.text);
+            Assert.Equal("Buy all the cars from tier 1", badge.message.text);
+            Click(badge.button);
+
+            Click(utiles.findChildByName<Action>(profile.gameObject, "Wolfpack"));
+            messageTowButtons offer = Object.FindObjectOfType<messageTowButtons>();
+            Assert.Equal("You don't have _tWolfpackt_ drivers, Do you want to buy one?", offer.messageLabel.text);
+            Click(offer.button1);
+            Assert.Null(Object.FindObjectOfType<messageTowButtons>());
+            Assert.False(profile.gameObject.activeSelf);
+            Assert.True(TelvabexGUI.MainGui.Market.GetComponent<MarketTabManager>().DriverPanel.activeInHierarchy);
+        }
+
         // A league lasts the season of the player's last attack: with a league's trophies but no attack this season the
         // player has no league, and the league tab shows no league, its range and the players the server holds in it.
         [Fact]
