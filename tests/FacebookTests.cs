@@ -35,6 +35,7 @@ namespace Tests
         public void LogInFailsAndAGiftFromAPlayerIsClaimed()
         {
             FBGUI fb = OpenFacebook();
+            Application.RegisterLogCallback((condition, stackTrace, type) => Log.Add(condition));
             Assert.True(fb.InviteFriendsTab.activeSelf);
             Assert.Equal("Login", TwoButtons().titleLabel.text);
             Click(TwoButtons().button2);
@@ -56,6 +57,8 @@ namespace Tests
             Assert.True(Game.SetFuel(5));
             FBRecieveGift gift = Received(fb, g => g.Type == (int)Wizard.RequestType.GiftFuel);
             Assert.Equal("Bob", gift.Name.text);
+            // the pending gift's notification (none from midnight to 7 am, as the game schedules them)
+            Assert.True(System.DateTime.Now.Hour <= 6 || NotificationManager.scheduledNotifications.Exists(n => n.type == NotificationManager.NotificationType.ReceiveGift));
             Assert.Equal("Sent you a slot of Fuel", gift.Text.text);
 
             Click(gift.Button);
@@ -64,6 +67,7 @@ namespace Tests
             Assert.NotNull(TwoButtons());
             Sync();
             Assert.True((bool)Server.Store.GetRequests(Me)["Requests"][0]["Used"]);
+            Assert.DoesNotContain(Log, line => line.Contains("Exception"));
         }
         static string Dialog()
         {

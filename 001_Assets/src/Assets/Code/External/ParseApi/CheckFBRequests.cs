@@ -58,7 +58,7 @@ public class CheckFBRequests : MonoBehaviour
         }
 
         if (pending > 0)
-            NotificationManager.ScheduleNotification(NotificationManager.NotificationType.ReceiveGift, null);
+            NotificationManager.ScheduleNotification(NotificationManager.NotificationType.ReceiveGift, null, DateTime.Now);
     }
 
     void Show(Wizard.Request request, int index)
