@@ -32,15 +32,26 @@ namespace Tests
             return Object.FindObjectOfType<ProfileGui>();
         }
 
-        // J02: the profile screen's edit panel: the player types a new nickname, picks a country and confirms; the server
-        // finds the name free, the profile takes both and the server holds the name after the next sync.
+        // J02: the profile screen's edit panel: a nickname typed and erased is refused with the server's message; the player types a
+        // new nickname, picks a country and confirms; the server finds the name free, the profile takes both and the
+        // server holds the name after the next sync.
         [Fact]
         public void NicknameAndCountryAreChangedFromTheProfileScreen()
         {
             ProfileGui profile = OpenProfile();
             Click(utiles.findChildByName<Action>(profile.gameObject, "editProfileButton"));
             ProfileGui_EditProfile edit = profile.GetComponentInChildren<ProfileGui_EditProfile>();
-            utiles.findChildByName<UIInput>(edit.gameObject, "garageNameInput").text = "Racer";
+            UIInput nameInput = utiles.findChildByName<UIInput>(edit.gameObject, "garageNameInput");
+            nameInput.text = "R";
+            PlayerLoop.Step();
+            nameInput.text = "";
+            Click(utiles.findChildByName<Action>(edit.gameObject, "confirmButton"));
+            OkmessageButton refused = null;
+            Assert.True(RunUntil(() => (refused = Object.FindObjectOfType<OkmessageButton>()) != null));
+            Assert.Equal("Failure", refused.titleLabel.text);
+            Assert.Equal("no nickname", refused.message.text);
+            Click(refused.button);
+            nameInput.text = "Racer";
             Click(utiles.findChildByName<Action>(edit.gameObject, "flagAE"));
             Click(utiles.findChildByName<Action>(edit.gameObject, "confirmButton"));
             Assert.True(RunUntil(() => Game.Profile.NickName == "Racer"));

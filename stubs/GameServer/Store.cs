@@ -108,12 +108,12 @@ namespace GameServerStandIn
             }
         }
 
-        // POST /Api/IsNickNameAvailable (nickname) -> IsNickNameAvailableReply: free unless a profile synced it
+        // POST /Api/IsNickNameAvailable (nickname) -> IsNickNameAvailableReply: free unless a profile synced it; an empty one is not
         public JsonObject IsNickNameAvailable(string nickname)
         {
             lock (m_Lock)
             {
-                if (string.IsNullOrEmpty(nickname)) return Error("no nickname");
+                if (string.IsNullOrEmpty(nickname)) return new JsonObject { ["available"] = false, ["message"] = "no nickname" };
                 bool available = true;
                 foreach (Profile p in m_Profiles.Values)
                 {
