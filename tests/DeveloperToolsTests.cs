@@ -17,6 +17,7 @@ namespace Tests
         public void TheDeveloperPanelRunsWithTheDeveloperLogAndItsBuyAllCarsAndLoadEventActionsWork()
         {
             Wizard w = StartInGarage();
+            GuiManager garage = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"))).GetComponent<GuiManager>();
             ProfileV0 profile = w.Profile;
             Application.RegisterLogCallback((condition, stackTrace, type) => Log.Add(condition));
             profile.DeveloperLog = true;
@@ -29,6 +30,14 @@ namespace Tests
             PlayerLoop.Step();
             foreach (ProfileV0.Market.Item car in profile.MarketPlace.GetAllItemsByCategory(ProfileV0.Market.Category.Car))
                 Assert.Contains(car.Key, profile.Garage.Cars.Cast<CarV0>().Select(c => c.Key));
+
+            // "Load" with an event number the profile has not: the garage's message says so
+            GUIInput.Type("Buy All Cars", "99");
+            PlayerLoop.Step();
+            GUIInput.Tap("Load");
+            PlayerLoop.Step();
+            Assert.True(garage.message.enabled);
+            Assert.Equal("Event 99 not found", garage.message.TextKey);
 
             // "Load" with event number 2 typed into the field beside it
             GUIInput.Type("Buy All Cars", "2");
