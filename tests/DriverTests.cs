@@ -52,22 +52,22 @@ namespace Tests
         }
 
         // J13: a driver hired from the market's driver card (the top menu's "+ driver") and delivered at once, trained on the
-        // drivers screen and finished at once for gold, then put in the car and taken out again.
+        // drivers screen to level 2 and on to level 3, each finished at once for gold, then put in the car and taken out again.
         [Fact]
         public void HireTrainAndAssignADriverFromTheGarage()
         {
             Wizard w = Garage();
             GameObject gui = GarageWithCar(w);
-            Assert.True(w.SetMoney(2000));
-            Assert.True(w.SetGems(3));
+            Assert.True(w.SetMoney(5000));
+            Assert.True(w.SetGems(6));
             Click(gui, "topMenu/addDriver");
             MarketDriverItem card = Array.Find(gui.GetComponentsInChildren<MarketDriverItem>(), d => d.Name.text == w.Profile.MarketPlace.GetItem("Sniper_1").Name);
             Click(card.gameObject, "Buy");
             Click(gui, "deliveryMessage/Button2");
             DriverItemV0 hired = w.Profile.Garage.Drivers[1];
             Assert.True(hired.DeliverAt <= DateTime.UtcNow);
-            Assert.Equal(1500, w.Profile.Money);
-            Assert.Equal(2, w.Profile.Gems);
+            Assert.Equal(4500, w.Profile.Money);
+            Assert.Equal(5, w.Profile.Gems);
 
             OpenDrivers(gui, 1);
             double money = w.Profile.Money;
@@ -77,6 +77,13 @@ namespace Tests
             Click(gui, "deliveryMessage/Button2");
             Assert.Equal(2, hired.level);
             Assert.Equal(40, hired.CPI);
+            Assert.Equal(3, w.Profile.Gems);
+
+            Click(gui, Panel + "upgradeButton");
+            Click(gui, "deliveryMessage/Button2");
+            Assert.Equal(3, hired.level);
+            Assert.Equal(60, hired.CPI);
+            Assert.Equal(money - 4500, w.Profile.Money);
             Assert.Equal(0, w.Profile.Gems);
 
             Click(gui, Panel + "assignButton");

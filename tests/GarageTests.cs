@@ -230,8 +230,26 @@ namespace Tests
             Assert.False(GameRules.IsNumberPlateValid("XX_12"));
         }
 
-        // J10: the plate screen suggests the number typed when it is free; the plate picked is bought through the server
-        // for its price in cash and sold back for the same; a plate another profile has bought, or one the player's cash
+        // A finger put on a plate of the screen's list, moved dx along the list and lifted (a tap when dx is 0).
+        static void Touch(NumberPlateSelect plate, float dx)
+        {
+            plate.gameObject.SendMessage("OnPress", true);
+            PlayerLoop.Step();
+            plate.gameObject.SendMessage("OnDrag", new Vector2(-dx, 0f));
+            PlayerLoop.Step();
+            plate.gameObject.SendMessage("OnPress", false);
+            plate.gameObject.SendMessage("OnClick");
+            PlayerLoop.Step();
+        }
+
+        static NumberPlateSelect Plate(GameObject plates, string list, string number)
+        {
+            return plates.transform.Find(list + "/table").GetComponentsInChildren<NumberPlateSelect>().FirstOrDefault(n => n.NumberPlate == number);
+        }
+
+        // J10: on the plate screen the player drags the countries list to a country and types a number, which is suggested
+        // when it is free; the plate tapped in the suggestions is bought through the server for its price in cash, and the
+        // player's plate tapped is sold back for the same; a plate another profile has bought, or one the player's cash
         // does not pay for, is refused.
         [Fact]
         public void NumberPlatesAreBoughtAndSoldThroughTheServer()
@@ -244,16 +262,20 @@ namespace Tests
                 {
                     Garage();
                     GameObject plates = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("numberPlateGui"));
+                    PlayerLoop.Step();
+                    NumberPlateSelect uae = Plate(plates, "countries", "AE_");
+                    Touch(uae, Plate(plates, "countries", "SA_").transform.position.x - uae.transform.position.x);
                     plates.transform.Find("input").GetComponent<UIInput>().text = "12321";
-                    Assert.True(RunUntil(() => plates.transform.Find("suggested/table").childCount == 1));
-                    plates.transform.Find("suggested/table").GetChild(0).gameObject.SendMessage("OnSelectItem");
+                    NumberPlateSelect plate = null;
+                    Assert.True(RunUntil(() => (plate = Plate(plates, "suggested", "SA_12321")) != null));
+                    Touch(plate, 0f);
                     plates.transform.Find("buyButton").gameObject.SendMessage("OnClick");
                     Assert.True(RunUntil(() => wizard.Profile.Garage.NumberPlates.Count == 1 && wizard.LastDiffRevisionLock == -1));
-                    Assert.Equal("AE_12321", wizard.Profile.Garage.NumberPlates[0]);
+                    Assert.Equal("SA_12321", wizard.Profile.Garage.NumberPlates[0]);
                     Assert.Equal(96800, wizard.Profile.Money);
-                    Assert.Equal("AE_12321", server.Store.UniqueNumbers()["numbers"][0]["number"].GetValue<string>());
+                    Assert.Equal("SA_12321", server.Store.UniqueNumbers()["numbers"][0]["number"].GetValue<string>());
 
-                    plates.transform.Find("player/table").GetChild(0).gameObject.SendMessage("OnSelectItem");
+                    Touch(Plate(plates, "player", "SA_12321"), 0f);
                     plates.transform.Find("sellButton").gameObject.SendMessage("OnClick");
                     Assert.True(RunUntil(() => wizard.Profile.Garage.NumberPlates.Count == 0 && wizard.LastDiffRevisionLock == -1));
                     Assert.Equal(97000, wizard.Profile.Money);
@@ -261,7 +283,7 @@ namespace Tests
 
                     Wizard rival = Wizard.LoadIfExistOrCreate(System.IO.Path.Combine(DataPath, "rival.db"), true, "rival");
                     Assert.True(rival.SetMoney(1000));
-                    Assert.Null(server.Store.BuyNumber("rival", "AE_12321", rival.LastDiff())["error"]);
+                    Assert.Null(server.Store.BuyNumber("rival", "SA_12321", rival.LastDiff())["error"]);
                     int revision = wizard.Profile.LastRevision;
                     plates.transform.Find("buyButton").gameObject.SendMessage("OnClick");
                     Assert.True(RunUntil(() => wizard.LastDiffRevisionLock == -1));
@@ -272,9 +294,8 @@ namespace Tests
                     // the server sells no plate the player's cash does not pay for, as the game's rule refuses it
                     Assert.True(wizard.SetMoney(300));
                     plates.transform.Find("input").GetComponent<UIInput>().text = "55";
-                    NumberPlateSelect plate = null;
-                    Assert.True(RunUntil(() => (plate = plates.transform.Find("suggested/table").GetComponentsInChildren<NumberPlateSelect>().FirstOrDefault(n => n.NumberPlate == "AE_55")) != null));
-                    plate.gameObject.SendMessage("OnSelectItem");
+                    Assert.True(RunUntil(() => (plate = Plate(plates, "suggested", "SA_55")) != null));
+                    Touch(plate, 0f);
                     plates.transform.Find("buyButton").gameObject.SendMessage("OnClick");
                     Assert.True(RunUntil(() => wizard.LastDiffRevisionLock == -1));
                     Assert.Empty(wizard.Profile.Garage.NumberPlates);

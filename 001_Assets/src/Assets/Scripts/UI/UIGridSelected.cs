@@ -193,7 +193,8 @@ public class UIGridSelected : MonoBehaviour
 
     private void selectNearest()
     {
-        if (sortedChilds.Count == 0)
+        // the list was filled, or built again, since the items were sorted
+        if (sortedChilds.Count == 0 || sortedChilds.Exists(c => c == null))
         {
             ReloadSortedChilds();
         }
