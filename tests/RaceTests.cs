@@ -36,15 +36,15 @@ namespace Tests
             Assert.True(w.Delivery(V0_Delivery.ItemType.Car, 0, car.GoldForDelivery, DateTime.UtcNow));
         }
 
-        // The career screen of the garage level, opened on the garage's HUD from its race button and the area's first garage.
-        CareerGarageInfo CareerScreen()
+        // The career screen of the garage level, opened on the garage's HUD from its race button and the area's pin of the garage.
+        CareerGarageInfo CareerScreen(int hood, int garage)
         {
             GameObject hud = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"));
             PlayerLoop.Step();
             Click(hud, "raceButton");
-            hud.transform.Find("areaGui/garage1").SendMessage("OnClick");
+            hud.transform.Find("areaGui/hood" + hood + "/garage" + garage).SendMessage("OnClick");
             PlayerLoop.Step();
-            return hud.GetComponentInChildren<CareerGarageInfo>();
+            return hud.transform.Find("career/hood" + hood + "/garage" + garage).GetComponentInChildren<CareerGarageInfo>();
         }
 
         static void Click(GameObject root, string button)
@@ -157,7 +157,7 @@ namespace Tests
             w.SetMoney(mustang.Price);
             Assert.True(w.BuyItem(mustang, false));
             Assert.True(w.Delivery(V0_Delivery.ItemType.Car, 1, 0, DateTime.UtcNow.AddDays(-1)));
-            CareerGarageInfo info = CareerScreen();
+            CareerGarageInfo info = CareerScreen(0, 1);
             info.games[0].GetComponent<Action>().OnClick();
             Click(info.gameObject, "careerRace");
             PlayerLoop.Step();
@@ -183,7 +183,7 @@ namespace Tests
         public void RaceButtonStopsAtALockedGameAndAtAnEmptyTank()
         {
             GarageWithACar();
-            CareerGarageInfo info = CareerScreen();
+            CareerGarageInfo info = CareerScreen(0, 1);
             int revision = p.LastRevision;
 
             // the boss game needs a star from the first game
@@ -246,39 +246,40 @@ namespace Tests
             Assert.Same(s.MainPlayer, s.GetGarageBasedRanking()[0]);
         }
 
-        // The career screen on the hood picked on the map, its game picked, its race button, then the team screen's.
-        GameSession RaceFromCareerScreen(int hood, int game, string scene)
+        // A game picked on the career screen, its race button, then the team screen's.
+        GameSession RaceFromCareerScreen(CareerGarageInfo info, int game)
         {
-            CareerGarageInfo info = CareerScreen();
-            info.Hide();
-            info.guiHood = hood;
-            info.guiGarage = 0;
-            info.Show();
-            PlayerLoop.Step();
             info.games[game].GetComponent<Action>().OnClick();
             Click(info.gameObject, "careerRace");
             PlayerLoop.Step();
             ((TeamVSTeam)UnityEngine.Object.FindObjectOfType(typeof(TeamVSTeam))).raceButton.OnClick();
-            return RaceStarted(scene);
+            return RaceStarted(p.LocalCurrentGame.Scene);
         }
 
-        // J29, J18: the first hood's career games won give the stars the next hood asks for; that hood's drag race and
-        // its elimination start from the career screen. The drag race has no cone and ends at the end line; the
-        // elimination takes out the car with fewer cones when the round's time is up.
+        // J29, J18: the first hood's career games, won from the career screens of its two garages, give the stars the
+        // next hood asks for; that hood's drag race and its elimination start from its garage's career screen. The drag
+        // race has no cone and ends at the end line; the elimination takes out the car with fewer cones when the round's
+        // time is up.
         [Fact]
         public void FinishingTheFirstHoodOpensTheNextWhoseDragRaceAndEliminationStartFromTheCareerScreen()
         {
             GarageWithACar();
             foreach (int[] game in new[] { new[] { 1, 0 }, new[] { 1, 1 }, new[] { 2, 0 }, new[] { 2, 1 } })
             {
-                GameSession won = Race(game[0], game[1]);
+                GameSession won = RaceFromCareerScreen(CareerScreen(0, game[0]), game[1]);
                 for (int i = 0; i < 5; i++) Collect(won, won.MainPlayer.MainCar);
                 ResultShown(won);
             }
             Assert.Equal(1, p.LastUnlockedHood);
             Assert.Equal(1, p.GetLastUnlockedHood());
 
-            GameSession s = RaceFromCareerScreen(1, 0, "MOE_backyard_1");
+            // the area's pins show the stars won in each garage of the hoods reached
+            CareerGarageInfo info = CareerScreen(1, 0);
+            Transform area = info.transform.root.Find("areaGui");
+            Assert.Equal("6 / 6", area.Find("hood0/garage2/stars/label").GetComponent<UILabel>().text);
+            Assert.Equal("0 / 6", area.Find("hood1/garage0/stars/label").GetComponent<UILabel>().text);
+
+            GameSession s = RaceFromCareerScreen(info, 0);
             Assert.Equal(LorleMex.GameLogic.DragRace, s.Property.Logic);
             Assert.Null(s.LastSpawnedCone);
             Assert.IsType<DragRaceAI>(Opponent(s).ai.AI);
@@ -291,7 +292,7 @@ namespace Tests
             ResultShown(s);
             Assert.Equal(3, p.Areas[1].Garages[0].Games[0].GetStars()); // the lead over the car behind gives the stars
 
-            s = RaceFromCareerScreen(1, 1, "MOE_backyard_2");
+            s = RaceFromCareerScreen(CareerScreen(1, 0), 1);
             Assert.StartsWith("Elimination ", utiles.findChildByName<UILabel>(s.inGameGui.gameObject, "logicLabel").text);
             Collect(s, s.MainPlayer.MainCar);
             Frames(s.Property.Time + 1);
@@ -375,11 +376,7 @@ namespace Tests
             w.SetGems(3);
             double money = p.Money;
             // the practice garage's cone-time game, started from the career screen: no opponent, each cone adds time
-            CareerGarageInfo info = CareerScreen();
-            info.Hide();
-            info.guiGarage = 5;
-            info.Show();
-            PlayerLoop.Step();
+            CareerGarageInfo info = CareerScreen(0, 5);
             Click(info.gameObject, "careerRace");
             GameSession s = RaceStarted("DubaiMall_backyard_3");
             Assert.Equal(LorleMex.GameLogic.ConeTime, s.Property.Logic);
@@ -476,11 +473,7 @@ namespace Tests
         public void DailyBattleIsRacedInARentedPremiumCarAndThenWaitsForTheNextDay()
         {
             GarageWithACar();
-            CareerGarageInfo info = CareerScreen();
-            info.Hide();
-            info.guiGarage = 4;
-            info.Show();
-            PlayerLoop.Step();
+            CareerGarageInfo info = CareerScreen(0, 4);
             Click(info.gameObject, "careerRace");
             GameSession s = RaceStarted("WTC_Day");
             Assert.Equal(GameMode.DailyEvent, s.Property.Mode);
@@ -502,12 +495,7 @@ namespace Tests
         {
             GarageWithACar();
             Assert.True(w.BuyHood(1, string.Empty, string.Empty));
-            CareerGarageInfo info = CareerScreen();
-            info.Hide();
-            info.guiHood = 0;
-            info.guiGarage = 4;
-            info.Show();
-            PlayerLoop.Step();
+            CareerGarageInfo info = CareerScreen(0, 4);
             Click(info.gameObject, "careerRace");
             GameSession s = RaceStarted("WTC_Day");
             Assert.Contains(p.MarketPlace.GetPremiumCarsOfTier(2), car => car.Key == s.MainPlayer.MainCar.car.Key);

@@ -340,9 +340,10 @@ public class TelvabexGuiObj : MonoBehaviour
             return;
 
         int careerIndex = 0;
-        for (int i = 0; i < hood.Garages.Count && careerIndex < area.careerGarages.Count; i++)
+        for (int h = 0; h <= guiHood; h++)
+        for (int i = 0; i < profile.Areas[h].Garages.Count && careerIndex < area.careerGarages.Count; i++)
         {
-            GarageOpponentV0 garage = hood.Garages[i];
+            GarageOpponentV0 garage = profile.Areas[h].Garages[i];
             if (garage.Type != GameMode.Career)
                 continue;
 
