@@ -10,7 +10,8 @@ namespace Tests
         Wizard w;
         DeliveryMessage delivery;
 
-        // The garage with its HUD and market screen, as the garage scene holds them, and a profile with the given cash and gold.
+        // The garage with its HUD and market screen, as the garage scene holds them, and a profile with the given cash and gold;
+        // the HUD's market button, then the market's tab ("cars", "drivers").
         void OpenMarket(string tab, double money, int gems)
         {
             w = StartInGarage();
@@ -19,7 +20,8 @@ namespace Tests
             GameObject screen = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"));
             PlayerLoop.Step();
             delivery = screen.GetComponent<TelvabexGuiObj>().deliveryMessage;
-            TelvabexGUI.MainGui.onMarketClicked(null, tab);
+            screen.transform.Find("marketButton").SendMessage("OnClick");
+            screen.transform.Find("topMenu/" + tab).SendMessage("OnClick");
             PlayerLoop.Step();
         }
 
@@ -45,7 +47,7 @@ namespace Tests
         [Fact]
         public void CarBoughtInTheMarketWaitsForDeliveryOrArrivesAtOnceForGold()
         {
-            OpenMarket("Car", 10000, 10);
+            OpenMarket("cars", 10000, 10);
             ClickBuy<MarketCarItem>("FJ Cruiser");
 
             CarV0 car = w.Profile.Garage.Cars[0];
@@ -96,7 +98,7 @@ namespace Tests
         [Fact]
         public void WithoutTheCashNothingIsBoughtAndWithoutTheGoldNothingIsDelivered()
         {
-            OpenMarket("Car", 5000, 0);
+            OpenMarket("cars", 5000, 0);
             ShowMessageTwoButtonsCommand ask = ClickBuy<MarketCarItem>("Mustang").GetComponent<ShowMessageTwoButtonsCommand>();
             Assert.Empty(w.Profile.Garage.Cars);
             Assert.Equal(5000, w.Profile.Money);

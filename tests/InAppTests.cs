@@ -81,9 +81,10 @@ namespace Tests
         public void MarketOffersTheStoreButAPlayerNotSignedInCannotBuy()
         {
             OpenStore();
-            UnityEngine.Object.Instantiate(Resources.Load("garageGui"));
+            Transform garage = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("garageGui"))).transform;
             PlayerLoop.Step();
-            TelvabexGUI.MainGui.onMarketClicked(null, "Car");
+            garage.Find("marketButton").SendMessage("OnClick");
+            garage.Find("topMenu/cars").SendMessage("OnClick");
             PlayerLoop.Step();
             MarketCarItem mustang = null;
             foreach (MarketCarItem item in UnityEngine.Object.FindObjectsOfType(typeof(MarketCarItem)))
