@@ -89,6 +89,7 @@ namespace Tests
             Click(utiles.findChildByName<Action>(top.gameObject, "friendButton"));
             Assert.True(RunUntil(() => Names(top.PlayerList).Length == 0));
         }
+
         // J13/J27: the profile screen's badges and driver kinds: the tier 1 badge says what earns it; with no Wolfpack
         // driver its button offers to buy one and "Yes" closes the screen on the market's drivers.
         [Fact]
