@@ -60,7 +60,7 @@ public class TunnigDeviceScreen : MonoBehaviour
 		current_body_model=myCar.Model ;
 
 		AutoTunning=PlayerPrefs.GetInt (current_body_model+"AutoControl",1)==1;
-		CarTunningDataBase.CarTuningsData tunes= new CarTunningDataBase.CarTuningsData();
+		LorleMex.CarTuningsData tunes= WizardManager.Current.Profile.GetTune(myCar .Key );
 		if (tunes == null || tunes.StockMotorMax == 0 || tunes.LoweringStock == 0) {
 			tunes=null;
 		} 
