@@ -1064,10 +1064,10 @@ public class result_gui : MonoBehaviour {
 				int carId = session.MainPlayer.MainCar.Index;
 				int hoodIndex = sessionProperty.Hood;
 				
-				if (WizardManager.Current.Profile.Areas[hoodIndex].Progress >= 50f) {
-					session.AchievementCompleted(playerGameIndex, carId, "HalfWayHood" + (hoodIndex + 1), 1);
-				} else if (WizardManager.Current.Profile.Areas[hoodIndex].Progress >= 100f) {
+				if (WizardManager.Current.Profile.Areas[hoodIndex].Progress >= 100f) {
 					session.AchievementCompleted(playerGameIndex, carId, "Hood" + (hoodIndex + 1) + "Leader", 1);
+				} else if (WizardManager.Current.Profile.Areas[hoodIndex].Progress >= 50f) {
+					session.AchievementCompleted(playerGameIndex, carId, "HalfWayHood" + (hoodIndex + 1), 1);
 				}
 				
 				if (sessionProperty.Mode == LorleMex.GameMode.Career ||
