@@ -51,11 +51,13 @@ namespace LorleMex
 
         public int Count
         {
-            get { return profiles.Length; }
+            get { return profiles == null ? 0 : profiles.Length; }
         }
 
         public void Add(Snapshot g)
         {
+            if (this.profiles == null)
+                this.profiles = new SnapshotV0[0];
             SnapshotV0[] alist = new SnapshotV0[this.profiles.Length + 1];
             for (int i = 0; i < this.profiles.Length; i++)
                 alist[i] = profiles[i];
@@ -75,7 +77,7 @@ namespace LorleMex
         public IEnumerator GetEnumerator()
         {
             for (int i = 0;
-                i < this.profiles.Length;
+                this.profiles != null && i < this.profiles.Length;
                 i++)
             {
                 yield return this.profiles[i];
