@@ -62,6 +62,7 @@ public class AdBoard : MonoBehaviour
     private float dY2;
 
     private List<GameObject> objects = new List<GameObject>();
+    private List<Texture> downloadedTextures = new List<Texture>();
     private List<Vector3> fromPosition = new List<Vector3>();
     private List<Vector3> toPosition = new List<Vector3>();
     private List<Vector2> offsets = new List<Vector2>();
@@ -95,9 +96,12 @@ public class AdBoard : MonoBehaviour
 		  
         WWW imageReq = new WWW(Config.AdServerUrl+www.text);
         yield return imageReq;
+        Texture downloaded = imageReq.texture;
+        imageReq.Dispose();
+        downloadedTextures.Add(downloaded);
         imageContainers = new AdImageContainer[1];
         imageContainers[0] = new AdImageContainer();
-        imageContainers[0].ImagesTexture = imageReq.texture;
+        imageContainers[0].ImagesTexture = downloaded;
         imageContainers[0].imagesOnTexture = new Vector2(1,1);
 		
 		
@@ -107,9 +111,32 @@ public class AdBoard : MonoBehaviour
         Debug.Log("Error : " + www.error);
       }
 	  
+      www.Dispose();
 	  
       if (!isBoardInitialized)
         boardValid = initBoard();
+
+      ReleaseUnusedTextures();
+    }
+
+    private void ReleaseUnusedTextures()
+    {
+        for (int t = downloadedTextures.Count - 1; t >= 0; t--)
+        {
+            Texture tex = downloadedTextures[t];
+            bool used = false;
+            foreach (AdImageContainer c in imageContainers)
+                if (c != null && c.ImagesTexture == tex)
+                    used = true;
+            foreach (GameObject o in objects)
+                if (o != null && o.renderer != null && o.renderer.sharedMaterial != null && o.renderer.sharedMaterial.mainTexture == tex)
+                    used = true;
+            if (!used)
+            {
+                Destroy(tex);
+                downloadedTextures.RemoveAt(t);
+            }
+        }
     }
 
     bool initBoard()
