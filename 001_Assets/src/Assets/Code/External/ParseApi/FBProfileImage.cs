@@ -57,6 +57,8 @@ public class FBProfileImage : MonoBehaviour
     {
         if (FB.IsLoggedIn)
         {
+            if (this.type != Type.Me)
+                return;
             PictureURL = "http://graph.facebook.com/" + FB.UserId + "/picture";
             if (gameObject.activeSelf)
                 StartCoroutine("LoadPicture");
