@@ -113,6 +113,16 @@ public class FBUploadImage : MonoBehaviour
         }
     }
 
+    void OnEnable()
+    {
+        isActive = true;
+    }
+
+    void OnDisable()
+    {
+        isActive = false;
+    }
+
     void HandleSliderOnClicked(Action self, object data)
     {
     }
