@@ -958,13 +958,13 @@ document.getElementById(""myframe"").src=fileName;
 
 	void SaveSession()
 	{
-		SimEvents[eventIndex].pScore[sessionIndex % EventRepeatCount] = session.MainPlayer.ConeCollected.Count;
+		SimEvents[eventIndex - 1].pScore[sessionIndex % EventRepeatCount] = session.MainPlayer.ConeCollected.Count;
 
 		foreach (var player in session.Players)
 		{
 			if (player != session.MainPlayer)
 			{
-				SimEvents[eventIndex].aiScore[sessionIndex % EventRepeatCount] = player.ConeCollected.Count;
+				SimEvents[eventIndex - 1].aiScore[sessionIndex % EventRepeatCount] = player.ConeCollected.Count;
 			}
 		}
 
@@ -1025,10 +1025,10 @@ document.getElementById(""myframe"").src=fileName;
 
 	void SaveRecentEvents()
 	{
-		SimEvent p1 = SimEvents[eventIndex];
+		SimEvent p1 = SimEvents[eventIndex - 1];
 
 		Byte[] info = Encoding.ASCII.GetBytes(JsonMapper.ToJson(p1));
-		FileStream file = new FileStream(EventsDir + "EventRes" + eventIndex + ".txt", FileMode.Create);
+		FileStream file = new FileStream(EventsDir + "EventRes" + (eventIndex - 1) + ".txt", FileMode.Create);
 		file.Write(info, 0, info.Length);
 		file.Close();
 	}
