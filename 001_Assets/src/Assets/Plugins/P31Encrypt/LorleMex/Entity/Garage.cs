@@ -36,6 +36,7 @@ namespace LorleMex
             if (profile.PlayingCars != null && profile.PlayingCars.Count > 0)
             {
                 List<CarV0> kk = new List<CarV0>();
+                int primaryCar = profile.Garage.PrimaryCar;
                 for (int i = 0; i < profile.PlayingCars.Count; i++)
                 {
                     int item = profile.PlayingCars[i];
@@ -46,7 +47,7 @@ namespace LorleMex
                         {
                             CarV0 cc = profile.Garage.Cars[item];
                             kk.Add(cc);
-                            if (profile.Garage.PrimaryCar == item)
+                            if (item <= primaryCar)
                             {
                                 profile.Garage.PrimaryCar--;
                             }
@@ -188,6 +189,13 @@ namespace LorleMex
 
                     int index = profile.Garage.Drivers.IndexOf(c1);
                     profile.Garage.Drivers.RemoveAt(index);
+                    for (int j = 0; j < profile.Garage.Cars.Count; j++)
+                    {
+                        if (profile.Garage.Cars[j].DriverIndex > index)
+                        {
+                            profile.Garage.Cars[j].DriverIndex--;
+                        }
+                    }
                 }
             }
         }
@@ -362,6 +370,7 @@ namespace LorleMex
                 if (this.Cars[i].Model == model)
                 {
                     this.Cars.RemoveAt(i);
+                    i--;
                 }
             }
         }
