@@ -215,11 +215,12 @@ public class ProfileGui_ClanTab : MonoBehaviour
 		if (www3.error == null) {
 			
 			ViewClanReply clan = LitJson.JsonMapper.ToObject<ViewClanReply>(www3.text);
-			ViewClan(clan);
 			if(clan.error != null) {
 				Debug.LogWarning(clan.error);
 				clan = null;
 			}
+			else
+				ViewClan(clan);
 		}
 	}
 	
