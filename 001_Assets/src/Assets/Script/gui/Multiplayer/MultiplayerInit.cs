@@ -105,7 +105,7 @@ namespace TelvabexGUI_NS
 		}
 
 		void onCloseClicked (Action self , object data){
-			DestroyImmediate(gameObject.transform.root,true);
+			DestroyImmediate(gameObject.transform.root.gameObject,true);
 		}
 	}	
 }
