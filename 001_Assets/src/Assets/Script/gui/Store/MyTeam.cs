@@ -259,6 +259,7 @@ public class MyTeam : MonoBehaviour {
 		if(selected != index ){
 			unselectCurrentPage(selected);
 			selectCurrentPage(index);
+			selected = index;
 		}
 	}
 }
