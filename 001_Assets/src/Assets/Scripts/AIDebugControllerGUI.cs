@@ -49,7 +49,7 @@ using UnityEngine;
              {
                  CarOwner co = FollowCone.allInstances[i].GetComponent<CarOwner>();
                  PelriVio.PlayerData pd = GameSessionManager.Current.GetPlayerData(co.UserId);
-                 string nameToDisplay = pd.Profile.NickName+"/"+co.CarModelName;
+                 string nameToDisplay = (pd != null ? pd.Profile.NickName : string.Empty)+"/"+co.CarModelName;
                  
                  Booster boosterTmp = co.GetComponent<Booster>();
                  
@@ -77,7 +77,7 @@ using UnityEngine;
                      GUILayout.Label("ProtectTheCone", GUILayout.Width(95));
                      FollowCone.allInstances[i].ToProtectTheCone = GUILayout.Toggle(FollowCone.allInstances[i].ToProtectTheCone, string.Empty, GUILayout.Width(20));
                      GUILayout.Label("Team", GUILayout.Width(35));
-                     int tmpT = GUILayout.Toggle((FollowCone.allInstances[i].teamId%2)==0, string.Empty, GUILayout.Width(20)) ? 1 : 0;
+                     int tmpT = GUILayout.Toggle((FollowCone.allInstances[i].teamId%2)!=0, string.Empty, GUILayout.Width(20)) ? 1 : 0;
                      tmpT += GUILayout.Toggle((FollowCone.allInstances[i].teamId>=2), string.Empty, GUILayout.Width(20)) ? 2 : 0;
                      FollowCone.allInstances[i].teamId = tmpT;
                      
