@@ -45,7 +45,7 @@ public class EventInfo : MonoBehaviour {
 	
 	public void Setup(List<CalendarEvent> events, System.DateTime date, GameObject[] pages)
 	{
-		Events = events;
+		Events = events ?? new List<CalendarEvent>();
 		Pages = pages;
 		Date.text = date.Day.ToString();
 		(Date).gameObject.SetActive(true);
@@ -183,6 +183,8 @@ public class EventInfo : MonoBehaviour {
 		{
 			CalendarEvent calEvent = Events[currEventIndex];
 			Appointment app = profile.GetScheduledAppointment(calEvent.ID);
+			if(app == null)
+				return;
 
 			if(calEvent.Message.Contains(" X "))
             {
