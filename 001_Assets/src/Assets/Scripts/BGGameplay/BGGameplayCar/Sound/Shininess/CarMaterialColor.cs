@@ -45,6 +45,8 @@ public class CarMaterialColor : MonoBehaviour
             Debug.LogError("texture or textureMask or both is null!!!");
             return;
         }
+        if (temp != null)
+            Destroy(temp);
         temp = new Texture2D(texure.width, texure.height, TextureFormat.ARGB32, false);
 
 
