@@ -248,7 +248,7 @@ public class CameraRotate : MonoBehaviour {
         {
             return;
         }
-        System.Type ownerType = newOwner.GetType();
+        System.Type ownerType = (object)newOwner != null ? newOwner.GetType() : null;
         if (ownerType != typeof(MechanicGUI) && 
             ownerType != typeof(DriverManager) && 
             ownerType != typeof(PRManagerGUI) && 
