@@ -85,6 +85,7 @@ public class CarSound2 : MonoBehaviour
 	private float velocity;
 	private float startupTime;
 	private int revCount;
+	private bool bodyImpactPending = false;
 	public float MaxVelocity = 50.0f;
 	
 	private Transform Engineobject;
@@ -198,6 +199,14 @@ public class CarSound2 : MonoBehaviour
   }
   
   
+  void OnCollisionEnter(Collision collision)
+  {
+  	if (enabled)
+  	{
+  		bodyImpactPending = true;
+  	}
+  }
+  
   void Update()
   {
   
@@ -255,8 +264,9 @@ public class CarSound2 : MonoBehaviour
     	return; 
     }
     
-    if(BodyImpact != null)
+    if(BodyImpact != null && bodyImpactPending)
     {
+    	bodyImpactPending = false;
     	Manager.PlayOneShotSound(BodyImpact);				
     }
     
@@ -278,7 +288,7 @@ public class CarSound2 : MonoBehaviour
 	{
 	  startupTime += Time.deltaTime;
 	  
-		if (Startup && startupTime > Startup.length - 0.5f && Idle != null)
+		if ((!Startup || startupTime > Startup.length - 0.5f) && Idle != null)
 		{
 			idlePitch = idlePitchMin;
 			Idle.pitch = idlePitch;
@@ -877,7 +887,7 @@ public class CarSound2 : MonoBehaviour
 			 	{
 			 		racer.StartGearChangeAnimation(gearAnimationSpeed);				 		
 			 	}
-				CurrentAccelerate = 1;
+				CurrentAccelerate = Mathf.Min(1, AcceleratesClip.Length - 1);
 				Accelerate.clip = Downshift;
 			}
 			else if(AlternateGear2 && velocity > quickstopvelocity)
@@ -886,7 +896,7 @@ public class CarSound2 : MonoBehaviour
 			 	{
 			 		racer.StartGearChangeAnimation(gearAnimationSpeed);				 		
 			 	}
-				CurrentAccelerate = 1;
+				CurrentAccelerate = Mathf.Min(1, AcceleratesClip.Length - 1);
 				Accelerate.clip = AlternateGear2;
 			}
 			else if(velocity < lowstartvelocity)
@@ -900,7 +910,7 @@ public class CarSound2 : MonoBehaviour
 			}
 			else
 			{
-				CurrentAccelerate = 1;
+				CurrentAccelerate = Mathf.Min(1, AcceleratesClip.Length - 1);
 				Accelerate.clip = AcceleratesClip[CurrentAccelerate];
 			}
 			
