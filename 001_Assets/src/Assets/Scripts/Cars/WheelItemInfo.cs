@@ -45,6 +45,7 @@ public class WheelItemInfo : MonoBehaviour
     public UpgradeJobManager upgradeManager;
     public GarageCameraManager gcm;
     private double fullWaitTime;
+    private bool awaitingDelivery = false;
 
     void Awake()
     {
@@ -576,6 +577,7 @@ public class WheelItemInfo : MonoBehaviour
         if (theCar.WheelItems[theCar.WheelItems.Count - 1].DeliverAt > DateTime.UtcNow)
         {
             {
+                awaitingDelivery = true;
 
                 TimeSpan duration = theCar.WheelItems[theCar.WheelItems.Count - 1].DeliverAt.Subtract(DateTime.UtcNow);
 
@@ -613,10 +615,11 @@ public class WheelItemInfo : MonoBehaviour
         }
         else
         {
-            if (theCar.PrimaryWheel != theCar.WheelItems.Count - 1)
+            if (awaitingDelivery && theCar.PrimaryWheel != theCar.WheelItems.Count - 1)
             {
                 performUpgrade(theCar.WheelItems.Count - 1);
             }
+            awaitingDelivery = false;
         }
     }
 
