@@ -158,10 +158,15 @@ public class V0_MarketDB
         }
         #endregion
 
-        Import(data);
-
-        db.Close();
-        db = null;
+        try
+        {
+            Import(data);
+        }
+        finally
+        {
+            db.Close();
+            db = null;
+        }
 
         return true;
     }
@@ -177,7 +182,7 @@ public class V0_MarketDB
         while (i < lines.Count)
         {
             List<string> columns = GetCVSLine(lines[i]);
-            if (columns[0] == string.Empty && columns[1] == string.Empty)
+            if (columns.Count == 0 || (columns[0] == string.Empty && (columns.Count < 2 || columns[1] == string.Empty)))
             {
                 ++i;
                 continue;
