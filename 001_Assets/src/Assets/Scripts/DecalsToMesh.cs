@@ -105,13 +105,16 @@ public GameObject
 
     // Build new vertices.
     Vector3[] newVertices = new Vector3[mapping.Count];
+    Vector3[] newNormals = new Vector3[mapping.Count];
     for(int i=0; i<newVertices.Length; i++)
     {
         newVertices[i] = vertices[mapping[i]];
+        newNormals[i] = normals[mapping[i]];
     }
 
     mesh.triangles = null;
     mesh.vertices = newVertices;
+    mesh.normals = newNormals;
     mesh.triangles = tris;
     mesh.uv = uvs.ToArray();
     mesh.RecalculateBounds();
