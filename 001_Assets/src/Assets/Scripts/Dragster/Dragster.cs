@@ -145,7 +145,7 @@ public class Dragster : MonoBehaviour
 			
 			if (gearAssist)
 			{
-				if (cGearReached[cGear])
+				if (cGear < 0 || cGearReached[cGear])
 				{
 					cGear++;
 				}
@@ -272,7 +272,7 @@ public class Dragster : MonoBehaviour
 			speedMeter.rpmValue = (int) rpmToShow;
 			dragManager.rpmMeter.currentRPM = rpmToShow;
 			if (engineRevAudio != null)
-				engineRevAudio.pitch = Mathf.Lerp(engineAudio.pitch, rpmToShow/maxRpm, 1);
+				engineRevAudio.pitch = Mathf.Lerp(engineRevAudio.pitch, rpmToShow/maxRpm, 1);
 			
 			updateDots();
 			
