@@ -521,7 +521,7 @@ public class ExhaustItemInfo : MonoBehaviour
                 upgradeManager.progressBar.sliderValue = 1f - (float)( waitingTime.TotalMinutes / item.waitingTime);
             }
         }
-        else if ( theCar.PrimaryExhaust != theCar.ExhaustItems.Count-1)
+        else if ( !theCar.ExhaustItems[theCar.ExhaustItems.Count-1].IsDelivered && theCar.PrimaryExhaust != theCar.ExhaustItems.Count-1)
         {
             int index = theCar.ExhaustItems.Count-1;
             performUpgrade(index);
