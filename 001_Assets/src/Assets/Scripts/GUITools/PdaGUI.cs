@@ -173,6 +173,7 @@ public class PdaGUI : MonoBehaviour
 
         if(topGui != null){
             topGui.updatePDANotifications(0);
+            topGui.ShowLowerPart();
         }
 
         if (TelvabexGUI.MainGui.cameraRotate != null) TelvabexGUI.MainGui.cameraRotate.EnableAll(this);
@@ -184,10 +185,13 @@ public class PdaGUI : MonoBehaviour
         float progression1 = (float)(p1.Count / p1.CountToDo);
         float progression2 = (float)(p2.Count / p2.CountToDo);
         
-        if(p1.Count >= p1.CountToDo && p1.Claimed == false)
+        bool ready1 = p1.Count >= p1.CountToDo && p1.Claimed == false;
+        bool ready2 = p2.Count >= p2.CountToDo && p2.Claimed == false;
+
+        if(ready1 && !ready2)
             return -1;
         
-        if(p2.Count >= p2.CountToDo && p2.Claimed == false)
+        if(ready2 && !ready1)
             return 1;
         
         return progression2.CompareTo(progression1);
