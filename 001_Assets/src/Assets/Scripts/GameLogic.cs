@@ -866,7 +866,7 @@ namespace PelriVio
             for (int i = 0; i < GameSessionManager.Current.Players.Count; i++)
             {
 
-                Player player = mainPlayerCarObj.GetComponent<Player>();
+                Player player = mainPlayerCarObj != null ? mainPlayerCarObj.GetComponent<Player>() : null;
 
                 if (player)
                 {
