@@ -56,7 +56,8 @@ public class GameSessionManager : MonoBehaviour {
     void OnDestroy() {
 		if(!WizardManager.ApplicationIsQuiting) {
 		}
-		current = null;
+		if(instanse == this)
+			current = null;
 	}
 	
 	int currentAction = 0;
@@ -135,6 +136,12 @@ public class GameSessionManager : MonoBehaviour {
 			GameSessionManager[] gogm = FindObjectsOfType(typeof(GameSessionManager)) as GameSessionManager[];
 			if(gogm.Length > 1) {
 				Debug.LogError("another game session manager is creaeted");
+				foreach(GameSessionManager m in gogm) {
+					if(m != this) {
+						instanse = m;
+						break;
+					}
+				}
 				DestroyImmediate(gameObject, true);
 			}
 		}
