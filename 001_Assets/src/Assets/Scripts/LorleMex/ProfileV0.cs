@@ -210,12 +210,12 @@ namespace LorleMex
 		{
 			get
 			{
-				int lastHood = 0;
+				int lastHood = NextAreaToPlay;
 				double hoodPerformance = 0;
 				double garagePerformance = 0;
-				int lastGarage = 0;
+				int lastGarage = NextGarageToPlay;
 				
-				int lastGame = 0;
+				int lastGame = NextGameToPlay;
 				double gamePerformance = 0;
 
 				double totalPer = Performance;
