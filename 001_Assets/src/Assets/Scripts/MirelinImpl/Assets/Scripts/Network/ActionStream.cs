@@ -397,6 +397,9 @@ namespace LorleMex
 						w.Write(r.ReadBytes((tail_ - table_[id])));
 					tail_ -= table_[id];
 				}
+				int shift = table_[id];
+				for (int i = 0; i < table_.Length; i++)
+					table_[i] = (i < id) ? -1 : table_[i] - shift;
 				s_.Position = 0;
 				ms.Position = 0;
 				if (sw_ == null)
