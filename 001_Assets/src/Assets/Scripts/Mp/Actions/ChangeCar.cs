@@ -170,7 +170,8 @@ namespace PelriVio
             
             if (driverIndex == -1)
             {
-                newData.fc.enabled = false;
+                if (newData.fc != null)
+                    newData.fc.enabled = false;
                 newData.ai.enabled = false;
                 //driver not found
             }
@@ -200,11 +201,14 @@ namespace PelriVio
     
     
                 newData.ai.AI.driverAccuracy = (float)(driver.accuracy);
-                newData.fc.maxConeDist = (float)(driver.distance);
-                newData.fc.AttackEnemyMinDist = (float)(driver.AttackEnemyMinDist);
-                newData.fc.TeamMateChance = (float)(driver.TeamMateChance);
-                newData.fc.EnemyChance = (float)(driver.EnemyChance);
-                newData.fc.AISpeed = (float)(driver.AISpeed);
+                if (newData.fc != null)
+                {
+                    newData.fc.maxConeDist = (float)(driver.distance);
+                    newData.fc.AttackEnemyMinDist = (float)(driver.AttackEnemyMinDist);
+                    newData.fc.TeamMateChance = (float)(driver.TeamMateChance);
+                    newData.fc.EnemyChance = (float)(driver.EnemyChance);
+                    newData.fc.AISpeed = (float)(driver.AISpeed);
+                }
             }
             createRacer(ref session, newData);
             if (playerData.MainCar == newData && playerData == session.MainPlayer)
@@ -324,7 +328,7 @@ namespace PelriVio
                 //no cars for this player
                 return;
             }
-            var cp = playerData.Profile.Cars[playerData.Profile.PrimaryCar].ToLastVersion();
+            var cp = CarProperty != null ? CarProperty.ToLastVersion() : playerData.Profile.Cars[CarIndex].ToLastVersion();
             if (cp == null || cp.TireColors == null || cp.TireColors.Count == 0)
             {
                 //no cars for this player
@@ -367,7 +371,7 @@ namespace PelriVio
                 //no cars for this player
                 return;
             }
-            var cp = playerData.Profile.Cars[playerData.Profile.PrimaryCar].ToLastVersion();
+            var cp = CarProperty != null ? CarProperty.ToLastVersion() : playerData.Profile.Cars[CarIndex].ToLastVersion();
             if (cp == null || cp.BodyColors== null || cp.BodyColors.Count == 0)
             {
                 //no cars for this player
@@ -414,7 +418,7 @@ namespace PelriVio
                 //no cars for this player
                 return;
             }
-            var cp = playerData.Profile.Cars[playerData.Profile.PrimaryCar].ToLastVersion();
+            var cp = CarProperty != null ? CarProperty.ToLastVersion() : playerData.Profile.Cars[CarIndex].ToLastVersion();
             if (cp == null || cp.NeonColorItems == null || cp.NeonColorItems.Count == 0)
             {
                 //no cars for this player
@@ -446,7 +450,7 @@ namespace PelriVio
                 //no cars for this player
                 return;
             }
-            var cp = playerData.Profile.Cars[playerData.Profile.PrimaryCar].ToLastVersion();
+            var cp = CarProperty != null ? CarProperty.ToLastVersion() : playerData.Profile.Cars[CarIndex].ToLastVersion();
             if (cp == null || cp.SmokeItems == null || cp.SmokeItems.Count == 0)
             {
                 //no cars for this player
