@@ -135,6 +135,7 @@ public class NotificationManager : MonoBehaviour {
         Debug.Log ("Payload value : " + payload);
         
         NotificationDetail notifDetail = NotificationDetails[notificationType];
+        string message = notifDetail.Message;
         
         if (fDate == DateTime.MinValue) {
             
@@ -143,7 +144,7 @@ public class NotificationManager : MonoBehaviour {
                 DateTime now = DateTime.Now;
                 fireDateTime = now.AddMinutes(marketItem.WaitingTime);
                 if (marketItem.Category == LorleMex.ProfileV0.Market.Category.Car) {
-                    notifDetail.Message = marketItem.Name + " : " + notifDetail.Message;
+                    message = marketItem.Name + " : " + notifDetail.Message;
                 }
             }
         }
@@ -167,7 +168,7 @@ public class NotificationManager : MonoBehaviour {
         
         ScheduledNotification newNotif = new ScheduledNotification() {
             type = notificationType,
-            message = notifDetail.Message,
+            message = message,
             dateTime = fireDateTime.ToString(),
             notificationPayload = PayloadObj
         };
