@@ -44,7 +44,7 @@ public class ProfileGui_PlayerMenuItem : MonoBehaviour
         UILabel numLabel = utiles.findChildByName<UILabel>(gameObject, "numLabel");
         if (numLabel)
         {
-            numLabel.text = ".";
+            numLabel.text = order.ToString() + ".";
         }
     }
 
