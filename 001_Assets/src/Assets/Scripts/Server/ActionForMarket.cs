@@ -137,7 +137,7 @@ namespace LorleMex
 					else
 					if (market.AchievementSheet != null)
 					{
-						var newAchievements = market.AchievementSheet.achievements;
+						var newAchievements = ProfileV0.Market.CreateFromDB(DBPath, MarketID).AchievementSheet.achievements;
 						var oldAchievements = profile.Achievements.achievements;
 
 						for(int i=0; i<newAchievements.Count; i++){
