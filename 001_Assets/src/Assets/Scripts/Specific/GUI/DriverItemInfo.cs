@@ -334,6 +334,10 @@ public class DriverItemInfo : MonoBehaviour {
         }
         else {
             marketItem = driverManager.wiz.Profile.MarketPlace.GetItem(currentDriver.category + "_" + (currentDriver.level + 1));
+            if (marketItem == null) {
+                Debug.LogError("driver not found in market : " + currentDriver.category + "_" + (currentDriver.level + 1));
+                return;
+            }
             double time = 0;
             if (marketItem != null)
                 time = marketItem.WaitingTime;
