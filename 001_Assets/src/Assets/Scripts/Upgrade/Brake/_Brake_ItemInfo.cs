@@ -44,6 +44,8 @@ public class BrakeItemInfo : MonoBehaviour
 
     private double fullWaitTime;
 
+    private bool deliveryPending = false;
+
     void Awake()
     {
         if (nameLabel == null)
@@ -714,6 +716,7 @@ public class BrakeItemInfo : MonoBehaviour
         {
 
             TimeSpan ingameWaitTime = theCar.BrakeItems[theCar.BrakeItems.Count - 1].DeliverAt.Subtract(DateTime.UtcNow);
+            deliveryPending = true;
 
 
             if (upgradeManager == null)
@@ -755,9 +758,11 @@ public class BrakeItemInfo : MonoBehaviour
                 upgradeManager.progressBar.sliderValue = 1f - (float)(ingameWaitTime.TotalMinutes / item.waitingTime);
             }
         }
-        else if (theCar.PrimaryBrake != theCar.BrakeItems.Count - 1)
+        else if (deliveryPending)
         {//delivery has finished, equip the latest item
-            performUpgrade(theCar.BrakeItems.Count - 1);
+            deliveryPending = false;
+            if (theCar.PrimaryBrake != theCar.BrakeItems.Count - 1)
+                performUpgrade(theCar.BrakeItems.Count - 1);
         }
     }
 
