@@ -565,10 +565,10 @@ public class UpgradeJobManager : MonoBehaviour {
             float trueValue = sliderValue / totalItems;
             slider.sliderValue = trueValue;
 
-            float upgradeValue2 = totalItems - currEngineIndex - 2;
+            float upgradeValue2 = totalItems - currTransmissionIndex - 2;
 
 
-            if (currTransmissionIndex + 2 <= upgradeValue2 && showNextUpgrade && currEngineIndex < EngineCurrentItems.Count-1)
+            if (currEngineIndex + 2 <= upgradeValue2 && showNextUpgrade && currEngineIndex < EngineCurrentItems.Count-1)
             {
 
                 slider.transform.localPosition = new Vector3(slider.transform.localPosition.x, slider.transform.localPosition.y, -10);
@@ -576,7 +576,7 @@ public class UpgradeJobManager : MonoBehaviour {
 
                 texture_d2.File = "Driver_UI/green_mark";
 
-                float sliderValue2 = currTransmissionIndex + 2;
+                float sliderValue2 = currEngineIndex + 2;
                 float trueValue2 = sliderValue2 / upgradeValue2;
                 slider_d.sliderValue = trueValue2;
 
