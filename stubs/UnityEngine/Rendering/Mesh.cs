@@ -3,6 +3,11 @@
 using System;
 using System.Collections.Generic;
 
+namespace UnityEngine.Rendering
+{
+    public enum IndexFormat { UInt16 = 0, UInt32 = 1 }
+}
+
 namespace UnityEngine
 {
     public partial struct BoneWeight
@@ -28,6 +33,8 @@ namespace UnityEngine
         List<int[]> m_SubMeshes = new List<int[]> { new int[0] };
 
         public Mesh() { }
+
+        public Rendering.IndexFormat indexFormat { get; set; }
 
         Bounds m_Bounds;
 

@@ -63,6 +63,7 @@ public class CombineSkinnedMeshes : MonoBehaviour
         BoneWeight[] tempWeights = new BoneWeight[vertCount];
 
         newMesh = new Mesh();
+        newMesh.indexFormat = UnityEngine.Rendering.IndexFormat.UInt32;
 
         int vertexCountAccum = 0;
         int boneIndex = 0;
