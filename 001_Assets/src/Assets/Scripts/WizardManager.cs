@@ -732,6 +732,7 @@ public class WizardManager : MonoBehaviour
             }
             if(PlayerPrefs.HasKey("banned")) {
                 PlayerPrefs.DeleteKey("banned");
+                didPressOk = true;
                 StopCoroutine(OnShowBanned());
                 GuiManager.DestroyShowOkMessage();
             }
@@ -1392,7 +1393,7 @@ public class WizardManager : MonoBehaviour
             string err = e.Message + " request result is : " + www.text;
             Debug.LogError(err);
             GuiManager._ShowMessage(err, 3, Color.red);
-            DestroyImmediate(gameObject, true);
+            if(inst != null) DestroyImmediate(inst, true);
             Current.LastDiffRevisionLock = -1;
             yield break;
         }
