@@ -34,7 +34,7 @@ public class carTyrePuncher : MonoBehaviour {
 	
 	void Update () 
 	{
-		if(puncheredTyre==null && pt == null)
+		if(puncheredTyre==null || pt == null)
 			return;
 		
 		sparksParticles.enableEmission = false;
