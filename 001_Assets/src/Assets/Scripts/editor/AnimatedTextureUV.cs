@@ -28,5 +28,9 @@ public class AnimatedTextureUV : MonoBehaviour
         {
             index = startFrame;
         }
+        float size = 1.0f / totalFrames;
+        Material material = GetComponent<Renderer>().material;
+        material.mainTextureScale = new Vector2(size, 1.0f);
+        material.mainTextureOffset = new Vector2((index - 1) * size, 0.0f);
     }
 }
