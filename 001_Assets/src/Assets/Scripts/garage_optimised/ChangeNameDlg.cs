@@ -43,6 +43,7 @@ public class ChangeNameDlg : MonoBehaviour {
 		form.AddField("nickname", name);
 		WWW www = new WWW(Config.ProfileServerUrl + "/Api/IsNickNameAvailable", form);
 		yield return www;
+		if (name != garageNameValue) yield break;
 		if (www.isDone)  {
 			try{
 			LorleMex.Wizard.IsNickNameAvailableReply reply = JsonMapper.ToObject<LorleMex.Wizard.IsNickNameAvailableReply>(www.text);
@@ -51,6 +52,7 @@ public class ChangeNameDlg : MonoBehaviour {
 					renameBtn.gameObject.SetActive(reply.available);
 				}else{
 					GuiManager._ShowMessage(reply.error, 5f, Color.red);
+					renameBtn.gameObject.SetActive(false);
 				}
 
 			}catch(Exception e){
