@@ -186,7 +186,7 @@ namespace LorleMex
         public override void Apply(ref ProfileV0 profile)
         {
             Achievement a = profile.GetAchievement(key);
-            if (a == null || a.Claimed)
+            if (a == null || a.Claimed || a.Count < a.CountToDo)
             {
                 return;
             }
