@@ -25,6 +25,11 @@ public class CycleImages : MonoBehaviour {
 		{
 			imageIndex++;
 		}
+		else if (!loopImages)
+		{
+			Application.LoadLevel(levelToLoad);
+			return;
+		}
 		else
 		{
 			imageIndex = 0;
