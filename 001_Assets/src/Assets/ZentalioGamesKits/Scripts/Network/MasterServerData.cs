@@ -35,7 +35,7 @@ public class AllMasterServerData
         if (masterservers == null || masterservers.Length == 0) return null;
         MasterServerData min = masterservers[0];
         for (int i = 1; i < masterservers.Length; i++) {
-            if (min.games.Length > masterservers[i].games.Length)
+            if ((min.games == null ? 0 : min.games.Length) > (masterservers[i].games == null ? 0 : masterservers[i].games.Length))
             {
                 min = masterservers[i];
             }

@@ -109,7 +109,7 @@ public class NetworkSystem : MonoBehaviour
             int gamesCount = 0;
             for (int i = 0; i < this.allMasters.masterservers.Length; i++)
             {
-                gamesCount += this.allMasters.masterservers[i].games.Length;
+                gamesCount += (this.allMasters.masterservers[i].games == null ? 0 : this.allMasters.masterservers[i].games.Length);
             }
             return gamesCount;
         }
@@ -730,7 +730,7 @@ public class NetworkSystem : MonoBehaviour
             allMasters = JsonMapper.ToObject<AllMasterServerData>(www.text);
             for (int i = 0; i < allMasters.masterservers.Length; i++)
             {
-                for (int j = 0; j < allMasters.masterservers[i].games.Length; j++)
+                for (int j = 0; j < (allMasters.masterservers[i].games == null ? 0 : allMasters.masterservers[i].games.Length); j++)
                 {                    
                     allMasters.masterservers[i].games[j].myMaster = allMasters.masterservers[i].masterserver;
                 }
