@@ -286,7 +286,7 @@ public class NetworkSystem : MonoBehaviour
                 {
                     gui.ShowMessage(error.ToString(), 3, Color.red);
                     Debug.LogError(error);
-                    yield return null;
+                    yield break;
                 }
             }
         }
