@@ -50,7 +50,9 @@ public class FacebookGuiManager : MonoBehaviour
 		{
 			AskFriendPrefab = Resources.Load("AskUserPrefab") as GameObject;
 		}
+		NextPage.OnClicked -= Next;
 		NextPage.OnClicked += Next;
+		PreviousPage.OnClicked -= Previous;
 		PreviousPage.OnClicked += Previous;
 	}
 
@@ -316,7 +318,7 @@ public class FacebookGuiManager : MonoBehaviour
 	public void DoRequestForChallenge(List<string> ids)
 	{
 		Debug.Log("Requesting for challenge");
-		var selectedIds = new List<string>();
+		selectedIds = new List<string>();
 		serverUtiles.AddRange(selectedIds, ids);
 		if (selectedIds.Count > 50)
 		{
