@@ -302,6 +302,9 @@ public class HandbrankeSlip : MonoBehaviour
 		{
 			if(!didReset)
 			{
+				control.frontSidewaysGrip = (float)(defaultTuning.FrontSidewaysGrip);
+				control.ForwardWheelFriction.grip = 900;
+				control.doBurnout = false;
 				didReset = true;
 			}
 			return;
