@@ -37,6 +37,10 @@ public class CloseShaveManager : MonoBehaviour {
 		onScreenTime = t;
 		didCloseShaved = true;
 		lastTime = Time.time;
+		if(theLabel != null)
+		{
+			theLabel.enabled = true;
+		}
 
 	}
 }
