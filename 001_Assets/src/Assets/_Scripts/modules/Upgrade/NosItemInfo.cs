@@ -36,6 +36,7 @@ public class NosItemInfo : MonoBehaviour
     public UpgradeJobManager upgradeManager;
     public GarageCameraManager gcm;
     double fullWaitTime = 0;
+    private bool awaitingDelivery = false;
 
     void Awake() {
         if (nameLabel== null) {
@@ -519,6 +520,7 @@ public class NosItemInfo : MonoBehaviour
         }
 
         if (theCar.NosItems[theCar.NosItems.Count - 1].DeliverAt > DateTime.UtcNow) {
+            awaitingDelivery = true;
 
             TimeSpan deliverTimeDifference = theCar.NosItems[theCar.NosItems.Count - 1].DeliverAt.Subtract(DateTime.UtcNow);
 
@@ -549,9 +551,10 @@ public class NosItemInfo : MonoBehaviour
                 upgradeManager.progressBar.sliderValue = 1 - (float)(deliverTimeDifference.TotalMinutes / nosItem.waitingTime);
             }
         } else {
-            if (theCar.PrimaryNos != theCar.NosItems.Count - 1) {
+            if (awaitingDelivery && theCar.PrimaryNos != theCar.NosItems.Count - 1) {
                 performUpgrade(theCar.NosItems.Count - 1);
             }
+            awaitingDelivery = false;
         }
     }
     
