@@ -594,11 +594,15 @@ public class ChatGui : MonoBehaviour
                     else
                     {
                         Debug.LogError(reply.Error);
+                        StopCoroutine("LoadChatRoutine");
+                        StartCoroutine("LoadChatRoutine");
                     }
                 }
                 catch (Exception e)
                 {
                     Debug.LogError(e.Message + "request result is : " + www.text);
+                    StopCoroutine("LoadChatRoutine");
+                    StartCoroutine("LoadChatRoutine");
                     yield break;
                 }
             }
@@ -607,6 +611,8 @@ public class ChatGui : MonoBehaviour
                 Debug.LogError(www.error);
                 ErrorLabel.text = "Recheck your internet connection";
                 ErrorLabel.gameObject.SetActive(true);
+                StopCoroutine("LoadChatRoutine");
+                StartCoroutine("LoadChatRoutine");
             }
         }
         else
@@ -645,6 +651,7 @@ public class ChatGui : MonoBehaviour
             yield return www;
             if (www.error == null)
             {
+                isInternet = true;
                 try
                 {
                     var reply = JsonMapper.ToObject<LorleMex.Wizard.GetMessagesReply>(www.text);
@@ -746,6 +753,8 @@ public class ChatGui : MonoBehaviour
             {
                 Debug.LogError(www.error);
                 isInternet = false;
+                yield return new WaitForSeconds(pingTime);
+                StartCoroutine("LoadChatRoutine");
             }
             if (isInternet)
             {
@@ -794,11 +803,13 @@ public class ChatGui : MonoBehaviour
                     else
                     {
                         Debug.LogError(reply.Error);
+                        StartCoroutine("LoadSupportChatRoutine");
                     }
                 }
                 catch (Exception e)
                 {
                     Debug.LogError(e.Message + "request result is : " + www.text);
+                    StartCoroutine("LoadSupportChatRoutine");
                     yield break;
                 }
             }
@@ -807,6 +818,7 @@ public class ChatGui : MonoBehaviour
                 Debug.LogError(www.error);
                 ErrorLabel.text = "Recheck your internet connection";
                 ErrorLabel.gameObject.SetActive(true);
+                StartCoroutine("LoadSupportChatRoutine");
             }
         }
         else
