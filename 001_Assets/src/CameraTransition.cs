@@ -56,6 +56,7 @@ public class CameraTransition : MonoBehaviour
 			if(OnDone != null)
 			{
 				OnDone();
+				OnDone = null;
 			}
 		}
 		else if(type == CameraTransitionType.Moving)
@@ -291,10 +292,10 @@ public class CameraTransition : MonoBehaviour
 					this.transform.position = Vector3.Lerp(position1, position2, dtElapsed);
 					this.transform.rotation = Quaternion.Lerp(rotation1, rotation2, dtElapsed);
 					this.transform.localScale = Vector3.Lerp(scale1, scale2, dtElapsed);
-					this.camera.backgroundColor =  Color.Lerp(Sources[0].backgroundColor, Dists[0].backgroundColor, realdt);
+					this.camera.backgroundColor =  Color.Lerp(Sources[0].backgroundColor, Dists[0].backgroundColor, realdt / perdt);
 					
-					this.camera.orthographicSize = size1 + (size2 - size1) * realdt;
-					this.camera.fieldOfView = fov1 + (fov2 - fov1) * realdt;
+					this.camera.orthographicSize = size1 + (size2 - size1) * dtElapsed;
+					this.camera.fieldOfView = fov1 + (fov2 - fov1) * dtElapsed;
 				}
 				else
 				{
