@@ -28,6 +28,11 @@ public class ConnectingTesting : MonoBehaviour
 		// Start/Poll the connection test, report the results in a label and 
 		// react to the results accordingly
 		ConnectionTesterStatus result = Network.TestConnection();
+		while (result == ConnectionTesterStatus.Undetermined)
+		{
+			yield return null;
+			result = Network.TestConnection();
+		}
 		
 		yield return new WaitForSeconds(0.1f);
 		message.text = result.ToString();

@@ -11,7 +11,7 @@ namespace UnityEngine
 
     public enum NetworkDisconnection { Disconnected = 19 }
 
-    public enum ConnectionTesterStatus { Error = -2 }
+    public enum ConnectionTesterStatus { Error = -2, Undetermined = -1 }
 
     public enum MasterServerEvent { RegistrationSucceeded = 3 }
 
