@@ -32,6 +32,7 @@ public class EngineItemInfo : MonoBehaviour {
 	public GarageCameraManager gcm;
 	
 	private double fullWaitTime;
+	private bool manualDowngrade = true;
 	
 	void Awake()
     {
@@ -306,6 +307,7 @@ public class EngineItemInfo : MonoBehaviour {
 		if(theCar.PrimaryEngine > 0)
 		{
 			int upgradeIndex = theCar.PrimaryEngine - 1;
+			manualDowngrade = true;
 			performUpgrade(upgradeIndex);
 		}
 	}
@@ -361,8 +363,8 @@ public class EngineItemInfo : MonoBehaviour {
 				if(upgradeManager.mechanicGui.wiz.BuyItem(CurrentItems[i], false, string.Empty, DateTime.UtcNow.AddMinutes(fullWaitTime)))
 				{
 					lastItemBought = CurrentItems[i];
+					fullWaitTime += lastItemBought.WaitingTime;
 				}
-				fullWaitTime += lastItemBought.WaitingTime;
 			}
 		}
 		
@@ -526,6 +528,7 @@ public class EngineItemInfo : MonoBehaviour {
 		
 		if(theCar.EngineItems[theCar.EngineItems.Count-1].DeliverAt > DateTime.UtcNow)
 		{
+			manualDowngrade = false;
 			TimeSpan timeLeft = theCar.EngineItems[theCar.EngineItems.Count-1].DeliverAt.Subtract(DateTime.UtcNow);
 			//this line can lead to a null referance exception
 			//Find object of type is a bit dangerous
@@ -565,7 +568,7 @@ public class EngineItemInfo : MonoBehaviour {
 		}
 		else
 		{
-			if(theCar.PrimaryEngine != theCar.EngineItems.Count-1)
+			if(!manualDowngrade && theCar.PrimaryEngine != theCar.EngineItems.Count-1)
 			{
 				performUpgrade(theCar.EngineItems.Count-1);
 			}

@@ -408,8 +408,8 @@ public class WheelItemInfo : MonoBehaviour
                             if (upgradeManager.mechanicGui.wiz.BuyItem(CurrentItems[i], false, string.Empty, DateTime.UtcNow.AddMinutes(this.fullWaitTime)))
                             {
                                 lastItemBought = CurrentItems[i];
+                                this.fullWaitTime += (double)lastItemBought.WaitingTime;
                             }
-                            this.fullWaitTime += (double)lastItemBought.WaitingTime;
                         }
                     }
                     

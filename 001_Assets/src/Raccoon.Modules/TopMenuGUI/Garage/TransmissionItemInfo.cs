@@ -428,8 +428,8 @@ public class TransmissionItemInfo : MonoBehaviour
 				if(upgradeManager.mechanicGui.wiz.BuyItem(CurrentItems[i], false, string.Empty, DateTime.UtcNow.AddMinutes(fullWaitTime)))
 				{
 					lastItemBought = CurrentItems[i];
+					fullWaitTime += lastItemBought.WaitingTime;
 				}
-				fullWaitTime += lastItemBought.WaitingTime;
 			}
 		}
 		if(lastItemBought != null)

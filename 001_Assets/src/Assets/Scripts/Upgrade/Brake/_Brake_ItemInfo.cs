@@ -467,8 +467,8 @@ public class BrakeItemInfo : MonoBehaviour
                 if (upgradeManager.mechanicGui.wiz.BuyItem(CurrentItems[i], false,string.Empty,DateTime.UtcNow.AddMinutes(fullWaitTime)))
                 {
                     lastItemBought = CurrentItems[i];
+                    fullWaitTime += lastItemBought.WaitingTime;
                 }
-                fullWaitTime += lastItemBought.WaitingTime;
             }
         }
 

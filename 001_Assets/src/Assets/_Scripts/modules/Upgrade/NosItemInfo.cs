@@ -364,8 +364,8 @@ public class NosItemInfo : MonoBehaviour
                 if (!theCar.IsPurchased(CurrentItems[i])) {
                     if (upgradeManager.mechanicGui.wiz.BuyItem(CurrentItems[i], false, string.Empty, DateTime.UtcNow.AddMinutes(fullWaitTime))) {
                         lastItemBought = CurrentItems[i];
+                        fullWaitTime += lastItemBought.WaitingTime;
                     }
-                    fullWaitTime += lastItemBought.WaitingTime;
                 }
             }
 
