@@ -182,6 +182,10 @@ public class BundleManager2 : MonoBehaviour
                 bList.Add(cList[i]);
         }
 
+        if (bList.Count == 0)
+        {
+            return;
+        }
         int randomCarIndex = UnityEngine.Random.Range(0, bList.Count);
         package.Item = bList[randomCarIndex];
         packages.Add(package);
