@@ -218,14 +218,14 @@ namespace LorleMex
 					if(item.Category == ProfileV0.Market.Category.Service)
 					{
 						ServiceItem data = (ServiceItem)item.Data;
-						if(data.Car == servItem.Car)
+						if(data.Car == servItem.Car && data.ServiceName == servItem.ServiceName)
 						{
 							return i;
 						}
 					}
 				}
 
-				return 0;
+				return -1;
 			}
 
 	        public List<Item> GetAllItemsByCar(string car, string cat, List<Item> items)
@@ -462,7 +462,7 @@ namespace LorleMex
 					{
 						ServiceItem si = (ServiceItem)item.Data;
 
-						if(si.Races == sItem.Races)
+						if(si.Car == sItem.Car && si.ServiceName == sItem.ServiceName && si.Races == sItem.Races)
 						{
 							mItem = item;
 							break;
