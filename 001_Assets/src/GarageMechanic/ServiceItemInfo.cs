@@ -160,7 +160,8 @@ public class ServiceItemInfo : MonoBehaviour
 			double currValue = seconds/expireTime;
 			if (progressSlider!=null)progressSlider.sliderValue = (float)currValue;
 			shouldStartTimer = true;
-			ServiceNow();
+			serviceStarted = true;
+			OnRepairMode();
 			return false;
 		}
 
