@@ -57,11 +57,12 @@ public class ServiceItemInfo2 : MonoBehaviour
 				serviceBoard.UpdateInfo(currentItem);
 			}
 			
-			expireTime = marketItem.WaitingTime*60;
+			if (marketItem!=null)
+				expireTime = marketItem.WaitingTime*60;
 			if(nameLabel!=null){
 				nameLabel.TextKey = currentItem.Races + " Events";
 			}
-			if (priceLabel!=null)
+			if (priceLabel!=null && marketItem!=null)
 				priceLabel.TextKey = marketItem.Price+"" ;
 
 			if (imageTexture!=null)
@@ -170,7 +171,8 @@ public class ServiceItemInfo2 : MonoBehaviour
 			double currValue = seconds/expireTime;
 			if (progressSlider!=null)progressSlider.sliderValue = (float)currValue;
 			shouldStartTimer = true;
-			ServiceNow();
+			serviceStarted = true;
+			OnRepairMode();
 			return false;
 		}
 
