@@ -52,10 +52,10 @@ namespace Tests
             root.transform.Find(button).GetComponent<Action>().OnClick();
         }
 
-        // The loading screen takes the game to the race level, which holds the race's objects.
-        GameSession RaceStarted(string scene)
+        // The loading screen takes the game to the race level (one of the game's scenes), which holds the race's objects.
+        GameSession RaceStarted(params string[] scenes)
         {
-            Assert.True(RunUntil(() => Application.loadedLevelName == scene));
+            Assert.True(RunUntil(() => Array.IndexOf(scenes, Application.loadedLevelName) >= 0));
             UnityEngine.Object.Instantiate(Resources.Load("raceLevel"));
             UnityEngine.Object.Instantiate(Resources.Load("inGameGui"));
             GameSession session = GameSessionManager.Current;
@@ -475,10 +475,12 @@ namespace Tests
             GarageWithACar();
             CareerGarageInfo info = CareerScreen(0, 4);
             Click(info.gameObject, "careerRace");
-            GameSession s = RaceStarted("WTC_Day");
+            GameSession s = RaceStarted("WTC_Day", "JBRDrifting");
             Assert.Equal(GameMode.DailyEvent, s.Property.Mode);
             Assert.Contains(p.MarketPlace.GetPremiumCarsOfTier(1), car => car.Key == s.MainPlayer.MainCar.car.Key);
             for (int i = 0; i < 5; i++) Collect(s, s.MainPlayer.MainCar);
+            // The day's rules are drawn from the game's: five cones win a first-to-cones race, the time ends a time-based one.
+            if (s.Property.Logic == LorleMex.GameLogic.TimeBased) Assert.True(RunUntil(() => s.GameFinished, 60));
             ResultShown(s);
 
             string reason;
@@ -497,7 +499,7 @@ namespace Tests
             Assert.True(w.BuyHood(1, string.Empty, string.Empty));
             CareerGarageInfo info = CareerScreen(0, 4);
             Click(info.gameObject, "careerRace");
-            GameSession s = RaceStarted("WTC_Day");
+            GameSession s = RaceStarted("WTC_Day", "JBRDrifting");
             Assert.Contains(p.MarketPlace.GetPremiumCarsOfTier(2), car => car.Key == s.MainPlayer.MainCar.car.Key);
             Assert.Contains(p.MarketPlace.GetCarsFromTier(2), car => car.Key == Opponent(s).car.Key);
         }

@@ -59,7 +59,7 @@ public class MultiplayerGui : MonoBehaviour
         property.ConeNumber = 10;
         property.Time = 300;
         string[] scenes = { "DubaiMall" };
-        property.Scene = scenes[UnityEngine.Random.Range(0, scenes.Length - 1)];
+        property.Scene = scenes[UnityEngine.Random.Range(0, scenes.Length)];
         property.RewardXP = 50;
 
         int[] participants = { Profile.Garage.PrimaryCar };

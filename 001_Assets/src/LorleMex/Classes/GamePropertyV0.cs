@@ -229,11 +229,11 @@ namespace LorleMex
 
 		public void RandomizeGameProperty()
 		{
-			int mapIndex = UnityEngine.Random.Range(0, Scenes.Length - 1);
+			int mapIndex = UnityEngine.Random.Range(0, Scenes.Length);
 			Scene = Scenes[mapIndex];
-			mapIndex = UnityEngine.Random.Range(0, Logics.Length - 1);
+			mapIndex = UnityEngine.Random.Range(0, Logics.Length);
 			Logic = Logics[mapIndex];
-			mapIndex = UnityEngine.Random.Range(0, CareerAI.Count - 1);
+			mapIndex = UnityEngine.Random.Range(0, CareerAI.Count);
 			List<CareerAIInfo> tmp = new List<CareerAIInfo>();
 			tmp.Add(CareerAI[mapIndex]);
 			CareerAI = new List<CareerAIInfo>();

@@ -233,9 +233,9 @@ namespace PelriVio{
 			property.Performance=0;
 			property.Profiles=gp.Profiles;;
 			
-			property.Scene=gp.Scenes[UnityEngine.Random.Range(0,gp.Scenes.Length-1)];
+			property.Scene=gp.Scenes[UnityEngine.Random.Range(0,gp.Scenes.Length)];
 			property.Mode=GameMode.DailyEvent;
-			property.Logic=property.Logics[UnityEngine.Random.Range(0,property.Logics.Length-1)];
+			property.Logic=property.Logics[UnityEngine.Random.Range(0,property.Logics.Length)];
 			if(property.Logic==LorleMex.GameLogic.Elimination){
 				property.Logic=LorleMex.GameLogic.TimeBased;
 			}
