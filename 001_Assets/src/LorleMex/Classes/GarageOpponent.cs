@@ -142,6 +142,7 @@ namespace LorleMex
 		
 		public Games()
 		{
+			games = new List<GameProperty>();
 		}
 		public Games(List<GameProperty> list)
 		{
@@ -206,6 +207,7 @@ namespace LorleMex
 		
 		public Garages()
 		{
+			garages = new List<GarageOpponent>();
 		}
 		public Garages(List<GarageOpponent> list)
 		{
