@@ -69,6 +69,7 @@ public class DealGui : MarketItemBehav {
 		if(cars == null)
 		{
 			Debug.LogError("no car in market");
+			return null;
 		}
 
 		
@@ -117,9 +118,9 @@ public class DealGui : MarketItemBehav {
 
 	private void onBuyClicked(Action self, object data){
 
-		if(dealCar.DiscountedPrice > WizardManager.Current.Profile.Money || (dealCar.Gold > 0 && dealCar.DiscountedPrice > WizardManager.Current.Profile.Gems))
+		if((dealCar.Gold <= 0 && dealCar.DiscountedPrice > WizardManager.Current.Profile.Money) || (dealCar.Gold > 0 && dealCar.DiscountedPrice > WizardManager.Current.Profile.Gems))
 		{
-			if(dealCar.DiscountedPrice > WizardManager.Current.Profile.Money)
+			if(dealCar.Gold <= 0 && dealCar.DiscountedPrice > WizardManager.Current.Profile.Money)
 			{
 				GoogleSkuInfo product = null;
 				
