@@ -78,6 +78,8 @@ public class PRManagerListener : MonoBehaviour {
 	public void onPRManagerClicked(Action self, object data ) {
 
         GameObject prManagerGUI = GameObject.Find("PRManagerGUI");
+        if (prManagerGUI == null)
+            prManagerGUI = GameObject.Find("PRManagerGUI_iphone");
         // If its already on then toggle 
         if (prManagerGUI != null)
         {
@@ -121,6 +123,8 @@ public class PRManagerListener : MonoBehaviour {
     public void RemovePRManagerGUI()
     {
         GameObject prManagerGUI = GameObject.Find("PRManagerGUI");
+        if (prManagerGUI == null)
+            prManagerGUI = GameObject.Find("PRManagerGUI_iphone");
         // If its already on then toggle 
         if (prManagerGUI != null)
         {
