@@ -43,6 +43,8 @@ public class TransmissionItemInfo : MonoBehaviour
 
 	private double fullWaitTime;
 
+	private bool equipOnDelivery = false;
+
 	private void Awake()
 	{
 		if(nameLabel == null)
@@ -328,6 +330,7 @@ public class TransmissionItemInfo : MonoBehaviour
 		if(theCar.TransmissionItems[theCar.TransmissionItems.Count - 1].DeliverAt > DateTime.UtcNow)
 		{
 			TimeSpan timeSpan = theCar.TransmissionItems[theCar.TransmissionItems.Count - 1].DeliverAt.Subtract(DateTime.UtcNow);
+			equipOnDelivery = true;
 			if(upgradeManager == null)
 			{
 				upgradeManager = (UpgradeJobManager)FindObjectOfType(typeof(UpgradeJobManager));
@@ -356,7 +359,7 @@ public class TransmissionItemInfo : MonoBehaviour
 				upgradeManager.progressBar.sliderValue = 1f - (float)(timeSpan.TotalMinutes / fullWaitTime);
 			}
 		}
-		else if(theCar.PrimaryTransmission != theCar.TransmissionItems.Count - 1)
+		else if(equipOnDelivery && theCar.PrimaryTransmission != theCar.TransmissionItems.Count - 1)
 		{
 			performUpgrade(theCar.TransmissionItems.Count - 1);
 		}
@@ -376,6 +379,7 @@ public class TransmissionItemInfo : MonoBehaviour
 		if(theCar.PrimaryTransmission > 0)
 		{
 			int itemIndex = theCar.PrimaryTransmission - 1;
+			equipOnDelivery = false;
 			performUpgrade(itemIndex);
 		}
 	}
