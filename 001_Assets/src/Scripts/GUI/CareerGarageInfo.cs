@@ -90,12 +90,15 @@ public class CareerGarageInfo : MonoBehaviour {
 
             var action = gameInfo.GetComponent<Action>();
             action.Data = i;
+            action.OnClicked -= onClickGame;
+            action.OnSelect -= onSelectGame;
+            action.OnUnselected -= onUnSelectGame;
             action.OnClicked += onClickGame;
             action.OnSelect += onSelectGame;
             action.OnUnselected += onUnSelectGame;
         }
 
-        callbackInitialized = true;
+        callbackInitialized = gamesLength == 20;
     }
 	private void OnEnable() {
         Stopwatch sw = new Stopwatch();
