@@ -50,12 +50,19 @@ public class FacebookChallengeManager : FacebookGuiManager
 		Joined.gameObject.SetActive(false);
 		Invited.gameObject.SetActive(false);
 
+		SelectAll.OnClicked -= new Action.OnClickedHandler(HandleSelectAllOnClicked);
 		SelectAll.OnClicked += new Action.OnClickedHandler(HandleSelectAllOnClicked);
+		SelectNone.OnClicked -= new Action.OnClickedHandler(HandleSelectNoneOnClicked);
 		SelectNone.OnClicked += new Action.OnClickedHandler(HandleSelectNoneOnClicked);
+		AskFriends.OnClicked -= new Action.OnClickedHandler(HandleAskFriendsOnClicked);
 		AskFriends.OnClicked += new Action.OnClickedHandler(HandleAskFriendsOnClicked);
+		SendToAll.OnClicked -= new Action.OnClickedHandler(HandleSendToAllOnClicked);
 		SendToAll.OnClicked += new Action.OnClickedHandler(HandleSendToAllOnClicked);
+		Joined.OnClicked -= new Action.OnClickedHandler(HandleJoinedOnClicked);
 		Joined.OnClicked += new Action.OnClickedHandler(HandleJoinedOnClicked);
+		Invited.OnClicked -= new Action.OnClickedHandler(HandleInvitedOnClicked);
 		Invited.OnClicked += new Action.OnClickedHandler(HandleInvitedOnClicked);
+		Challenge.OnClicked -= new Action.OnClickedHandler(HandleChallengeOnClicked);
 		Challenge.OnClicked += new Action.OnClickedHandler(HandleChallengeOnClicked);
 
 		Title.text = "Challenge Friends";
