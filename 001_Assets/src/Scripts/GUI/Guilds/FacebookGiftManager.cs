@@ -44,15 +44,21 @@ public class FacebookGiftManager : FacebookGuiManager
 	public void StartNow(LorleMex.Wizard.RequestType type)
 	{
 		base.StartNow(type);
+		SelectNone.OnClicked -= new Action.OnClickedHandler(HandleSelectNoneOnClicked);
 		SelectNone.OnClicked += new Action.OnClickedHandler(HandleSelectNoneOnClicked);
+		SelectAll.OnClicked -= new Action.OnClickedHandler(HandleSelectAllOnClicked);
 		SelectAll.OnClicked += new Action.OnClickedHandler(HandleSelectAllOnClicked);
+		SendGift.OnClicked -= new Action.OnClickedHandler(HandleAskFriendsOnClicked);
 		SendGift.OnClicked += new Action.OnClickedHandler(HandleAskFriendsOnClicked);
 
+		RequestGift.OnClicked -= new Action.OnClickedHandler(RequestGiftToFriend);
 		RequestGift.OnClicked += new Action.OnClickedHandler(RequestGiftToFriend);
 		FuelGiftButton.Data = LorleMex.Wizard.RequestType.GiftFuel;
+		FuelGiftButton.OnClicked -= SelectedGift;
 		FuelGiftButton.OnClicked += SelectedGift;
 
 		NosGiftButton.Data = LorleMex.Wizard.RequestType.GiftNos;
+		NosGiftButton.OnClicked -= SelectedGift;
 		NosGiftButton.OnClicked += SelectedGift;
 
 		if (DefaultGift != null)
