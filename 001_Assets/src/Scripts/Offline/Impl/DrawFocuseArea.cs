@@ -37,6 +37,11 @@ public class DrawFocuseArea : MonoBehaviour {
             }            
         }
 
+        bool showCorners = maxVisibleRect != null && distance < maxDistance;
+        foreach (GameObject corner in corners)
+            if (corner != null && corner.activeSelf != showCorners)
+                corner.SetActive(showCorners);
+
         foreach (FocusAreaClass col in cols)
         {
             col.Visible = (col == maxVisibleRect) &&  Vector3.Distance(col.transform.position, cam.transform.position) < maxDistance;
