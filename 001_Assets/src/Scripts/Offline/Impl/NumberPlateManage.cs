@@ -83,6 +83,9 @@ public class NumberPlateManage : MonoBehaviour {
                     }
                     catch (Exception e)
                     {
+                        Debug.LogException(e, this);
+                        lastNumber = askedNumber;
+                        lastCountry = askedCountry;
                     }
                 }
                 else
