@@ -3,6 +3,7 @@ namespace LorleMex
     using System;
     using System.Collections.Generic;
     using System.IO;
+    using System.Globalization;
     using UnityEngine;
 
 	public partial class ProfileV0
@@ -283,16 +284,16 @@ namespace LorleMex
 							marketItem.Name = q.GetString("name");
 							marketItem.Desc = q.GetString("description");
 							marketItem.Level = int.Parse(q.GetString("level"));
-							marketItem.XP = double.Parse(q.GetString("xp"));
-							marketItem.Price = double.Parse(q.GetString("cash"));
-							marketItem.Gold = double.Parse(q.GetString("gold"));
+							marketItem.XP = double.Parse(q.GetString("xp"), CultureInfo.InvariantCulture);
+							marketItem.Price = double.Parse(q.GetString("cash"), CultureInfo.InvariantCulture);
+							marketItem.Gold = double.Parse(q.GetString("gold"), CultureInfo.InvariantCulture);
 							marketItem.GoldForDelivery = int.Parse(q.GetString("gold_for_delivery"));
 							marketItem.HelpText = q.GetString("help");
-							marketItem.WaitingTime = double.Parse(q.GetString("waiting_time"));
-							marketItem.Discount = double.Parse(q.GetString("discount"));
+							marketItem.WaitingTime = double.Parse(q.GetString("waiting_time"), CultureInfo.InvariantCulture);
+							marketItem.Discount = double.Parse(q.GetString("discount"), CultureInfo.InvariantCulture);
 							if (!String.IsNullOrEmpty(q.GetString("cpi")))
 							{
-								marketItem.CPI = double.Parse(q.GetString("cpi"));
+								marketItem.CPI = double.Parse(q.GetString("cpi"), CultureInfo.InvariantCulture);
 							}
 							else
 							{
@@ -303,7 +304,7 @@ namespace LorleMex
 							marketItem.Icon = marketItem.Key;
 							marketItem.Icon_p = marketItem.Key + "_p";
 							marketItem.LockImage = "lock.png";
-							marketItem.WaitingTime = double.Parse(q.GetString("waiting_time"));
+							marketItem.WaitingTime = double.Parse(q.GetString("waiting_time"), CultureInfo.InvariantCulture);
 							string deal = q.GetString("deal_time");
 							if (string.IsNullOrEmpty(deal))
 							{
@@ -355,7 +356,7 @@ namespace LorleMex
 								}
 								if(q.HasField("top_speed") && !String.IsNullOrEmpty(q.GetString("top_speed")))
 								{
-									car.TopSpeed = float.Parse(q.GetString("top_speed"));
+									car.TopSpeed = float.Parse(q.GetString("top_speed"), CultureInfo.InvariantCulture);
 								}
 								else
 								{
@@ -363,7 +364,7 @@ namespace LorleMex
 								}
                                 if (q.HasField("acceleration") && !String.IsNullOrEmpty(q.GetString("acceleration")))
 								{
-									car.Acceleration = float.Parse(q.GetString("acceleration"));
+									car.Acceleration = float.Parse(q.GetString("acceleration"), CultureInfo.InvariantCulture);
 								}
 								else
 								{
@@ -419,9 +420,9 @@ namespace LorleMex
 								EngineItem enginePart = new EngineItem();
 								enginePart.Prefab = q.GetString("prefab");
 								enginePart.Car = q.GetString("car");
-								enginePart.GuiValue = double.Parse(q.GetString("gui_value"));
-								enginePart.MotorMax = double.Parse(q.GetString("motor_max"));
-								enginePart.MotorPerformance = double.Parse(q.GetString("motor_performance"));
+								enginePart.GuiValue = double.Parse(q.GetString("gui_value"), CultureInfo.InvariantCulture);
+								enginePart.MotorMax = double.Parse(q.GetString("motor_max"), CultureInfo.InvariantCulture);
+								enginePart.MotorPerformance = double.Parse(q.GetString("motor_performance"), CultureInfo.InvariantCulture);
 								marketItem.Data = enginePart;
 							}
 							else if (marketItem.Category == Category.Brake)
@@ -436,11 +437,11 @@ namespace LorleMex
 								WheelItem wheel = new WheelItem();
 								wheel.Prefab = q.GetString("prefab");
 								wheel.Car = q.GetString("car");
-								wheel.GuiValue = double.Parse(q.GetString("gui_value"));
-								wheel.Grip = double.Parse(q.GetString("grip"));
-								wheel.Drift = double.Parse(q.GetString("drift"));
-								wheel.Lowering = double.Parse(q.GetString("lowering"));
-								wheel.Spacing = double.Parse(q.GetString("spacing"));
+								wheel.GuiValue = double.Parse(q.GetString("gui_value"), CultureInfo.InvariantCulture);
+								wheel.Grip = double.Parse(q.GetString("grip"), CultureInfo.InvariantCulture);
+								wheel.Drift = double.Parse(q.GetString("drift"), CultureInfo.InvariantCulture);
+								wheel.Lowering = double.Parse(q.GetString("lowering"), CultureInfo.InvariantCulture);
+								wheel.Spacing = double.Parse(q.GetString("spacing"), CultureInfo.InvariantCulture);
 								marketItem.Data = wheel;
 							}
 							else if (marketItem.Category == Category.Transmission)
@@ -448,7 +449,7 @@ namespace LorleMex
 								TransmissionItem transmission = new TransmissionItem();
 								transmission.Prefab = q.GetString("prefab");
 								transmission.Car = q.GetString("car");
-								transmission.GuiValue = double.Parse(q.GetString("gui_value"));
+								transmission.GuiValue = double.Parse(q.GetString("gui_value"), CultureInfo.InvariantCulture);
 								marketItem.Data = transmission;
 							}
 							else if (marketItem.Category == Category.Exhaust)
@@ -456,7 +457,7 @@ namespace LorleMex
 								ExhaustItem exhaust = new ExhaustItem();
 								exhaust.Prefab = q.GetString("prefab");
 								exhaust.Car = q.GetString("car");
-								exhaust.GuiValue = double.Parse(q.GetString("gui_value"));
+								exhaust.GuiValue = double.Parse(q.GetString("gui_value"), CultureInfo.InvariantCulture);
 								marketItem.Data = exhaust;
 							}
 							else if (marketItem.Category == Category.Neon)
@@ -473,7 +474,7 @@ namespace LorleMex
 								neonColor.PaintName = q.GetString("texture");
 								neonColor.Car = q.GetString("car");
 								string[] splitText = q.GetString("color").Split('-');	// R-G-B
-								neonColor.ColorValue = new MyColor() { r = double.Parse(splitText[0]), g = double.Parse(splitText[1]), b = double.Parse(splitText[2]) };
+								neonColor.ColorValue = new MyColor() { r = double.Parse(splitText[0], CultureInfo.InvariantCulture), g = double.Parse(splitText[1], CultureInfo.InvariantCulture), b = double.Parse(splitText[2], CultureInfo.InvariantCulture) };
 								marketItem.Data = neonColor;
 							}
 							else if (marketItem.Category == Category.Service)
@@ -491,16 +492,16 @@ namespace LorleMex
 							{
 								DriverItemV0 driver = new DriverItemV0();
 								driver.key = marketItem.Key;
-								driver.level = double.Parse(q.GetString("level"));
+								driver.level = double.Parse(q.GetString("level"), CultureInfo.InvariantCulture);
 								driver.category = q.GetString("prefab");
 								driver.CPI = marketItem.CPI;
 								driver.Car = q.GetString("car");
 								driver.isAI = bool.Parse(q.GetString("is_ai"));
-								driver.accuracy = double.Parse(q.GetString("accuracy"));
-								driver.distance = double.Parse(q.GetString("distance"));
-								driver.attack = double.Parse(q.GetString("attack"));
-								driver.AISpeed = double.Parse(q.GetString("ai_speed"));
-								driver.TeamMateChance = double.Parse(q.GetString("team_chance"));
+								driver.accuracy = double.Parse(q.GetString("accuracy"), CultureInfo.InvariantCulture);
+								driver.distance = double.Parse(q.GetString("distance"), CultureInfo.InvariantCulture);
+								driver.attack = double.Parse(q.GetString("attack"), CultureInfo.InvariantCulture);
+								driver.AISpeed = double.Parse(q.GetString("ai_speed"), CultureInfo.InvariantCulture);
+								driver.TeamMateChance = double.Parse(q.GetString("team_chance"), CultureInfo.InvariantCulture);
 								marketItem.Data = driver;
 							}
 							else if (marketItem.Category == Category.Garage)
@@ -526,7 +527,7 @@ namespace LorleMex
 							else if (marketItem.Category == Category.Shield)
 							{
 								ShieldItem sh = new ShieldItem();
-								sh.ShieldHours = 24 * double.Parse (q.GetString("shield_protection"));
+								sh.ShieldHours = 24 * double.Parse (q.GetString("shield_protection"), CultureInfo.InvariantCulture);
 								sh.CoolDown = int.Parse(q.GetString("cool_down"));
 								marketItem.Data = sh;
 							}
@@ -535,8 +536,8 @@ namespace LorleMex
 								NosItem nos = new NosItem();
 								nos.Prefab = q.GetString("prefab");
 								nos.Car = q.GetString("car");
-								nos.GuiValue = double.Parse(q.GetString("gui_value"));
-								nos.AirDrag = double.Parse(q.GetString("air_drag"));
+								nos.GuiValue = double.Parse(q.GetString("gui_value"), CultureInfo.InvariantCulture);
+								nos.AirDrag = double.Parse(q.GetString("air_drag"), CultureInfo.InvariantCulture);
 								marketItem.Data = nos;
 							}
 							else if (marketItem.Category == Category.Smoke)
@@ -546,7 +547,7 @@ namespace LorleMex
 								smoke.Prefab = q.GetString("prefab");
 								smoke.Car = q.GetString("car");
 								string[] splitText = q.GetString("color").Split('-');	// R-G-B
-								smoke.ColorValue = new MyColor() { r = double.Parse(splitText[0]), g = double.Parse(splitText[1]), b = double.Parse(splitText[2]) };
+								smoke.ColorValue = new MyColor() { r = double.Parse(splitText[0], CultureInfo.InvariantCulture), g = double.Parse(splitText[1], CultureInfo.InvariantCulture), b = double.Parse(splitText[2], CultureInfo.InvariantCulture) };
 								marketItem.Data = smoke;
 							}
 							
