@@ -421,7 +421,7 @@ public	class	TutorialEvent	:	MonoBehaviour{
 		
 					deliver_t.button2.OnClicked	+=	closeMarket;					
 				}
-				if(closeWhat=="Mechanic"){
+				else if(closeWhat=="Mechanic"){
 					deliver_t.button2.OnClicked	-=	closeMechanic;
 		
 					deliver_t.button2.OnClicked	+=	closeMechanic;					
