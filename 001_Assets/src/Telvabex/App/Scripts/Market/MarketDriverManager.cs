@@ -26,7 +26,7 @@ public class MarketDriverManager : MarketManager
         float tmp = (float)ItemList.Count / (float)MaxItemsInPage;
         TotalPages = Mathf.CeilToInt(tmp);
 
-        for (int j = 0; j < TotalPages; j++)
+        for (int j = 0; j < TotalPages && j < Pages.Length; j++)
         {
             int c = 0;
             for (int i = j * MaxItemsInPage; i < (j + 1) * MaxItemsInPage; i++)
@@ -53,7 +53,7 @@ public class MarketDriverManager : MarketManager
 
         for (int j = 0; j < TotalPages; j++)
         {
-            if (j > Pages.Length)
+            if (j >= Pages.Length)
             {
                 Debug.LogError("create more pages for Drivers!!");
                 break;
