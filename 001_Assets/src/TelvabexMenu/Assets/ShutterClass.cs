@@ -99,6 +99,10 @@ public class ShutterClass : MonoBehaviour
             shutterState.time += deltaTime * shutterState.speed;
             lastRealTime = Time.realtimeSinceStartup;
         }
+        else
+        {
+            lastRealTime = Time.realtimeSinceStartup;
+        }
 
         if (shutterState.normalizedTime <= 0f && shutterState.speed < 0.0f || shutterState.normalizedTime >= 1.0f && shutterState.speed > 0.0f)
         {
