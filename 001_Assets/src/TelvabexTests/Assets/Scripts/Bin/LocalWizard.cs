@@ -1024,7 +1024,7 @@ namespace LorleMex
 
         public bool PerformCarService(int carIndex, int serviceIndex, DateTime date)
         {
-            var car = Profile.Garage.Cars[Profile.Garage.PrimaryCar];
+            var car = Profile.Garage.Cars[carIndex];
             V0_PerformService act = new V0_PerformService();
             act.CarIndex = carIndex;
             act.ServiceIndex = serviceIndex;       
@@ -1039,7 +1039,7 @@ namespace LorleMex
 
         public bool PerformCarRepair(int carIndex, int serviceIndex)
         {
-            var car = Profile.Garage.Cars[Profile.Garage.PrimaryCar];
+            var car = Profile.Garage.Cars[carIndex];
             V0_PerformService act = new V0_PerformService();
             act.CarIndex = carIndex;
             act.ServiceIndex = serviceIndex;
