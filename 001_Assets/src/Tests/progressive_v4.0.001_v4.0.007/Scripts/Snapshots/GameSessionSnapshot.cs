@@ -191,7 +191,7 @@ namespace LorleMex
 			if(gameProperty.Logic==GameLogic.Elimination)
 			{
 				List<CarDataSnapshot> scoreSorted1=GetCarBasedConeScoreRanking();
-				if(scoreSorted1[1].ConeCollected.Length==me.GetBestCollectedCar().ConeCollected.Length)
+				if(scoreSorted1.Count>1 && scoreSorted1[1].ConeCollected.Length==me.GetBestCollectedCar().ConeCollected.Length)
 				{
 					return true;
 				}
@@ -208,7 +208,7 @@ namespace LorleMex
 				return true;
 			}
 			
-			if(scoreSorted[0]==me  && scoreSorted[1].ConeCollected.Length<scoreSorted[0].ConeCollected.Length)
+			if(scoreSorted[1]==me)
 			{
 				return true;
 			}
@@ -248,7 +248,7 @@ namespace LorleMex
 			if(gameProperty.Logic==GameLogic.Elimination)
 			{
 				List<CarDataSnapshot> scoreSorted1=GetCarBasedConeScoreRanking();
-				if(scoreSorted1[2].ConeCollected.Length==me.GetBestCollectedCar().ConeCollected.Length)
+				if(scoreSorted1.Count>2 && scoreSorted1[2].ConeCollected.Length==me.GetBestCollectedCar().ConeCollected.Length)
 				{
 					return true;
 				}
@@ -265,7 +265,7 @@ namespace LorleMex
 				return true;
 			}
 			
-			if(scoreSorted[0]==me  && scoreSorted[1].ConeCollected.Length<scoreSorted[0].ConeCollected.Length)
+			if(scoreSorted.Count>2 && scoreSorted[2]==me)
 			{
 				return true;
 			}
@@ -741,7 +741,7 @@ namespace LorleMex
 			
 			if(gameProperty.Mode == GameMode.Career)
 			{
-				int winStars=gameProperty.GetStars((float)(gameProperty.Performance*100));
+				int winStars=gameProperty.GetStars((float)(gameProperty.Performance/100));
 				int currentStars=gameProperty.GetStars((float)winPercenate);
 				
 				float onceStarCash=(float)gameProperty.RewardCash/3f;
