@@ -26,6 +26,7 @@ public class BundleBar : MarketItemBehav
                 BundleItem bi = (BundleItem)item.Data;
                 if(bi.Cars.Count <= 1)
                 {
+                    if (lastUnlockedHood <= 1) break;
                     lastUnlockedHood--;
                     if (lastUnlockedHood < 1) lastUnlockedHood = 1;
                     i = -1;
