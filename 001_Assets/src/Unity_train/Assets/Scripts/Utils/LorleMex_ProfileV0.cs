@@ -267,7 +267,7 @@ namespace LorleMex
             }
             for (int i = 0; i < this.marketDrivers.Count; i++)
             {
-                if (!IHaveDriver(marketDrivers[i].Category))
+                if (!IHaveDriver(((DriverItemV0)marketDrivers[i].Data).category))
                     return false;
             }
             return true;
