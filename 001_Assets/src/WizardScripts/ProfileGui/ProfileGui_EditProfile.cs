@@ -167,7 +167,7 @@ public class ProfileGui_EditProfile : MonoBehaviour
         {
             WizardManager.Current.SetPhotoPath(this.lastAvatar);
         }
-        if (this.lastNickName != this.garageNameInput.TextKey)
+        if (WizardManager.Current.Profile.NickName != this.garageNameInput.TextKey)
         {
             this.lastNickName = this.garageNameInput.TextKey;
             if (base.gameObject.activeSelf)
