@@ -258,7 +258,7 @@ namespace PelriVio{
 						break;
 					}
 				}else{
-					ts=profile.GameSessionHistory[i+1].Time-itemTime;
+					ts=profile.GameSessionHistory[i+1].Time.Date-itemTime.Date;
 					if(ts.TotalDays==1){
 						day++;
 					}else{
