@@ -42,6 +42,9 @@ public class ShowMessageCommand : Command
 		ShowMessageCommand c = newCommand.AddComponent <ShowMessageCommand> ();
 		
 		c.CloneBaseFrom (this);
+		c.message = message;
+		c.color = color;
+		c.time = time;
 		
 		return c; 
 	}
