@@ -277,9 +277,9 @@ public class findMatchGui : MonoBehaviour {
             }
 
             if (enemy.PlayingCars == null)
-                continue;
+                break;
             if (enemy.PlayingDrivers == null)
-                continue;
+                break;
             if ( (enemy.PlayingCars    .Length == 1) && (cg.Logic == GameLogic.Elimination))
                 continue;
             if ( (enemy.PlayingDrivers .Length == 1) && (cg.Logic == GameLogic.Elimination))
