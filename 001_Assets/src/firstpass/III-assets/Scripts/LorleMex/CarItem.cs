@@ -95,6 +95,11 @@ namespace LorleMex
         {
             profile.Money += item.SellPrice;
             profile.Garage.Cars.RemoveAt(profile.Garage.PrimaryCar);
+            if (profile.Garage.PrimaryCar >= profile.Garage.Cars.Count)
+            {
+                profile.Garage.PrimaryCar = profile.Garage.Cars.Count - 1;
+                profile.OnPrimaryCarChangedFire();
+            }
 
             if (profile.Garage.Cars.Count == profile.Garage.Drivers.Count + 1)
             {
