@@ -152,6 +152,10 @@ namespace LorleMex
                     {
                         profile.Garage.Cars[i].DriverIndex = -1;
                     }
+                    else if (profile.Garage.Cars[i].DriverIndex > driverIndex)
+                    {
+                        profile.Garage.Cars[i].DriverIndex--;
+                    }
                 }
             }
             else
