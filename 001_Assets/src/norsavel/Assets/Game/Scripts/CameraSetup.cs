@@ -30,7 +30,7 @@ public class CameraSetup : MonoBehaviour
         {
             animation.clip = current.IntroCameraAnimation;
             animation.Play();
-            StartCoroutine("countAfterTime", animation.clip.length * session.GameTimeSpeed);
+            StartCoroutine("countAfterTime", animation.clip.length / session.GameTimeSpeed);
         }
 
         if (WizardManager.SimulatorWizard)
