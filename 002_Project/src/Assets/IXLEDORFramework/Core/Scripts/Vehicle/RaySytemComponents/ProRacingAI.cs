@@ -563,6 +563,7 @@ public class ProRacingAI : AICarItem
             {
                 newPos.y = this.transform.position.y + respawn.respawnHeightOffset;
             }
+            transform.position = newPos;
             rigidbody.velocity = Vector3.zero;
             rigidbody.angularVelocity = Vector3.zero;
             rigidbody.WakeUp();
@@ -1194,7 +1195,7 @@ public class ProRacingAI : AICarItem
         if (_trackPercentage >= 0.98f && ! racingLine.closedPath)
         {
             Debug.Log ("Respawn Respawn Respawn");
-            previousTrackPercentage = -1f;
+            previousTrackPercentage = 0f;
             _trackPercentage = -1;
             _Respawn();
         }
