@@ -61,11 +61,13 @@ public class Vector3Spline : AbstractSpline<Vector3>
 
 		float step = (t2 - t1) / subdivisions;
 		float distance = 0.0f;
+		int i = 0;
 
-		while (t1 < t2)
+		while (t1 < t2 && i < subdivisions)
 		{
 			distance += Vector3.Distance(Interpolate(controlPoints, closedPath, t1), Interpolate(controlPoints, closedPath, t1 + step));
 			t1 += step;
+			++i;
 		}
 
 		return distance;
