@@ -19,8 +19,8 @@ public class DS_DecalsMeshRenderer : DecalsMeshRenderer
 
         }
         md.ToGameObject(target);
-        target.transform.position = this.transform.position;
-        target.transform.rotation = this.transform.rotation;
-        target.transform.localScale = this.transform.localScale;
+        target.transform.position = Vector3.zero;
+        target.transform.rotation = Quaternion.identity;
+        target.transform.localScale = Vector3.one;
     }
 }
