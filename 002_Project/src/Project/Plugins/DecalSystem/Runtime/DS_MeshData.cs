@@ -233,7 +233,10 @@ public class MeshData
 		var mf = go.GetComponent<MeshFilter>() as MeshFilter;
 		var m = mf.mesh;
 		colors = sColor.FromColors(m.colors);		
-		normals =  sVector3.FromVectors3(m.normals);
+		normals = new sVector3[m.normals.Length];
+		Matrix4x4 normalMatrix = go.transform.localToWorldMatrix.inverse.transpose;
+		for (int i = 0; i < normals.Length; i++)
+			normals[i] = normalMatrix.MultiplyVector(m.normals[i]).normalized;
 		subMeshCount = m.subMeshCount;
 		tangents = sVector4.FromVectors4(m.tangents);
 		triangles = new int[subMeshCount][];
