@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using LorleMex;
 using PelriVio;
@@ -37,6 +38,27 @@ namespace Tests
             Assert.Equal(10, p.Fuel);
             Assert.Equal(100, p.Nitro);
             Assert.Equal("Sniper_1", p.Garage.Drivers[0].key);
+        }
+
+        // On a device whose locale writes decimals with a comma, the built-in market's decimals read as written.
+        [Fact]
+        public void TheBuiltInMarketKeepsItsDecimalsUnderACommaLocale()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Wizard w = Wizard.LoadIfExistOrCreate(ProfilePath, true, "u1");
+                ProfileV0 p = w.Profile;
+                w.Release();
+
+                Assert.Equal(9.5f, ((CarV0)p.MarketPlace.GetItem("FJCruiser").Data).Acceleration);
+                Assert.Equal(0.5, p.Garage.Drivers[0].accuracy);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
