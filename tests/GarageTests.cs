@@ -217,6 +217,23 @@ namespace Tests
             Assert.Equal(1, replayed.Garage.Cars[0].ServiceItems[0].health);
         }
 
+        // J12 rule: the mechanic opened again while the service runs shows it running and does not charge it again.
+        [Fact]
+        public void AServiceRunningIsNotChargedAgainWhenTheMechanicIsOpenedAgain()
+        {
+            Garage();
+            hud.transform.Find("Mechanic/gui/serviceTab").gameObject.SendMessage("OnPress", true);
+            ServiceItemInfo info = Get<ServiceItemInfo>(Service.TrimEnd('/'));
+            Click(Service + "serviceButton");
+            Assert.Equal(96800, wizard.Profile.Money);
+            Get<Action>("Mechanic/gui/closeButton").OnClick();
+
+            Get<Action>("MechanicButton/Collider").OnClick();
+            hud.transform.Find("Mechanic/gui/serviceTab").gameObject.SendMessage("OnPress", true);
+            Assert.Equal(96800, wizard.Profile.Money);
+            Assert.True(info.repairButton.activeSelf);
+        }
+
         // Rule: a plate's price is set by the length of its number, doubled for a palindrome; a plate is a known
         // country's code and one to five letters or digits.
         [Fact]
