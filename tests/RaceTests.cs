@@ -272,6 +272,7 @@ namespace Tests
             }
             Assert.Equal(1, p.LastUnlockedHood);
             Assert.Equal(1, p.GetLastUnlockedHood());
+            Assert.Equal(1, p.GetAchievement("Hood1Leader").Count); // the whole hood led, not only half of it
 
             // the area's pins show the stars won in each garage of the hoods reached
             CareerGarageInfo info = CareerScreen(1, 0);
