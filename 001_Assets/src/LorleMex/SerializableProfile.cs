@@ -259,8 +259,8 @@ namespace LorleMex
 
         public override void Initialize(ActionStream.Action ac)
         {
-            var Action_PSCL = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
-            AdType = Action_PSCL.AdType;
+            var data = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
+            AdType = data.AdType;
         }
         
         public override void Serialize(ActionStream acs, ref ProfileV0 profile)
@@ -342,10 +342,10 @@ namespace LorleMex
 
         public override void Initialize(ActionStream.Action ac)
         {
-            var Action_PSCL = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
-            Type = Action_PSCL.Type;
-            CreatedAt = Action_PSCL.CreatedAt;
-            Data = Action_PSCL.Data;
+            var data = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
+            Type = data.Type;
+            CreatedAt = data.CreatedAt;
+            Data = data.Data;
         }
 
         public override void Serialize(ActionStream acs, ref ProfileV0 profile)
@@ -403,10 +403,10 @@ namespace LorleMex
 
         public override void Initialize(ActionStream.Action ac)
         {
-            var Action_PSCL = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
-            Type = Action_PSCL.Type;
-            Denied = Action_PSCL.Denied;
-            Played = Action_PSCL.Played;
+            var data = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
+            Type = data.Type;
+            Denied = data.Denied;
+            Played = data.Played;
 
         }
 
@@ -475,9 +475,9 @@ namespace LorleMex
 
         public override void Initialize(ActionStream.Action ac)
         {
-            var Action_PSCL = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
-            CarIndex = Action_PSCL.CarIndex;
-            NumberPlateIndex = Action_PSCL.NumberPlateIndex;
+            var data = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
+            CarIndex = data.CarIndex;
+            NumberPlateIndex = data.NumberPlateIndex;
         }
 
         public override void Serialize(ActionStream acs, ref ProfileV0 profile)
@@ -524,8 +524,8 @@ namespace LorleMex
 
         public override void Initialize(ActionStream.Action ac)
         {
-            var Action_PSCL = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
-            Fuel = Action_PSCL.Fuel;
+            var data = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
+            Fuel = data.Fuel;
         }
 
         public override void Serialize(ActionStream acs, ref ProfileV0 profile)
@@ -585,10 +585,10 @@ namespace LorleMex
 
         public override void Initialize(ActionStream.Action ac)
         {
-            var Action_PSCL = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
-            Gems = Action_PSCL.Gems;
-            TransactionIdentifier = Action_PSCL.TransactionIdentifier;
-            TransactionReceipt = Action_PSCL.TransactionReceipt;
+            var data = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
+            Gems = data.Gems;
+            TransactionIdentifier = data.TransactionIdentifier;
+            TransactionReceipt = data.TransactionReceipt;
         }
 
         public override void Serialize(ActionStream acs, ref ProfileV0 profile)
@@ -706,20 +706,20 @@ namespace LorleMex
 
         public override void Initialize(ActionStream.Action ac)
         {
-            var Action_PSCL = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
-            Key = Action_PSCL.Key;
-            BuyTime = Action_PSCL.BuyTime;
-            BuyFromGold = Action_PSCL.BuyFromGold;
-            Category = Action_PSCL.Category;
+            var data = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
+            Key = data.Key;
+            BuyTime = data.BuyTime;
+            BuyFromGold = data.BuyFromGold;
+            Category = data.Category;
 
-            Price = Action_PSCL.Price;
-            Gold = Action_PSCL.Gold;
+            Price = data.Price;
+            Gold = data.Gold;
 
-            IsFeatured = Action_PSCL.IsFeatured;
+            IsFeatured = data.IsFeatured;
 
-            this.Area = Action_PSCL.Area;
+            this.Area = data.Area;
 
-            TransactionReceipt = Action_PSCL.TransactionReceipt;
+            TransactionReceipt = data.TransactionReceipt;
         }
 
         public override void Serialize(ActionStream acs, ref ProfileV0 profile)
@@ -790,10 +790,10 @@ namespace LorleMex
 
         public override void Initialize(ActionStream.Action ac)
         {
-            var Action_PSCL = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
-            Money = Action_PSCL.Money;
-            TransactionIdentifier = Action_PSCL.TransactionIdentifier;
-            TransactionReceipt = Action_PSCL.TransactionReceipt;
+            var data = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
+            Money = data.Money;
+            TransactionIdentifier = data.TransactionIdentifier;
+            TransactionReceipt = data.TransactionReceipt;
         }
 
         public override void Serialize(ActionStream acs, ref ProfileV0 profile)
@@ -851,9 +851,9 @@ namespace LorleMex
 
         public override void Initialize(ActionStream.Action ac)
         {
-            var Action_PSCL = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
-            Amount = Action_PSCL.Amount;
-            DeductMoney = Action_PSCL.DeductMoney;
+            var data = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
+            Amount = data.Amount;
+            DeductMoney = data.DeductMoney;
         }
 
         public override void Serialize(ActionStream acs, ref ProfileV0 profile)
@@ -907,10 +907,10 @@ namespace LorleMex
 
         public override void Initialize(ActionStream.Action ac)
         {
-            var Action_PSCL = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
-            Number = Action_PSCL.Number;
-            Money = Action_PSCL.Money;
-            Gems = Action_PSCL.Gems;
+            var data = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
+            Number = data.Number;
+            Money = data.Money;
+            Gems = data.Gems;
         }
 
         public override void Serialize(ActionStream acs, ref ProfileV0 profile)
@@ -1003,10 +1003,10 @@ namespace LorleMex
 
         public override void Initialize(ActionStream.Action ac)
         {
-            var Action_PSCL = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
-            CreatedAt = Action_PSCL.CreatedAt;
-            ShieldType = (ProfileV0.Shield.ShieldType)Action_PSCL.ShieldType;
-            Gems = Action_PSCL.Gems;
+            var data = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
+            CreatedAt = data.CreatedAt;
+            ShieldType = (ProfileV0.Shield.ShieldType)data.ShieldType;
+            Gems = data.Gems;
         }
 
         public override void Serialize(ActionStream acs, ref ProfileV0 profile)
@@ -1067,10 +1067,10 @@ namespace LorleMex
 
         public override void Initialize(ActionStream.Action ac)
         {
-            var Action_PSCL = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
-            Amount = Action_PSCL.Amount;
-            DeductMoney = Action_PSCL.DeductMoney;
-            Date = Action_PSCL.Date;
+            var data = LitJson.JsonMapper.ToObject<DataV1>(ac.Payload);
+            Amount = data.Amount;
+            DeductMoney = data.DeductMoney;
+            Date = data.Date;
         }
 
         public override void Serialize(ActionStream acs, ref ProfileV0 profile)
