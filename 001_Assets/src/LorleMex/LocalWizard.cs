@@ -1170,7 +1170,7 @@ namespace LorleMex
                 if (diff.revision == 0) { InitFromDiff(diff.name, diff); }              
                 else
                 {
-                    bool mergeCremones = false;
+                    bool mergeActions = false;
 					List<ActionStream.Action> tailActions = new List<ActionStream.Action>();
 					if(profile.LastRevision != diff.revision)
 					{
@@ -1188,9 +1188,9 @@ namespace LorleMex
 									if (actionlow.ID > LastDiffRevisionLock)
 									{
 										tailActions.Add (actionlow);
-										mergeCremones = true;
+										mergeActions = true;
 									} 								
-									else if(diff.actions.Length>0 && !mergeCremones)
+									else if(diff.actions.Length>0 && !mergeActions)
 									{
 										Diff.Action da = diff.actions[0];
 										if(actionlow.EqualsToDiffAction(da))
@@ -1205,14 +1205,14 @@ namespace LorleMex
 										}
 										else
 										{
-											mergeCremones = true;
+											mergeActions = true;
 										}
 										
 									}								
 								}
 							}
 							id++;
-							if(mergeCremones) 
+							if(mergeActions) 
 							{
 								actions.RemoveFromAndAfter(id); // we remove dupplicated one (because the action shifted to bottom uppon insert)
 							}
@@ -1237,7 +1237,7 @@ namespace LorleMex
                     {
                         using (ActionStream actions = new ActionStream(ms_))
                         {
-                            revision = mergeCremones ? 0 : diff.revision;
+                            revision = mergeActions ? 0 : diff.revision;
                             ActionStream.Action action;
                             while ((action = actions.Next(revision)) != null)
                             {								
