@@ -159,29 +159,29 @@ public class ChatItemGui : MonoBehaviour {
 				
 				megaRequestType = "_t rent t_";
 			}
-			string platgetText = string.Empty;
+			string itemText = string.Empty;
 			
 			if(item.Payload.Gift != null)
 			{
 				if(!string.IsNullOrEmpty(item.Payload.Gift.CarItemPrdID))
 				{
 					LorleMex.ProfileV0.Market.Item mItem = WizardManager.Current.Profile.MarketPlace.GetItem(item.Payload.Gift.CarItemPrdID);
-					platgetText = "_t " + mItem.Name + " t_";
+					itemText = "_t " + mItem.Name + " t_";
 				}else if(item.Payload.Gift.Fuel > 0){
-					platgetText = "_t Fuel t_";
+					itemText = "_t Fuel t_";
 
 				}else if(item.Payload.Gift.Nos > 0){
-					platgetText = "_t Nos t_";
+					itemText = "_t Nos t_";
 				}
 			}else if(item.Payload.Rent != null)
 			{
 				if(item.Payload.Rent.Car != null)
 				{
 					LorleMex.ProfileV0.Market.Item mItem = WizardManager.Current.Profile.MarketPlace.GetItem(item.Payload.Rent.Car.Key);
-					platgetText = "_t " + mItem.Name + " t_";
+					itemText = "_t " + mItem.Name + " t_";
 				}else if(item.Payload.Rent.Driver != null)
 				{
-					platgetText = "_t " + item.Payload.Rent.Driver.GetCategory() + " t_";
+					itemText = "_t " + item.Payload.Rent.Driver.GetCategory() + " t_";
 				}
 			}
 
@@ -242,31 +242,31 @@ public class ChatItemGui : MonoBehaviour {
 				{
 					if(item.Payload.Accepted)
 					{
-						chatLabel.TextKey = From + "_t claimed the t_ \n" +  megaRequestType + platgetText + "_t from t_" + fromName; 
+						chatLabel.TextKey = From + "_t claimed the t_ \n" +  megaRequestType + itemText + "_t from t_" + fromName; 
 					}else if(item.Payload.Rejected)
 					{
-						chatLabel.TextKey = From + "_t rejected the t_ \n" + megaRequestType +  platgetText + "_t from t_" + fromName;
+						chatLabel.TextKey = From + "_t rejected the t_ \n" + megaRequestType +  itemText + "_t from t_" + fromName;
 					}else if(item.Payload.Canceled)
 					{
-						chatLabel.TextKey = fromName + "_t canceled the t_ \n" +  megaRequestType +  platgetText + "_t to t_" + To;
+						chatLabel.TextKey = fromName + "_t canceled the t_ \n" +  megaRequestType +  itemText + "_t to t_" + To;
 					}else
 					{
-						chatLabel.TextKey = fromName + "_t sent the t_" +  megaRequestType + " \n" +  platgetText + "_t to t_" + To;
+						chatLabel.TextKey = fromName + "_t sent the t_" +  megaRequestType + " \n" +  itemText + "_t to t_" + To;
 					}
 				}else
 				{
 					if(item.Payload.Accepted)
 					{
-						chatLabel.TextKey = From + "_t claimed the t_ \n" + megaRequestType +" " +  platgetText + "_t from t_" + fromName;
+						chatLabel.TextKey = From + "_t claimed the t_ \n" + megaRequestType +" " +  itemText + "_t from t_" + fromName;
 					}else if(item.Payload.Rejected)
 					{
-						chatLabel.TextKey = From + "_t rejected the t_ \n" + megaRequestType + " " +platgetText + "_t from t_" + fromName;
+						chatLabel.TextKey = From + "_t rejected the t_ \n" + megaRequestType + " " +itemText + "_t from t_" + fromName;
 					}else if(item.Payload.Canceled)
 					{
-						chatLabel.TextKey = "_t You canceled the t_ \n" + megaRequestType +" " +  platgetText + "_t tot_" + To;
+						chatLabel.TextKey = "_t You canceled the t_ \n" + megaRequestType +" " +  itemText + "_t tot_" + To;
 					}else
 					{
-						chatLabel.TextKey = "_t You sent the t_ "+megaRequestType + " \n" + platgetText + "_t tot_" + To ;
+						chatLabel.TextKey = "_t You sent the t_ "+megaRequestType + " \n" + itemText + "_t tot_" + To ;
 						cancelButton.gameObject.SetActive(true);
 						cancelButton.BroadcastMessage("Update");
 					}
@@ -277,29 +277,29 @@ public class ChatItemGui : MonoBehaviour {
 				if(item.Name != prof.Name){
 					if(item.Payload.Accepted)
 					{
-						chatLabel.TextKey = fromName + "_t request t_" + platgetText + "_t for t_" + megaRequestType + "\n _t is sent by t_" + From;
+						chatLabel.TextKey = fromName + "_t request t_" + itemText + "_t for t_" + megaRequestType + "\n _t is sent by t_" + From;
 					}else if(item.Payload.Rejected)
 					{
-						chatLabel.TextKey = fromName + "_t request rejected t_" + platgetText + "_t from t_ \n" + From + "_t for t_" + megaRequestType;
+						chatLabel.TextKey = fromName + "_t request rejected t_" + itemText + "_t from t_ \n" + From + "_t for t_" + megaRequestType;
 					}else if(item.Payload.Canceled)
 					{
-						chatLabel.TextKey = fromName + "_t canceled the request t_" + megaRequestType + "_toft_ \n" + platgetText + "_t from t_" +  To;
+						chatLabel.TextKey = fromName + "_t canceled the request t_" + megaRequestType + "_toft_ \n" + itemText + "_t from t_" +  To;
 					}else{
-						chatLabel.TextKey = fromName + "_t is requesting t_" + megaRequestType + "_t of t_ \n" + platgetText + "_t from t_" + To;
+						chatLabel.TextKey = fromName + "_t is requesting t_" + megaRequestType + "_t of t_ \n" + itemText + "_t from t_" + To;
 					}
 				}else
 				{
 					if(item.Payload.Accepted)
 					{
-						chatLabel.TextKey = "_t You sent the request t_" + megaRequestType + " \n" + platgetText + "_t tot_" + To;
+						chatLabel.TextKey = "_t You sent the request t_" + megaRequestType + " \n" + itemText + "_t tot_" + To;
 					}else if(item.Payload.Rejected)
 					{
-						chatLabel.TextKey = "_t Your request t_" + platgetText + "_t for t_ \n" + megaRequestType + " _t rejected by t_" + To;
+						chatLabel.TextKey = "_t Your request t_" + itemText + "_t for t_ \n" + megaRequestType + " _t rejected by t_" + To;
 					}else if(item.Payload.Canceled)
 					{
-						chatLabel.TextKey = "_t You canceled the request t_ \n" + platgetText + " _t for t_ " + megaRequestType + "_t from t_" + To;
+						chatLabel.TextKey = "_t You canceled the request t_ \n" + itemText + " _t for t_ " + megaRequestType + "_t from t_" + To;
 					}else{
-						chatLabel.TextKey = "_t You request t_"+ platgetText + "_t from t_ \n" + To + "_t for t_" + megaRequestType;
+						chatLabel.TextKey = "_t You request t_"+ itemText + "_t from t_ \n" + To + "_t for t_" + megaRequestType;
 						cancelButton.gameObject.SetActive(true);
 						cancelButton.BroadcastMessage("Update");
 					}
