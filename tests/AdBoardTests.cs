@@ -8,7 +8,7 @@ namespace Tests
 {
     public class AdBoardTests : Engine
     {
-        // J33: a board of the level asks the ad server for a picture of its folder, builds its planes with it and,
+        // A board of the level asks the ad server for a picture of its folder, builds its planes with it and,
         // after its display time, changes to the next picture it fetched.
         [Fact]
         public void TheBoardShowsTheAdServersPicturesAndChangesThem()

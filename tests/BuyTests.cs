@@ -140,7 +140,7 @@ namespace Tests
             Assert.Equal("Police_Camaro", w.Profile.Garage.Cars[0].Key);
         }
 
-        // J06, the garage's own items, in the garage level (its set of upgrades and decorations, garageLevel, and its HUD):
+        // The garage's own items, in the garage level (its set of upgrades and decorations, garageLevel, and its HUD):
         // a player with a car opens the market from the top menu's add-driver button and taps its garage tab; a decoration
         // bought from its card waits for its delivery; the garage's levels, bought from the upgrade card, are delivered at
         // once for gold, the card then offering the next, and the garage shows the upgrade.
@@ -177,7 +177,7 @@ namespace Tests
             Assert.True(set.Find("Upgrades/garage_1").gameObject.activeSelf);
         }
 
-        // J06, a bundle: the market opened from the top menu's add-driver button and its bundles tab tapped; the bundle,
+        // A bundle: the market opened from the top menu's add-driver button and its bundles tab tapped; the bundle,
         // bought from its card for its cars' price, brings its cars and its driver, delivered at once for gold.
         [Fact]
         public void BundleBoughtOnTheBundlesTabBringsItsCarsAndDriver()
@@ -201,7 +201,7 @@ namespace Tests
             Assert.Equal(4, w.Profile.Gems);
         }
 
-        // J06, the featured tab: it shows a premium car of the player's hood (drawn from the hood's premium cars), the
+        // The featured tab: it shows a premium car of the player's hood (drawn from the hood's premium cars), the
         // hood's cars by performance and the top menu's bundle offer; a player past the tutorial buys the premium car for gold
         // from its card.
         [Fact]

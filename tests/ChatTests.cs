@@ -21,7 +21,7 @@ namespace Tests
             return chat.Table.GetComponentsInChildren<ChatBubble>().FirstOrDefault(b => b.Message.text == text);
         }
 
-        // J25: in the garage's chat the player reads what another player posted, answers in the global chat, mutes and
+        // In the garage's chat the player reads what another player posted, answers in the global chat, mutes and
         // reports that player, and writes to support; the server stand-in keeps the messages and posts.
         [Fact]
         public void GlobalMessagesMuteReportAndSupport()

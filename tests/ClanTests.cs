@@ -19,7 +19,7 @@ namespace Tests
             return gui;
         }
 
-        // J24: from the garage's clan widget the player creates a clan and sees it with its members (a new member on the
+        // From the garage's clan widget the player creates a clan and sees it with its members (a new member on the
         // next tap of "My clan") and among the top clans, and leaves it; the server stand-in holds the clan and its members.
         [Fact]
         public void ClanIsCreatedShownAmongTheTopAndLeft()

@@ -51,7 +51,7 @@ namespace Tests
             return gui;
         }
 
-        // J13: a driver hired from the market's driver card (the top menu's "+ driver") and delivered at once, trained on the
+        // A driver hired from the market's driver card (the top menu's "+ driver") and delivered at once, trained on the
         // drivers screen to level 2 and on to level 3, each finished at once for gold, then put in the car and taken out again.
         [Fact]
         public void HireTrainAndAssignADriverFromTheGarage()

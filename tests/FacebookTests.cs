@@ -29,7 +29,7 @@ namespace Tests
             return dialog == null ? null : dialog.GetComponent<messageTowButtons>();
         }
 
-        // J26: Facebook is never logged in: the friends screen asks to log in and the log-in fails, so no friend is
+        // Facebook is never logged in: the friends screen asks to log in and the log-in fails, so no friend is
         // listed or invited; a fuel gift another player sent through the server is claimed from the received-gifts tab.
         [Fact]
         public void LogInFailsAndAGiftFromAPlayerIsClaimed()

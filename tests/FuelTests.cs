@@ -30,7 +30,7 @@ namespace Tests
             return GameObject.Find("OKmessageButton").GetComponent<OkmessageButton>().titleLabel.text;
         }
 
-        // J14: WizardManager's timer gives back a unit every FuelHealTime (20) minutes; the top menu's fuel button
+        // WizardManager's timer gives back a unit every FuelHealTime (20) minutes; the top menu's fuel button
         // fills the rest of the tank at once for a gold a unit ("Fill Now").
         [Fact]
         public void FuelComesBackOverTimeAndWithGoldFromTheTopMenu()

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    // The garage jobs: performance upgrades (J08), looks (J09), number plates (J10), tuning (J11), service (J12),
+    // The garage: performance upgrades, looks, number plates, tuning, service,
     // on the garage scene as it would hold them: the HUD with its mechanic screen and delivery dialog, the car stand.
     public class GarageTests : Engine
     {
@@ -67,7 +67,7 @@ namespace Tests
             return new[] { car.PrimaryEngine, car.PrimaryTransmission, car.PrimaryExhaust, car.PrimaryBrake, car.PrimaryWheel, car.PrimaryNos };
         }
 
-        // J08: each part's tab in the mechanic, its upgrade (the engine's with "upgrade max"), then "Install Now" in
+        // Each part's tab in the mechanic, its upgrade (the engine's with "upgrade max"), then "Install Now" in
         // the delivery dialog pays the gold for the delivery time left; the first upgrade earns an achievement's cash.
         [Fact]
         public void PartsAreUpgradedInTheMechanicAndInstalledForGold()
@@ -90,7 +90,7 @@ namespace Tests
             Assert.Equal(93000, replayed.Money);
         }
 
-        // J08/J09 rule: an upgrade the player waits for is not installed before its delivery time; once the time has
+        // An upgrade the player waits for is not installed before its delivery time; once the time has
         // passed (the mechanic closed), the garage's clock installs it.
         [Fact]
         public void AWaitedUpgradeIsInstalledByTheGarageClockOnlyOnceDue()
@@ -152,7 +152,7 @@ namespace Tests
             Assert.Equal("primary car is 1 but cars count is 1", wizard.LastError);
         }
 
-        // J09: looks bought (ten minutes' delivery, eleven minutes ago) are put on the car by the garage's clock.
+        // Looks bought (ten minutes' delivery, eleven minutes ago) are put on the car by the garage's clock.
         [Fact]
         public void LooksBoughtArePutOnTheCarOnceDelivered()
         {
@@ -165,7 +165,7 @@ namespace Tests
             Assert.Equal(97000 - 300 - 400 - 300 - 200, wizard.Profile.Money);
         }
 
-        // J11: the tuning screen's sliders and traction set a new tune; "tune" pays for it, "Tune Now" delivers it for
+        // The tuning screen's sliders and traction set a new tune; "tune" pays for it, "Tune Now" delivers it for
         // gold, and the car on the stand gets it.
         [Fact]
         public void ATuneIsSetStartedAndDeliveredOntoTheCar()
@@ -194,7 +194,7 @@ namespace Tests
             Assert.Equal(-0.1f, GarageCar.visualModel.transform.Find("WheelFL").GetComponent<CarWheel>().wheelSpacing, 3);
         }
 
-        // J12: the service of the car's service item is paid (200), then the repair finishes it; closing the screen
+        // The service of the car's service item is paid (200), then the repair finishes it; closing the screen
         // saves the services, and a new start keeps both.
         [Fact]
         public void TheCarIsServicedAndRepaired()
@@ -217,7 +217,7 @@ namespace Tests
             Assert.Equal(1, replayed.Garage.Cars[0].ServiceItems[0].health);
         }
 
-        // J12 rule: the mechanic opened again while the service runs shows it running and does not charge it again.
+        // The mechanic opened again while the service runs shows it running and does not charge it again.
         [Fact]
         public void AServiceRunningIsNotChargedAgainWhenTheMechanicIsOpenedAgain()
         {
@@ -264,7 +264,7 @@ namespace Tests
             return plates.transform.Find(list + "/table").GetComponentsInChildren<NumberPlateSelect>().FirstOrDefault(n => n.NumberPlate == number);
         }
 
-        // J10: on the plate screen the player drags the countries list to a country and types a number, which is suggested
+        // On the plate screen the player drags the countries list to a country and types a number, which is suggested
         // when it is free; the plate tapped in the suggestions is bought through the server for its price in cash, and the
         // player's plate tapped is sold back for the same; a plate another profile has bought, or one the player's cash
         // does not pay for, is refused.

@@ -107,7 +107,7 @@ namespace Tests
             Assert.Equal(0, w.Profile.Gems + w.Profile.Money);
         }
 
-        // J32: the market's shop lists the store's gold and cash; a player not signed in is asked to sign in to buy.
+        // The market's shop lists the store's gold and cash; a player not signed in is asked to sign in to buy.
         [Fact]
         public void ShopListsTheStoresGoldAndCashAndAsksToSignIn()
         {

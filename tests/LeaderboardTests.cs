@@ -32,7 +32,7 @@ namespace Tests
             return Object.FindObjectOfType<ProfileGui>();
         }
 
-        // J02: the profile screen's edit panel: a nickname typed and erased is refused with the server's message; the player types a
+        // The profile screen's edit panel: a nickname typed and erased is refused with the server's message; the player types a
         // new nickname, picks a country and confirms; the server finds the name free, the profile takes both and the
         // server holds the name after the next sync.
         [Fact]
@@ -61,7 +61,7 @@ namespace Tests
             Assert.False((bool)Server.Store.IsNickNameAvailable("Racer")["available"]);
         }
 
-        // J27: the profile screen opened from the garage shows the player's own trophies and league, the leaders of its
+        // The profile screen opened from the garage shows the player's own trophies and league, the leaders of its
         // league and the top players, all, of its country and of its Facebook friends, from the players the server holds.
         [Fact]
         public void OwnProfileLeagueLeadersAndTopPlayers()
@@ -90,7 +90,7 @@ namespace Tests
             Assert.True(RunUntil(() => Names(top.PlayerList).Length == 0));
         }
 
-        // J13/J27: the profile screen's badges and driver kinds: the tier 1 badge says what earns it; with no Wolfpack
+        // The profile screen's badges and driver kinds: the tier 1 badge says what earns it; with no Wolfpack
         // driver its button offers to buy one and "Yes" closes the screen on the market's drivers.
         [Fact]
         public void ProfileScreensBadgeTellsItsTierAndADriverKindLeadsToTheMarket()

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    // J23: local multiplayer on the engine's legacy networking (one local player, no peers), the hosts list from
+    // Local multiplayer on the engine's legacy networking (one local player, no peers), the hosts list from
     // the game-server stand-in.
     public class MultiplayerTests : Engine, IDisposable
     {

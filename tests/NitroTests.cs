@@ -18,7 +18,7 @@ namespace Tests
             PlayerLoop.Step();
         }
 
-        // J15: NOS bought on the team screen (NitroCountEveryBuy = 5 for NitroPrice = 1 gold), and the daily reward's
+        // NOS bought on the team screen (NitroCountEveryBuy = 5 for NitroPrice = 1 gold), and the daily reward's
         // NOS claimed (3 days in a row: 6), as the screen that shows the reward sets it up.
         [Fact]
         public void NosIsBoughtOnTheTeamScreenAndGivenDaily()

@@ -95,7 +95,7 @@ namespace Tests
             Assert.Equal(3, Scheduled().Count);
         }
 
-        // J28: the inbox shows the notifications the server's operator wrote; the garage's offer sells the offered car.
+        // The inbox shows the notifications the server's operator wrote; the garage's offer sells the offered car.
         [Fact]
         public void TheInboxShowsTheServersNotificationsAndTheOfferedCarIsBought()
         {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    // J22: online attack and defence through the game-server stand-in, with two devices of their own (data folder,
+    // Online attack and defence through the game-server stand-in, with two devices of their own (data folder,
     // PlayerPrefs, profile), each a new start of the program in the garage.
     public class OnlineTests : Engine, IDisposable
     {

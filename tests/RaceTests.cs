@@ -9,8 +9,8 @@ using Xunit;
 
 namespace Tests
 {
-    // Races: picking and starting one (J17), the race session (J18), its result and rewards (J19), calendar
-    // events (J20) and replays (J21). The garage and race levels are empty (no scenes ship): what they hold comes
+    // Races: picking and starting one, the race session, its result and rewards, calendar
+    // events and replays. The garage and race levels are empty (no scenes ship): what they hold comes
     // from the prefabs the levels would contain (careerGarageInfo, prManager, eventInfo; raceLevel and inGameGui).
     // No physics: a car that reaches a cone gets the trigger message a collision would send. No animation: the
     // result page gets the animation event that ends its animation.
@@ -256,7 +256,7 @@ namespace Tests
             return RaceStarted(p.LocalCurrentGame.Scene);
         }
 
-        // J29, J18: the first hood's career games, won from the career screens of its two garages, give the stars the
+        // The first hood's career games, won from the career screens of its two garages, give the stars the
         // next hood asks for; that hood's drag race and its elimination start from its garage's career screen. The drag
         // race has no cone and ends at the end line; the elimination takes out the car with fewer cones when the round's
         // time is up.

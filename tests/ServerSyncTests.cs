@@ -8,7 +8,7 @@ namespace Tests
 {
     public class ServerSyncTests : Engine
     {
-        // J04: a profile action reaches the server with the next sync, and the server's revision comes back into the
+        // A profile action reaches the server with the next sync, and the server's revision comes back into the
         // profile; the start's first sync (server revision 0) rebuilds the profile from the reply, the next ones merge into it.
         [Fact]
         public void ActionsReachTheServerAndItsRevisionIsApplied()

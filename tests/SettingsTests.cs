@@ -117,7 +117,7 @@ namespace Tests
             Assert.Equal("CG", WizardManager.Current.Profile.CountryCode);
         }
 
-        // J30 from a race: the pause button's menu opens the same settings screen; the race takes up the controls set there.
+        // Settings from a race: the pause button's menu opens the same settings screen; the race takes up the controls set there.
         [Fact]
         public void SettingsOpenFromTheRacesPauseMenu()
         {

@@ -34,7 +34,7 @@ namespace Tests
             return GameObject.Find("OKmessageButton").GetComponent<OkmessageButton>().titleLabel.text;
         }
 
-        // J16: a one-day shield bought with gold from its card keeps attackers off for a day; the purchase is synced to
+        // A one-day shield bought with gold from its card keeps attackers off for a day; the purchase is synced to
         // the server at once.
         [Fact]
         public void AShieldBoughtWithGoldProtectsForADayAndReachesTheServer()

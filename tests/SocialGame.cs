@@ -10,7 +10,7 @@ using UnityEngine;
 namespace Tests
 {
     /// <summary>
-    /// The game in its garage with the game-server stand-in running (GAME_SERVER_URL), for the jobs that talk to other
+    /// The game in its garage with the game-server stand-in running (GAME_SERVER_URL), for the parts of the game that talk to other
     /// players; another player is a profile of the game's own (a Wizard on its own file) that syncs with the same server.
     /// </summary>
     public abstract class SocialGame : Engine, IDisposable
