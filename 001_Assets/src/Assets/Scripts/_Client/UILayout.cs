@@ -7,7 +7,7 @@ public static class UILayout
 
     public static float GetNearestAspect()
     {
-        return GetNearestAspect((float)Screen.width / (float)Screen.height);
+        return GetNearestAspect((float)Screen.width / Screen.height);
     }
 
     public static float GetNearestAspect(float aspect)

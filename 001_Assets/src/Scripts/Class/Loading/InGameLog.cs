@@ -59,7 +59,7 @@ public class InGameLog : MonoBehaviour
 
 	void HandleLog(string condition, string stacktrace, LogType type)
 	{
-		_LogType logType = (_LogType)(int)type;
+		_LogType logType = (_LogType)type;
 		Log log = logs.Find(l => l.logType == logType && l.condition == condition && l.stacktrace == stacktrace);
 		if (log == null)
 		{
