@@ -34,7 +34,7 @@ public class SQLiteQueryX
         m_Bound++;
         SqliteParameter p = m_Command.CreateParameter();
         p.ParameterName = "@p" + m_Bound;
-        p.Value = value ?? (object)DBNull.Value;
+        p.Value = value ?? DBNull.Value;
         m_Command.Parameters.Add(p);
     }
 
