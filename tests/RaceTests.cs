@@ -166,7 +166,7 @@ namespace Tests
             team.myTeam1.slots[0].carImage.GetComponent<Action>().OnClick();
             PlayerLoop.Step();
             Assert.Null(GameObject.Find("MyCars/camera/root/Car2"));
-            ((GameObject)GameObject.Find("MyCars/camera/root/Car1")).GetComponent<Action>().OnClick();
+            GameObject.Find("MyCars/camera/root/Car1").GetComponent<Action>().OnClick();
             Assert.Null(GameObject.Find("MyCars"));
             team.raceButton.OnClick();
 
@@ -189,7 +189,7 @@ namespace Tests
             // the boss game needs a star from the first game
             info.games[1].GetComponent<Action>().OnClick();
             Click(info.gameObject, "careerRace");
-            OkmessageButton locked = ((GameObject)GameObject.Find("OKmessageButton")).GetComponent<OkmessageButton>();
+            OkmessageButton locked = GameObject.Find("OKmessageButton").GetComponent<OkmessageButton>();
             Assert.Equal("Locked", locked.titleLabel.text);
             Assert.Contains("Star from the previous event", locked.message.text);
 
