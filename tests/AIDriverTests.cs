@@ -28,7 +28,7 @@ namespace Tests
         {
             DragRaceAI drag = new DragRaceAI { DragShiftAccurecy = 20f, DragLaunch = 0f };
             CarControl car = Car(drag, new Vector3(0f, 0f, 10f));
-            car.GetComponent<AI4EdyVehiclePhysics>().DrageRaceMode = 1;
+            car.GetComponent<AI4EdyVehiclePhysics>().DrageRaceMode = AI4EdyVehiclePhysics.DragAppllayType.BURNOUTS_GRIP;
 
             PlayerLoop.Run(2);
             Assert.Equal(1, drag.RaceMode);
