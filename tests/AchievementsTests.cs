@@ -76,6 +76,7 @@ namespace Tests
             int gems = w.Profile.Gems;
             GameRules.Calc_Level_SupXP(w.Profile.XP, out level, out xp, out next);
             Assert.Equal(1, level);
+            Assert.Equal(110, next); // the XP level 2 needs, as the level bar's share
 
             Assert.True(w.AchievementCompleted("SlideFresh", 1));
             GameRules.Calc_Level_SupXP(w.Profile.XP, out level, out xp, out next);

@@ -1860,8 +1860,8 @@ namespace LorleMex
 			supXp = (int)remaining;
 			for (;;)
 			{
-				totalSup = (int)required;
 				required = Math.Round(required + required * growthRate);
+				totalSup = (int)required;
 				if (remaining < required)
 				{
 					break;
