@@ -2074,7 +2074,7 @@ namespace LorleMex
 
 		public static GameRules.Leauge GetLeauge(int trophies, double lastAttackAt)
 		{
-			DateTime threshold = DateTime.UtcNow.AddDays(2.0);
+			DateTime threshold = DateTime.UtcNow.AddDays(-2.0);
 			double oadate = threshold.ToOADate();
 			if (lastAttackAt < oadate)
 			{
