@@ -1063,7 +1063,7 @@ namespace LorleMex
 			{
 				Code = "CN",
 				Flag = "theme1/HD/Flags/flag_CN",
-				Name = "Afghanistan"
+				Name = "China"
 			},
 			new GameRules.CountryInfo
 			{
@@ -1075,349 +1075,349 @@ namespace LorleMex
 			{
 				Code = "AR",
 				Flag = "theme1/HD/Flags/flag_AR",
-				Name = "Algeria"
+				Name = "Argentina"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "AU",
 				Flag = "theme1/HD/Flags/flag_AU",
-				Name = "American Samoa"
+				Name = "Australia"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "BH",
 				Flag = "theme1/HD/Flags/flag_BH",
-				Name = "Andorra"
+				Name = "Bahrain"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "AF",
 				Flag = "theme1/HD/Flags/flag_AF",
-				Name = "Angola"
+				Name = "Afghanistan"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "AL",
 				Flag = "theme1/HD/Flags/flag_AL",
-				Name = "Anguilla"
+				Name = "Albania"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "DZ",
 				Flag = "theme1/HD/Flags/flag_DZ",
-				Name = "Antarctica"
+				Name = "Algeria"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "BE",
 				Flag = "theme1/HD/Flags/flag_BE",
-				Name = "Antigua and Barbuda"
+				Name = "Belgium"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "BR",
 				Flag = "theme1/HD/Flags/flag_BR",
-				Name = "Argentina"
+				Name = "Brazil"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "BG",
 				Flag = "theme1/HD/Flags/flag_BG",
-				Name = "Armenia"
+				Name = "Bulgaria"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "KH",
 				Flag = "theme1/HD/Flags/flag_KH",
-				Name = "Aruba"
+				Name = "Cambodia"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "CL",
 				Flag = "theme1/HD/Flags/flag_CL",
-				Name = "Australia"
+				Name = "Chile"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "CO",
 				Flag = "theme1/HD/Flags/flag_CO",
-				Name = "Austria"
+				Name = "Colombia"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "CR",
 				Flag = "theme1/HD/Flags/flag_CR",
-				Name = "Azerbaijan"
+				Name = "Costa Rica"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "HR",
 				Flag = "theme1/HD/Flags/flag_HR",
-				Name = "Bahamas"
+				Name = "Croatia"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "CU",
 				Flag = "theme1/HD/Flags/flag_CU",
-				Name = "Bangladesh"
+				Name = "Cuba"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "CY",
 				Flag = "theme1/HD/Flags/flag_CY",
-				Name = "Barbados"
+				Name = "Cyprus"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "CZ",
 				Flag = "theme1/HD/Flags/flag_CZ",
-				Name = "Belarus"
+				Name = "Czech Republic"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "CD",
 				Flag = "theme1/HD/Flags/flag_CD",
-				Name = "Belgium"
+				Name = "Democratic Republic of the Congo"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "DK",
 				Flag = "theme1/HD/Flags/flag_DK",
-				Name = "Belize"
+				Name = "Denmark"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "DO",
 				Flag = "theme1/HD/Flags/flag_DO",
-				Name = "Benin"
+				Name = "Dominican Republic"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "EC",
 				Flag = "theme1/HD/Flags/flag_EC",
-				Name = "Bermuda"
+				Name = "Ecuador"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "EG",
 				Flag = "theme1/HD/Flags/flag_EG",
-				Name = "Bhutan"
+				Name = "Egypt"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "ET",
 				Flag = "theme1/HD/Flags/flag_ET",
-				Name = "Bolivia"
+				Name = "Ethiopia"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "FJ",
 				Flag = "theme1/HD/Flags/flag_FJ",
-				Name = "Bosnia and Herzegovina"
+				Name = "Fiji"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "FI",
 				Flag = "theme1/HD/Flags/flag_FI",
-				Name = "Botswana"
+				Name = "Finland"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "FR",
 				Flag = "theme1/HD/Flags/flag_FR",
-				Name = "Brazil"
+				Name = "France"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "DE",
 				Flag = "theme1/HD/Flags/flag_DE",
-				Name = "British Indian Ocean Territory"
+				Name = "Germany"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "GH",
 				Flag = "theme1/HD/Flags/flag_GH",
-				Name = "British Virgin Islands"
+				Name = "Ghana"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "HT",
 				Flag = "theme1/HD/Flags/flag_HT",
-				Name = "Brunei"
+				Name = "Haiti"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "VA",
 				Flag = "theme1/HD/Flags/flag_VA",
-				Name = "Bulgaria"
+				Name = "Holy See (Vatican City)"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "HK",
 				Flag = "theme1/HD/Flags/flag_HK",
-				Name = "Burkina Faso"
+				Name = "Hong Kong"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "HU",
 				Flag = "theme1/HD/Flags/flag_HU",
-				Name = "Burma (Myanmar)"
+				Name = "Hungary"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "IS",
 				Flag = "theme1/HD/Flags/flag_IS",
-				Name = "Burundi"
+				Name = "Iceland"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "ID",
 				Flag = "theme1/HD/Flags/flag_ID",
-				Name = "Cambodia"
+				Name = "Indonesia"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "IR",
 				Flag = "theme1/HD/Flags/flag_IR",
-				Name = "Cameroon"
+				Name = "Iran"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "IQ",
 				Flag = "theme1/HD/Flags/flag_IQ",
-				Name = "Canada"
+				Name = "Iraq"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "IE",
 				Flag = "theme1/HD/Flags/flag_IE",
-				Name = "Cape Verde"
+				Name = "Ireland"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "IT",
 				Flag = "theme1/HD/Flags/flag_IT",
-				Name = "Cayman Islands"
+				Name = "Italy"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "JM",
 				Flag = "theme1/HD/Flags/flag_JM",
-				Name = "Central African Republic"
+				Name = "Jamaica"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "JP",
 				Flag = "theme1/HD/Flags/flag_JP",
-				Name = "Chad"
+				Name = "Japan"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "JO",
 				Flag = "theme1/HD/Flags/flag_JO",
-				Name = "Chile"
+				Name = "Jordan"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "KZ",
 				Flag = "theme1/HD/Flags/flag_KZ",
-				Name = "China"
+				Name = "Kazakhstan"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "KE",
 				Flag = "theme1/HD/Flags/flag_KE",
-				Name = "Christmas Island"
+				Name = "Kenya"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "LB",
 				Flag = "theme1/HD/Flags/flag_LB",
-				Name = "Cocos (Keeling) Islands"
+				Name = "Lebanon"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "LR",
 				Flag = "theme1/HD/Flags/flag_LR",
-				Name = "Colombia"
+				Name = "Liberia"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "LY",
 				Flag = "theme1/HD/Flags/flag_LY",
-				Name = "Comoros"
+				Name = "Libya"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "LT",
 				Flag = "theme1/HD/Flags/flag_LT",
-				Name = "Cook Islands"
+				Name = "Lithuania"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "MK",
 				Flag = "theme1/HD/Flags/flag_MK",
-				Name = "Costa Rica"
+				Name = "Macedonia"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "MG",
 				Flag = "theme1/HD/Flags/flag_MG",
-				Name = "Croatia"
+				Name = "Madagascar"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "MY",
 				Flag = "theme1/HD/Flags/flag_MY",
-				Name = "Cuba"
+				Name = "Malaysia"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "MX",
 				Flag = "theme1/HD/Flags/flag_MX",
-				Name = "Cyprus"
+				Name = "Mexico"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "MA",
 				Flag = "theme1/HD/Flags/flag_MA",
-				Name = "Czech Republic"
+				Name = "Morocco"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "NP",
 				Flag = "theme1/HD/Flags/flag_NP",
-				Name = "Democratic Republic of the Congo"
+				Name = "Nepal"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "NL",
 				Flag = "theme1/HD/Flags/flag_NL",
-				Name = "Denmark"
+				Name = "Netherlands"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "NZ",
 				Flag = "theme1/HD/Flags/flag_NZ",
-				Name = "Djibouti"
+				Name = "New Zealand"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "NG",
 				Flag = "theme1/HD/Flags/flag_NG",
-				Name = "Dominica"
+				Name = "Nigeria"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "KP",
 				Flag = "theme1/HD/Flags/flag_KP",
-				Name = "Dominican Republic"
+				Name = "North Korea"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "NO",
 				Flag = "theme1/HD/Flags/flag_NO",
-				Name = "Ecuador"
+				Name = "Norway"
 			},
 			new GameRules.CountryInfo
 			{
@@ -1429,175 +1429,175 @@ namespace LorleMex
 			{
 				Code = "PE",
 				Flag = "theme1/HD/Flags/flag_PE",
-				Name = "El Salvador"
+				Name = "Peru"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "PH",
 				Flag = "theme1/HD/Flags/flag_PH",
-				Name = "Equatorial Guinea"
+				Name = "Philippines"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "PL",
 				Flag = "theme1/HD/Flags/flag_PL",
-				Name = "Eritrea"
+				Name = "Poland"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "PT",
 				Flag = "theme1/HD/Flags/flag_PT",
-				Name = "Estonia"
+				Name = "Portugal"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "PR",
 				Flag = "theme1/HD/Flags/flag_PR",
-				Name = "Ethiopia"
+				Name = "Puerto Rico"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "CG",
 				Flag = "theme1/HD/Flags/flag_CG",
-				Name = "Falkland Islands"
+				Name = "Republic of the Congo"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "RO",
 				Flag = "theme1/HD/Flags/flag_RO",
-				Name = "Faroe Islands"
+				Name = "Romania"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "RU",
 				Flag = "theme1/HD/Flags/flag_RU",
-				Name = "Fiji"
+				Name = "Russia"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "RS",
 				Flag = "theme1/HD/Flags/flag_RS",
-				Name = "Finland"
+				Name = "Serbia"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "SG",
 				Flag = "theme1/HD/Flags/flag_SG",
-				Name = "France"
+				Name = "Singapore"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "ZA",
 				Flag = "theme1/HD/Flags/flag_ZA",
-				Name = "French Polynesia"
+				Name = "South Africa"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "KR",
 				Flag = "theme1/HD/Flags/flag_KR",
-				Name = "Gabon"
+				Name = "South Korea"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "ES",
 				Flag = "theme1/HD/Flags/flag_ES",
-				Name = "Gambia"
+				Name = "Spain"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "LK",
 				Flag = "theme1/HD/Flags/flag_LK",
-				Name = "Georgia"
+				Name = "Sri Lanka"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "SD",
 				Flag = "theme1/HD/Flags/flag_SD",
-				Name = "Germany"
+				Name = "Sudan"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "SE",
 				Flag = "theme1/HD/Flags/flag_SE",
-				Name = "Ghana"
+				Name = "Sweden"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "CH",
 				Flag = "theme1/HD/Flags/flag_CH",
-				Name = "Gibraltar"
+				Name = "Switzerland"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "SY",
 				Flag = "theme1/HD/Flags/flag_SY",
-				Name = "Greece"
+				Name = "Syria"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "TW",
 				Flag = "theme1/HD/Flags/flag_TW",
-				Name = "Greenland"
+				Name = "Taiwan"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "TZ",
 				Flag = "theme1/HD/Flags/flag_TZ",
-				Name = "Grenada"
+				Name = "Tanzania"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "TH",
 				Flag = "theme1/HD/Flags/flag_TH",
-				Name = "Guam"
+				Name = "Thailand"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "TT",
 				Flag = "theme1/HD/Flags/flag_TT",
-				Name = "Guatemala"
+				Name = "Trinidad and Tobago"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "TR",
 				Flag = "theme1/HD/Flags/flag_TR",
-				Name = "Guinea"
+				Name = "Turkey"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "UG",
 				Flag = "theme1/HD/Flags/flag_UG",
-				Name = "Guinea-Bissau"
+				Name = "Uganda"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "UA",
 				Flag = "theme1/HD/Flags/flag_UA",
-				Name = "Guyana"
+				Name = "Ukraine"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "UY",
 				Flag = "theme1/HD/Flags/flag_UY",
-				Name = "Haiti"
+				Name = "Uruguay"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "UZ",
 				Flag = "theme1/HD/Flags/flag_UZ",
-				Name = "Holy See (Vatican City)"
+				Name = "Uzbekistan"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "VE",
 				Flag = "theme1/HD/Flags/flag_VE",
-				Name = "Honduras"
+				Name = "Venezuela"
 			},
 			new GameRules.CountryInfo
 			{
 				Code = "VN",
 				Flag = "theme1/HD/Flags/flag_VN",
-				Name = "Hong Kong"
+				Name = "Vietnam"
 			},
 			new GameRules.CountryInfo
 			{
