@@ -83,7 +83,7 @@ public class FacebookGuiManager : MonoBehaviour
 			yield break;
 		}
 		var profile = WizardManager.Current.Profile;
-		while (profile.FacebookFriends.Count == 0) yield return new WaitForSeconds(1);
+		while (profile.FacebookFriends.Count == 0 && !FacebookManager.Instance.FriendsAnswered) yield return new WaitForSeconds(1);
 		utiles.ClearChildren(Offset.transform);
 		DragCamera.GetComponent<UIGridSelected>().Reload();
 		var list = new List<FacebookFriend>();

@@ -6,6 +6,9 @@ public class FacebookManager
 {
 	static FacebookManager instance = null;
 
+	// the friend list has been answered once, with or without friends
+	public bool FriendsAnswered;
+
 	public static FacebookManager Instance
 	{
 		get
@@ -58,6 +61,7 @@ public class FacebookManager
 
 	void onGetFriendsDone(FBResult result)
 	{
+		FriendsAnswered = true;
 		if (result.Error != null)
 		{
 			Debug.Log("Facebook friends failed: " + result.Error);
