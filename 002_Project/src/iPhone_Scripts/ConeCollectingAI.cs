@@ -95,11 +95,11 @@ public class ConeCollectingAI : AICarItem
 		}
 		AIInputParams.InputBehaviourState stateJump = InputStatesList.Behaviours[idx].States[idy];
 		inputIndex = stateJump.InputStateIndex + 1;
+		if (CurrentState != null)
+		{
         CurrentState.exitParams = stateJump.exitParams;
         CurrentState.enterParams = stateJump.enterParams;
         CurrentState.inputParams.autoStabilizer = stateJump.autoStabilizer;
-		if (CurrentState != null)
-		{
 			CurrentState.exitParams.stateLastConeDistance = stateStartConeDistance;
 		}
 		showEnterParams();
