@@ -446,7 +446,7 @@ public class GuiManager : MonoBehaviour {
         {
             Destroy(prefab);
         }
-        ShowOKMessage2(message, extra, buttonText, null, guyImage, "OKmessageButton");
+        ShowOKMessage2(message, extra, buttonText, string.IsNullOrEmpty(buttonCommand) ? null : (Action.OnClickedHandler)delegate { sender.SendMessage(buttonCommand); }, guyImage, "OKmessageButton", false, extraInfo);
     }
 
     public static void ShowCollectRewardMessage(string title, string message, string buttonText, string icon, string quantity, Action.OnClickedHandler command, string atlasName = "telvabex_atlas1", string guyImage = "Generic/dialogues/pr_manager", string prefabName = "CollectRewardMessage")
