@@ -112,7 +112,7 @@ namespace LorleMex
 					if(item.Category == ProfileV0.Market.Category.Color)
 					{
 						ColorItem data = (ColorItem)Items[i].Data;
-						if(data.Car == car && data.Category == cat)
+						if(data.Car == car && data.Key == prefab)
 						{
 							return Items[i];
 						}
