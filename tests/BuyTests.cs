@@ -219,7 +219,8 @@ namespace Tests
             Transform featured = TelvabexGUI.MainGui.Market.transform.Find("FeaturedPanel");
             Assert.Equal("Police Camaro", featured.Find("Featured/name").GetComponent<UILabel>().text);
             Assert.Equal("Mustang", featured.Find("Item1/name").GetComponent<UILabel>().text);
-            Assert.Equal("Starter team", featured.Find("Offer/name").GetComponent<UILabel>().text);
+            string deal = PlayerPrefs.GetString(w.Profile.Name + "_DealCar"); // a car on the deal days of the month
+            Assert.Equal(deal == "" ? "Starter team" : w.Profile.MarketPlace.GetItem(deal).Name, featured.Find("Offer/name").GetComponent<UILabel>().text);
 
             featured.Find("Featured/Buy").SendMessage("OnClick");
             TelvabexGUI.MainGui.deliveryMessage.button1.OnClick(); // "I'll Wait"

@@ -41,9 +41,10 @@ namespace Tests
             PlayerLoop.Step();
         }
 
+        // (without the super deal's, which the top menu schedules on the deal days of the month)
         static List<string> Scheduled()
         {
-            return NotificationManager.scheduledNotifications.ConvertAll(n => n.type);
+            return NotificationManager.scheduledNotifications.ConvertAll(n => n.type).FindAll(type => type != "SuperDeal");
         }
 
         public new void Dispose()
@@ -91,7 +92,7 @@ namespace Tests
 
             NotificationManager.CancelNotification(NotificationManager.NotificationType.CarUpgrade,
                 new NotificationManager.NotificationPayload { Key = "Mustang", Index = 1 });
-            Assert.Equal("FJCruiser", NotificationManager.scheduledNotifications[2].notificationPayload.Key);
+            Assert.Equal("FJCruiser", NotificationManager.scheduledNotifications.Find(n => n.type == "CarUpgrade").notificationPayload.Key);
             Assert.Equal(3, Scheduled().Count);
         }
 
