@@ -70,15 +70,20 @@ namespace Tests
         string Opponent()
         {
             Wizard b = Garage("b");
-            GamePropertyV0 practice = b.Profile.Areas[0].Garages[1].Games[0].CreateCopy();
+            Practice(b);
+            return b.Profile.Name;
+        }
+
+        static void Practice(Wizard w)
+        {
+            GamePropertyV0 practice = w.Profile.Areas[0].Garages[1].Games[0].CreateCopy();
             practice.Mode = GameMode.Practice;
-            Assert.True(b.SetCurrentGame(new[] { 0 }, new[] { 0 }, practice, true, DateTime.UtcNow));
+            Assert.True(w.SetCurrentGame(new[] { 0 }, new[] { 0 }, practice, true, DateTime.UtcNow));
             Application.LoadLevel(practice.Scene);
             PlayerLoop.Step();
             Race();
             result_gui.registerResult();
-            Sync(b);
-            return b.Profile.Name;
+            Sync(w);
         }
 
         static T Find<T>() where T : UnityEngine.Object
@@ -133,6 +138,8 @@ namespace Tests
             Assert.True(RunUntil(() => !result.LocalExists() && a.LastDiffRevisionLock == -1));
             Assert.Equal(1, a.Profile.NumOfAttackLose); // no cone taken by either side
             Assert.Equal(game.MatchId, a.Profile.BattleLogs[0].MatchId);
+            Assert.True(a.SetTrophy(250));
+            Practice(a); // the server keeps the attacker's snapshot of this race: 250 trophies, attacked today
 
             Wizard b = Start("b");
             Sync(b);
@@ -146,6 +153,24 @@ namespace Tests
             Assert.Equal(attacker, revenge.Enemy.Name);
             Assert.True(revenge.overrideGame.IsRevenge);
             Assert.True(b.Profile.BattleLogs[0].Revenged);
+
+            // the revenge raced: its result page shows the attacker in the league of his trophies
+            PlayerLoop.Step();
+            revenge.raceButton.OnClick();
+            Assert.True(RunUntil(() => b.Profile.LocalCurrentGame != null && Application.loadedLevelName == b.Profile.LocalCurrentGame.Scene));
+            race = Race();
+            for (int i = 0; i < 5; i++) // b drives into five cones
+            {
+                Assert.True(RunUntil(() => race.GameStarted && race.LastSpawnedCone != null));
+                GameObject cone = race.LastSpawnedCone;
+                race.MainPlayer.MainCar.Obj.transform.position = cone.transform.position;
+                cone.SendMessage("OnTriggerEnter", race.MainPlayer.MainCar.Obj.GetComponentInChildren<Collider>());
+                PlayerLoop.Run(6);
+            }
+            Assert.True(RunUntil(() => race.GameFinished));
+            result_gui page = race.inGameGui.resultGui;
+            Assert.True(RunUntil(() => page.gameObject.activeInHierarchy && page.oppLeague.File != ""));
+            Assert.Equal(GameRules.GetLeagueByID(GameRules.GetLeagueID((int)a.Profile.Trophy)).Icon, page.oppLeague.File);
         }
         // The online screen checks fuel and then the fee before any search: nothing reaches the server.
         [Fact]
